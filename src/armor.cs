@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds defense and a numeric type to the equipment base.
+/// </summary>
+public class armor : equipment {
+	public int defense;
+    public int type;
+	
+}

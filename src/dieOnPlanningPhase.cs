@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class dieOnPlanningPhase : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Effect objects are removed when the battle returns to planning.
+        if(manager.GetCurrentState() == (int)manager.battleState.Planning)
+        {
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class gridRoom : MonoBehaviour
+{
+    /// <summary>
+    /// Grid coordinate where this room starts.
+    /// </summary>
+    public Coord2 origin;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class importantStuff : MonoBehaviour {
+
+	/// <summary>
+	/// Colours listed by team number.
+	/// </summary>
+	public Color[] teamColors;
+
+}

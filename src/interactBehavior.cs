@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class interactBehavior : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class statTools
+{
+	/// <summary>
+	/// Shuffles the five bias values using Unity's shared random generator. The result always holds
+	/// the same five values in some order.
+	/// </summary>
+	public static float[] RandomStatBias(int seed)
+	{
+		float[] array = new float[5] { 0.2f, 0.4f, 0.5f, 0.6f, 0.8f };
+		for (int i = 0; i < 5; i++)
+		{
+			float num = array[i];
+			int num2 = Mathf.FloorToInt(Random.value * 5f);
+			array[i] = array[num2];
+			array[num2] = num;
+		}
+		return array;
+	}
+}
