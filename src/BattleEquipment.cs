@@ -28,11 +28,11 @@ public class stonependant : battleAccessory {
         float velocity = 10f;
         float upVelocity = 5f;
 
-        GameObject p = Instantiate(Resources.Load<GameObject>("blockadeParticles"));
+        GameObject p = Object.Instantiate(Resources.Load<GameObject>("blockadeParticles"));
         p.transform.parent = attacker.drawer.drawBody;
         p.transform.localPosition = new Vector3(0, 0, 0.1f);
         soundPlayer.PlaySound(20);
-        GameObject oo = Instantiate(Resources.Load("blockadeFlash"), owner.transform.position + new Vector3(0, 7, 0), Quaternion.identity) as GameObject;
+        GameObject oo = Object.Instantiate(Resources.Load("blockadeFlash"), owner.transform.position + new Vector3(0, 7, 0), Quaternion.identity) as GameObject;
         manager.Pause(0.03f);
         // Knockback scales with the blocked damage: for 4 damage the attacker is pushed at 10 * 4
         // / 2 = 20 along the owner-to-attacker direction, and knocked up at 5 * 4 / 2 = 10.
@@ -42,14 +42,14 @@ public class stonependant : battleAccessory {
         int numInc = 10;
         int incN = 0;
         for (; incN < numInc; incN++) {
-            GameObject theEX = Instantiate(abilityPrefabs.inst.parryEx) as GameObject;
+            GameObject theEX = Object.Instantiate(abilityPrefabs.inst.parryEx) as GameObject;
             theEX.transform.position = tools.RoundVector(attacker.truePos + new Vector2(0, 7) + (origin) * 2f * (float) -4f, -50f);
             theEX.transform.localScale = new Vector3(2, 2, 2);
             // Frames are staggered so the ten effects play out of step: numInc / 5 is 2, so incN 0
             // starts at frame 5 and incN 9 at frame 0 (integer division).
             theEX.GetComponent<anim2D>().currentFrame = (numInc - incN) / (numInc / 5);
         }
-        GameObject theHit = Instantiate(abilityPrefabs.inst.parryHit) as GameObject;
+        GameObject theHit = Object.Instantiate(abilityPrefabs.inst.parryHit) as GameObject;
         theHit.transform.position = tools.RoundVector((attacker.truePos + owner.truePos) / 2 + new Vector2(0, 7), -50f);
 
         // A deflect always cancels the whole hit, whatever its size.
@@ -139,7 +139,7 @@ public class dancingshoes : battleAccessory {
         self = user.parent;
 
         if (sr == null) {
-            sr = Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
+            sr = Object.Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
             sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
             sr.transform.parent = self.drawer.drawBody;
         }
@@ -220,7 +220,7 @@ public class cavalierboots : battleAccessory {
         self = user.parent;
 
         if (sr == null) {
-            sr = Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
+            sr = Object.Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
             sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
             sr.transform.parent = self.drawer.drawBody;
         }
@@ -348,9 +348,9 @@ public class firecloak : battleAccessory {
         
         foreach (Collider2D c in cs) {
             if (c.GetComponent<foliage>() != null) {
-                GameObject smokeInst = Instantiate(Resources.Load("woolSplode")) as GameObject;
+                GameObject smokeInst = Object.Instantiate(Resources.Load("woolSplode")) as GameObject;
                 smokeInst.transform.position = c.transform.position;
-                Destroy(c.gameObject);
+                Object.Destroy(c.gameObject);
             }
         }
 
@@ -358,9 +358,9 @@ public class firecloak : battleAccessory {
         cs = Physics2D.OverlapCircleAll(self.truePos, radOuter, (int)abilityPrefabs.inst.shroudMask);
         foreach (Collider2D c in cs) {
             if (c.GetComponent<foliage>() != null) {
-                GameObject ln = Instantiate(Resources.Load("woolBrushFire")) as GameObject;
+                GameObject ln = Object.Instantiate(Resources.Load("woolBrushFire")) as GameObject;
                 ln.transform.position = c.transform.position;
-                Destroy(c.gameObject);
+                Object.Destroy(c.gameObject);
             }
         }
     }
@@ -413,7 +413,7 @@ public class vulnerary : battleConsumable {
         }
 
         if (sr == null) {
-            sr = Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
+            sr = Object.Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
             sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
         }
 
@@ -510,7 +510,7 @@ public class flaros : battleConsumable {
 
     public override void CancelAim() {
         if (user.reticle != null) {
-            Destroy(user.reticle);
+            Object.Destroy(user.reticle);
         }
     }
 
@@ -583,7 +583,7 @@ public class flaros : battleConsumable {
         float halfTime = jumpVelocity * 2 / gravity;
         float travelSpeed = Vector2.Distance(targetPos, self.truePos) / halfTime;
 
-        vial = (Instantiate(Resources.Load("flarosObj")) as GameObject).GetComponent<SpriteRenderer>();
+        vial = (Object.Instantiate(Resources.Load("flarosObj")) as GameObject).GetComponent<SpriteRenderer>();
         vialShadow = vial.transform.Find("vialShadow").GetComponent<SpriteRenderer>();
 
         vialVelocity = (targetPos - self.truePos).normalized * travelSpeed;
@@ -608,7 +608,7 @@ public class flaros : battleConsumable {
         // slices and may skip past the ground.
         if (vialY <= 1) {
             soundPlayer.PlaySound(18);
-            GameObject splode = (Instantiate(Resources.Load("flare")) as GameObject);
+            GameObject splode = (Object.Instantiate(Resources.Load("flare")) as GameObject);
             soundPlayer.PlayFromResources("felinaWoosh", 1, 1);
 
             splode.transform.position = vialPos;
@@ -648,7 +648,7 @@ public class redflora : battleConsumable {
 
     public override void CancelAim() {
         if (user.reticle != null) {
-            Destroy(user.reticle);
+            Object.Destroy(user.reticle);
         }
     }
 
@@ -715,7 +715,7 @@ public class redflora : battleConsumable {
         float halfTime = jumpVelocity * 2 / gravity;
         float travelSpeed = Vector2.Distance(targetPos, self.truePos) / halfTime;
 
-        vial = (Instantiate(Resources.Load("vialObj")) as GameObject).GetComponent<SpriteRenderer>();
+        vial = (Object.Instantiate(Resources.Load("vialObj")) as GameObject).GetComponent<SpriteRenderer>();
         vialShadow = vial.transform.Find("vialShadow").GetComponent<SpriteRenderer>();
 
         vialVelocity = (targetPos - self.truePos).normalized * travelSpeed;
@@ -737,7 +737,7 @@ public class redflora : battleConsumable {
         vialShadow.transform.position = tools.RoundVector(vialPos, 0.01f * vialPos.y);
 
         if (vialY <= 1) {
-            GameObject splode = (Instantiate(Resources.Load("healSplodeRed")) as GameObject);
+            GameObject splode = (Object.Instantiate(Resources.Load("healSplodeRed")) as GameObject);
             splode.transform.position = vialPos;
             soundPlayer.PlaySound(18);
 
@@ -787,7 +787,7 @@ public class woolsprout : battleConsumable {
         self = self;
 
         if (sr == null) {
-            sr = Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
+            sr = Object.Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
             sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
         }
 
@@ -801,7 +801,7 @@ public class woolsprout : battleConsumable {
     }
 
     public override void Use() {
-        GameObject wp = (Instantiate(Resources.Load("flora/woolsproutPrefab")) as GameObject);
+        GameObject wp = (Object.Instantiate(Resources.Load("flora/woolsproutPrefab")) as GameObject);
         // The shrub is planted 11 units below the unit's position, which places it at the feet.
         wp.transform.position = self.transform.position + new Vector3(0, -11, 0);
         soundPlayer.PlaySound(19);
@@ -833,7 +833,7 @@ public class cherrybomb : battleConsumable {
         self = self;
 
         if (sr == null) {
-            sr = Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
+            sr = Object.Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
             sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
         }
 
@@ -847,7 +847,7 @@ public class cherrybomb : battleConsumable {
     }
 
     public override void Use() {
-        GameObject ch = (Instantiate(Resources.Load("cherryBombSpawn")) as GameObject);
+        GameObject ch = (Object.Instantiate(Resources.Load("cherryBombSpawn")) as GameObject);
         ch.transform.position = self.transform.position;
         soundPlayer.PlaySound(19);
         self.FinishActAbility(true);
@@ -874,7 +874,7 @@ public class donut : battleConsumable {
         self = self;
 
         if (sr == null) {
-            sr = Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
+            sr = Object.Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
             sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
         }
 
@@ -891,7 +891,7 @@ public class donut : battleConsumable {
         // Healing by the missing amount brings the unit to exactly full health; at full health it
         // heals 0.
         self.HealWithEffect(self.totalHealth - self.health);
-        GameObject donut = (Instantiate(Resources.Load("yum")) as GameObject);
+        GameObject donut = (Object.Instantiate(Resources.Load("yum")) as GameObject);
         donut.transform.position = self.transform.position;
         soundPlayer.PlaySound(26);
         self.FinishActAbility(true);

@@ -130,17 +130,17 @@ public class BattleTrigger : MonoBehaviour
     /// </summary>
     void CheckForTrigger()
     {
-        if (manager.GetCurrentState() != manager.STATE_PLANNING && manager.GetCurrentState() != manager.STATE_EXECUTION)
+        if (manager.GetCurrentState() != 0 && manager.GetCurrentState() != 1)
         {
             return;
         }
 
-        if (manager.GetCurrentState() == manager.STATE_PLANNING && !triggerDuringPlanning)
+        if (manager.GetCurrentState() == 0 && !triggerDuringPlanning)
         {
             return;
         }
 
-        if (manager.GetCurrentState() == manager.STATE_EXECUTION && !triggerDuringExecution)
+        if (manager.GetCurrentState() == 1 && !triggerDuringExecution)
         {
             return;
         }

@@ -24,7 +24,7 @@ public class BlipToBlip : MonoBehaviour
             Destroy(gameObject);
             return;
         }
-        if (manager.GetCurrentState() == manager.STATE_EXECUTION)
+        if (manager.GetCurrentState() == 1)
         {
             // currentPoint equal to blipId + 1 means the unit is on this leg, so the arrow starts
             // at the unit and shrinks as it walks.

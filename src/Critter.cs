@@ -48,7 +48,7 @@ public class Critter : MonoBehaviour
             yield return 1;
             
             // Stays idle during planning, unless it is already fleeing.
-            if (state != 2 && manager.GetCurrentState() == manager.STATE_PLANNING)//idle during planning
+            if (state != 2 && manager.GetCurrentState() == 0)//idle during planning
             {
                 continue;
             }

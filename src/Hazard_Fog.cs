@@ -56,7 +56,7 @@ public class Hazard_Fog : MonoBehaviour
         if (prevState != manager.GetCurrentState())
         {
             prevState = manager.GetCurrentState();
-            if (prevState == manager.PLANNING)
+            if (prevState == 0)
             {
                 currentTurn++;
                 // With numTurns of 2, the frame advances on the second planning phase after it

@@ -35,7 +35,7 @@ public class HealthDetailsTag : MonoBehaviour
         bool targetable = false;
         // Only enemies the player's team can currently see show a tag, so hidden units give
         // nothing away.
-        if (manager.GetCurrentState() == manager.PLANNING && self.team != player.Team() && self.VisibleToTeam(player.Team()))
+        if (manager.GetCurrentState() == 0 && self.team != player.Team() && self.VisibleToTeam(player.Team()))
         {
             if (player.inst.selected != null && player.inst.selected.aimingPower != null)
             {

@@ -21,7 +21,7 @@ public class Help_Death : MonoBehaviour
             //ask prev state when it switches
             //so we can detect when a new game starts without an update tick
             //has the downside of delaying by a frame, but whatever
-            if (manager_prevState != manager.PLANNING && manager.GetCurrentState() == manager.PLANNING)
+            if (manager_prevState != 0 && manager.GetCurrentState() == 0)
             {
                 CheckForDead();
             }

@@ -65,7 +65,7 @@ public class Help_Totems : MonoBehaviour
     }
     private void CheckInBattle()
     {
-        if (manager.inst != null && manager.GetCurrentState() == manager.PLANNING && TotemMenu.NumTotemsEquipped() > 0)
+        if (manager.inst != null && manager.GetCurrentState() == 0 && TotemMenu.NumTotemsEquipped() > 0)
         {
             Tooltip.Set(tips_inbattle);
             fgm.CurrentSave().AddFact("Helped_TotemInBattle");

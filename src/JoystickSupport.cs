@@ -139,7 +139,7 @@ public class JoystickSupport : MonoBehaviour
 					u.CancelAim();
                 }
 
-                if (manager.GetCurrentState() == manager.PLANNING && Input.GetButtonDown("Joy Start"))
+                if (manager.GetCurrentState() == 0 && Input.GetButtonDown("Joy Start"))
                 {
                     manager.PressPhaseButton();
                 }

@@ -32,7 +32,7 @@ public class OptionsMenu : MonoBehaviour {
 		shadowAlpha = 	shadow.color.a;
 
 		cam.enabled = true;
-		shadow.SetAlpha(0f);
+		tools.SetAlpha(shadow, 0f);
 
 
 
@@ -69,10 +69,10 @@ public class OptionsMenu : MonoBehaviour {
 				}
 
 			}
-			shadow.MoveAlphaTo(shadowAlpha, Time.deltaTime * 3);
+			tools.MoveAlphaTo(shadow, shadowAlpha, Time.deltaTime * 3);
 		}else{
 			cam.transform.localPosition = Vector3.Lerp(cam.transform.localPosition, camHide, Time.deltaTime * 12);
-			shadow.MoveAlphaTo(0, Time.deltaTime * 3);
+			tools.MoveAlphaTo(shadow, 0, Time.deltaTime * 3);
 		}
 		
 	}

@@ -11,8 +11,8 @@ public class RemoveAfterTurns : MonoBehaviour
 	}
 	void Update()
 	{
-		// One turn is counted each time the state moves from player to global.
-		if((manager.GetCurrentState() == (int)manager.globalState.global) && prevState == (int)manager.globalState.player)
+		// One turn is counted each time the state moves from planning (0) to acting (1).
+		if((manager.GetCurrentState() == 1) && prevState == 0)
 		{
 			numTurns--;
 			if(numTurns <= 0)

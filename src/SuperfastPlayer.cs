@@ -147,9 +147,9 @@ public class SuperfastPlayer : MonoBehaviour {
 						manager.PressPhaseButton();
 						yield return new WaitForSeconds(2);
 					}
-					// Only presses again if the state is still prep, so a second press is not sent
+					// Only presses again if the state is still planning, so a second press is not sent
 					// once battle has begun.
-					if (manager.GetCurrentState() == manager.States.prep) {
+					if (manager.GetCurrentState() == 0) {
 						manager.PressPhaseButton();
 						yield return new WaitForSeconds(1);
 

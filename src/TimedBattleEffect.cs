@@ -155,7 +155,7 @@ public class TimedBattleEffect : updateMe {
 		
 		float time2 = time;
 
-		if (manager.GetCurrentState() == manager.States.battle) {
+		if (manager.GetCurrentState() == 1) {
 
 			tools.MoveAlphaTo(powerSprite,powerSprite.color.a,0.5f);
 			tools.MoveAlphaTo(num,num.color.a,0.5f);
@@ -218,7 +218,7 @@ public class TimedBattleEffect : updateMe {
 		powerSprite.transform.localPosition = new Vector3(0,ytt,0);
 		powerSprite.GetComponent<menuButton>().SetHome(new Vector3(0,ytt,0));
 
-		if (manager.GetCurrentState() == manager.States.battle) {
+		if (manager.GetCurrentState() == 1) {
 			num.text = (Mathf.Round(time2*10)/10) +"";
 		} else {
 			num.text = actualTime+"";

@@ -22,15 +22,15 @@ public class TitleMenu_CampaignMenu : MonoBehaviour
 		// and can override either.
 		if(newGameButton.ClickOff())
 		{
-			TitleMenu.inst.current = TitleMenu.SCREENS.NEWGAME;
+			TitleMenu.inst.current = 3;
 		}
 		else if(loadGameButton.ClickOff())
 		{
-			TitleMenu.inst.current = TitleMenu.SCREENS.LOADGAME;
+			TitleMenu.inst.current = 4;
 		}
 		if(devButton.ClickOff())
 		{
-			TitleMenu.inst.current = TitleMenu.SCREENS.CHALLENGE;
+			TitleMenu.inst.current = 6;
 		}
 	}
 }

@@ -29,12 +29,12 @@ public class TitleMenu_Music : MonoBehaviour
 			// Rises 0.01 per second, so reaching 0.28 from 0.02 takes about 26 seconds unless the
 			// screen changes first.
 			aud.volume += Time.deltaTime * 0.01f;
-			if(TitleMenu.inst.current != TitleMenu.SCREENS.TITLE)
+			if(TitleMenu.inst.current != 0)
 				break;
 		}
 
 		//when we leave the current screen, fade out
-		while(TitleMenu.inst.current == TitleMenu.SCREENS.TITLE)
+		while(TitleMenu.inst.current == 0)
 		{
 			// Snaps to 0.25 once the fade-in ends or is cut short.
 			aud.volume = 0.25f;

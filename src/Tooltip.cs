@@ -209,7 +209,7 @@ public class Tooltip : MonoBehaviour {
 			textTex.timeBetweenSayMS=g.GetComponent<CharacterVoice>().timeBetweenSayMS;
 		}
 	}
-	public static void Set(string title, string text, bool canClickOut){
+	public static void Set(string title, string text, bool canClickOut = true){
 		Clear ();
 		tips.Add (new Tip (title, text));
 		clickOut = canClickOut;
@@ -219,14 +219,14 @@ public class Tooltip : MonoBehaviour {
 	public static bool Active(){
 		return tips != null && tips.Count > 0;
 	}
-	public static void Set(List<Tip> ntips, bool canClickOut){
+	public static void Set(List<Tip> ntips, bool canClickOut = true){
 		Clear ();
 		tips.AddRange (ntips);
 		clickOut = canClickOut;
 		menuTip = false;
 		inst.textTex.SetTimePerChar (inst.baseSpeed);
 	}
-	public static void MenuTipSet(List<Tip> ntips, bool canClickOut){
+	public static void MenuTipSet(List<Tip> ntips, bool canClickOut = true){
 		Set (ntips, canClickOut);
 		// Calls Set first because Set resets menuTip to false.
 		inst.textTex.SetTimePerChar (inst.baseSpeed);

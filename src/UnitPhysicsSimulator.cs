@@ -1,7 +1,7 @@
 using UnityEngine;
 /// <summary>
 /// Puts this collider on the walking layer while its unit still moves and on the idle layer
-/// otherwise, and always on the idle layer in the KO state.
+/// otherwise, and always on the idle layer once the battle is over (state 2).
 /// </summary>
 public class UnitPhysicsSimulator : MonoBehaviour
 {
@@ -20,7 +20,7 @@ public class UnitPhysicsSimulator : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (manager.GetCurrentState() != state.KO)
+        if (manager.GetCurrentState() != 2)
         {
             if (parent.StillMoving())
             {

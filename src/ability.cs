@@ -45,6 +45,9 @@ using System.Xml.Serialization;
 
 public class ability{
 
+    // Power slots the joystick directions aim: X and Y give left and up, with RT held right and down.
+    public const int LEFT = 0, UP = 1, RIGHT = 2, DOWN = 3;
+
     public string name;
 
     /// <summary>
@@ -824,7 +827,7 @@ public class ability{
         return l;
     }
 
-    public unit UnitCastAlone(Vector2 a, Vector2 b, float radius, bool blockedByObstacles, bool blockedByObstFireable)
+    public unit UnitCastAlone(Vector2 a, Vector2 b, float radius, bool blockedByObstacles = true, bool blockedByObstFireable = true)
     {
         List<unit> l = UnitCast(a, b, radius, blockedByObstacles, blockedByObstFireable);
         if (l.Count > 0)

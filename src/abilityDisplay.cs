@@ -80,7 +80,7 @@ public class abilityDisplay : MonoBehaviour
 		for (int num = 0; num < weaponIcons.Length; num++)
 		{
 			Sprite sprite = null;
-			if (num == 0 && be is battleWeapon && ((battleWeapon)be).wepType != wep.NONE)
+			if (num == 0 && be is battleWeapon && ((battleWeapon)be).wepType != weaponType.none)
 			{
 				string text = ((battleWeapon)be).wepType.ToString();
 				sprite = Resources.Load<Sprite>("abilityArt/weapons/wep_" + text.ToLower());
@@ -162,7 +162,7 @@ public class abilityDisplay : MonoBehaviour
 			// e.g. weapons [NONE, Sword] with 2 slots shows Sword once, then nothing.
 			if (a.weapons.Count > i)
 			{
-				while (num < a.weapons.Count && a.weapons[num] == wep.NONE)
+				while (num < a.weapons.Count && a.weapons[num] == weaponType.none)
 				{
 					num++;
 				}

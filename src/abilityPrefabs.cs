@@ -167,7 +167,7 @@ public class abilityPrefabs : MonoBehaviour
 		return stuckArrowSprite[tools.AngleToInt(angle, 16)];
 	}
 
-	public Sprite GetBow(float angle, bool launched)
+	public Sprite GetBow(float angle, bool launched = false)
 	{
 		if (launched)
 		{

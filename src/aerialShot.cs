@@ -86,10 +86,10 @@ public class aerialShot : ability {
       }
       // The first click sets pressing, and the check below then sees it in the same frame, so one
       // click is enough to confirm.
-      if (mouseClick && !uiCam.overlapGUI) {
+      if (unit.mouseClick && !uiCam.overlapGUI) {
         pressing = true;
       }
-      if (mouseClick && !uiCam.overlapGUI && pressing) {
+      if (unit.mouseClick && !uiCam.overlapGUI && pressing) {
         direction = (mousePos-parent.truePos).normalized;
         
         if (reticle != null) {
@@ -102,7 +102,7 @@ public class aerialShot : ability {
         soundPlayer.PlayFromResources("confirm",1,1);
         pressing = false;
       }
-      else if (mouseClick) {
+      else if (unit.mouseClick) {
         pressing = false;
       }
     }
@@ -126,7 +126,7 @@ public class aerialShot : ability {
     // After each volley timer is set to shotTime, so shots land every shotTime seconds. Once
     // numLeft hits zero the same timer runs out once more before the ability ends.
     if (numLeft>0) {
-      timer -= fdt();
+      timer -= unit.fdt();
       if (timer<0) {
         Fire();
         alreadyFired = true;
@@ -134,7 +134,7 @@ public class aerialShot : ability {
       }
     }
     else {
-      timer -= fdt();
+      timer -= unit.fdt();
       if (timer<0) {
         sr.sprite = null;
         parent.FinishActAbility(false);

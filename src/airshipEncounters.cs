@@ -152,7 +152,7 @@ public class airshipEncounters : updateMe
                 yield return false;
             }
             // The ship takes at most one step per turn, waiting out the move-choosing state.
-            while (manager.GetCurrentState() == manager.state.choosingMoves)
+            while (manager.GetCurrentState() == 0)
             {
                 yield return false;
             }

@@ -37,7 +37,7 @@ public class airshipMover : updateMe
 
     public override void DoFixedUpdate()
     {
-        if (manager.GetCurrentState() == manager.state.precombat)
+        if (manager.GetCurrentState() == 3)
         {
             return;
         }

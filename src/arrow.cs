@@ -125,7 +125,7 @@ public class arrow : updateMe
             Destroy(gameObject);
             return;
         }
-        if (manager.inst.currentState==manager.battleState.choose
+        if (manager.inst.currentState==0
             &&!continueDuringPlanning)
         {
             Destroy(gameObject);

@@ -89,10 +89,10 @@ public class arrowRain : ability {
         reticle.GetComponent<abilityReticle>().parentDisp = origin;
       }
       // One click sets and confirms in the same frame; a click over the GUI clears pressing.
-      if (mouseClick && !uiCam.overlapGUI) {
+      if (unit.mouseClick && !uiCam.overlapGUI) {
         pressing = true;
       }
-      if (mouseClick && !uiCam.overlapGUI && pressing) {
+      if (unit.mouseClick && !uiCam.overlapGUI && pressing) {
         direction = (mousePos-parent.truePos).normalized;
         
         if (reticle != null) {
@@ -105,7 +105,7 @@ public class arrowRain : ability {
         soundPlayer.PlayFromResources("confirm",1,1);
         pressing = false;
       }
-      else if (mouseClick) {
+      else if (unit.mouseClick) {
         pressing = false;
       }
     }
@@ -129,7 +129,7 @@ public class arrowRain : ability {
     // numLeft drops by five per tick and is only tested before the tick, so it stays a multiple of
     // five only if fullNum is.
     if (numLeft>0) {
-      timer -= fdt();
+      timer -= unit.fdt();
       if (timer<0) {
         Fire();
         Fire();
@@ -141,7 +141,7 @@ public class arrowRain : ability {
       }
     }
     else {
-      timer -= fdt();
+      timer -= unit.fdt();
       if (timer<0) {
         sr.sprite = null;
         parent.FinishActAbility(false);

@@ -142,7 +142,7 @@ public class assassinate : ability
         // Fixed capacity; more than 100 distinct hits in one dash would overflow the array.
         enemiesHit = new unit[100];
         numHit = 0;
-        GameObject smoke = (GameObject)Instantiate(Resources.Load("sneakSmoke"));
+        GameObject smoke = (GameObject)Object.Instantiate(Resources.Load("sneakSmoke"));
         smoke.transform.position = parent.drawer.drawBody.position + new Vector3(0, 4, 0);
         soundPlayer.PlayFromResources("sounds/sneak", 1f, 1f);
 
@@ -267,7 +267,7 @@ public class assassinate : ability
         smokeTimer -= unit.fdt();
         if(smokeTimer < 0)
         {
-            GameObject kickS = Instantiate(abilityPrefabs.inst.kickSmoke);
+            GameObject kickS = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
             kickS.transform.position = tools.RoundVector(((Vector2)parent.truePos) + Random.insideUnitCircle*5f, parent.truePos.y* 0.01f);
             smokeTimer = 0.05f; 
         }
@@ -336,7 +336,7 @@ public class assassinate : ability
                        unit.DamageReturn dm  =  t.Damage(damage, parent, new Vector2());
                        enemiesHit[numHit] = t;
                        numHit++;
-                       if(dm == unit.DamageReturn.hit)
+                       if(dm == unit.DamageReturn.damaged)
                        {
                         abilityPrefabs.SpawnHitEffect(1, t);
                        }

@@ -32,7 +32,7 @@ public class battleBomb : MonoBehaviour
         // The b flag makes the launch happen only once.
         if (!b)
         {
-            if (manager.GetCurrentState()==manager.battleState.choose)
+            if (manager.GetCurrentState()==0)
             {
                 b = true;
                 shell.initialVelocity = velocity;

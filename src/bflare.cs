@@ -148,7 +148,7 @@ public class bflare : ability
        // Forward speed chosen so the vial reaches the target in exactly that flight time.
        float vialVelocityForward = Vector2.Distance(targetPos, parent.truePos) / jumpDuration;
 
-        vial = (Instantiate(Resources.Load("bflareObj"), parent.truePos, Quaternion.identity) as GameObject).GetComponent<SpriteRenderer>();
+        vial = (Object.Instantiate(Resources.Load("bflareObj"), parent.truePos, Quaternion.identity) as GameObject).GetComponent<SpriteRenderer>();
 
         vialVelocity = (targetPos - parent.truePos).normalized * vialVelocityForward;
         vialYVelocity = jumpVelocity;
@@ -169,11 +169,11 @@ public class bflare : ability
         vial.transform.position = tools.RoundVector(vialPos + new Vector2(0, vialY), 0.01f * vialPos.y);
         if(vialY <= 1)
         {
-            GameObject flare = (GameObject)(Instantiate(Resources.Load("flare")));
+            GameObject flare = (GameObject)(Object.Instantiate(Resources.Load("flare")));
             soundPlayer.PlayFromResources("felinaWoosh", 1f, 1f);
 
             flare.transform.position = vialPos;
-            Destroy(vial);
+            Object.Destroy(vial);
             parent.FinishActAbility(false);
 
         }

@@ -27,7 +27,7 @@ public class burning : statusCondition
             {
                 self.DirectBlipsTo(self.LastQueuePoint().position + Random.insideUnitCircle.normalized * 20, true);
             }
-            burningParticles = Instantiate(Resources.Load("manBurning")) as GameObject;
+            burningParticles = Object.Instantiate(Resources.Load("manBurning")) as GameObject;
             burningParticles.transform.parent = self.drawer.drawBody;
             burningParticles.transform.localPosition = Vector3.zero;
         }

@@ -84,10 +84,10 @@ public class burningShot : ability {
       }
       // The first click both sets pressing and confirms in the same frame; a click over the GUI
       // cancels it.
-      if (mouseClick && !uiCam.overlapGUI) {
+      if (unit.mouseClick && !uiCam.overlapGUI) {
         pressing = true;
       }
-      if (mouseClick && !uiCam.overlapGUI && pressing) {
+      if (unit.mouseClick && !uiCam.overlapGUI && pressing) {
         direction = (mousePos-parent.truePos).normalized;
         
         if (reticle != null) {
@@ -100,7 +100,7 @@ public class burningShot : ability {
         soundPlayer.PlayFromResources("confirm",1,1);
         pressing = false;
       }
-      else if (mouseClick) {
+      else if (unit.mouseClick) {
         pressing = false;
       }
     }
@@ -125,7 +125,7 @@ public class burningShot : ability {
     mob.mobActing = true;
     // With fullNum 1 this fires once, then waits shotTime before finishing.
     if (numLeft>0) {
-      timer -= fdt();
+      timer -= unit.fdt();
       if (timer<0) {
         Fire();
         alreadyFired = true;
@@ -133,7 +133,7 @@ public class burningShot : ability {
       }
     }
     else {
-      timer -= fdt();
+      timer -= unit.fdt();
       if (timer<0) {
         sr.sprite = null;
         parent.FinishActAbility(false);

@@ -470,7 +470,7 @@ public class camScript : camSnapper {
     }
 
     float currentRumbleMag = 0;
-    public void StartRumble(float maxMagnitude, float duration, float frequency)
+    public void StartRumble(float maxMagnitude, float duration, float frequency = 30)
     {
         
         // A weaker shake cannot interrupt a stronger one. currentRumbleMag can go below zero as

@@ -108,7 +108,7 @@ public class chainblade : ability {
 
 	public void SlashEffect(unit victim, Vector2 direction)
 	{
-		GameObject hitEffect = Instantiate(abilityPrefabs.inst.midBurst);
+		GameObject hitEffect = Object.Instantiate(abilityPrefabs.inst.midBurst);
 		Vector2 effectOrigin = new Vector2(0f,7f);
 		if(victim.transform.Find("drawBody") != null)
 		{
@@ -132,7 +132,7 @@ public class chainblade : ability {
 
 		for(int n = 0; n < total; n++)
 		{
-			GameObject effect = Instantiate(abilityPrefabs.inst.parryEx);
+			GameObject effect = Object.Instantiate(abilityPrefabs.inst.parryEx);
 			Vector2 origin = new Vector2(0f,7f);
 			if(victim.transform.Find("drawBody") != null)
 			{
@@ -316,7 +316,7 @@ public class chainblade : ability {
 			smokeTimer -= unit.fdt();
 			if(smokeTimer < 0f)
 			{
-				GameObject smokey = Instantiate(abilityPrefabs.inst.kickSmoke);
+				GameObject smokey = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
 
 				smokey.transform.position = tools.RoundVector((UnityEngine.Random.insideUnitCircle * 5f) + parent.truePos,parent.truePos.y*0.01f);
 

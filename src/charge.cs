@@ -318,7 +318,7 @@ public class charge : ability {
 			smokeTimer -= unit.fdt();
 			if(smokeTimer < 0f)
 			{
-				GameObject smokey = Instantiate(abilityPrefabs.inst.kickSmoke);
+				GameObject smokey = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
 
 				smokey.transform.position = tools.RoundVector((UnityEngine.Random.insideUnitCircle * 5f) + parent.truePos,parent.truePos.y*0.01f);
 				

@@ -195,7 +195,7 @@ public class cleave : ability {
 
 		smokeTimer -= unit.fdt();
 		if (smokeTimer < 0){
-			GameObject spawned = (GameObject)Instantiate(abilityPrefabs.inst.kickSmoke);
+			GameObject spawned = (GameObject)Object.Instantiate(abilityPrefabs.inst.kickSmoke);
 			spawned.transform.position = tools.RoundVector(Random.insideUnitCircle * 5 + parent.truePos, parent.truePos.y * 0.01f);
 			smokeTimer = 0.05f;
 		}
@@ -256,7 +256,7 @@ public class cleave : ability {
 						hit.FinishActAbility(false);
 					}
 					var result = hit.Damage(damage, parent, velocity, true);
-					if (result == unit.DamageReturn.hit){
+					if (result == unit.DamageReturn.damaged){
 						abilityPrefabs.SpawnHitEffect(1, hit);
 					}
 					if (result != unit.DamageReturn.dodged){

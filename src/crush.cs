@@ -109,12 +109,12 @@ public class crush : ability {
         parent.AddKnockBackVelocity((targetPos - parent.truePos).normalized * horzVel);
 		parent.AddKnockUpVelocity(jumpVelocity);
 
-		aerialParticles = Instantiate(Resources.Load("crushAerialParticles")) as GameObject;
+		aerialParticles = Object.Instantiate(Resources.Load("crushAerialParticles")) as GameObject;
 		aerialParticles.transform.parent = parent.drawer.drawBody;
 		aerialParticles.transform.localPosition = Vector3.zero;
 
 		for (int i=0; i<numSmoke/2; i++){
-			GameObject smoke = Instantiate(abilityPrefabs.inst.kickSmoke);
+			GameObject smoke = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
 			smoke.transform.position = parent.truePos + Random.insideUnitCircle * radius * 0.3f;
 			float height = Random.Range(0f,12f);
 			smoke.transform.position = smoke.transform.position + new Vector3(0,height,0.01f * smoke.transform.position.y);
@@ -149,7 +149,7 @@ public class crush : ability {
 				}
 			}
 
-			GameObject obj = Instantiate(Resources.Load("cannonSplode"), parent.truePos, Quaternion.identity) as GameObject;
+			GameObject obj = Object.Instantiate(Resources.Load("cannonSplode"), parent.truePos, Quaternion.identity) as GameObject;
 			camScript.inst.StartRumble(5, 0.7f, 30);
 			soundPlayer.PlaySound(18);
 			soundPlayer.PlayFromResources("sounds/cannonhit", 1, 1);

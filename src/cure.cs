@@ -133,7 +133,7 @@ public class cure : ability {
         float jumpTime = jumpVelocity * 2 / gravity;
         float horzVel = Vector2.Distance(targetPos, parent.truePos) / jumpTime;
 
-		vial = (Instantiate(Resources.Load("vialObj")) as GameObject).GetComponent<SpriteRenderer>();
+		vial = (Object.Instantiate(Resources.Load("vialObj")) as GameObject).GetComponent<SpriteRenderer>();
 		vialShadow = vial.transform.Find("vialShadow").GetComponent<SpriteRenderer>();
 
 		vialVelocity = (targetPos - parent.truePos).normalized * horzVel;
@@ -155,7 +155,7 @@ public class cure : ability {
 		vialShadow.transform.position = tools.RoundVector(vialPos, 0.01f * vialPos.y);
 
 		if (vialY <= 1){
-			GameObject obj = Instantiate(Resources.Load("healSplode")) as GameObject;
+			GameObject obj = Object.Instantiate(Resources.Load("healSplode")) as GameObject;
 			obj.transform.position = vialPos;
 
 			soundPlayer.PlaySound(18);

@@ -96,7 +96,7 @@ public class currentGame : MonoBehaviour {
         UnityEngine.Random.InitState(seed);
 
         man[] followers = new man[5]; // 5 men each time
-        int[] all = { (int)fjob.Grunt, (int)fjob.Archer, (int)fjob.Cleric, (int)fjob.Sorceress, (int)fjob.Thief };
+        int[] all = { (int)fjob.Soldier, (int)fjob.Archer, (int)fjob.Medic, (int)fjob.Swordsman, (int)fjob.Thief };
         System.Collections.ArrayList un = new System.Collections.ArrayList(all);
         un.Remove((int)heroJob); // make sure they're not of the same job as the hero
 

@@ -244,7 +244,7 @@ public class cyclone : ability
             // clears it.
             if (!b)
             {
-                spinAnim = (Instantiate(Resources.Load("yellowTornado")) as GameObject).GetComponent<SpriteRenderer>();
+                spinAnim = (Object.Instantiate(Resources.Load("yellowTornado")) as GameObject).GetComponent<SpriteRenderer>();
                 spinAnim.transform.parent = parent.transform;
                 spinAnim.transform.localPosition = new Vector3(0, 7, -1);
 
@@ -279,7 +279,7 @@ public class cyclone : ability
             smokeTimer -= unit.fdt();
             if (smokeTimer < 0)
             {
-                GameObject go = Instantiate(abilityPrefabs.inst.kickSmoke);
+                GameObject go = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
                 go.transform.position = tools.RoundVector(Random.insideUnitCircle * 5 + parent.truePos, parent.truePos.y * .01f);
                 smokeTimer = .05f;
             }
@@ -459,9 +459,9 @@ public class cyclone : ability
         if (drawBodyHeight < drawBodyBaseHeight)
         {
             GameObject go;
-            go = Instantiate(abilityPrefabs.inst.kickSmoke);
+            go = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
             go.transform.position = tools.RoundVector(Random.insideUnitCircle * 7 + parent.truePos, parent.truePos.y * .01f);
-            go = Instantiate(abilityPrefabs.inst.kickSmoke);
+            go = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
             go.transform.position = tools.RoundVector(Random.insideUnitCircle * 7 + parent.truePos, parent.truePos.y * .01f);
             drawBodyHeight = drawBodyBaseHeight;
             Finish(); 

@@ -18,7 +18,7 @@ public class damageCircle : updateMe {
 		if(aud != null) {
 			aud.volume = a * 0.65f;
         }
-		brightGradient.SetAlpha(a * 0.35f);
+		tools.SetAlpha(brightGradient, a * 0.35f);
 		if(disabled) {
 			a = tools.MoveFloatTowards(a, 0f, Time.deltaTime * 4f);
 			bool b = false;

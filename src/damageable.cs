@@ -7,7 +7,7 @@ public class damageable : MonoBehaviour {
 	public virtual void Hit(int dmg) {
 
 	}
-	public virtual void CannonHit(smallCannon sc) {
+	public virtual void CannonHit(smallCannon sc = null) {
 
 	}
 }

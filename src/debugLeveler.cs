@@ -99,7 +99,7 @@ public class debugLeveler : MonoBehaviour
 					man2.SetStats(party[i].level, party[i].experience, party[i].vitality, party[i].strength, party[i].defense, party[i].speed, party[i].range);
 					man2.LevelUp();
 					soundPlayer.PlaySound(26);
-					fgm.inst.currentSave.saveCaravan.IncorporateAllyStats(man2, null);
+					fgm.inst.currentSave.saveCaravan.IncorporateAllyStats(man2);
 					this.Refresh();
 				}
 			}

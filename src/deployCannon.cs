@@ -24,7 +24,7 @@ public class deployCannon : ability
         // the body when one exists.
         if (sr == null)
         {
-            sr = Instantiate(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
+            sr = Object.Instantiate(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
             sr.transform.position = parent.transform.position + new Vector3(0, 8, 0);
         }
         if (parent.drawer.drawBody != null)

@@ -198,7 +198,7 @@ public class dialogueScreen : MonoBehaviour {
 		return true;
     }
 
-	public void StartDialogue(bool isLeft, string dialogue, bool silent, string overrideName = "") {
+	public void StartDialogue(bool isLeft, string dialogue, bool silent = false, string overrideName = "") {
 		if(SilentString(dialogue)) {
 			silent = true;
 		}
@@ -220,14 +220,14 @@ public class dialogueScreen : MonoBehaviour {
 			left = true;
 			string c = leftSpeaker.Name();
 			fc = leftSpeaker.Character();
-			name.GetComponent<readOut>().SetText(c, instant: false);
+			name.GetComponent<readOut>().SetText(c);
 		} else {
 			currentPointerPos = 1;
 			currentSpeaker = speakerType.Right;
 			fc = rightSpeaker.Character();
 			left = false;
 			string c = rightSpeaker.Name();
-			name.GetComponent<readOut>().SetText(c, instant: false);
+			name.GetComponent<readOut>().SetText(c);
 		}
 		// The misc_dancer effect is on only for Spirit.
 		if(currentText.GetComponent<misc_dancer>() != null) {
@@ -269,7 +269,7 @@ public class dialogueScreen : MonoBehaviour {
 		name.text = string.Empty;
 		name.GetComponent<readOut>().SetInstantText(string.Empty);
 		currentText.text = string.Empty;
-		currentText.GetComponent<readOut>().SetText(string.Empty, instant: false);
+		currentText.GetComponent<readOut>().SetText(string.Empty);
 
 		currentPointerPos = -1;
 	}

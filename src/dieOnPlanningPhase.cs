@@ -11,7 +11,7 @@ public class dieOnPlanningPhase : MonoBehaviour
     void Update()
     {
         // Effect objects are removed when the battle returns to planning.
-        if(manager.GetCurrentState() == (int)manager.battleState.Planning)
+        if(manager.GetCurrentState() == 0)
         {
             Destroy(gameObject);
         }

@@ -147,7 +147,7 @@ public class direfoot : ability
 			if(smokeTimer < 0)
 			{
 				smokeTimer += UnityEngine.Random.Range(0.08f, 0.13f);
-				Instantiate(abilityPrefabs.inst.kickSmoke, tools.RoundVector(parent.truePos, parent.transform.position.z + 0.5f), abilityPrefabs.inst.kickSmoke.transform.rotation);
+				Object.Instantiate(abilityPrefabs.inst.kickSmoke, tools.RoundVector(parent.truePos, parent.transform.position.z + 0.5f), abilityPrefabs.inst.kickSmoke.transform.rotation);
 			}
 		}
 	}

@@ -11,7 +11,7 @@ public class elevationAdjuster : updateMe
     /// </summary>
     private void LateUpdate()
     {
-        if(manager.GetCurrentState() == (int)manager.battleState.Planning)
+        if(manager.GetCurrentState() == 0)
         {
             DoFixedUpdate();
         }
@@ -24,11 +24,11 @@ public class elevationAdjuster : updateMe
             unit u = manager.allUnits[i];
             if(u.elevation != elevation)
             {
-                // Planning tests the drag point, while MakeMove tests the true position; other
+                // Planning tests the drag point, while acting tests the true position; other
                 // states change nothing.
-                if((manager.GetCurrentState() == (int)manager.battleState.MakeMove 
+                if((manager.GetCurrentState() == 1 
                     && GetComponent<Collider2D>().OverlapPoint(u.truePos))
-                    || (manager.GetCurrentState() == (int)manager.battleState.Planning
+                    || (manager.GetCurrentState() == 0
                     && GetComponent<Collider2D>().OverlapPoint(u.GetCurrentDragPoint())))
                 {
                     u.elevation = elevation;

@@ -24,14 +24,14 @@ public class elevationDropper : updateMe {
 			if(wat.elevation > elevation)
 			{
 				bool t = false;
-				if(manager.GetCurrentState() == (int)gamePhase.action)
+				if(manager.GetCurrentState() == 1)
 				{
 					// In action the live position is tested; in planning the point being dragged
 					// is tested instead.
 					if(GetComponent<Collider2D>().OverlapPoint(wat.truePos))
 						t = true;
 				}
-				else if(manager.GetCurrentState() == (int)gamePhase.planning && GetComponent<Collider2D>().OverlapPoint(wat.GetCurrentDragPoint())){
+				else if(manager.GetCurrentState() == 0 && GetComponent<Collider2D>().OverlapPoint(wat.GetCurrentDragPoint())){
 						t = true;
 				}
 				if(t)
@@ -41,7 +41,7 @@ public class elevationDropper : updateMe {
 					// {8,12,16}, dropping from 3 to 1 moves 12+16 = 28 units down.
 					for(int c = elevation; c < wat.elevation;c ++)
 						heights += elevationManager.inst.heights[c];
-					if(manager.GetCurrentState() == (int)gamePhase.planning)
+					if(manager.GetCurrentState() == 0)
 					{
 						// Queues the current drag point before shifting the drag offset up, so the
 						// queued path keeps the pre-drop point.
@@ -50,7 +50,7 @@ public class elevationDropper : updateMe {
 					}
 					soundPlayer.PlaySound(19);
 					wat.elevation = elevation;
-					if(manager.GetCurrentState() == (int)gamePhase.action)
+					if(manager.GetCurrentState() == 1)
 					{
 						// Keeps the unit's current per-step velocity as knockback so it keeps
 						// moving horizontally while falling.

@@ -148,7 +148,7 @@ public class ember : ability
 		float jumpDuration = jumpVelocity * 2 / gravity;
 		float distance = Vector2.Distance(targetPos, parent.truePos);
 		float forwardSpeed = distance / jumpDuration;
-		vial = ((GameObject)Instantiate(Resources.Load("vialObj"))).GetComponent<SpriteRenderer>();
+		vial = ((GameObject)Object.Instantiate(Resources.Load("vialObj"))).GetComponent<SpriteRenderer>();
 		vialShadow = vial.transform.Find("vialShadow").GetComponent<SpriteRenderer>();
 		vialVelocity = (targetPos - parent.truePos).normalized * forwardSpeed;
 		vialYVelocity = jumpVelocity;

@@ -113,7 +113,7 @@ public class enemySpawner : MonoBehaviour {
 		if(seed == 0)
 			seed = System.DateTime.Now.Millisecond + 1000*gameObject.GetInstanceID();
 		UnityEngine.Random.InitState(seed);
-		if(job == fjob.None && !mob)
+		if(job == fjob.NONE && !mob)
 			job = possibleRandomJobs[UnityEngine.Random.Range(0,possibleRandomJobs.Length)];
 		else if(mob)
 			job = fjob.Knight;

@@ -22,7 +22,7 @@ public class exit_victory : MonoBehaviour {
 		if(manager.GetCurrentState() != prevPhase)
 		{
 			prevPhase = manager.GetCurrentState();
-			if(prevPhase == (int)gamePhase.planning)
+			if(prevPhase == 0)
 			{
 				bool w = true;
 				for(int a = 0; a < manager.allUnits.Length; a ++)

@@ -16,7 +16,7 @@ public class fadeDuringTurns : MonoBehaviour {
 	void Update () {
 		// Alpha falls by dAdT per unit of game time; a negative dAdT makes the sprite appear
 		// instead, clamped to 0..1.
-		if (!onlyOnActingPhase || manager.GetCurrentState() == manager.manState.unitActing) {
+		if (!onlyOnActingPhase || manager.GetCurrentState() == 1) {
 			a -= dAdT * unit.dt();
 			if (a < 0) { a = 0; }
 			if (a > 1) { a = 1; }

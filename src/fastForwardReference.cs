@@ -15,7 +15,7 @@ public class fastForwardReference : MonoBehaviour {
 	void Update () {
 		// Text fades in over a tenth of a second while a unit is acting and out the same way
 		// otherwise.
-		if (manager.GetCurrentState() == manager.manState.unitActing) {
+		if (manager.GetCurrentState() == 1) {
 			a += Time.deltaTime * 10;
 			if (a > 1) { a = 1; }
 		}else {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Adds no behaviour of its own to mobBehaviour.
+/// Adds no behaviour of its own to unitBehavior.
 /// </summary>
-public class felina : mobBehaviour {
+public class felina : unitBehavior {
 	
 }

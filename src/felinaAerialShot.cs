@@ -292,7 +292,7 @@ public class felinaAerialShot : ability {
         spotsSoFar[numLaunched] = spot;
         numLaunched++;
 
-        GameObject tmpObj = Instantiate(Resources.Load("battleBomb32")) as GameObject;
+        GameObject tmpObj = Object.Instantiate(Resources.Load("battleBomb32")) as GameObject;
 
 
         battleBomb bb = tmpObj.GetComponent<battleBomb>();
@@ -303,7 +303,7 @@ public class felinaAerialShot : ability {
         ttt = ttt + 5f / (numLeft + numLaunched);
         bb.transform.position = spot;
 
-        GameObject tempShot = Instantiate(Resources.Load("felinaShootUp")) as GameObject;
+        GameObject tempShot = Object.Instantiate(Resources.Load("felinaShootUp")) as GameObject;
 
         arrowBouncer aB = tempShot.GetComponent<arrowBouncer>();
         aB.transform.position = parent.truePos;

@@ -218,7 +218,7 @@ public class felinaBounceShot : ability {
 			timer += fullTimer;
 				numLeft--;
 		sr.sprite = abilityPrefabs.inst.GetBow (tools.TrueAngle (direction), true);
-		GameObject arrow = Instantiate (Resources.Load ("arrowBouncer")) as GameObject;
+		GameObject arrow = Object.Instantiate (Resources.Load ("arrowBouncer")) as GameObject;
 		arrowBouncer ar = arrow.GetComponent<arrowBouncer> ();
 		ar.transform.position = parent.truePos;
 		ar.truePos = parent.truePos;

@@ -220,7 +220,7 @@ public class felinaDashShot : ability {
 			timer += fullTimer;
 				numLeft--;
 		sr.sprite = abilityPrefabs.inst.GetBow (tools.TrueAngle (direction), true);
-        GameObject arrowObj = Instantiate(Resources.Load("felinaDashArrow")) as GameObject;
+        GameObject arrowObj = Object.Instantiate(Resources.Load("felinaDashArrow")) as GameObject;
 		// Direction is normalized in every branch, so the arrow moves at exactly arrowVelocity.
 		arrowObj.GetComponent<arrow> ().velocity = direction * arrowVelocity;
 		arrowObj.GetComponent<arrow> ().truePos = parent.truePos + origin;

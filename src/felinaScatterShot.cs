@@ -12,7 +12,7 @@ public class felinaScatterShot : ability
 		this.alreadyFired = false;
 		if (this.sr == null)
 		{
-			this.sr = this.spriteRef.GetSpriteObject("spriteObject").GetComponent<SpriteRenderer>();
+			this.sr = spriteRef.GetSpriteObject("spriteObject").GetComponent<SpriteRenderer>();
 			this.sr.transform.position = this.parent.transform.position + new Vector3(0f, 8f, 0f);
 		}
 		if (this.parent.drawer.drawBody != null)
@@ -72,13 +72,13 @@ public class felinaScatterShot : ability
 				this.reticle.GetComponent<abilityReticle>().parent = this.parent;
 				this.reticle.GetComponent<abilityReticle>().parentDisp = this.origin;
 			}
-			if (this.unit.mouseClick && !this.uiCam.overlapGUI)
+			if (unit.mouseClick && !uiCam.overlapGUI)
 			{
 				this.pressing = true;
 			}
 			// Firing needs a click with pressing already set; the block above sets pressing on the
 			// same click, so one click off the GUI is enough to fire.
-			if (this.unit.mouseClick && !this.uiCam.overlapGUI && this.pressing)
+			if (unit.mouseClick && !uiCam.overlapGUI && this.pressing)
 			{
 				this.direction = (a - this.parent.truePos).normalized;
 				if (this.reticle != null)
@@ -92,7 +92,7 @@ public class felinaScatterShot : ability
 				soundPlayer.PlayFromResources("confirm", 1f, 1f);
 				this.pressing = false;
 			}
-			else if (this.unit.mouseClick)
+			else if (unit.mouseClick)
 			{
 				this.pressing = false;
 			}

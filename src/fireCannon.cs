@@ -197,7 +197,7 @@ public class fireCannon : ability
 
         if (cannonball != null)
         {
-            Destroy(cannonball);
+            Object.Destroy(cannonball);
         }
         // The fuse count, from 0 to 5, becomes the delay in seconds before the shot.
         timer = fuse;
@@ -257,7 +257,7 @@ public class fireCannon : ability
                                     hit.collider.transform.parent.GetComponent<damageable>().CannonHit();
                                 }
 
-                                GameObject go = Instantiate(Resources.Load<GameObject>("cannonSplode"), hits[i].point, Quaternion.identity) as GameObject;
+                                GameObject go = Object.Instantiate(Resources.Load<GameObject>("cannonSplode"), hits[i].point, Quaternion.identity) as GameObject;
                                 soundPlayer.PlayFromResources("sounds/cannonhit", 1, 1);
                                 go.transform.localScale = Vector2.one * 2;
                                 go.transform.position = hits[i].point;
@@ -306,12 +306,12 @@ public class fireCannon : ability
         camScript.inst.StartRumble(1, .1f, 30);
         soundPlayer.PlayFromResources("sounds/cannonshot", 1, 1);
         alreadyFired = true;
-        cannonball = Instantiate(Resources.Load<GameObject>("cannoneer_shot_particles"), parent.transform.position, Quaternion.identity) as GameObject;
+        cannonball = Object.Instantiate(Resources.Load<GameObject>("cannoneer_shot_particles"), parent.transform.position, Quaternion.identity) as GameObject;
         // The ball starts one frame's travel ahead of the unit, about 22 units at 60 frames per
         // second.
         ctruepos = parent.transform.position + (Vector3)direction * unit.fdt() * shotVelocity;
         cannonball.transform.position = tools.RoundVector(ctruepos, .01f * ctruepos.y);
-        GameObject go = Instantiate(Resources.Load<GameObject>("valkyrieSplode"), tools.RoundVector((Vector2)parent.transform.position + direction.normalized * 18, .01f * ctruepos.y), Quaternion.identity) as GameObject;
+        GameObject go = Object.Instantiate(Resources.Load<GameObject>("valkyrieSplode"), tools.RoundVector((Vector2)parent.transform.position + direction.normalized * 18, .01f * ctruepos.y), Quaternion.identity) as GameObject;
         go.transform.localScale = Vector2.one * 1;
     }
 

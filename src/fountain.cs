@@ -132,7 +132,7 @@ public class fountain : ability
         // Horizontal speed is chosen so the vial covers the throw distance in exactly that flight
         // time, e.g. 100 units in 1s gives 100 per second.
         float velo = Vector2.Distance(targetPos, parent.truePos) / returnTime;
-        vial = ((GameObject)Instantiate(Resources.Load("vialObj"))).GetComponent<SpriteRenderer>();
+        vial = ((GameObject)Object.Instantiate(Resources.Load("vialObj"))).GetComponent<SpriteRenderer>();
         vialShadow = vial.transform.Find("vialShadow").GetComponent<SpriteRenderer>();
         vialVelocity = (targetPos - (Vector2)parent.truePos).normalized * velo;
         vialYVelocity = jumpVelocity;
@@ -156,7 +156,7 @@ public class fountain : ability
         // ground still spawns the fountain.
         if (vialY <= 1)
         {
-            GameObject fount = ((GameObject)Instantiate(Resources.Load("healFountain")));
+            GameObject fount = ((GameObject)Object.Instantiate(Resources.Load("healFountain")));
             fount.transform.position = vialPos;
             fount.GetComponent<healingFountain>().team = parent.team;
             soundPlayer.PlaySound(18);

@@ -32,7 +32,7 @@ public class groupMoveButton : MonoBehaviour {
 	void Update () {
 		// Reassigned each frame, so the last updating instance is the one Refresh uses.
 		inst = this;
-		if(manager.GetCurrentState() != manager.turnState.player_turn || disableGroupMove || fgm.cutscene || manager.HasWon() || manager.HasLost()){
+		if(manager.GetCurrentState() != 0 || disableGroupMove || fgm.cutscene || manager.HasWon() || manager.HasLost()){
 			visible = false;
 			groupMoverReticle.SetActive(false);
 			sr.sprite = reg;
@@ -83,7 +83,7 @@ public class groupMoveButton : MonoBehaviour {
 			}
 			
 			// Once a move begins, an open reticle is closed automatically.
-			if(manager.GetCurrentState() == manager.turnState.player_moving && groupMoverReticle.activeSelf){
+			if(manager.GetCurrentState() == 1 && groupMoverReticle.activeSelf){
 				soundPlayer.PlayFromResources("sounds/equipKey", 0.5f, 1);
 				Ref();
 			}

@@ -366,7 +366,7 @@ public class gruntAI : baseAI
             {
                 targ = Random.insideUnitCircle * roamOnCooldown;
             }
-            yield return StartCoroutine(self.PathfindBlipsTo(self.aggroTarget.GetHome() + targ , forceMelee: true));
+            yield return StartCoroutine(self.PathfindBlipsTo(self.aggroTarget.GetHome() + targ));
             
             // If movement budget remains and the path ended more than 64 from the target, it adds
             // a 128-long hop in a random direction.
@@ -374,7 +374,7 @@ public class gruntAI : baseAI
             {
                 if ((self.LastQueuePoint().position - self.aggroTarget.GetHome()).magnitude > 64)
                 { 
-                    yield return StartCoroutine(self.PathfindBlipsTo(self.LastQueuePoint().position + (Vector2)Random.insideUnitCircle.normalized * 128f, forceMelee: true)); 
+                    yield return StartCoroutine(self.PathfindBlipsTo(self.LastQueuePoint().position + (Vector2)Random.insideUnitCircle.normalized * 128f)); 
                 }
             }
 

@@ -82,7 +82,7 @@ public class hideout : ability
 
     public override void StartAbility()
     {
-        GameObject fount = ((GameObject)Instantiate(Resources.Load("flora/darkbrush")));
+        GameObject fount = ((GameObject)Object.Instantiate(Resources.Load("flora/darkbrush")));
         // The brush is placed 11 units below the unit's transform.
         fount.transform.position = parent.transform.position + new Vector3(0, -11);
         soundPlayer.PlaySound(19);

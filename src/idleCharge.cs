@@ -360,7 +360,7 @@ public class idleCharge : ability
                             continue;
                         }
                         unit.DamageReturn r = hit.Damage(damage, parent);
-                        if (r == unit.DamageReturn.normal)
+                        if (r == unit.DamageReturn.damaged)
                         {
                             abilityPrefabs.SpawnHitEffect(1, hit);
                         }

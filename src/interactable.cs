@@ -132,9 +132,9 @@ public class interactable : MonoBehaviour {
 		}
 		if (showMarker) {
 			float target = 0.75f;
-			// Marker fades to 0.25 when no unit is selected or the game is not in selection;
+			// Marker fades to 0.25 when no unit is selected or the game is not in planning;
 			// otherwise it goes to 0.75 regardless of distance.
-			if (player.inst.selected == null || manager.GetCurrentState () != manager.state.selection) {
+			if (player.inst.selected == null || manager.GetCurrentState () != 0) {
 				target = 0.25f;
 			} else if (Vector2.Distance (player.inst.selected.truePos, transform.position) < 200f) {
 				target = 0.75f;
@@ -179,16 +179,16 @@ public class interactable : MonoBehaviour {
 				DoUpdate ();
 			}
 		}
-		if (manager.GetCurrentState () == manager.state.selection) {
+		if (manager.GetCurrentState () == 0) {
 			interactedThisTurn = false;
-			// b makes the AI claim reset once per selection phase: set true on the first selection
-			// frame, cleared again during the enemy state.
+			// b makes the AI claim reset once per planning phase: set true on the first planning
+			// frame, cleared again during the acting state.
 			if (!b) {
 				claimedByAIThisTurn = false;
 				b = true;
 			}
 		}
-		if (manager.GetCurrentState () == manager.state.enemy) {
+		if (manager.GetCurrentState () == 1) {
 			b = false;
 		}
 		// Read on the next frame by the check above.

@@ -243,7 +243,7 @@ public class interceptor : ability {
 			smokeTimer -= unit.fdt ();
 
 			if (smokeTimer < 0f) {
-				GameObject smoke = Instantiate (abilityPrefabs.inst.kickSmoke) as GameObject;
+				GameObject smoke = Object.Instantiate (abilityPrefabs.inst.kickSmoke) as GameObject;
 				smoke.transform.position = tools.RoundVector ((Random.insideUnitCircle * 5f) + parent.truePos, parent.truePos.y * 0.01f);
 				smokeTimer = 0.05f;
 			}
@@ -288,7 +288,7 @@ public class interceptor : ability {
 		soundPlayer.PlaySound (19);
 		camScript.inst.doRumble (2f, 0.35f);
 		alreadyFired = true;
-		GameObject g = Instantiate (Resources.Load ("interceptorLance")) as GameObject;
+		GameObject g = Object.Instantiate (Resources.Load ("interceptorLance")) as GameObject;
 		g.GetComponent<arrow> ().velocity = newDirection.normalized * shotVelocity;
 		g.GetComponent<arrow> ().truePos = parent.truePos;
 		g.GetComponent<arrow> ().team = parent.team;
@@ -322,7 +322,7 @@ public class interceptor : ability {
 						continue;
 					}
 					unit.DamageReturn r = h.Damage (damage, parent, new Vector2 (), false);
-					if (r == unit.DamageReturn.hit) {
+					if (r == unit.DamageReturn.damaged) {
 						abilityPrefabs.SpawnHitEffect (1, h);
 					}
 					if (r != unit.DamageReturn.dodged) {
@@ -376,9 +376,9 @@ public class interceptor : ability {
 		drawBodyVelocity += drawBodyAcceleration * unit.fdt ();
 		drawBodyHeight += drawBodyVelocity * unit.fdt ();
 		if (drawBodyHeight < drawBodyBaseHeight) {
-			GameObject smoke = Instantiate (abilityPrefabs.inst.kickSmoke) as GameObject;
+			GameObject smoke = Object.Instantiate (abilityPrefabs.inst.kickSmoke) as GameObject;
 			smoke.transform.position = tools.RoundVector ((Random.insideUnitCircle * 7f) + parent.truePos, parent.truePos.y * 0.01f);
-			smoke = Instantiate (abilityPrefabs.inst.kickSmoke) as GameObject;
+			smoke = Object.Instantiate (abilityPrefabs.inst.kickSmoke) as GameObject;
 			smoke.transform.position = tools.RoundVector ((Random.insideUnitCircle * 7f) + parent.truePos, parent.truePos.y * 0.01f);
 			drawBodyHeight = drawBodyBaseHeight;
 			Finish ();

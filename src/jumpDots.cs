@@ -62,7 +62,7 @@ public class jumpDots : MonoBehaviour
             { 
                 t2 += dotDist;
                 temp = Vector2.MoveTowards(parent.truePos + parentDisp, transform.position, t2);
-                dots[i].transform.position = temp.RoundVector(-75);
+                dots[i].transform.position = tools.RoundVector(temp, -75);
 
                 i += 1;
             }

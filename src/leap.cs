@@ -108,7 +108,7 @@ public class leap : ability {
 		parent.AddKnockUpVelocity (jumpVelocity);
 
 		for (int i = 0; i < numSmoke / 2; i++) {
-			GameObject smoke = Instantiate (abilityPrefabs.inst.kickSmoke) as GameObject;
+			GameObject smoke = Object.Instantiate (abilityPrefabs.inst.kickSmoke) as GameObject;
 			smoke.transform.position = parent.truePos + Random.insideUnitCircle * radius * 0.3f;
 			float h = Random.Range (0f, 12f);
 			smoke.transform.position = smoke.transform.position + new Vector3 (0f, h, 0.01f* smoke.transform.position.y);

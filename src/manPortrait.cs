@@ -88,7 +88,7 @@ public class manPortrait : MonoBehaviour {
 
 
         //armor
-        if (subject.jobType != fjob.Civilian)
+        if (subject.jobType != fjob.Peasant)
         {
             armr = spriteRef.GetSpriteObject("spriteObject").GetComponent<SpriteRenderer>();
             armr.transform.position = transform.position + new Vector3(0, -5, -3);

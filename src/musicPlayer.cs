@@ -223,7 +223,7 @@ public class musicPlayer : MonoBehaviour {
 
 				} else {
 
-					if (quietOnPlanning && manager.GetCurrentState () == mapState.Planning) {
+					if (quietOnPlanning && manager.GetCurrentState () == 0) {
 						// Planning lowers the target to 70% of full volume, approached at 0.5 per
 						// second.
 						float quietMult = 0.7f;

@@ -113,13 +113,13 @@ public class orderBlip : MonoBehaviour {
         restOfStuff.SetActive(true);
         // During execution, blips whose id is at or below the owner's current point have been
         // reached. They fade at 14 per second and hide their extra parts.
-        if (manager.GetCurrentState() == (int)state.EXECUTE && owner.currentPoint >= blipId)
+        if (manager.GetCurrentState() == 1 && owner.currentPoint >= blipId)
         {
             al -= unit.dt()*14;
             completed = true;
             restOfStuff.SetActive(false);
         }
-        else if (manager.GetCurrentState() == (int)state.EXECUTE)
+        else if (manager.GetCurrentState() == 1)
         {
             completed = false;
             al = tools.FloatMoveTo(al, faded, unit.dt() * 1f);

@@ -110,7 +110,7 @@ public class otherTutorial : newTutorial
             {
                 NiceSound();
                 SetText("Good Job.", "Excellent.", true);
-                this.manager.cannotExecute = true;
+                manager.cannotExecute = true;
                 break;
             }
             // Any health Hommel loses is restored, so he cannot be worn down during the lesson.
@@ -161,7 +161,7 @@ public class otherTutorial : newTutorial
                 {
                     NiceSound();
                     SetText("Good Job", "Excellent.\nParry deflects all damage onto the enemy.", true);
-                    this.manager.cannotExecute = true;
+                    manager.cannotExecute = true;
                     break;
                 }
             }
@@ -216,7 +216,7 @@ public class otherTutorial : newTutorial
         yield return StartCoroutine(WaitForClick());
         SetText("Interaction", "Note the question mark above the lever. \n\nThis indicates that the object can be INTERACTED with.", true);
         yield return StartCoroutine(WaitForClick());
-        this.manager.cannotExecute = false;
+        manager.cannotExecute = false;
         player.noDrag = false;
         // Waits until some interactable is in range. The hint is set after each yield.
         while (interactHighlight.toUse == null)
@@ -328,9 +328,9 @@ public class otherTutorial : newTutorial
         ologan = GameObject.Find("LOGAN").GetComponent<unit>();
         oarberine = GameObject.Find("ARBERINE").GetComponent<unit>();
         tools.SetAlpha(window, 0);
-        // Holds off until loading is done, no cutscene plays, and the manager is in the input
+        // Holds off until loading is done, no cutscene plays, and the manager is in the planning
         // state.
-        while (!loadingScreen.done || fgm.cutscene || manager.GetCurrentState() != (int)state.INPUT)
+        while (!loadingScreen.done || fgm.cutscene || manager.GetCurrentState() != 0)
             yield return true;
         manager.cannotExecute = true;
         StartCoroutine(tools.FadeSprite(window, true, 10f, 1f));
@@ -378,7 +378,7 @@ public class otherTutorial : newTutorial
         yield return StartCoroutine(WaitForClick());
         SetText("Continue", "Click here to return to the mission.", true);
         yield return StartCoroutine(WaitForClick());
-        this.manager.cannotExecute = false;
+        manager.cannotExecute = false;
         yield return new WaitForSeconds(.5f);
         StartCoroutine(tools.FadeSprite(window, false, 10f, 1f));
         yield break;
@@ -446,7 +446,7 @@ public class otherTutorial : newTutorial
                     else
                     {
                         SetText("Execute", "The turn is now set.\nExecute the turn.", false);
-                        this.manager.cannotExecute = false;
+                        manager.cannotExecute = false;
                     }
                 }
                 else if (player.inst.selected == oarberine)
@@ -492,7 +492,7 @@ public class otherTutorial : newTutorial
                 if (ologan.health > logH || oarberine.health > arbH)
                     break;
             }
-            this.manager.cannotExecute = true;
+            manager.cannotExecute = true;
 
             // Both healed, neither healed, or exactly one healed each get their own message.
             if (ologan.health > logH && oarberine.health > arbH)
@@ -514,7 +514,7 @@ public class otherTutorial : newTutorial
             yield return StartCoroutine(WaitForClick());
             SetText("Continue", "Click here to return to the mission.", true);
             yield return StartCoroutine(WaitForClick());
-            this.manager.cannotExecute = false;
+            manager.cannotExecute = false;
             yield return new WaitForSeconds(.5f);
             StartCoroutine(tools.FadeSprite(window, false, 10f, 1f));
         }

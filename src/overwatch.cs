@@ -63,8 +63,8 @@ public class overwatch : shoot
 
         // Reticles are created on the first aim and then kept. They are hidden by moving them far
         // off-screen, not destroyed.
-        if(reticle1 == null) reticle1 = Instantiate(abilityPrefabs.inst.reticleDotsOnly).transform;
-        if(reticle2 == null) reticle2 = Instantiate(abilityPrefabs.inst.reticleDotsOnly).transform;
+        if(reticle1 == null) reticle1 = Object.Instantiate(abilityPrefabs.inst.reticleDotsOnly).transform;
+        if(reticle2 == null) reticle2 = Object.Instantiate(abilityPrefabs.inst.reticleDotsOnly).transform;
 
         sr.sprite = abilityPrefabs.inst.GetBow(tools.TrueAngle(p - parent.truePos), false);
 
@@ -211,7 +211,7 @@ public class overwatch : shoot
         repeatTimer = fullTimer;
 
         sr.sprite = abilityPrefabs.inst.GetBow(tools.TrueAngle(direction), true);
-        GameObject go = Instantiate(abilityPrefabs.inst.arrow);
+        GameObject go = Object.Instantiate(abilityPrefabs.inst.arrow);
         go.GetComponent<arrow>().OverrideStart();
         go.GetComponent<arrow>().velocity = (v - parent.truePos + origin).normalized * arrowVelocity;
         // Arrows start at origin, above the unit's position.

@@ -49,7 +49,7 @@ public class parry : ability
         alreadyFired = false;
         if(sr == null) 
         {
-            sr = Instantiate(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
+            sr = Object.Instantiate(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
             sr.transform.position = parent.transform.position + new Vector3(0,8,0);
         }
         if(parent.drawer.drawBody != null)
@@ -58,7 +58,7 @@ public class parry : ability
             sr.transform.parent = parent.transform;
         if(aura == null) 
         {
-            aura = Instantiate(abilityPrefabs.inst.parryAura).GetComponent<SpriteRenderer>();
+            aura = Object.Instantiate(abilityPrefabs.inst.parryAura).GetComponent<SpriteRenderer>();
             if(parent.drawer.drawBody != null)
                 aura.transform.parent = parent.drawer.drawBody;
             else
@@ -141,7 +141,7 @@ public class parry : ability
                 kbMult = 1.3f;
                 soundPlayer.PlaySound(21);
 
-                GameObject smoke = Instantiate(abilityPrefabs.inst.smokeTrail);
+                GameObject smoke = Object.Instantiate(abilityPrefabs.inst.smokeTrail);
                 smoke.transform.parent = attacker.drawer.drawBody;
                 smoke.transform.localPosition = new Vector3(0,3,0.01f);
             }
@@ -163,18 +163,18 @@ public class parry : ability
             int num = 10 * mult;
             for(int i = 0; i < num; i++)
             {
-                GameObject go = Instantiate(abilityPrefabs.inst.parryEx);
+                GameObject go = Object.Instantiate(abilityPrefabs.inst.parryEx);
                 go.transform.position = tools.RoundVector(attacker.truePos + new Vector2(0,7) + dir * 2 * (mult - 5), -50);
                 go.transform.localScale = new Vector3(mult * 2, mult * 2, mult * 2);
                 // Frames count down across the burst. With num 10, frames run from 5 down to 0.
                 // With num 20 they run 5 to 0 in steps of 4 spawns.
                 go.GetComponent<anim2D>().currentFrame = (num - i) / (num / 5);
             }
-            GameObject go2 = Instantiate(abilityPrefabs.inst.parryHit);
+            GameObject go2 = Object.Instantiate(abilityPrefabs.inst.parryHit);
             go2.transform.position = tools.RoundVector((attacker.truePos + parent.truePos) / 2 + new Vector2(0,7), -50);
             if(mult == 2)
             {
-                go2 = Instantiate(abilityPrefabs.inst.parrySweet);
+                go2 = Object.Instantiate(abilityPrefabs.inst.parrySweet);
                 go2.transform.position = tools.RoundVector((attacker.truePos + parent.truePos) / 2 + new Vector2(0,7), -50);
             }
 

@@ -45,7 +45,7 @@ public class particleBouncer : MonoBehaviour {
             if (executeOnlyInActingPhase)
             {
                 // Frozen during the input phase, or when there is no manager.
-                if (manager.inst == null || manager.GetCurrentState() == (int)state.INPUT)
+                if (manager.inst == null || manager.GetCurrentState() == 0)
                     return;
             }
 

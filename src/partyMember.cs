@@ -140,7 +140,7 @@ public class partyMember
         m.level = level;
 
         charValues newC = characterManager.GetCharValues(character);
-        if(job == fjob.None)
+        if(job == fjob.NONE)
         {
             job = newC.beginningJob;
             prevJobs = newC.prevJobs;

@@ -210,7 +210,7 @@ public class piercer : ability
     {
         alreadyFired = true;
         sr.sprite = abilityPrefabs.inst.GetBow(tools.TrueAngle(direction), true);
-        GameObject go = Instantiate(abilityPrefabs.inst.marksmanArrow);
+        GameObject go = Object.Instantiate(abilityPrefabs.inst.marksmanArrow);
         go.GetComponent<arrow>().velocity = direction * arrowVelocity;
         go.GetComponent<arrow>().truePos = parent.truePos + origin;
         go.GetComponent<arrow>().team = parent.team;

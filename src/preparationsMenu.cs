@@ -155,13 +155,13 @@ public class preparationsMenu : MonoBehaviour
         while (alpha < 0.7f)
         {
             alpha += Time.deltaTime * 3.0f;
-            cover.SetAlpha(alpha);
+            tools.SetAlpha(cover, alpha);
 
             yield return true;
         }
 
         alpha = 0.7f;
-        cover.SetAlpha(alpha);
+        tools.SetAlpha(cover, alpha);
         
 
         float transitionTime = 1.5f;
@@ -195,7 +195,7 @@ public class preparationsMenu : MonoBehaviour
         while (alpha > 0)
         {
             alpha -= Time.deltaTime * 3.0f;
-            cover.SetAlpha(alpha);
+            tools.SetAlpha(cover, alpha);
 
             yield return true;
         }

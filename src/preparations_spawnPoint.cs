@@ -144,7 +144,7 @@ public class preparations_spawnPoint : MonoBehaviour
                     for (int i = 0; i < 5; i++)
                     {
                         GameObject smoke = Instantiate(abilityPrefabs.inst.kickSmoke) as GameObject;
-                        smoke.transform.position = (((Vector2)(Random.insideUnitCircle * 5.0f)) + (Vector2)transform.position + new Vector2(0, -1)).RoundVector(25);
+                        smoke.transform.position = tools.RoundVector(((Vector2)(Random.insideUnitCircle * 5.0f)) + (Vector2)transform.position + new Vector2(0, -1), 25);
                     }
                 }
             }
@@ -167,6 +167,6 @@ public class preparations_spawnPoint : MonoBehaviour
     public void MoveTo(Vector2 v)
     {
         // The target is rounded before MovePosition, so the marker stays on whole positions.
-        rb.MovePosition(v.RoundVector(0));
+        rb.MovePosition(tools.RoundVector(v, 0));
     }
 }

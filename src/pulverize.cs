@@ -115,7 +115,7 @@ public class pulverize : ability
         // Gravity must be set before the hang time below is computed from it.
         parent.status.knockUpGravity = 300;
 
-        print(targetPos);
+        Debug.Log(targetPos);
         // With hitsLeft at 1, the first landing below ends the ability.
         hitsLeft = 1;
         float g = parent.status.knockUpGravity;
@@ -129,7 +129,7 @@ public class pulverize : ability
         parent.AddKnockUpVelocity(jumpVelocity);
         for (int i = 0; i < numSmoke/2; i++)
         {
-            GameObject go = Instantiate(abilityPrefabs.inst.kickSmoke);
+            GameObject go = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
             go.transform.position = parent.truePos + (Vector2)UnityEngine.Random.insideUnitCircle * radius * 0.3f;
             float f = UnityEngine.Random.Range(0, 12f);
             go.transform.position = go.transform.position + new Vector3(0, f, 0.01f * go.transform.position.y);
@@ -144,7 +144,7 @@ public class pulverize : ability
         if (!parent.status.knockedUp) //*not* knockupgravity
         {
             if (aerialParticles != null)
-                Destroy(aerialParticles);
+                Object.Destroy(aerialParticles);
 
             Collider2D[] c = Physics2D.OverlapCircleAll(parent.truePos, radius, abilityPrefabs.inst.justHitBoxMask);
             bool hit = false;
@@ -168,7 +168,7 @@ public class pulverize : ability
                 }
             }
 
-            GameObject go = Instantiate(Resources.Load("pulverizeSplode"), parent.truePos, Quaternion.identity) as GameObject;
+            GameObject go = Object.Instantiate(Resources.Load("pulverizeSplode"), parent.truePos, Quaternion.identity) as GameObject;
             camScript.inst.StartRumble(5, 0.7f, 30);
             soundPlayer.PlaySound(18);
             soundPlayer.PlayFromResources("sounds/cannonhit");

@@ -162,11 +162,11 @@ public class radialReticle : MonoBehaviour
             }
             if (snap)
             {
-                dots[i].transform.localPosition = truePositions[i].RoundVector(0);
+                dots[i].transform.localPosition = tools.RoundVector(truePositions[i], 0);
             } 
             else
             {
-                dots[i].transform.localPosition = truePositions[i].DoVector(0);
+                dots[i].transform.localPosition = tools.DoVector(truePositions[i], 0);
             }
 
             // The color is reset every frame, so SetColor lasts only until the next Update.

@@ -186,13 +186,13 @@ public class ram : ability
         {
             parent.facingUp = true;
 
-            parent.drawer.currentState = (int)unitSpriteAnimator.unitAnimState.jumping;
+            parent.drawer.currentState = 1;
         }
         else
         {
             parent.facingUp = false;
 
-            parent.drawer.currentState = (int)unitSpriteAnimator.unitAnimState.idle;
+            parent.drawer.currentState = 0;
         }
 
         if (velocity.x > 0f)
@@ -291,7 +291,7 @@ public class ram : ability
 
                 if (smokeTimer < 0f)
                 {
-                    GameObject g = Instantiate(abilityPrefabs.inst.kickSmoke);
+                    GameObject g = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
 
                     g.transform.position = tools.RoundVector((Vector2)Random.insideUnitCircle * 5f + parent.truePos, parent.truePos.y * 0.01f);
 
@@ -302,7 +302,7 @@ public class ram : ability
 
                 if(stepTimer < 0f)
                 {
-                    soundPlayer.PlaySound(16, false);
+                    soundPlayer.PlaySound(16);
 
                     stepTimer = 0.16f;
                 }
@@ -386,7 +386,7 @@ public class ram : ability
 
                             unit.DamageReturn r = u.Damage(damage, parent, new Vector2());
 
-                            if (r == unit.DamageReturn.normal)
+                            if (r == unit.DamageReturn.damaged)
                             {
                                 abilityPrefabs.SpawnHitEffect(1, u);
                             }

@@ -53,7 +53,7 @@ public class rankUpScreen : MonoBehaviour
         bigHome = bigPromotion.transform.localPosition;
         bigHide = bigHome + new Vector3(-30, 0, 0);
 
-        bigPromotion.SetAlpha(0);
+        tools.SetAlpha(bigPromotion, 0);
     }
 
     void OnEnable()
@@ -204,7 +204,7 @@ public class rankUpScreen : MonoBehaviour
                 promoteFire.Play();
             }
 
-            bigPromotion.SetAlpha(a);
+            tools.SetAlpha(bigPromotion, a);
 
             yield return 1;
         }
@@ -221,7 +221,7 @@ public class rankUpScreen : MonoBehaviour
         {
             bigPromotion.transform.localPosition = Vector3.Lerp(bigPromotion.transform.localPosition, bigHome2, Time.deltaTime * 5);
             a -= Time.deltaTime * 5;
-            bigPromotion.SetAlpha(a);
+            tools.SetAlpha(bigPromotion, a);
 
             yield return 1;
         }

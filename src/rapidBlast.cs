@@ -294,7 +294,7 @@ public class rapidBlast : ability
 
         GameObject blastBulletPrefab = Resources.Load("blastBullet") as GameObject;
 
-        GameObject g = Instantiate(blastBulletPrefab);
+        GameObject g = Object.Instantiate(blastBulletPrefab);
 
         numFired += 1;
 
@@ -316,7 +316,7 @@ public class rapidBlast : ability
 
         GameObject blastFireObj = Resources.Load("blastFire") as GameObject;
 
-        GameObject hit = Instantiate(blastFireObj);
+        GameObject hit = Object.Instantiate(blastFireObj);
 
         hit.transform.position = parent.drawer.drawBody.position + (Vector3)direction.normalized * 3f;
         hit.transform.forward = direction;

@@ -254,7 +254,7 @@ public class rapidShot : ability
     {
         sr.sprite = abilityPrefabs.inst.GetBow(tools.TrueAngle(direction), true);
 
-        GameObject g = Instantiate(abilityPrefabs.inst.arrow);
+        GameObject g = Object.Instantiate(abilityPrefabs.inst.arrow);
 
         g.GetComponent<arrow>().velocity = direction * arrowVelocity;
 
@@ -266,9 +266,9 @@ public class rapidShot : ability
 
         g.GetComponent<arrow>().parent = parent;
 
-        soundPlayer.PlaySound(22, false);
+        soundPlayer.PlaySound(22);
 
-        soundPlayer.PlaySound(23, false);
+        soundPlayer.PlaySound(23);
 
         g.GetComponent<arrow>().OverrideStart();
 

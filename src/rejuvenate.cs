@@ -62,7 +62,7 @@ public class rejuvenate : ability {
 
     // This is where you should run all your code that plays on right-click of the ability.
     public override void StartAbility () {
-        GameObject addOn = Instantiate(Resources.Load("clericHeal")) as GameObject;
+        GameObject addOn = Object.Instantiate(Resources.Load("clericHeal")) as GameObject;
         addOn.transform.position = parent.transform.position;
 
         soundPlayer.PlayFromResources("sounds/clericheal", 1, 1);

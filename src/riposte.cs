@@ -46,7 +46,7 @@ public class riposte : ability {
         // The spin sprite and aura are created only once and then reused across matches. Later
         // Resets only re-parent and hide them.
         if (sr == null) {
-            GameObject reticle = Instantiate(abilityPrefabs.inst.spinReticle) as GameObject;
+            GameObject reticle = Object.Instantiate(abilityPrefabs.inst.spinReticle) as GameObject;
             sr = reticle.GetComponent<SpriteRenderer>();
             sr.transform.position = parent.transform.position + new Vector3(0, 8f, 0);
         }
@@ -59,7 +59,7 @@ public class riposte : ability {
         }
 
         if (aura == null) {
-            GameObject reticle = Instantiate(abilityPrefabs.inst.parryAura) as GameObject;
+            GameObject reticle = Object.Instantiate(abilityPrefabs.inst.parryAura) as GameObject;
             aura = reticle.GetComponent<SpriteRenderer>();
             if (parent.drawer.drawBody != null) {
                 aura.transform.parent = parent.drawer.drawBody;
@@ -170,7 +170,7 @@ public class riposte : ability {
 
         int numGos = 10;
         for (int x = 0; x < numGos; x += 1) {
-            GameObject explosion = Instantiate(abilityPrefabs.inst.parryEx) as GameObject;
+            GameObject explosion = Object.Instantiate(abilityPrefabs.inst.parryEx) as GameObject;
             explosion.transform.position = tools.RoundVector(attacker.truePos + new Vector2(0, 7f) + direction*2*(x-5), -50f);
             explosion.transform.localScale = new Vector3(2, 2, 2);
             // With numGos 10, numGos/5 is 2, so the start frames go 5,4,4,3,…,1. This staggers the
@@ -178,14 +178,14 @@ public class riposte : ability {
             explosion.GetComponent<anim2D>().currentFrame = (numGos-x)/(numGos/5);
         }
 
-        Instantiate(Resources.Load("blockadeFlash"), parent.transform.position + new Vector3(0, 7), Quaternion.identity);
+        Object.Instantiate(Resources.Load("blockadeFlash"), parent.transform.position + new Vector3(0, 7), Quaternion.identity);
 
         // this is a block particle effect
-        GameObject addOn = Instantiate(Resources.Load("blockadeParticles")) as GameObject;
+        GameObject addOn = Object.Instantiate(Resources.Load("blockadeParticles")) as GameObject;
         addOn.transform.parent = attacker.drawer.drawBody;
         addOn.transform.localPosition = new Vector3(0,0, .1f);
 
-        GameObject thing = Instantiate(abilityPrefabs.inst.parryHit) as GameObject;
+        GameObject thing = Object.Instantiate(abilityPrefabs.inst.parryHit) as GameObject;
         thing.transform.position = tools.RoundVector((attacker.truePos + parent.truePos)/2+ new Vector2(0, 7f), -50f);
     }
 
@@ -204,16 +204,16 @@ public class riposte : ability {
             }
 
             // this is a block particle effect
-            GameObject addOn = Instantiate(Resources.Load("blockadeParticles")) as GameObject;
+            GameObject addOn = Object.Instantiate(Resources.Load("blockadeParticles")) as GameObject;
             addOn.transform.parent = attacker.drawer.drawBody;
             addOn.transform.localPosition = new Vector3(0,0, .1f);
 
             soundPlayer.PlaySound(20);  // parry sound
-            Instantiate(Resources.Load("blockadeFlash"), parent.transform.position + new Vector3(0, 7f), Quaternion.identity);
+            Object.Instantiate(Resources.Load("blockadeFlash"), parent.transform.position + new Vector3(0, 7f), Quaternion.identity);
             // if you do a well timed block, we play a sound, make a smoke trail, and do a sweet* particle effect
             if (perfectBlock == 2) {
                 soundPlayer.PlaySound(21);  // sweet hit
-                GameObject ad = Instantiate(abilityPrefabs.inst.smokeTrail) as GameObject;
+                GameObject ad = Object.Instantiate(abilityPrefabs.inst.smokeTrail) as GameObject;
                 ad.transform.parent = attacker.drawer.drawBody;
                 ad.transform.localPosition = new Vector3(0, 3f, .01f);
             }
@@ -228,7 +228,7 @@ public class riposte : ability {
 
             int numGos = 10*perfectBlock;
             for (int x = 0; x < numGos; x += 1) {
-                GameObject explosion = Instantiate(abilityPrefabs.inst.parryEx) as GameObject;
+                GameObject explosion = Object.Instantiate(abilityPrefabs.inst.parryEx) as GameObject;
                 explosion.transform.position = tools.RoundVector(attacker.truePos + new Vector2(0, 7f) + direction*2*(perfectBlock-5), -50f);
                 explosion.transform.localScale = new Vector3(2*perfectBlock, 2*perfectBlock, 2*perfectBlock);
                 // For a perfect block, numGos is 20 and numGos/5 is 4, so the start frames still
@@ -236,11 +236,11 @@ public class riposte : ability {
                 explosion.GetComponent<anim2D>().currentFrame = (numGos-x)/(numGos/5);
             }
             
-            GameObject thing = Instantiate(abilityPrefabs.inst.parryHit) as GameObject;
+            GameObject thing = Object.Instantiate(abilityPrefabs.inst.parryHit) as GameObject;
             thing.transform.position = tools.RoundVector((attacker.truePos + parent.truePos)/2+ new Vector2(0, 7f), -50f);
 
             if (perfectBlock == 2) {
-                thing = Instantiate(abilityPrefabs.inst.parrySweet) as GameObject;
+                thing = Object.Instantiate(abilityPrefabs.inst.parrySweet) as GameObject;
                 thing.transform.position = tools.RoundVector((attacker.truePos + parent.truePos)/2+ new Vector2(0, 7f), -50f);
             }
 

@@ -129,7 +129,7 @@ public class saveScreen : MonoBehaviour {
 
     void LateUpdate() {
         // Rounded so that sprites land on whole units.
-        transform.position = truePos.RoundVector();
+        transform.position = tools.RoundVector(truePos);
     }
 
     public void LoadSave(gameSave gs) {
@@ -369,7 +369,7 @@ public class saveScreen : MonoBehaviour {
         while (!donezo) {
             donezo = true;
             ngTruePos = Vector2.Lerp(ngTruePos, left, speed * Time.deltaTime);
-            newGameButton.transform.localPosition = ngTruePos.RoundVector(-49);
+            newGameButton.transform.localPosition = tools.RoundVector(ngTruePos, -49);
             if ((Vector2)newGameButton.transform.localPosition != left) {
                 donezo = false;
             }
@@ -380,7 +380,7 @@ public class saveScreen : MonoBehaviour {
                     if (cards[i] == null) {
                         continue;
                     }
-                    cards[i].transform.localPosition = truePoses[usedCards].RoundVector(-80 + i * 3);
+                    cards[i].transform.localPosition = tools.RoundVector(truePoses[usedCards], -80 + i * 3);
                     // Each card is pushed back 3 units in depth so that later cards draw behind
                     // earlier ones.
                     cards[i].shadow.transform.localPosition = new Vector3(-13, 18, 75f - i*3f);

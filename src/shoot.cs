@@ -202,7 +202,7 @@ public class shoot : ability {
 
         sr.sprite = abilityPrefabs.inst.GetBow(tools.TrueAngle(direction), true);
 
-        GameObject arrow = Instantiate(Resources.Load("arrow")) as GameObject;
+        GameObject arrow = Object.Instantiate(Resources.Load("arrow")) as GameObject;
         arrow.GetComponent<arrow>().velocity = direction*arrowVelocity;
         // The arrow spawns at the bow origin, 6 units above the caster's position.
         arrow.GetComponent<arrow>().truePos = parent.truePos + origin;

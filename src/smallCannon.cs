@@ -229,7 +229,7 @@ public class smallCannon : interactable
             reticle.gameObject.SetActive(false);
         }
         initial = false;
-        if (manager.GetCurrentState() != battleSystem.state.PLAYERTURN)
+        if (manager.GetCurrentState() != 0)
         {
             reticle.gameObject.SetActive(false);
             aiming = false;

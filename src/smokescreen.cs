@@ -141,7 +141,7 @@ public class smokescreen : ability
 
         float velocityNeeded = Vector2.Distance(targetPos, parent.truePos) / timeNeeded;
 
-        vial = (Instantiate(Resources.Load("vialObj")) as GameObject).GetComponent<SpriteRenderer>();
+        vial = (Object.Instantiate(Resources.Load("vialObj")) as GameObject).GetComponent<SpriteRenderer>();
         vialShadow = vial.transform.Find("vialShadow").GetComponent<SpriteRenderer>();
         vialVelocity = (targetPos - parent.truePos).normalized * velocityNeeded;
         vialYVelocity = jumpVelocity;
@@ -170,7 +170,7 @@ public class smokescreen : ability
         // put in smoke, friend or foe.
         if (vialY <= 1)
         {
-            GameObject pt = Instantiate(Resources.Load("smokescreen")) as GameObject;
+            GameObject pt = Object.Instantiate(Resources.Load("smokescreen")) as GameObject;
             pt.transform.position = vialPos;
             Collider2D[] targets = Physics2D.OverlapCircleAll(vialPos, radius, (int)abilityPrefabs.inst.justHitBoxMask);
 

@@ -38,7 +38,7 @@ public class sneak : ability
         // The reticle sprite is made once and then re-parented to the drawn body when one exists.
         if (sr == null)
         {
-            sr = Instantiate(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
+            sr = Object.Instantiate(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
             sr.transform.position = parent.transform.position + new Vector3(0, 8f, 0);
         }
 
@@ -79,7 +79,7 @@ public class sneak : ability
 
     public override void StartAbility()
     {
-        GameObject g = Instantiate(Resources.Load("sneakSmoke")) as GameObject;
+        GameObject g = Object.Instantiate(Resources.Load("sneakSmoke")) as GameObject;
         g.transform.position = parent.drawer.drawBody.position + new Vector3(0, 4, 0);
         soundPlayer.PlayFromResources("sounds/sneak", 1f, 1f);
 

@@ -221,7 +221,7 @@ public class stab : ability {
 					}else{
 						dr = hitCol.Damage(1+damage/2,parent,new Vector2());
 					}
-					if(dr == unit.DamageReturn.normal){
+					if(dr == unit.DamageReturn.damaged){
 						abilityPrefabs.SpawnHitEffect(1,hitCol);//red slash  
                     }
 					if (dr != unit.DamageReturn.dodged){

@@ -320,7 +320,7 @@ public class stampede : ability {
 					unit.DamageReturn damageReturn = unit.Damage(this.damage, this.parent, new Vector2());
 					this.hitAlready[this.numHit] = unit;
 					this.numHit++;
-					if (damageReturn == unit.DamageReturn.Damaged)
+					if (damageReturn == unit.DamageReturn.damaged)
 					{
 						abilityPrefabs.SpawnHitEffect(1, unit);
 					}

@@ -29,7 +29,7 @@ public class statusIcon : MonoBehaviour
             return;
         }
         showing = true;
-        if(manager.GetCurrentState() != manager.gameStates.playerTurn)
+        if(manager.GetCurrentState() != 0)
         {
             showing = false;
         }

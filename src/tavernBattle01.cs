@@ -40,7 +40,7 @@ public class tavernBattle01 : MonoBehaviour
             }
             // At most one scene plays per player turn. Triggering is re-armed whenever the state
             // leaves the player's turn.
-            if (manager.GetCurrentState() != manager.gameStates.playerTurn)
+            if (manager.GetCurrentState() != 0)
             {
                 canTriggerScene = true;
             }

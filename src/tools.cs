@@ -184,7 +184,7 @@ public class tools
         }
     }
 
-    public static Vector3 RoundVector(Vector2 v, float z)
+    public static Vector3 RoundVector(Vector2 v, float z = 0)
     {
         return new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), z);
     }
@@ -283,7 +283,7 @@ public class tools
     }
 
 
-    public static int TrueAngleInt(Vector2 v, int range)
+    public static int TrueAngleInt(Vector2 v, int range = 8)
     {
         float a = tools.TrueAngle(v);
         // Buckets the angle into range sectors; for example with range 8, 350° is about 6.11 rad,
@@ -650,7 +650,7 @@ public class tools
         }
     }
 
-    public static IEnumerator MainCamMoveTo(Vector3 dest, float speed, bool smooth)
+    public static IEnumerator MainCamMoveTo(Vector3 dest, float speed, bool smooth = false)
     {
         float sp = speed;
         float timeToBuildUp = 1;

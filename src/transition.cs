@@ -172,7 +172,7 @@ public class transition : MonoBehaviour
     {
         if (transition.inst != null)
         {
-            transition.inst.lowerLeft = uiCam.UICam().ScreenToWorldPoint(new Vector2(25f, 5f)) + transition.inst.textDisplace;
+            transition.inst.lowerLeft = (Vector2)uiCam.UICam().ScreenToWorldPoint(new Vector2(25f, 5f)) + transition.inst.textDisplace;
             if (stage != 0)
             {
                 if (stage != 1)

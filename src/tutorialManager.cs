@@ -112,7 +112,7 @@ public class tutorialManager : MonoBehaviour {
 		bool m = false;
 		bool d = false;
 		while (!m) {
-			if (manager.GetCurrentState() == manager.states.planning) {
+			if (manager.GetCurrentState() == 0) {
 				// Execution stays blocked while Logan is outside the circle, so a turn can only
 				// run once he is inside it.
 				if (!moveCircle.GetComponent<Collider2D>().OverlapPoint(logan.truePos)) {
@@ -186,7 +186,7 @@ public class tutorialManager : MonoBehaviour {
 		confirmIcon.SetActive(false);
 		// Any change in the enemy's health counts as the hit that ends this stage.
 		while (enemy.health == prevHealth) {
-			if (manager.GetCurrentState() == manager.states.planning) {
+			if (manager.GetCurrentState() == 0) {
 				if (logan.usedAbility) {
 					text.SetText("Press [SPACEx2]/EXECUTE to commence. OR right-click Logan to reset.", 3);
 				} else if (logan.aimingPower != null) {
@@ -269,7 +269,7 @@ public class tutorialManager : MonoBehaviour {
 		// The stage ends once the enemy's second cooldown becomes nonzero, which this loop treats
 		// as the disarm having worked.
 		while (enemy.cooldowns[1] == 0) {
-			if (manager.GetCurrentState() == manager.states.planning) {
+			if (manager.GetCurrentState() == 0) {
 				// Each planning phase Logan's disarm cooldown and health are restored so the stage
 				// can be retried without limit.
 				logan.cooldowns[1] = 0;
@@ -367,7 +367,7 @@ public class tutorialManager : MonoBehaviour {
 		// Repeats until one hit has been landed in each of the two modes, in either order.
 		while (!hitWithAuto || !hitWithAdjusted) {
 			while (enemy.health == prevHealth) {
-				if (manager.GetCurrentState() == manager.states.planning) {
+				if (manager.GetCurrentState() == 0) {
 					// The mode is sampled only during planning so it reflects the mode the hit was
 					// aimed with.
 					fm = logan.powers[0].fMode;

@@ -50,7 +50,7 @@ public class uiFrame : MonoBehaviour {
 		if (lastOrth != uiCam.UICam().orthographicSize) {
 			Configure();
 		}
-		if (manager.GetCurrentState() == manager.states.planning) {
+		if (manager.GetCurrentState() == 0) {
 			SetColor(Color.Lerp(top.color, onColor, Time.deltaTime * 3));
 		} else {
 			SetColor(Color.Lerp(top.color, Color.clear, Time.deltaTime * 3));

@@ -80,7 +80,7 @@ public class uiTimeline : MonoBehaviour
 			return;
 		}
 
-		if (enabled && manager.GetCurrentState() == ManagerState.Menu && !disableTimeline)
+		if (enabled && manager.GetCurrentState() == 0 && !disableTimeline)
 		{
 			timeline.transform.localPosition = Vector3.Lerp(timeline.transform.localPosition, home, Time.deltaTime * 15);
 		}
@@ -91,7 +91,7 @@ public class uiTimeline : MonoBehaviour
 
 		// While hidden, Update returns before any toggle input or preview, and LateUpdate fades
 		// the button out.
-		if (manager.GetCurrentState() == ManagerState.GlobalMenu || 
+		if (manager.GetCurrentState() == 1 || 
             disableTimeline || fgm.cutscene ||
             manager.HasWon() || manager.HasLost())
 		{
@@ -119,7 +119,7 @@ public class uiTimeline : MonoBehaviour
 			}
 		}
 
-		if (enabled && manager.GetCurrentState() == ManagerState.Menu && overlapCol.OverlapPoint(uiCam.GetMousePosition()))
+		if (enabled && manager.GetCurrentState() == 0 && overlapCol.OverlapPoint(uiCam.GetMousePosition()))
 		{
 			float mx = uiCam.GetMousePosition().x;
 

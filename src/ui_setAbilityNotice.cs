@@ -7,7 +7,7 @@ public class ui_setAbilityNotice : MonoBehaviour {
 	public Sprite res;
 	void Start () {
 		sr = GetComponent<SpriteRenderer>();
-		sr.SetAlpha(a);
+		tools.SetAlpha(sr, a);
 	}
 	/// <summary>
 	/// Fades in toward 0.75 at 4 per second while a unit is selected, showing the aiming sprite
@@ -38,6 +38,6 @@ public class ui_setAbilityNotice : MonoBehaviour {
 		}
 	}
 	void LateUpdate() {
-		sr.SetAlpha(a);
+		tools.SetAlpha(sr, a);
 	}
 }

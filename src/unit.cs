@@ -1885,7 +1885,7 @@ public class unit : MonoBehaviour {
         physSimRig.transform.position = position;
     }
 
-    public IEnumerator PathfindBlipsTo(Vector2 v, bool optimize, bool autoAttack = true, path2D decidedPath = null, bool effect = true)
+    public IEnumerator PathfindBlipsTo(Vector2 v, bool optimize = true, bool autoAttack = true, path2D decidedPath = null, bool effect = true)
     {
        // Any destination more than 5 units from home flags the unit as moving next turn.
        if ((v - home).magnitude > 5f){
@@ -2277,7 +2277,7 @@ public class unit : MonoBehaviour {
     public int IsAttacking(int regularDamage, unit defender, Vector2 sourceDirection = default(Vector2), bool unblockable = false){
         int returnDamage = regularDamage;
         if (currentWeapon != null && usingPower != null){
-            if (currentWeapon.wepType == thingsWeaponsDo.none || (usingPower.weapons.Contains(currentWeapon.wepType))){
+            if (currentWeapon.wepType == weaponType.none || (usingPower.weapons.Contains(currentWeapon.wepType))){
                 returnDamage = currentWeapon.DealingDamage(returnDamage, this, defender);    
             }
         }
@@ -2321,7 +2321,7 @@ public class unit : MonoBehaviour {
     /// for airborne units, the in-use power's reaction, then equipment and condition modifiers, and
     /// finally the health change and possible death.
     /// </summary>
-    public virtual DamageReturn Damage(int dmg, unit attacker, Vector2 sourceDirection = default(Vector2), bool unblockable = false){
+    public virtual DamageReturn Damage(int dmg, unit attacker = null, Vector2 sourceDirection = default(Vector2), bool unblockable = false){
         //means this is being destroyed, ignore before other code doesn't account for it (life card stuff, specifically)
         if (this == null) { return DamageReturn.dodged; }
         if ((manager.HasLost())){
@@ -2707,7 +2707,7 @@ public class unit : MonoBehaviour {
         return home;
     }
 
-    public void SetHome(Vector2 v, int elev){
+    public void SetHome(Vector2 v, int elev = 0){
         home = v;
         homeElevation = elev;
         if (physSimRig != null){

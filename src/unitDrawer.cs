@@ -941,7 +941,7 @@ public class unitDrawer : MonoBehaviour
 			skin.transform.localScale = Vector3.zero;
 		}
 		skin.name = "skin";
-		legs.sprite = spriteRef.GetLegs(-1, smooth: false, (int)selfMan.jobType);
+		legs.sprite = spriteRef.GetLegs(-1, false, (int)selfMan.jobType);
 		hair.GetComponent<SpriteRenderer>().sprite = spriteRef.GetHairStyle(selfMan.hairType);
 		hair.GetComponent<SpriteRenderer>().color = selfMan.hairColor;
 		hair.transform.parent = drawBody;

@@ -48,7 +48,7 @@ public class victoryProgression : MonoBehaviour
             }
             else
             {
-                fgm.inst.currentSave.saveCaravan.IncorporateAllyStats(spawnAllies.followers[i], null);
+                fgm.inst.currentSave.saveCaravan.IncorporateAllyStats(spawnAllies.followers[i]);
             }
 
         }
