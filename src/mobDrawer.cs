@@ -132,9 +132,9 @@ public class mobDrawer : MonoBehaviour {
 			return;
 		}
 		// Same rule as a unit's own layers: hidden while the player's team cannot see it, easing
-		// at 2 per second.
+		// at 2 per second. Without a player, as unitDrawer.GetState, nothing is hidden.
 		float target = 0f;
-		if (parent.visibleOverride && parent.VisibleToTeam(player.Team())) {
+		if (parent.visibleOverride && (player.inst == null || parent.VisibleToTeam(player.Team()))) {
 			target = 1f;
 		}
 		alph = tools.FloatMoveTo(alph, target, unit.dt() * 2f);

@@ -1,9 +1,9 @@
 // Stand-in for Unity's player loop: the frame driver that the host and tests call (RunFrame, Reset), and the object registry.
 // A frame: the clock advances (Time.captureDeltaTime, or 1/60 s), Input.BeginFrame(), pending scene and resource loads
 // complete, Start for components not yet started, FixedUpdate steps as scaled time allows (each followed by
-// Physics2D.Simulate and the WaitForFixedUpdate coroutines), due Invokes, Update, coroutines, LateUpdate, WaitForEndOfFrame coroutines, then destruction.
-// Lifecycle methods (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy) are found by
-// name, public or private, on any component type that declares them.
+// Physics2D.Simulate and the WaitForFixedUpdate coroutines), due Invokes, Update, coroutines, LateUpdate,
+// WaitForEndOfFrame coroutines, then destruction. Lifecycle methods (Awake, OnEnable, Start, Update, FixedUpdate,
+// LateUpdate, OnDisable, OnDestroy) are found by name, public or private, on any component type that declares them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -368,6 +368,13 @@ namespace UnityEngine
 
 		internal static void DestroyNow(Object target)
 		{
+			Component asComponent = target as Component;
+			GameObject owner = ReferenceEquals(asComponent, null) ? target as GameObject : asComponent.m_GameObject;
+			if (!ReferenceEquals(owner, null) && owner.m_IsAsset)
+			{
+				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+				return;
+			}
 			GameObject go = target as GameObject;
 			if (!ReferenceEquals(go, null))
 			{

@@ -28,7 +28,7 @@ public class FeedbackServiceTests : IDisposable
 		l.Start();
 		string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
 		l.Stop();
-		app = service.Build(new[] { "--urls", url });
+		app = service.Build(new[] { "--urls", url, "--Logging:LogLevel:Default", "Warning" });
 		app.StartAsync().GetAwaiter().GetResult();
 		Environment.SetEnvironmentVariable("GAME_SERVICE_URL", url);
 

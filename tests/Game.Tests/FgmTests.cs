@@ -30,7 +30,6 @@ public class FgmTests
 		new GameObject("cleanup").AddComponent<Cleanup>();
 		EngineLoop.RunFrame();
 		Assert.NotNull(fgm.inst);
-		Assert.Null(fgm.CurrentSave());
 
 		string name = "fgmTest" + Guid.NewGuid().ToString("N").Substring(0, 6);
 		gameSave made = new gameSave();

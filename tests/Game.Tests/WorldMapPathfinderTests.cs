@@ -39,7 +39,7 @@ public class WorldMapPathfinderTests
 		return ml;
 	}
 
-	static worldMapNode[] Path(worldMapNode from, mapLocation to)
+	static worldMapNode[] Route(worldMapNode from, mapLocation to)
 	{
 		IEnumerator search = worldMapPathfinder.GetPath(from, to);
 		while (search.MoveNext()) {
@@ -59,9 +59,9 @@ public class WorldMapPathfinderTests
 		mapLocation town = Location(40f, 40f);
 		EngineLoop.RunFrame();
 
-		Assert.Equal(new worldMapNode[] { a, b, c, d, town }, Path(a, town));
+		Assert.Equal(new worldMapNode[] { a, b, c, d, town }, Route(a, town));
 		// Starting beside it, the route is just the two.
-		Assert.Equal(new worldMapNode[] { d, town }, Path(d, town));
+		Assert.Equal(new worldMapNode[] { d, town }, Route(d, town));
 	}
 
 	[Fact]
@@ -73,7 +73,7 @@ public class WorldMapPathfinderTests
 		mapLocation island = Location(200f, 200f);
 		EngineLoop.RunFrame();
 
-		Assert.NotNull(Path(a, near));
-		Assert.Null(Path(a, island));
+		Assert.NotNull(Route(a, near));
+		Assert.Null(Route(a, island));
 	}
 }
