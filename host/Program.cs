@@ -19,11 +19,22 @@ public static class Host
 		Run(Console.In);
 	}
 
+	static bool started;
+
 	public static void Start()
 	{
+		if (!started)
+			Listen();
+		SceneManager.LoadScene("newTitle");
+		EngineLoop.RunFrame();
+	}
+
+	static void Listen()
+	{
+		started = true;
 		if (Environment.GetEnvironmentVariable("GAME_DATA_PATH") == null)
 			Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(AppContext.BaseDirectory, "data"));
-		Application.logMessageReceived += (condition, stackTrace, type) => Out.WriteLine(condition);
+		Application.logMessageReceived += (condition, stackTrace, type) => Out.WriteLine(type == LogType.Exception ? condition + "\n" + stackTrace : condition);
 		SceneManager.sceneLoaded += (scene, mode) => {
 			Out.WriteLine("scene: " + scene.name);
 			if (scene.name == "newTitle")
@@ -31,8 +42,6 @@ public static class Host
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};
-		SceneManager.LoadScene("newTitle");
-		EngineLoop.RunFrame();
 	}
 
 	public static void Run(TextReader input)
@@ -86,8 +95,10 @@ public static class Host
 				break;
 			case "show":
 				Out.WriteLine("scene: " + SceneManager.GetActiveScene().name);
-				foreach (TextMesh tm in UnityEngine.Object.FindObjectsOfType<TextMesh>())
-					Out.WriteLine("  " + tm.gameObject.name + ": " + tm.text);
+				foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>()) {
+					TextMesh tm = g.GetComponent<TextMesh>();
+					Out.WriteLine("  " + g.name + (tm != null ? ": " + tm.text : ""));
+				}
 				break;
 			case "quit":
 				Application.Quit();
@@ -102,9 +113,9 @@ public static class Host
 
 	static GameObject FindActive(string name)
 	{
-		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-			if (t.name == name && t.gameObject.activeInHierarchy)
-				return t.gameObject;
+		foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
+			if (g.name == name)
+				return g;
 		return null;
 	}
 
