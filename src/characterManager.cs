@@ -96,6 +96,8 @@ public class characterManager : MonoBehaviour {
     }
 
     public static characterManager inst;
+
+    void Awake () { inst = this; }
 }
 
 public class charValues {//carries character values

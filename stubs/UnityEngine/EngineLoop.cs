@@ -414,6 +414,7 @@ namespace UnityEngine
 			}
 			if (!go.m_IsAsset && go.activeInHierarchy)
 			{
+				go.m_Destroying = true;
 				Deactivate(go);
 			}
 			SendOnDestroy(go);

@@ -68,6 +68,9 @@ namespace UnityEngine
 			set { m_Layer = value; }
 		}
 
+		// Set while it is being destroyed: as in Unity, it reads as inactive from OnDisable on.
+		internal bool m_Destroying;
+
 		public bool activeSelf
 		{
 			get { return m_ActiveSelf; }
@@ -77,7 +80,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!m_ActiveSelf)
+				if (!m_ActiveSelf || m_Destroying)
 				{
 					return false;
 				}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -26,10 +27,25 @@ public class FgmTests
 	[Fact]
 	public void SaveIsLoadedThroughFgmAndWrittenBackWithPlayTime()
 	{
-		// As the title scene does: a Cleanup object makes fgm from Resources.
+		// As the title scene does: a Cleanup object makes fgm from Resources; its systems start
+		// without errors.
+		List<string> errors = new List<string>();
+		Application.LogCallback onLog = (condition, stackTrace, type) => {
+			if (type == LogType.Error || type == LogType.Exception) {
+				errors.Add(condition + "\n" + stackTrace);
+			}
+		};
+		Application.logMessageReceived += onLog;
 		new GameObject("cleanup").AddComponent<Cleanup>();
-		EngineLoop.RunFrame();
+		for (int i = 0; i < 4; i++) {
+			EngineLoop.RunFrame();
+		}
+		Application.logMessageReceived -= onLog;
+		Assert.Equal(new string[0], errors.ToArray());
 		Assert.NotNull(fgm.inst);
+
+		// The load-game panel lists the saves when the title opens, which makes the saves folder.
+		gameSaveLoader.AllSaves(true);
 
 		string name = "fgmTest" + Guid.NewGuid().ToString("N").Substring(0, 6);
 		gameSave made = new gameSave();
@@ -45,7 +61,7 @@ public class FgmTests
 		made.timeSec = 59;
 		gameSaveLoader.Save(made, name);
 
-		// The load-game panel lists the saves on disk and hands the chosen one to fgm.
+		// Listed again, the new save is there; the chosen one is handed to fgm.
 		gameSave listed = null;
 		foreach (gameSave g in gameSaveLoader.AllSaves()) {
 			if (g.saveName == name) {
