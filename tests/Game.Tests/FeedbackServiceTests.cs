@@ -15,15 +15,10 @@ public class FeedbackServiceTests : IDisposable
 {
 	readonly FeedbackService.Program service = new FeedbackService.Program();
 	readonly WebApplication app;
-	readonly string dataPath;
 	readonly List<string> log = new List<string>();
 
 	public FeedbackServiceTests()
 	{
-		dataPath = Path.Combine(Path.GetTempPath(), "game-net-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dataPath);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
-
 		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
 		l.Start();
 		string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
@@ -45,7 +40,6 @@ public class FeedbackServiceTests : IDisposable
 		EngineLoop.Reset();
 		app.StopAsync().GetAwaiter().GetResult();
 		Environment.SetEnvironmentVariable("GAME_SERVICE_URL", null);
-		Directory.Delete(dataPath, true);
 	}
 
 	void OnLog(string condition, string stackTrace, LogType type)
@@ -65,16 +59,21 @@ public class FeedbackServiceTests : IDisposable
 	}
 
 	[Fact]
-	public void FeedbackFormKeepsNameAndTextWithGameInfo()
+	public void FeedbackSentFromTheMenuKeepsNameAndTextWithGameInfo()
 	{
-		// As FeedbackMenu.DoSend passes the typed name and text.
-		string text = "The bridge level is too hard." + " [" + fgm.InfoToAppendInFeedback() + "]";
-		Analytics.DoSendFeedback("Tester", text);
-		RunUntil(() => log.Contains("Done, either with success or failure."));
+		// Title, campaign, development info, feedback: a name and a text typed, then send.
+		Host.Out = new StringWriter();
+		Host.frameLimit = 0;
+		Host.Start();
+		Host.Run(new StringReader("wait 3\nkey Space\nwait 1\nclick main_campaignBtn\nwait 1\nclick devButton\nwait 1\nclick feedbackBtn\nwait 1\n"
+			+ "click feedbackName\ntype Tester\nclick feedbackText\ntype The bridge level is too hard.\nwait 0.2\nclick feedbackSend\n"));
+		RunUntil(() => service.forms.Count > 0);
 
 		Assert.Single(service.forms);
 		Assert.Equal("Tester", service.forms[0]["entry.783160469"]);
-		Assert.Equal(text, service.forms[0]["entry.719265776"]);
+		// The game's info (version, scene, play time) follows the text in brackets.
+		string info = fgm.InfoToAppendInFeedback();
+		Assert.StartsWith("The bridge level is too hard. [" + info.Substring(0, info.IndexOf("played")), service.forms[0]["entry.719265776"]);
 	}
 
 	[Fact]

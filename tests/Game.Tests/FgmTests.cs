@@ -10,9 +10,6 @@ public class FgmTests
 {
 	public FgmTests()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "fgmTests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
 		EngineLoop.Reset();
 		Cleanup.EndMenus();
 	}

@@ -7,23 +7,63 @@ using Xunit;
 // The start: the host's title scene driven through the same typed commands a player gives it.
 public class HostTests
 {
-	[Fact]
-	public void NewGameFromTheTitleMakesASaveAndLoadsTheNextScene()
+	StringWriter output = new StringWriter();
+
+	public HostTests()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "hostTests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-		EngineLoop.Reset();
-		StringWriter output = new StringWriter();
 		Host.Out = output;
+		Host.frameLimit = 0;
+	}
+
+	// A restart: everything goes, and the title is built again from the same data folder.
+	void Start(string commands)
+	{
+		EngineLoop.Reset();
+		Host.Start();
+		Host.Run(new StringReader("wait 3\nkey Space\nwait 1\n" + commands));
+	}
+
+	[Fact]
+	public void NewGameMakesASaveThatTheLoadPanelListsAfterARestart()
+	{
 		string name = "host" + Guid.NewGuid().ToString("N").Substring(0, 6);
 
-		Host.Start();
-		Host.Run(new StringReader("wait 3\nkey Space\nwait 1\nclick main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\n"
-			+ "click nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 6\nquit\n"));
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 6\n");
 
 		Assert.True(gameSaveLoader.Exists(name + ".flam"), output.ToString());
+		Assert.Equal("developmentNotice", SceneManager.GetActiveScene().name);
+
+		Start("click main_campaignBtn\nwait 1\nclick loadGameButton\nwait 1\n");
+		string slot = null;
+		foreach (TextMesh tm in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+			if (tm.name == "Save Name" && tm.text == name)
+				slot = tm.transform.parent.name;
+		Assert.NotNull(slot);
+
+		Host.Run(new StringReader("click " + slot + "\nwait 6\n"));
 		Assert.Equal(name, fgm.CurrentSave().saveName);
 		Assert.Equal("developmentNotice", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void ASettingChangedInTheOptionsIsKeptAfterARestart()
+	{
+		Start("click main_settingsBtn\nwait 1\nclick volume\nwait 0.5\nclick optionsBack\nwait 1\n");
+		Assert.False(OptionsMenu.active);
+
+		Start("");
+		Assert.Equal(0.5f, fgm.GetMasterVolume(), 2);
+	}
+
+	[Fact]
+	public void BackButtonsReturnToTheMainPanelAndQuitEndsTheGame()
+	{
+		Start("click main_challengeBtn\nwait 1\n");
+		Assert.Equal(5, TitleMenu.inst.current);
+		Host.Run(new StringReader("click challenge_backBtn\nwait 1\n"));
+		Assert.Equal(1, TitleMenu.inst.current);
+
+		Host.Run(new StringReader("click main_quitBtn\nwait 1\n"));
+		Assert.True(Application.quitRequested);
 	}
 }

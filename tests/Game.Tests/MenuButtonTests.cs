@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -12,9 +11,6 @@ public class MenuButtonTests
 
 	public MenuButtonTests()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "menuButtonTests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
 		EngineLoop.Reset();
 
 		GameObject camObj = new GameObject("Main Camera");

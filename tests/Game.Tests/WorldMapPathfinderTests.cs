@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,9 +9,6 @@ public class WorldMapPathfinderTests
 {
 	public WorldMapPathfinderTests()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "pathTests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
 		EngineLoop.Reset();
 		// As loadingScreen.LoadLevel does before a scene's nodes register.
 		worldMapNode.numNodes = 0;
