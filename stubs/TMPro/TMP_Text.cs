@@ -1,6 +1,5 @@
 // Stand-in for TMPro.TMP_Text: holds the text and lays it out as one quad per visible character on fixed-size cells, so the text info and mesh can be read and changed.
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -60,7 +59,7 @@ namespace TMPro
 			{
 				m_textInfo = new TMP_TextInfo(this);
 			}
-			string shown = StripTags(m_text);
+			string shown = TextMesh.StripTags(m_text);
 			TMP_TextInfo info = m_textInfo;
 			info.characterInfo = new TMP_CharacterInfo[shown.Length];
 			List<TMP_LineInfo> lines = new List<TMP_LineInfo>();
@@ -132,27 +131,6 @@ namespace TMPro
 			li.lastCharacterIndex = last;
 			li.characterCount = last - first + 1;
 			return li;
-		}
-
-		static string StripTags(string s)
-		{
-			StringBuilder sb = new StringBuilder(s.Length);
-			int i = 0;
-			while (i < s.Length)
-			{
-				if (s[i] == '<')
-				{
-					int close = s.IndexOf('>', i);
-					if (close > i)
-					{
-						i = close + 1;
-						continue;
-					}
-				}
-				sb.Append(s[i]);
-				i++;
-			}
-			return sb.ToString();
 		}
 	}
 }

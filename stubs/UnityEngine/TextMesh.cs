@@ -57,7 +57,7 @@ namespace UnityEngine
 		}
 
 		// Rich text tags such as <color=red> take no room.
-		static string StripTags(string s)
+		internal static string StripTags(string s)
 		{
 			StringBuilder sb = new StringBuilder(s.Length);
 			int i = 0;
