@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement.SceneManager: scene loads by name or build index. Scenes have no content
 // here: a load destroys the roots not kept by DontDestroyOnLoad, makes the new scene active and raises sceneLoaded,
-// where the host builds what the scene needs. Loads complete at the start of the next frame, as in Unity.
+// where the host builds what the scene needs: components added then get the serializer's defaults, as a scene's own
+// do. Loads complete at the start of the next frame, as in Unity.
 using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
@@ -19,6 +20,8 @@ namespace UnityEngine.SceneManagement
 		public static List<string> buildScenes = new List<string>();
 
 		internal const int DontDestroyOnLoadHandle = -1;
+		// Set while sceneLoaded runs: what is added then is the scene's content (GameObject.AddComponent).
+		internal static bool s_Building;
 		internal static readonly Dictionary<int, SceneInfo> s_Scenes = new Dictionary<int, SceneInfo>();
 		internal static int s_ActiveHandle;
 		static int s_NextHandle;
@@ -109,6 +112,7 @@ namespace UnityEngine.SceneManagement
 			}
 			if (sceneLoaded != null)
 			{
+				s_Building = true;
 				try
 				{
 					sceneLoaded(new Scene(newHandle), mode);
@@ -117,6 +121,7 @@ namespace UnityEngine.SceneManagement
 				{
 					Debug.LogException(e);
 				}
+				s_Building = false;
 			}
 		}
 	}

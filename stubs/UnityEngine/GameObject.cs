@@ -138,6 +138,11 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
+			if (SceneManagement.SceneManager.s_Building)
+			{
+				// A scene's own object: made by the serializer, with its defaults.
+				ObjectCopier.FillDefaults(c, 0);
+			}
 			if (!m_IsAsset)
 			{
 				EngineLoop.Register(c);

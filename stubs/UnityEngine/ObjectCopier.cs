@@ -2,7 +2,8 @@
 // A game component's copy gets the fields Unity serializes: public or [SerializeField], not static, readonly or
 // [NonSerialized], of a serializable type (primitive, enum, string, UnityEngine.Object reference, struct, [Serializable]
 // class, one-dimensional array or List<> of those). As in Unity, such null strings, arrays, lists and class instances
-// come out as "", empty and default-made; other fields keep what the copy's constructor gives them. A stand-in engine
+// come out as "", empty and default-made (FillDefaults: also for prefab data and the objects a scene is built of); other
+// fields keep what the copy's constructor gives them. A stand-in engine
 // component (renderer, collider, ...) gets all its fields, as the native copy would. References to objects and
 // components inside the copied tree point at their copies; references outside it stay.
 using System;
@@ -27,6 +28,7 @@ namespace UnityEngine
 			foreach (Component c in sources)
 			{
 				CopyFields(c, (Component)map[c], map);
+				FillDefaults(map[c], 0);
 			}
 			return root;
 		}
@@ -97,13 +99,57 @@ namespace UnityEngine
 				}
 				else if (IsSerializedField(f))
 				{
-					object value = f.GetValue(source);
-					if (ReferenceEquals(value, null))
-					{
-						value = MakeDefault(f.FieldType, depth);
-					}
-					f.SetValue(copy, CopyValue(value, map, true, depth));
+					f.SetValue(copy, CopyValue(f.GetValue(source), map, true, depth));
 				}
+			}
+		}
+
+		// Unity's serializer on an object it makes from scene or prefab data: each serialized field of a game class left
+		// null becomes "", an empty array or list, or a default-made class, and so on inside those classes and collections.
+		internal static void FillDefaults(object target, int depth)
+		{
+			for (Type t = target.GetType(); !IsEngineBase(t) && t.Assembly != s_EngineAssembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (IsSerializedField(f))
+					{
+						object value = f.GetValue(target);
+						if (ReferenceEquals(value, null))
+						{
+							value = MakeDefault(f.FieldType, depth);
+							f.SetValue(target, value);
+						}
+						FillInside(value, f.FieldType, depth);
+					}
+				}
+			}
+		}
+
+		static void FillInside(object value, Type t, int depth)
+		{
+			if (ReferenceEquals(value, null) || depth >= MaxDepth || t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
+			{
+				return;
+			}
+			IList list = value as IList;
+			if (list == null)
+			{
+				FillDefaults(value, depth + 1);
+				return;
+			}
+			Type element = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+			if (element.IsValueType || typeof(Object).IsAssignableFrom(element))
+			{
+				return;
+			}
+			for (int i = 0; i < list.Count; i++)
+			{
+				if (ReferenceEquals(list[i], null))
+				{
+					list[i] = MakeDefault(element, depth + 1);
+				}
+				FillInside(list[i], element, depth + 1);
 			}
 		}
 

@@ -4,9 +4,11 @@
 // Component types are found by class name in all loaded assemblies; "Transform" names the node's own transform, whose
 // fields can be its properties (localPosition, localScale, localRotation). A field value is a JSON number, string
 // (also an enum name), bool, array (an array or List<>, or a struct's fields in order: [x, y, z]), or object (a struct
-// or serializable class by field name); {"ref": "Child/Path"} is the object at that path under the prefab root ("" is
-// the root): the GameObject, its Transform or its component of the field's type; {"asset": "path"} is
-// Resources.Load(path) of the field's type. Fields may be private; a name with no field sets a property of that name.
+// or serializable class by field name); a LayerMask is its number; {"ref": "Child/Path"} is the object at that path
+// under the prefab root ("" is the root): the GameObject, its Transform or its component of the field's type;
+// {"asset": "path"} is Resources.Load(path) of the field's type. Fields may be private; a name with no field sets a
+// property of that name.
+// Serialized fields the data leaves null get Unity's defaults ("", empty arrays and lists; ObjectCopier.FillDefaults).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,6 +42,10 @@ namespace UnityEngine
 				foreach (PendingFields p in pending)
 				{
 					ApplyFields(p.target, p.fields, root, file);
+				}
+				foreach (Component c in root.GetComponentsInChildren<Component>(true))
+				{
+					ObjectCopier.FillDefaults(c, 0);
 				}
 				return root;
 			}
@@ -201,6 +207,10 @@ namespace UnityEngine
 			if (t.IsEnum)
 			{
 				return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
+			}
+			if (t == typeof(LayerMask))
+			{
+				return (LayerMask)v.GetInt32();
 			}
 			if (t.IsPrimitive)
 			{
