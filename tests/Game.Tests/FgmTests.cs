@@ -142,4 +142,44 @@ public class FgmTests
 		Cleanup.EndMenus();
 		Assert.False(fgm.CutsceneOrMenu());
 	}
+
+	// Every job is in the level-up table, which promotes along basicMen's lines and allows the
+	// weapon types of the job's own abilities (ability.SetWeapons), "none" last.
+	[Fact]
+	public void LevelUpTableHoldsEveryJobWithItsPromotionsAndWeapons()
+	{
+		new GameObject("cleanup").AddComponent<Cleanup>();
+		EngineLoop.RunFrame();
+		Dictionary<fjob, List<fjob>> promotions = new Dictionary<fjob, List<fjob>>();
+		foreach (fjob job in Enum.GetValues(typeof(fjob))) {
+			if (job == fjob.NONE) {
+				continue;
+			}
+			Assert.True(jobStatInfo.GetStartingStats(job)[0] > 0, job.ToString());
+			man m = basicMen.GetManFromJob(job);
+			if (m.previousJobs.Length > 0) {
+				fjob from = m.previousJobs[m.previousJobs.Length - 1];
+				if (!promotions.ContainsKey(from)) {
+					promotions[from] = new List<fjob>();
+				}
+				promotions[from].Add(job);
+			}
+			List<weaponType> weapons = new List<weaponType>();
+			foreach (ability a in new ability[] { abilityPrefabs.GetAbilityFromJob(job), abilityPrefabs.GetDefensiveAbilityFromJob(job) }) {
+				if (a != null) {
+					a.SetWeapons();
+					weapons.AddRange(a.weapons.FindAll(w => w != weaponType.none && !weapons.Contains(w)));
+				}
+			}
+			while (weapons.Count < 5) {
+				weapons.Add(weaponType.none);
+			}
+			Assert.Equal(weapons.ToArray(), jobVal.GetJob(job.ToString().ToLower()).canUse);
+		}
+		for (fjob job = fjob.Soldier; job <= fjob.Assassin; job++) {
+			List<fjob> upgrades = new List<fjob>(rankUpScreen.UpgradesForClass(job));
+			upgrades.RemoveAll(j => j == fjob.NONE);
+			Assert.Equal(promotions.ContainsKey(job) ? promotions[job] : new List<fjob>(), upgrades);
+		}
+	}
 }

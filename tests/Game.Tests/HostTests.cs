@@ -46,6 +46,31 @@ public class HostTests
 	}
 
 	[Fact]
+	public void ChapterTwoSkipLoadsAPartyWithTheStatsOfTheirJobAndLevel()
+	{
+		string name = "ch2" + Guid.NewGuid().ToString("N").Substring(0, 6);
+
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick skip2\nwait 6\n");
+
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		Assert.DoesNotContain("Exception", output.ToString());
+		Assert.Equal(4, fgm.GetParty().Length);
+		foreach (partyMember pm in fgm.GetParty()) {
+			man m = pm.ToMan();
+			Assert.Equal(characterManager.GetCharValues(pm.character).beginningJob, m.jobType);
+			// The level-up table's starting stats, then its bonus for each level past the first.
+			int[] expected = jobStatInfo.GetStartingStats(m.jobType);
+			for (int level = 2; level <= pm.level; level++) {
+				int[] boon = jobStatInfo.GetLevelBoon(m.jobType, level);
+				for (int i = 0; i < 5; i++)
+					expected[i] += boon[i];
+			}
+			Assert.Equal(expected, new int[] { pm.vitality, pm.strength, pm.defense, pm.speed, pm.range });
+			Assert.True(m.GetFullHP() > 0);
+		}
+	}
+
+	[Fact]
 	public void ASettingChangedInTheOptionsIsKeptAfterARestart()
 	{
 		Start("click main_settingsBtn\nwait 1\nclick volume\nwait 0.5\nclick optionsBack\nwait 1\n");
