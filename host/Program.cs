@@ -2,6 +2,7 @@
 // first scene, builds what that scene needs from the game's own classes, runs frames and takes the
 // player's input as typed commands (see README).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -64,25 +65,37 @@ public static class Host
 		int space = line.IndexOf(' ');
 		string verb = space < 0 ? line : line.Substring(0, space);
 		string arg = space < 0 ? "" : line.Substring(space + 1);
+		string[] words = arg.Split(' ');
+		int last = words.Length - 1;
 		switch (verb)
 		{
 			case "click":
-				GameObject target = FindActive(arg);
+			case "drag":
+				string name = verb == "drag" ? string.Join(" ", words, 0, Math.Max(0, last - 1)) : arg;
+				GameObject target = Find(name);
 				if (target == null) {
-					Out.WriteLine("nothing active is named " + arg);
+					Out.WriteLine("nothing active is named " + name);
 					return;
 				}
-				for (int i = 0; i < 6; i++) {
+				Camera cam = CameraOf(target);
+				if (verb == "click") {
 					// Aimed every frame, since menus slide while they settle.
-					Input.SetMousePosition(ScreenPoint(target));
-					Input.SetMouseButton(0, i >= 2 && i < 4);
-					Frames(1);
+					Press(0, 6, i => cam.WorldToScreenPoint(Aim(target)));
+					break;
 				}
+				Vector3 from = cam.WorldToScreenPoint(Aim(target)), to = cam.WorldToScreenPoint(new Vector3(F(words[last - 1]), F(words[last]), 0));
+				Press(0, 16, i => Vector3.Lerp(from, to, (i - 2) / 10f));
+				break;
+			case "clickat":
+			case "rclickat":
+				Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(F(words[0]), F(words[1]), 0));
+				Press(verb == "clickat" ? 0 : 1, 6, i => at);
 				break;
 			case "key":
-				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), arg, true);
+			case "hold":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[0], true);
 				Input.SetKey(key, true);
-				Frames(1);
+				Frames(verb == "key" ? 1 : Seconds(words[1]));
 				Input.SetKey(key, false);
 				Frames(1);
 				break;
@@ -91,14 +104,17 @@ public static class Host
 				Frames(1);
 				break;
 			case "wait":
-				Frames((int)Math.Ceiling(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture) * 60));
+				Frames(Seconds(arg));
 				break;
 			case "show":
-				Out.WriteLine("scene: " + SceneManager.GetActiveScene().name);
-				foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>()) {
-					TextMesh tm = g.GetComponent<TextMesh>();
-					Out.WriteLine("  " + g.name + (tm != null ? ": " + tm.text : ""));
+				if (arg != "") {
+					GameObject g = Find(arg) ?? FindInactive(arg);
+					Out.WriteLine(g == null ? "nothing is named " + arg : arg + " at " + g.transform.position + (g.activeInHierarchy ? ", active" : ", inactive") + (TextOf(g) != null ? ": " + TextOf(g) : ""));
+					break;
 				}
+				Out.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+				foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
+					Out.WriteLine("  " + g.name + (TextOf(g) != null ? ": " + TextOf(g) : ""));
 				break;
 			case "quit":
 				Application.Quit();
@@ -106,23 +122,112 @@ public static class Host
 			case "":
 				break;
 			default:
-				Out.WriteLine("commands: click NAME, key KEYCODE, type TEXT, wait SECONDS, show, quit");
+				Out.WriteLine("commands: click NAME[#N], drag NAME X Y, clickat X Y, rclickat X Y, key KEYCODE, hold KEYCODE SECONDS, type TEXT, wait SECONDS, show [NAME[#N]], quit");
 				break;
 		}
 	}
 
-	static GameObject FindActive(string name)
+	static float F(string s)
 	{
+		return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	static int Seconds(string s)
+	{
+		return (int)Math.Ceiling(F(s) * 60);
+	}
+
+	/// <summary>
+	/// A press of a mouse button over some frames: the mouse rests at the first point for two frames, the button is
+	/// held from the third frame to the third-last, then released.
+	/// </summary>
+	static void Press(int button, int frames, Func<int, Vector3> screenPoint)
+	{
+		for (int i = 0; i < frames; i++) {
+			Input.SetMousePosition(screenPoint(i));
+			Input.SetMouseButton(button, i >= 2 && i < frames - 2);
+			Frames(1);
+		}
+	}
+
+	/// <summary>
+	/// NAME is the first active object of that name, NAME#N the N-th (from 1), in the order they were made.
+	/// </summary>
+	static GameObject Find(string name)
+	{
+		int n = Number(ref name);
 		foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
-			if (g.name == name)
+			if (g.name == name && --n == 0)
 				return g;
 		return null;
 	}
 
-	static Vector3 ScreenPoint(GameObject target)
+	static int Number(ref string name)
 	{
-		menuButton mb = target.GetComponent<menuButton>();
-		Camera cam = mb != null ? mb.Cam() : Camera.main;
-		return cam.WorldToScreenPoint(target.transform.position);
+		int hash = name.LastIndexOf('#'), n;
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) {
+			name = name.Substring(0, hash);
+			return n;
+		}
+		return 1;
+	}
+
+	/// <summary>
+	/// An inactive object of that name (the N-th) under the scene's roots or an active object's root.
+	/// </summary>
+	static GameObject FindInactive(string name)
+	{
+		int n = Number(ref name);
+		HashSet<Transform> roots = new HashSet<Transform>();
+		foreach (GameObject g in SceneManager.GetActiveScene().GetRootGameObjects())
+			roots.Add(g.transform);
+		foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
+			roots.Add(g.transform.root);
+		foreach (Transform root in roots)
+			foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+				if (!t.gameObject.activeInHierarchy && t.name == name && --n == 0)
+					return t.gameObject;
+		return null;
+	}
+
+	static string TextOf(GameObject g)
+	{
+		TextMesh tm = g.GetComponent<TextMesh>();
+		UnityEngine.UI.Text t = g.GetComponent<UnityEngine.UI.Text>();
+		TMPro.TMP_Text tmp = g.GetComponent<TMPro.TMP_Text>();
+		return tm != null ? tm.text : t != null ? t.text : tmp != null ? tmp.text : null;
+	}
+
+	/// <summary>
+	/// Where a click on the object lands: the centre of its collider, else its position.
+	/// </summary>
+	static Vector3 Aim(GameObject g)
+	{
+		Collider2D col = g.GetComponent<Collider2D>();
+		return col != null ? col.bounds.center : g.transform.position;
+	}
+
+	/// <summary>
+	/// The camera the object is clicked through: a menuButton's own Cam(), else the deepest enabled camera whose view
+	/// and culling mask hold it (the main camera on a tie), else the main camera.
+	/// </summary>
+	static Camera CameraOf(GameObject g)
+	{
+		menuButton mb = g.GetComponent<menuButton>();
+		if (mb != null)
+			return mb.Cam();
+		Camera best = Sees(Camera.main, g) ? Camera.main : null;
+		foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
+			if (Sees(c, g) && (best == null || c.depth > best.depth))
+				best = c;
+		return best ?? Camera.main;
+	}
+
+	static bool Sees(Camera c, GameObject g)
+	{
+		if (c == null || !c.enabled || (c.cullingMask & 1 << g.layer) == 0)
+			return false;
+		Vector3 v = c.WorldToViewportPoint(g.transform.position);
+		return v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1 && v.z >= 0;
 	}
 }
