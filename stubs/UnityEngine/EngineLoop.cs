@@ -510,12 +510,33 @@ namespace UnityEngine
 			return Call(m, c);
 		}
 
+		// A physics message (OnTriggerEnter2D, ...) to each script on the object, enabled or not, as in Unity; the
+		// method may take the other collider or nothing.
+		internal static void SendPhysicsMessage(GameObject go, string name, object other)
+		{
+			foreach (Component c in go.m_Components.ToArray())
+			{
+				if (c is MonoBehaviour && !c.m_Destroyed)
+				{
+					MethodInfo m = FindMethod(c.GetType(), name, 1);
+					if (m != null)
+					{
+						Call(m, c, other);
+					}
+					else if ((m = FindMethod(c.GetType(), name, 0)) != null)
+					{
+						Call(m, c);
+					}
+				}
+			}
+		}
+
 		// Calls a method; an exception is logged (Debug.LogException) and the frame goes on, as in Unity.
-		static object Call(MethodInfo m, object target)
+		static object Call(MethodInfo m, object target, params object[] args)
 		{
 			try
 			{
-				return m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
+				return m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args.Length > 0 ? args : null, null);
 			}
 			catch (Exception e)
 			{

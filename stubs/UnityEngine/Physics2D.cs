@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Physics2D: the 2D queries over the shapes of the colliders in the scene, and the fixed step that moves the rigidbodies.
+// Stand-in for UnityEngine.Physics2D: the 2D queries over the shapes of the colliders in the scene, and the fixed step
+// that moves the rigidbodies and sends the trigger messages (no collision solver, no collision messages).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -134,14 +135,90 @@ namespace UnityEngine
 		}
 
 		// One fixed step of the given length: each rigidbody in the scene goes where MovePosition sent
-		// it, or else moves by its velocity. The frame loop calls this once per fixed step.
+		// it, or else moves by its velocity (nothing stops or pushes it), then the trigger messages are
+		// sent. The frame loop calls this once per fixed step.
 		public static bool Simulate(float step)
 		{
 			foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
 			{
 				body.Step(step);
 			}
+			SendTriggerMessages();
 			return true;
+		}
+
+		// Trigger contacts of the last step, by pair.
+		static Dictionary<long, Collider2D[]> s_Triggers = new Dictionary<long, Collider2D[]>();
+
+		// Unity's trigger rules: two enabled colliders on active objects whose shapes overlap, at least one a
+		// trigger, at least one attached to a Rigidbody2D (on its object or a parent) and not both to the same one,
+		// the pair not ignored. OnTriggerEnter2D when a contact begins, OnTriggerStay2D at each later step,
+		// OnTriggerExit2D when it ends (also when a collider goes away), to both sides.
+		static void SendTriggerMessages()
+		{
+			List<Collider2D> all = new List<Collider2D>();
+			List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+			List<Shape2D> shapes = new List<Shape2D>();
+			foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+			{
+				if (c.InWorld)
+				{
+					all.Add(c);
+					bodies.Add(c.GetComponentInParent<Rigidbody2D>());
+					shapes.Add(null);
+				}
+			}
+			Dictionary<long, Collider2D[]> now = new Dictionary<long, Collider2D[]>();
+			for (int i = 0; i < all.Count; i++)
+			{
+				for (int j = i + 1; j < all.Count; j++)
+				{
+					Collider2D a = all[i], b = all[j];
+					if (!(a.isTrigger || b.isTrigger) || (bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j] || ignoredPairs.Contains(PairKey(a, b)))
+					{
+						continue;
+					}
+					shapes[i] = shapes[i] ?? a.WorldShape();
+					shapes[j] = shapes[j] ?? b.WorldShape();
+					if (shapes[i].Overlaps(shapes[j]))
+					{
+						now[PairKey(a, b)] = new Collider2D[] { a, b };
+					}
+				}
+			}
+			Dictionary<long, Collider2D[]> before = s_Triggers;
+			s_Triggers = now;
+			foreach (KeyValuePair<long, Collider2D[]> pair in now)
+			{
+				Message(before.ContainsKey(pair.Key) ? "OnTriggerStay2D" : "OnTriggerEnter2D", pair.Value);
+			}
+			foreach (KeyValuePair<long, Collider2D[]> pair in before)
+			{
+				if (!now.ContainsKey(pair.Key))
+				{
+					Message("OnTriggerExit2D", pair.Value);
+				}
+			}
+		}
+
+		// To each side that is still there, with the other collider: the collider's object, and its rigidbody's
+		// object when that is another.
+		static void Message(string name, Collider2D[] pair)
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				Collider2D self = pair[i], other = pair[1 - i];
+				if (!Object.IsAlive(self))
+				{
+					continue;
+				}
+				EngineLoop.SendPhysicsMessage(self.gameObject, name, other);
+				Rigidbody2D body = self.GetComponentInParent<Rigidbody2D>();
+				if (body != null && body.gameObject != self.gameObject)
+				{
+					EngineLoop.SendPhysicsMessage(body.gameObject, name, other);
+				}
+			}
 		}
 
 		static Collider2D[] OverlapPolygon(Vector2[] poly, int layerMask, float minDepth, float maxDepth)

@@ -129,6 +129,34 @@ namespace UnityEngine
 			return hit;
 		}
 
+		// Overlap with another shape: its circle, each of its polygons, or each segment of its edge chains.
+		internal bool Overlaps(Shape2D o)
+		{
+			if (o.isCircle)
+			{
+				return OverlapsCircle(o.center, o.radius);
+			}
+			if (max.x < o.min.x || o.max.x < min.x || max.y < o.min.y || o.max.y < min.y)
+			{
+				return false;
+			}
+			foreach (Vector2[] path in o.paths)
+			{
+				if (o.closed && OverlapsPolygon(path))
+				{
+					return true;
+				}
+				for (int i = 0; !o.closed && i < path.Length - 1; i++)
+				{
+					if (OverlapsPolygon(new Vector2[] { path[i], path[i + 1] }))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
 		// Overlap with a polygon given by its corners in order.
 		internal bool OverlapsPolygon(Vector2[] poly)
 		{
