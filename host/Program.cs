@@ -39,6 +39,12 @@ public static class Host
 			Out.WriteLine("scene: " + scene.name);
 			if (scene.name == "newTitle")
 				TitleScene.Build();
+			else if (scene.name == "developmentNotice")
+				DevelopmentNoticeScene.Build();
+			else if (scene.name == "PreTutorialChoice")
+				PreTutorialChoiceScene.Build();
+			else if (scene.name == "abbolMap")
+				AbbolMapScene.Build();
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};

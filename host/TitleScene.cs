@@ -11,12 +11,7 @@ public static class TitleScene
 
 	public static void Build()
 	{
-		GameObject camObj = new GameObject("Main Camera");
-		camObj.tag = "MainCamera";
-		camObj.transform.position = new Vector3(0, 0, -10);
-		Camera cam = camObj.AddComponent<Camera>();
-		cam.orthographic = true;
-		cam.orthographicSize = 135;
+		MainCamera();
 
 		new GameObject("Cleanup").AddComponent<Cleanup>();
 
@@ -157,7 +152,21 @@ public static class TitleScene
 		return slots;
 	}
 
-	static GameObject Obj(string name, Transform parent, float x, float y)
+	/// <summary>
+	/// The main camera that the scenes' objects are seen and clicked through.
+	/// </summary>
+	public static Camera MainCamera()
+	{
+		GameObject camObj = new GameObject("Main Camera");
+		camObj.tag = "MainCamera";
+		camObj.transform.position = new Vector3(0, 0, -10);
+		Camera cam = camObj.AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.orthographicSize = 135;
+		return cam;
+	}
+
+	public static GameObject Obj(string name, Transform parent, float x, float y)
 	{
 		GameObject g = new GameObject(name);
 		g.transform.SetParent(parent, false);
@@ -165,7 +174,7 @@ public static class TitleScene
 		return g;
 	}
 
-	static TextMesh Text(string name, Transform parent, float x, float y, string text)
+	public static TextMesh Text(string name, Transform parent, float x, float y, string text)
 	{
 		TextMesh t = Obj(name, parent, x, y).AddComponent<TextMesh>();
 		t.text = text;
@@ -175,7 +184,7 @@ public static class TitleScene
 	/// <summary>
 	/// A button: a sprite, a collider to be clicked and a text that says what it does.
 	/// </summary>
-	static menuButton Button(string name, Transform parent, float x, float y)
+	public static menuButton Button(string name, Transform parent, float x, float y)
 	{
 		GameObject g = Obj(name, parent, x, y);
 		SpriteRenderer sr = g.AddComponent<SpriteRenderer>();

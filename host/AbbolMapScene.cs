@@ -1,0 +1,98 @@
+// Builds the node map "abbolMap" from the game's own classes: the camera, the map's managers
+// (AbbolMap, currentMap, bossLevelsList, shopLocation, mapProgressor, a LocationBlocker), one
+// mapLocation per mapState_<name> variable of the loaded save (its value is the scene that the
+// location's go button loads), the worldMapNodes joining them, the go button and the avatar.
+// No file of the game names the layout: the locations stand in the order the save holds them,
+// along rows that turn back at each end, each joined to the next by a straight path of nodes.
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+public static class AbbolMapScene
+{
+	const string PREFIX = "mapState_";
+	const int PERROW = 5;
+	const float GAPX = 80, GAPY = 70;
+	// Path nodes split each gap in this many steps, closer than the 24 units that join two nodes.
+	const int STEPS = 4;
+
+	public static void Build()
+	{
+		TitleScene.MainCamera();
+		GameObject root = new GameObject("abbolMap");
+		root.SetActive(false);
+		root.AddComponent<AbbolMap>();
+		root.AddComponent<bossLevelsList>().bossLevels = new string[0];
+		shopLocation shops = root.AddComponent<shopLocation>();
+		shops.locations = new worldMapNode[0];
+		shops.shopStates = new shop.shopState[0];
+		root.AddComponent<mapProgressor>().allEnactments = new mapProgressor.victoryEnact[0];
+		// Off the map, so it blocks no location; LocationBlocker.blockers is made in its Awake.
+		GameObject blocker = TitleScene.Obj("locationBlocker", root.transform, 0, 400);
+		blocker.AddComponent<BoxCollider2D>();
+		blocker.AddComponent<LocationBlocker>();
+		// Before the avatar, so that the avatar's own Start (the location being visited or the
+		// save's last one) comes after currentMap's start at allLocations[0].
+		currentMap map = root.AddComponent<currentMap>();
+		GameObject go = TitleScene.Obj("goButton", root.transform, 200, -115);
+		map.goButton = go.AddComponent<SpriteRenderer>();
+		go.AddComponent<BoxCollider2D>().size = new Vector2(40, 16);
+		go.AddComponent<goButton>();
+
+		List<mapLocation> locations = new List<mapLocation>();
+		myTable vars = fgm.CurrentSave().variables;
+		for (int i = 0; i < vars.num; i++) {
+			if (!vars.keys[i].StartsWith(PREFIX))
+				continue;
+			Vector2 at = Place(locations.Count);
+			if (locations.Count > 0)
+				for (int s = 1; s < STEPS; s++)
+					Node(root.transform, Vector2.Lerp(Place(locations.Count - 1), at, s / (float)STEPS));
+			locations.Add(Location(vars.keys[i].Substring(PREFIX.Length), root.transform, at));
+		}
+		map.allLocations = locations.ToArray();
+
+		GameObject av = TitleScene.Obj("worldMapAvatar", root.transform, 0, 0);
+		worldMapAvatar avatar = av.AddComponent<worldMapAvatar>();
+		avatar.sr = av.AddComponent<SpriteRenderer>();
+		avatar.host = map.allLocations[0];
+		root.SetActive(true);
+	}
+
+	/// <summary>
+	/// Where the i-th location stands: five to a row, the rows turning back at each end.
+	/// </summary>
+	static Vector2 Place(int i)
+	{
+		int row = i / PERROW, col = i % PERROW;
+		if (row % 2 == 1)
+			col = PERROW - 1 - col;
+		return new Vector2((col - (PERROW - 1) / 2f) * GAPX, 1.5f * GAPY - row * GAPY);
+	}
+
+	static void Node(Transform parent, Vector2 at)
+	{
+		GameObject g = TitleScene.Obj("worldMapNode", parent, at.x, at.y);
+		g.AddComponent<SpriteRenderer>();
+		g.AddComponent<worldMapNode>();
+	}
+
+	/// <summary>
+	/// A location named after its save key, titled by splitting that name into words
+	/// ("forestEdge": "Forest Edge"); the scene it would load by default has the same name, as a
+	/// new game writes for forestEdge.
+	/// </summary>
+	static mapLocation Location(string name, Transform parent, Vector2 at)
+	{
+		GameObject g = TitleScene.Obj(name, parent, at.x, at.y);
+		g.tag = "mapLocation";
+		g.AddComponent<SpriteRenderer>();
+		g.AddComponent<CircleCollider2D>();
+		mapLocation ml = g.AddComponent<mapLocation>();
+		ml.title = TitleScene.Text("title", g.transform, 0, -14, "");
+		ml.nameOnMap = char.ToUpper(name[0]) + Regex.Replace(name.Substring(1), "([A-Z])", " $1");
+		ml.mapCallString = name;
+		ml.curiosities = new saveCondition[0];
+		return ml;
+	}
+}
