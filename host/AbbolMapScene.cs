@@ -22,11 +22,10 @@ public static class AbbolMapScene
 		GameObject root = new GameObject("abbolMap");
 		root.SetActive(false);
 		root.AddComponent<AbbolMap>();
-		root.AddComponent<bossLevelsList>().bossLevels = new string[0];
-		shopLocation shops = root.AddComponent<shopLocation>();
-		shops.locations = new worldMapNode[0];
-		shops.shopStates = new shop.shopState[0];
-		root.AddComponent<mapProgressor>().allEnactments = new mapProgressor.victoryEnact[0];
+		// No boss levels, shops or victories: the scene held them and no file names them.
+		root.AddComponent<bossLevelsList>();
+		root.AddComponent<shopLocation>();
+		root.AddComponent<mapProgressor>();
 		// Off the map, so it blocks no location; LocationBlocker.blockers is made in its Awake.
 		GameObject blocker = TitleScene.Obj("locationBlocker", root.transform, 0, 400);
 		blocker.AddComponent<BoxCollider2D>();
@@ -92,7 +91,6 @@ public static class AbbolMapScene
 		ml.title = TitleScene.Text("title", g.transform, 0, -14, "");
 		ml.nameOnMap = char.ToUpper(name[0]) + Regex.Replace(name.Substring(1), "([A-Z])", " $1");
 		ml.mapCallString = name;
-		ml.curiosities = new saveCondition[0];
 		return ml;
 	}
 }

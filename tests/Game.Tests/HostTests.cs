@@ -66,4 +66,24 @@ public class HostTests
 		Host.Run(new StringReader("click main_quitBtn\nwait 1\n"));
 		Assert.True(Application.quitRequested);
 	}
+
+	[Fact]
+	public void OnTheMapTheAvatarWalksToAClickedLocationAndItsGoButtonLoadsItsScene()
+	{
+		string name = "map" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick skip2\nwait 6\n");
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		// The chapter-two save was last at nochwood.
+		Assert.Equal("nochwood", worldMapAvatar.inst.host.name);
+
+		// Forest Edge is done ("noVisit"): the avatar walks there, and its go button does nothing.
+		Host.Run(new StringReader("click forestEdge\nwait 6\nclick goButton\nwait 3\n"));
+		Vector3 forestEdge = GameObject.Find("forestEdge").transform.position;
+		Assert.Equal(forestEdge + new Vector3(0, 6, 0), (Vector3)(Vector2)worldMapAvatar.inst.transform.position);
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+
+		Host.Run(new StringReader("click nochwood\nwait 6\nclick goButton\nwait 4\n"));
+		Assert.Equal("nochwoodPeaceful", SceneManager.GetActiveScene().name);
+		Assert.Equal("nochwood", fgm.currentlyVisiting);
+	}
 }
