@@ -89,8 +89,13 @@ public static class AbbolMapScene
 		g.AddComponent<CircleCollider2D>();
 		mapLocation ml = g.AddComponent<mapLocation>();
 		ml.title = TitleScene.Text("title", g.transform, 0, -14, "");
-		ml.nameOnMap = char.ToUpper(name[0]) + Regex.Replace(name.Substring(1), "([A-Z])", " $1");
+		ml.nameOnMap = Title(name);
 		ml.mapCallString = name;
 		return ml;
+	}
+
+	public static string Title(string name)
+	{
+		return char.ToUpper(name[0]) + Regex.Replace(name.Substring(1), "([A-Z])", " $1");
 	}
 }

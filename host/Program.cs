@@ -46,6 +46,10 @@ public static class Host
 				PreTutorialChoiceScene.Build();
 			else if (scene.name == "abbolMap")
 				AbbolMapScene.Build();
+			else if (scene.name.EndsWith("Peaceful"))
+				PeacefulScene.Build(scene.name);
+			else if (scene.name == "camp")
+				CampScene.Build();
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};

@@ -111,4 +111,45 @@ public class HostTests
 		Assert.Equal("nochwoodPeaceful", SceneManager.GetActiveScene().name);
 		Assert.Equal("nochwood", fgm.currentlyVisiting);
 	}
+	// A chapter-two game from the title, on the map, into Nochwood's peaceful area.
+	void StartInNochwood()
+	{
+		string name = "area" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick skip2\nwait 6\nclick nochwood\nwait 6\nclick goButton\nwait 4\n");
+		Assert.Equal("nochwoodPeaceful", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void InAPeacefulAreaTheAvatarWalksTalksAndTheCutscenesChoiceLandsInTheSave()
+	{
+		StartInNochwood();
+		Host.Run(new StringReader("hold D 1\nkey Space\nwait 4\n"));
+		Assert.True(peacefulAvatar.inst.transform.position.x > 30, output.ToString());
+		Assert.StartsWith("Welcome to Nochwood, traveller.", GameObject.Find("civilianText").GetComponent<TextMesh>().text);
+
+		// North into the cutscene: the villager's banter, the hero's line, then the choice.
+		Host.Run(new StringReader("key Space\nwait 0.5\nhold W 1.6\nwait 6\nkey Space\nwait 4\nkey Space\nwait 7\nkey Space\nwait 2\nclick choice1\nwait 4\nkey Space\nwait 2\n"));
+		Assert.True(fgm.CurrentSave().HasFact("nochwood_waited"), output.ToString());
+		Assert.False(fgm.CurrentSave().HasFact("nochwood_trail"));
+		Assert.False(fgm.cutscene);
+
+		Host.Run(new StringReader("hold W 1.5\nkey Space\nwait 4\n"));
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
+
+	[Fact]
+	public void AtTheCampTwoAlliesTalkAndTheSaveHoldsTheirConversationLevel()
+	{
+		StartInNochwood();
+		// West: the bushes clear the camp path, which leads to the camp.
+		Host.Run(new StringReader("hold A 1\nkey Space\nwait 1\nkey Space\nwait 4\n"));
+		Assert.Equal("camp", SceneManager.GetActiveScene().name);
+		Assert.Null(gameSave.GetString("arberine_x_logan_lastconvolevel", null));
+
+		Host.Run(new StringReader("click talk_Logan\nwait 1\nclick talk_Arberine\nwait 2\nkey Space\nwait 4\nkey Space\nwait 4\nkey Space\nwait 4\nkey Space\nwait 3\n"));
+		Assert.Equal("0", gameSave.GetString("arberine_x_logan_lastconvolevel", null));
+		Assert.False(fgm.cutscene);
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
 }
