@@ -87,6 +87,8 @@ public class currentMap : MonoBehaviour { // current objects on the map, never d
             avatar.SetStart(allLocations[0]);
             Debug.Log("No FGM to reference, can't see current save.");
         } else {
+            // A new game that has reached the map is no longer one: loaded again, it opens here.
+            fgm.inst.currentSave.toIntro = false;
             states = fgm.inst.currentSave.forestState.states;
             avatar.host = allLocations[fgm.inst.currentSave.playerLocation];
             avatar.SetStart(allLocations[fgm.inst.currentSave.playerLocation]);

@@ -33,16 +33,38 @@ public class HostTests
 		Assert.True(gameSaveLoader.Exists(name + ".flam"), output.ToString());
 		Assert.Equal("developmentNotice", SceneManager.GetActiveScene().name);
 
+		Load(name);
+		Assert.Equal(name, fgm.CurrentSave().saveName);
+		Assert.Equal("developmentNotice", SceneManager.GetActiveScene().name);
+	}
+
+	// After a restart, loads the save of that name from the load panel.
+	void Load(string name)
+	{
 		Start("click main_campaignBtn\nwait 1\nclick loadGameButton\nwait 1\n");
 		string slot = null;
 		foreach (TextMesh tm in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 			if (tm.name == "Save Name" && tm.text == name)
 				slot = tm.transform.parent.name;
 		Assert.NotNull(slot);
-
 		Host.Run(new StringReader("click " + slot + "\nwait 6\n"));
-		Assert.Equal(name, fgm.CurrentSave().saveName);
-		Assert.Equal("developmentNotice", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void ANewGameReachesTheMapPastTheNoticeAndTheTutorialChoiceAndOnceSavedThereLoadsOnTheMap()
+	{
+		string name = "intro" + Guid.NewGuid().ToString("N").Substring(0, 6);
+
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\n");
+		Assert.Equal("PreTutorialChoice", SceneManager.GetActiveScene().name);
+		Host.Run(new StringReader("click Skip\nwait 5\nkey Escape\nwait 1\nclick sysSave\nwait 1\n"));
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		Assert.Equal("forestEdge", worldMapAvatar.inst.host.name);
+		Assert.Equal("Skip", gameSave.GetString("TutorialSkip"));
+
+		Load(name);
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		Assert.Equal("Skip", gameSave.GetString("TutorialSkip"));
 	}
 
 	[Fact]
