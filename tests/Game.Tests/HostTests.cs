@@ -134,17 +134,26 @@ public class HostTests
 		Assert.Equal("nochwood", fgm.currentlyVisiting);
 	}
 	// A chapter-two game from the title, on the map, into Nochwood's peaceful area.
-	void StartInNochwood()
+	string StartInNochwood()
 	{
 		string name = "area" + Guid.NewGuid().ToString("N").Substring(0, 6);
 		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick skip2\nwait 6\nclick nochwood\nwait 6\nclick goButton\nwait 4\n");
 		Assert.Equal("nochwoodPeaceful", SceneManager.GetActiveScene().name);
+		return name;
+	}
+
+	// Back on the map, saved from the system menu, and loaded again after a restart.
+	void SaveOnTheMapAndLoad(string name)
+	{
+		Host.Run(new StringReader("key Escape\nwait 1\nclick sysSave\nwait 1\n"));
+		Load(name);
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]
 	public void InAPeacefulAreaTheAvatarWalksTalksAndTheCutscenesChoiceLandsInTheSave()
 	{
-		StartInNochwood();
+		string name = StartInNochwood();
 		Host.Run(new StringReader("hold D 1\nkey Space\nwait 4\n"));
 		Assert.True(peacefulAvatar.inst.transform.position.x > 30, output.ToString());
 		Assert.StartsWith("Welcome to Nochwood, traveller.", GameObject.Find("civilianText").GetComponent<TextMesh>().text);
@@ -158,12 +167,14 @@ public class HostTests
 		Host.Run(new StringReader("hold W 1.5\nkey Space\nwait 4\n"));
 		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
 		Assert.DoesNotContain("Exception", output.ToString());
+		SaveOnTheMapAndLoad(name);
+		Assert.True(fgm.CurrentSave().HasFact("nochwood_waited"));
 	}
 
 	[Fact]
 	public void AtTheCampTwoAlliesTalkAndTheSaveHoldsTheirConversationLevel()
 	{
-		StartInNochwood();
+		string name = StartInNochwood();
 		// West: the bushes clear the camp path, which leads to the camp.
 		Host.Run(new StringReader("hold A 1\nkey Space\nwait 1\nkey Space\nwait 4\n"));
 		Assert.Equal("camp", SceneManager.GetActiveScene().name);
@@ -173,5 +184,10 @@ public class HostTests
 		Assert.Equal("0", gameSave.GetString("arberine_x_logan_lastconvolevel", null));
 		Assert.False(fgm.cutscene);
 		Assert.DoesNotContain("Exception", output.ToString());
+
+		// South by the road to the map.
+		Host.Run(new StringReader("click exit_Logan\nwait 1\nhold S 2\nkey Space\nwait 4\n"));
+		SaveOnTheMapAndLoad(name);
+		Assert.Equal("0", gameSave.GetString("arberine_x_logan_lastconvolevel", null));
 	}
 }
