@@ -45,6 +45,8 @@ public static class Host
 				PreTutorialChoiceScene.Build();
 			else if (scene.name == "abbolMap")
 				AbbolMapScene.Build();
+			else if (BattleScene.Builds(scene.name))
+				BattleScene.Build(scene.name);
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};

@@ -1,0 +1,149 @@
+// Builds the battle scenes from the game's own classes, in place of their scene files, which were never part of this
+// repository: one builder for every battle location the world map loads, told apart by name. The pieces every
+// battle has (camera, manager, grid with its pathfinder, mapInfo) are in Common, for the other battles to reuse; a
+// campaign battle adds the party's preparation (spawnAllies, the party menu's draft) and its enemies (newSpawners).
+// Which enemies a location holds and where was only in its scene: they are chosen plainly here (see README).
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class BattleScene
+{
+	/// <summary>
+	/// One enemy of a location: job, level and where it stands (the party sets up around the origin).
+	/// </summary>
+	class Enemy
+	{
+		public fjob job;
+		public int level;
+		public Vector2 at;
+		// Health at the start of the battle, when lower than the job's (newSpawner.startingHealthOverride).
+		public int health;
+		public Enemy(fjob job, int level, float x, float y, int health = -1)
+		{
+			this.job = job;
+			this.level = level;
+			at = new Vector2(x, y);
+			this.health = health;
+		}
+	}
+
+	class Location
+	{
+		public string title;
+		public Enemy[] enemies;
+		public Location(string title, params Enemy[] enemies)
+		{
+			this.title = title;
+			this.enemies = enemies;
+		}
+	}
+
+	// The battle locations, by the scene name the saves and the map call them.
+	static readonly Dictionary<string, Location> locations = new Dictionary<string, Location> {
+		{ "forestEdge", new Location("Forest Edge", new Enemy(fjob.Soldier, 1, 0, 70, 3)) },
+		{ "abandonedTower", new Location("Abandoned Tower", new Enemy(fjob.Soldier, 3, -30, 80), new Enemy(fjob.Archer, 3, 30, 90)) },
+		{ "crossing", new Location("Crossing", new Enemy(fjob.Soldier, 3, -30, 80), new Enemy(fjob.Swordsman, 3, 30, 80)) },
+		{ "cottage", new Location("Cottage", new Enemy(fjob.Soldier, 4, -30, 80), new Enemy(fjob.Archer, 4, 30, 90)) },
+		{ "boulder", new Location("Boulder", new Enemy(fjob.Soldier, 5, -30, 80), new Enemy(fjob.Swordsman, 5, 30, 80)) },
+		{ "hilt", new Location("Hilt", new Enemy(fjob.Soldier, 6, -30, 80), new Enemy(fjob.Archer, 6, 30, 90)) },
+		{ "underforest01", new Location("Underforest", new Enemy(fjob.Swordsman, 7, -30, 80), new Enemy(fjob.Archer, 7, 30, 90)) },
+		{ "underforest02", new Location("Underforest", new Enemy(fjob.Swordsman, 8, -30, 80), new Enemy(fjob.Archer, 8, 30, 90)) },
+		{ "meadow", new Location("Meadow", new Enemy(fjob.Soldier, 8, -30, 80), new Enemy(fjob.Archer, 8, 30, 90)) },
+	};
+
+	public static bool Builds(string scene)
+	{
+		return locations.ContainsKey(scene);
+	}
+
+	public static void Build(string scene)
+	{
+		Location loc = locations[scene];
+		Common(loc.title, Vector2.zero);
+		PartyMenuPiece.Build(true);
+
+		GameObject zone = new GameObject("spawnAllies");
+		zone.SetActive(false);
+		zone.transform.position = new Vector3(0, -40, 0);
+		zone.AddComponent<radialReticle>().dotObject = Resources.Load<GameObject>("reticleDot");
+		zone.AddComponent<spawnAllies>();
+		zone.SetActive(true);
+
+		foreach (Enemy e in loc.enemies)
+			Spawner(e);
+	}
+
+	/// <summary>
+	/// What every battle holds: the main camera (camScript reads camInBounds), the manager (which brings the battle UI,
+	/// TOTALUI, with the UI camera), the grid the pathfinder searches, and mapInfo, built last so that its Awake sees
+	/// whatever the caller built before (a challengePlayer). The camera starts over centre.
+	/// </summary>
+	public static Gridmap Common(string title, Vector2 centre)
+	{
+		GameObject camObj = new GameObject("Main Camera");
+		camObj.SetActive(false);
+		camObj.tag = "MainCamera";
+		camObj.transform.position = new Vector3(centre.x, centre.y, -500);
+		Camera cam = camObj.AddComponent<Camera>();
+		cam.orthographic = true;
+		camObj.AddComponent<camInBounds>();
+		camObj.AddComponent<camScript>();
+		camObj.SetActive(true);
+
+		new GameObject("manager").AddComponent<manager>();
+
+		GameObject gridObj = new GameObject("Gridmap");
+		gridObj.SetActive(false);
+		Gridmap grid = gridObj.AddComponent<Gridmap>();
+		grid.autoStart = true;
+		grid.createFromScan = true;
+		grid.scanMask = LayerMask.GetMask("obstacle");
+		grid.scanOrigin = centre - new Vector2(400, 300);
+		grid.scanWidth = 800;
+		grid.scanHeight = 600;
+		gridObj.AddComponent<Pathfinder>().currentGrid = grid;
+		gridObj.SetActive(true);
+
+		GameObject info = new GameObject("mapInfo");
+		info.SetActive(false);
+		info.AddComponent<mapInfo>().name = title;
+		info.SetActive(true);
+		return grid;
+	}
+
+	/// <summary>
+	/// An enemy as a scene holds it: a newSpawner that spawns onto its own object, with the grunt AI and the colliders
+	/// of a unit (as unitPrefab has them: a root collider, the unitSelector and the hitbox).
+	/// </summary>
+	static void Spawner(Enemy e)
+	{
+		GameObject g = new GameObject(e.job + " spawn");
+		g.SetActive(false);
+		g.layer = LayerMask.NameToLayer("unit");
+		g.transform.position = e.at;
+		newSpawner s = g.AddComponent<newSpawner>();
+		s.spawnToThisObject = true;
+		s.job = e.job;
+		s.level = e.level;
+		s.team = 1;
+		s.startingHealthOverride = e.health;
+		// Only the job's attack, as enemySpawner gives the enemies it makes.
+		s.maxAbilities = 1;
+		g.AddComponent<gruntAI>();
+		Box(g, 0, 1, 4, 4);
+		Box(TitleScene.Obj("unitSelector", g.transform, 0, 0), 0, 7, 24, 24).gameObject.AddComponent<menuButton>().wobble = false;
+		Box(TitleScene.Obj("hitbox", g.transform, 0, 0), 0, 6, 10, 18);
+		g.transform.Find("unitSelector").gameObject.layer = LayerMask.NameToLayer("unitSelector");
+		g.transform.Find("hitbox").gameObject.layer = LayerMask.NameToLayer("hitbox");
+		g.SetActive(true);
+	}
+
+	static BoxCollider2D Box(GameObject g, float x, float y, float w, float h)
+	{
+		BoxCollider2D b = g.AddComponent<BoxCollider2D>();
+		b.offset = new Vector2(x, y);
+		b.size = new Vector2(w, h);
+		b.isTrigger = true;
+		return b;
+	}
+}
