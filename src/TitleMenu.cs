@@ -41,6 +41,7 @@ public class TitleMenu : MonoBehaviour {
 	void Start() {
 
 		StartCoroutine(Rtn());
+		fgm.inst.StartCoroutine(Analytics.CreateID());
 
 	}
 

@@ -1,16 +1,50 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Microsoft.AspNetCore.Builder;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+// The player id and match service for the host tests: the title asks it for the player's id.
+public class MatchServiceFixture : IDisposable
+{
+	public readonly FeedbackService.Program service = new FeedbackService.Program();
+	public readonly string url;
+	readonly WebApplication app;
+
+	public MatchServiceFixture()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		app = service.Build(new[] { "--urls", url, "--Logging:LogLevel:Default", "Warning" });
+		app.StartAsync().GetAwaiter().GetResult();
+	}
+
+	public void Dispose()
+	{
+		app.StopAsync().GetAwaiter().GetResult();
+		Environment.SetEnvironmentVariable("GAME_SERVICE_URL", null);
+	}
+}
+
 // The start: the host's title scene driven through the same typed commands a player gives it.
-public class HostTests
+public class HostTests : IClassFixture<MatchServiceFixture>
 {
 	StringWriter output = new StringWriter();
+	MatchServiceFixture match;
 
-	public HostTests()
+	public HostTests(MatchServiceFixture match)
 	{
+		this.match = match;
+		Environment.SetEnvironmentVariable("GAME_SERVICE_URL", match.url);
 		Host.Out = output;
 		Host.frameLimit = 0;
 	}
@@ -85,5 +119,39 @@ public class HostTests
 		Host.Run(new StringReader("click nochwood\nwait 6\nclick goButton\nwait 4\n"));
 		Assert.Equal("nochwoodPeaceful", SceneManager.GetActiveScene().name);
 		Assert.Equal("nochwood", fgm.currentlyVisiting);
+	}
+
+	[Fact]
+	public void ABattleFromTheMapIsWonByFightingAndItsExperienceSilverAndMatchAreKept()
+	{
+		string name = "war" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		PlayerPrefs.DeleteKey("Analytics");
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\nclick goButton\nwait 5\n");
+		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
+
+		// Preparation ends with the phase button (two Fire1 presses); then each turn Logan aims his charge at
+		// the soldier in the manual firing mode and the phase button starts the acting, until the soldier falls.
+		Host.Run(new StringReader("key LeftControl\nkey LeftControl\nwait 5\n"));
+		for (int turn = 0; turn < 10 && !manager.HasWon(); turn++)
+			Host.Run(new StringReader("click LOGAN\nkey Q\nkey V\nclick Soldier []\nkey LeftControl\nkey LeftControl\nwait 1.5\nshow\nwait 6.5\n"));
+		Assert.True(manager.HasWon(), output.ToString());
+		Assert.Contains("  damage: 1", output.ToString());
+
+		// The after-battle screen counts the experience up (a level 1 soldier is worth 1), then saves and leaves.
+		Host.Run(new StringReader("wait 6\n"));
+		Assert.Equal("1/8", GameObject.Find("exp").GetComponent<TextMesh>().text);
+		Host.Run(new StringReader("click saveButton\nwait 5\n"));
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		gameSave saved = gameSaveLoader.Load(name + ".flam");
+		Assert.Equal(1, saved.saveCaravan.party[0].experience);
+		Assert.Equal(1, saved.saveCaravan.silver);
+
+		// The match went up under the id the title asked for.
+		Assert.NotEqual("", Analytics.GetID());
+		Stopwatch sw = Stopwatch.StartNew();
+		while (!match.service.documents.ContainsKey("players/" + Analytics.GetID()) && sw.Elapsed.TotalSeconds < 10)
+			Thread.Sleep(5);
+		Dictionary<string, JsonNode> kept = match.service.documents["players/" + Analytics.GetID()];
+		Assert.Contains(kept.Values, m => !(bool)m["loss"] && (int)m["numTurns"] > 0 && (int)m["drafted"][0]["character"] == (int)flamChar.Logan);
 	}
 }
