@@ -31,6 +31,8 @@ namespace UnityEngine
 
 		static readonly List<GameObject> s_GameObjects = new List<GameObject>();
 		static readonly List<Component> s_Components = new List<Component>();
+		// FindLive's candidates per type, dropped whenever a component joins or leaves the registry.
+		static readonly Dictionary<Type, List<Component>> s_ByType = new Dictionary<Type, List<Component>>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<PendingDestroy> s_Destroys = new List<PendingDestroy>();
 		static readonly List<PendingInvoke> s_Invokes = new List<PendingInvoke>();
@@ -142,7 +144,10 @@ namespace UnityEngine
 			}
 
 			s_GameObjects.RemoveAll(go => go.m_Destroyed);
-			s_Components.RemoveAll(c => c.m_Destroyed);
+			if (s_Components.RemoveAll(c => c.m_Destroyed) > 0)
+			{
+				s_ByType.Clear();
+			}
 			s_Coroutines.RemoveAll(co => co.m_Finished);
 		}
 
@@ -159,6 +164,7 @@ namespace UnityEngine
 			}
 			s_GameObjects.Clear();
 			s_Components.Clear();
+			s_ByType.Clear();
 			s_Coroutines.Clear();
 			s_Destroys.Clear();
 			s_Invokes.Clear();
@@ -181,6 +187,7 @@ namespace UnityEngine
 		internal static void Register(Component c)
 		{
 			s_Components.Add(c);
+			s_ByType.Clear();
 		}
 
 		internal static IEnumerable<GameObject> LiveGameObjects()
@@ -221,9 +228,15 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach (Component c in s_Components)
+			List<Component> candidates;
+			if (!s_ByType.TryGetValue(type, out candidates))
 			{
-				if (!c.m_Destroyed && type.IsInstanceOfType(c) && c.m_GameObject.activeInHierarchy)
+				candidates = s_Components.FindAll(c => type.IsInstanceOfType(c));
+				s_ByType[type] = candidates;
+			}
+			foreach (Component c in candidates)
+			{
+				if (!c.m_Destroyed && c.m_GameObject.activeInHierarchy)
 				{
 					found.Add(c);
 				}
