@@ -22,10 +22,15 @@ public static class AbbolMapScene
 		GameObject root = new GameObject("abbolMap");
 		root.SetActive(false);
 		root.AddComponent<AbbolMap>();
-		// No boss levels, shops or victories: the scene held them and no file names them.
+		// No boss levels or shops: the scene held them and no file names them.
 		root.AddComponent<bossLevelsList>();
 		root.AddComponent<shopLocation>();
-		root.AddComponent<mapProgressor>();
+		// The victories are applied (mapProgressor's Awake) before the locations are read from the save, so
+		// that a location a victory opens shows at once.
+		GameObject progress = new GameObject("mapProgressor");
+		progress.SetActive(false);
+		progress.AddComponent<mapProgressor>().allEnactments = Victories();
+		progress.SetActive(true);
 		// Off the map, so it blocks no location; LocationBlocker.blockers is made in its Awake.
 		GameObject blocker = TitleScene.Obj("locationBlocker", root.transform, 0, 400);
 		blocker.AddComponent<BoxCollider2D>();
@@ -56,6 +61,27 @@ public static class AbbolMapScene
 		avatar.sr = av.AddComponent<SpriteRenderer>();
 		avatar.host = map.allLocations[0];
 		root.SetActive(true);
+	}
+
+	// What winning a battle location does to the map, which only the scene held: the location is done ("noVisit")
+	// and the next one along the road opens, loading its battle (the battle scenes the host builds).
+	static readonly string[,] VICTORIES = {
+		{ "forestEdge", "abandonedTower" }, { "abandonedTower", "crossing" }, { "crossing", "cottage" },
+		{ "boulder", "hilt" }, { "underforest01", "underforest02" }, { "underforest02", "meadow" }
+	};
+
+	static mapProgressor.victoryEnact[] Victories()
+	{
+		mapProgressor.victoryEnact[] all = new mapProgressor.victoryEnact[VICTORIES.GetLength(0)];
+		for (int i = 0; i < all.Length; i++) {
+			all[i] = new mapProgressor.victoryEnact();
+			all[i].victoryAt = VICTORIES[i, 0];
+			all[i].unlockLevel = all[i].nonDefaultCallString = VICTORIES[i, 1];
+			all[i].setConditions = new saveCondition[0];
+			all[i].requiredCondition = new saveCondition();
+			all[i].requiredCondition.key = string.Empty;
+		}
+		return all;
 	}
 
 	/// <summary>
