@@ -41,15 +41,21 @@ public static class BattleScene
 	// The battle locations, by the scene name the saves and the map call them.
 	static readonly Dictionary<string, Location> locations = new Dictionary<string, Location> {
 		{ "forestEdge", new Location("Forest Edge", new Enemy(fjob.Soldier, 1, 0, 70, 3)) },
-		{ "abandonedTower", new Location("Abandoned Tower", new Enemy(fjob.Soldier, 3, -30, 80), new Enemy(fjob.Archer, 3, 30, 90)) },
-		{ "crossing", new Location("Crossing", new Enemy(fjob.Soldier, 3, -30, 80), new Enemy(fjob.Swordsman, 3, 30, 80)) },
-		{ "cottage", new Location("Cottage", new Enemy(fjob.Soldier, 4, -30, 80), new Enemy(fjob.Archer, 4, 30, 90)) },
-		{ "boulder", new Location("Boulder", new Enemy(fjob.Soldier, 5, -30, 80), new Enemy(fjob.Swordsman, 5, 30, 80)) },
-		{ "hilt", new Location("Hilt", new Enemy(fjob.Soldier, 6, -30, 80), new Enemy(fjob.Archer, 6, 30, 90)) },
-		{ "underforest01", new Location("Underforest", new Enemy(fjob.Swordsman, 7, -30, 80), new Enemy(fjob.Archer, 7, 30, 90)) },
-		{ "underforest02", new Location("Underforest", new Enemy(fjob.Swordsman, 8, -30, 80), new Enemy(fjob.Archer, 8, 30, 90)) },
-		{ "meadow", new Location("Meadow", new Enemy(fjob.Soldier, 8, -30, 80), new Enemy(fjob.Archer, 8, 30, 90)) },
+		{ "abandonedTower", Pair("Abandoned Tower", fjob.Soldier, fjob.Archer, 3) },
+		{ "crossing", Pair("Crossing", fjob.Soldier, fjob.Swordsman, 3) },
+		{ "cottage", Pair("Cottage", fjob.Soldier, fjob.Archer, 4) },
+		{ "boulder", Pair("Boulder", fjob.Soldier, fjob.Swordsman, 5) },
+		{ "hilt", Pair("Hilt", fjob.Soldier, fjob.Archer, 6) },
+		{ "underforest01", Pair("Underforest", fjob.Swordsman, fjob.Archer, 7) },
+		{ "underforest02", Pair("Underforest", fjob.Swordsman, fjob.Archer, 8) },
+		{ "meadow", Pair("Meadow", fjob.Soldier, fjob.Archer, 8) },
 	};
+
+	// Two enemies of one level side by side, the second a little further back.
+	static Location Pair(string title, fjob first, fjob second, int level)
+	{
+		return new Location(title, new Enemy(first, level, -30, 80), new Enemy(second, level, 30, 90));
+	}
 
 	public static bool Builds(string scene)
 	{
@@ -119,7 +125,6 @@ public static class BattleScene
 	{
 		GameObject g = new GameObject(e.job + " spawn");
 		g.SetActive(false);
-		g.layer = LayerMask.NameToLayer("unit");
 		g.transform.position = e.at;
 		newSpawner s = g.AddComponent<newSpawner>();
 		s.spawnToThisObject = true;
@@ -130,16 +135,18 @@ public static class BattleScene
 		// Only the job's attack, as enemySpawner gives the enemies it makes.
 		s.maxAbilities = 1;
 		g.AddComponent<gruntAI>();
-		Box(g, 0, 1, 4, 4);
-		Box(TitleScene.Obj("unitSelector", g.transform, 0, 0), 0, 7, 24, 24).gameObject.AddComponent<menuButton>().wobble = false;
-		Box(TitleScene.Obj("hitbox", g.transform, 0, 0), 0, 6, 10, 18);
-		g.transform.Find("unitSelector").gameObject.layer = LayerMask.NameToLayer("unitSelector");
-		g.transform.Find("hitbox").gameObject.layer = LayerMask.NameToLayer("hitbox");
+		Box(g, "unit", 0, 1, 4, 4);
+		Box(TitleScene.Obj("unitSelector", g.transform, 0, 0), "unitSelector", 0, 7, 24, 24).gameObject.AddComponent<menuButton>().wobble = false;
+		Box(TitleScene.Obj("hitbox", g.transform, 0, 0), "hitbox", 0, 6, 10, 18);
 		g.SetActive(true);
 	}
 
-	static BoxCollider2D Box(GameObject g, float x, float y, float w, float h)
+	/// <summary>
+	/// A trigger box on the object, which goes on that layer.
+	/// </summary>
+	static BoxCollider2D Box(GameObject g, string layer, float x, float y, float w, float h)
 	{
+		g.layer = LayerMask.NameToLayer(layer);
 		BoxCollider2D b = g.AddComponent<BoxCollider2D>();
 		b.offset = new Vector2(x, y);
 		b.size = new Vector2(w, h);
