@@ -50,6 +50,8 @@ public static class Host
 				PeacefulScene.Build(scene.name);
 			else if (scene.name == "camp")
 				CampScene.Build();
+			else if (BattleScene.Builds(scene.name))
+				BattleScene.Build(scene.name);
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};
