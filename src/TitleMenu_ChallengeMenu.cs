@@ -314,7 +314,7 @@ public class TitleMenu_ChallengeMenu : MonoBehaviour
 			//can only save file with 3 chars or more in the name
 			bool activateSaveButton = createTextField.Text().Length > 2;
 			//cannot save if a file exists in the same name
-			if(flamChallengeLoader.Exists(createTextField.Text()))
+			if(flamChallengeLoader.Exists(createTextField.Text() + ".flch"))
 			{
 				activateSaveButton = false;
 			}
