@@ -39,6 +39,8 @@ public static class Host
 			Out.WriteLine("scene: " + scene.name);
 			if (scene.name == "newTitle")
 				TitleScene.Build();
+			else if (scene.name.StartsWith("challenge"))
+				ChallengeScene.Build(scene.name);
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};

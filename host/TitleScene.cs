@@ -157,7 +157,7 @@ public static class TitleScene
 		return slots;
 	}
 
-	static GameObject Obj(string name, Transform parent, float x, float y)
+	public static GameObject Obj(string name, Transform parent, float x, float y)
 	{
 		GameObject g = new GameObject(name);
 		g.transform.SetParent(parent, false);
@@ -165,7 +165,7 @@ public static class TitleScene
 		return g;
 	}
 
-	static TextMesh Text(string name, Transform parent, float x, float y, string text)
+	public static TextMesh Text(string name, Transform parent, float x, float y, string text)
 	{
 		TextMesh t = Obj(name, parent, x, y).AddComponent<TextMesh>();
 		t.text = text;
@@ -175,7 +175,7 @@ public static class TitleScene
 	/// <summary>
 	/// A button: a sprite, a collider to be clicked and a text that says what it does.
 	/// </summary>
-	static menuButton Button(string name, Transform parent, float x, float y)
+	public static menuButton Button(string name, Transform parent, float x, float y)
 	{
 		GameObject g = Obj(name, parent, x, y);
 		SpriteRenderer sr = g.AddComponent<SpriteRenderer>();

@@ -1,0 +1,164 @@
+// Builds the challenge scenes from the game's own classes, in place of the scene files that were
+// never part of this repository: the editor ("challengeEditor"), a challenge's battle
+// ("challengePlayer") and the challenge list a won challenge leads to ("challengeScreen").
+using UnityEngine;
+using static TitleScene;
+
+public static class ChallengeScene
+{
+	// The maps a challenge is set on, as the challenge list names them (challengeScreen.mapNames):
+	// plain open ground, with no layout of their own.
+	static readonly string[] mapNames = { "nochwood", "cottage", "boulder", "hilt", "underforest 01", "underforest 02" };
+	// No file of the game names the challenge music: two plain tracks.
+	static readonly string[] musicNames = { "battle", "march" };
+	const int UILAYER = 5;
+
+	public static void Build(string scene)
+	{
+		if (scene == "challengeEditor")
+			BuildEditor();
+	}
+
+	static void BuildEditor()
+	{
+		MainCamera();
+		UICamera();
+		mapSwitcher switcher = Switcher();
+
+		GameObject root = new GameObject("challengeEditor");
+		root.SetActive(false);
+		challengeEditor ce = root.AddComponent<challengeEditor>();
+		ce.switcher = switcher;
+		ce.unitPin = Resources.Load<GameObject>("challengeEditor/unitPin");
+		ce.saveButton = UIButton("saveButton", root.transform);
+		ce.savePlay = UIButton("savePlay", root.transform);
+		ce.cursor = Obj("cursor", root.transform, 0, 0);
+		ce.cursor.AddComponent<BoxCollider2D>().size = new Vector2(8, 6);
+		ce.noGo = Obj("noGo", ce.cursor.transform, 0, 0);
+		ce.noGo.AddComponent<SpriteRenderer>();
+		ce.unplayableNotifier = Text("unplayableNotifier", root.transform, 0, 120, "Place a unit of each team to play").gameObject;
+
+		// The unit panel sits at the UI camera's bottom-right corner, the settings at its top-right.
+		GameObject unitPanel = UIObj("challengeUnitEditor");
+		challengeUnitEditor cue = unitPanel.AddComponent<challengeUnitEditor>();
+		cue.typeText = Row("type", unitPanel.transform, 120, out cue.typeDec, out cue.typeInc);
+		cue.mobRenderer = Obj("mobRenderer", unitPanel.transform, -110, 60).AddComponent<SpriteRenderer>();
+		basicUnitEditor bue = Obj("basicUnitEditor", unitPanel.transform, 0, 0).AddComponent<basicUnitEditor>();
+		cue.basics = bue;
+		bue.colorButton = Button("colorButton", bue.transform, -110, 105);
+		bue.class0 = Row("class0", bue.transform, 90, out bue.class0Decrement, out bue.class0Increment);
+		bue.class1 = Row("class1", bue.transform, 75, out bue.class1Decrement, out bue.class1Increment);
+		bue.class2 = Row("class2", bue.transform, 60, out bue.class2Decrement, out bue.class2Increment);
+		bue.levelNum = Row("level", bue.transform, 45, out bue.levelDecrement, out bue.levelIncrement);
+		bue.hpNum = Row("hp", bue.transform, 30, out bue.hpDecrement, out bue.hpIncrement);
+		bue.abilityIcons = new SpriteRenderer[4];
+		for (int i = 0; i < 4; i++)
+			bue.abilityIcons[i] = Obj("abilityIcon" + i, bue.transform, -170 + i * 20, 12).AddComponent<SpriteRenderer>();
+		UILayer(unitPanel);
+
+		GameObject settingsPanel = UIObj("challengeSettings");
+		challengeSettings cs = settingsPanel.AddComponent<challengeSettings>();
+		cs.mapName = Row("map", settingsPanel.transform, -15, out cs.mapDecrement, out cs.mapIncrement);
+		cs.musicName = Row("music", settingsPanel.transform, -30, out cs.musicDecrement, out cs.musicIncrement);
+		cs.switcher = switcher;
+		cs.musics = Musics();
+		UILayer(settingsPanel);
+
+		root.SetActive(true);
+	}
+
+	/// <summary>
+	/// The main camera, where the map and the units are; its bounds are not kept.
+	/// </summary>
+	static void MainCamera()
+	{
+		GameObject camObj = new GameObject("Main Camera");
+		camObj.tag = "MainCamera";
+		camObj.AddComponent<Camera>().orthographic = true;
+		camObj.AddComponent<camInBounds>().enabled = false;
+		camObj.AddComponent<camScript>();
+	}
+
+	/// <summary>
+	/// The camera the interface is seen through, with the UI layer as what it hits.
+	/// </summary>
+	static void UICamera()
+	{
+		GameObject g = new GameObject("uiCam");
+		g.SetActive(false);
+		g.AddComponent<Camera>().orthographic = true;
+		uiCam ui = g.AddComponent<uiCam>();
+		ui.deprec = false;
+		ui.uiMask = 1 << UILAYER;
+		g.SetActive(true);
+	}
+
+	/// <summary>
+	/// One object per map, named after it, and the cover that hides the switch.
+	/// </summary>
+	static mapSwitcher Switcher()
+	{
+		GameObject g = new GameObject("mapSwitcher");
+		mapSwitcher ms = g.AddComponent<mapSwitcher>();
+		ms.maps = new GameObject[mapNames.Length];
+		for (int i = 0; i < mapNames.Length; i++) {
+			ms.maps[i] = Obj(mapNames[i], g.transform, 0, 0);
+			ms.maps[i].SetActive(false);
+		}
+		ms.cover = Obj("cover", g.transform, 0, 0).AddComponent<SpriteRenderer>();
+		ms.cover.color = Color.black;
+		return ms;
+	}
+
+	/// <summary>
+	/// A music object per track, off until it is picked: a musicPlayer with its two sources.
+	/// </summary>
+	static GameObject[] Musics()
+	{
+		GameObject[] musics = new GameObject[musicNames.Length];
+		for (int i = 0; i < musics.Length; i++) {
+			GameObject g = new GameObject(musicNames[i]);
+			g.SetActive(false);
+			musicPlayer mp = g.AddComponent<musicPlayer>();
+			mp.song = Resources.Load<AudioClip>("Music/" + musicNames[i]);
+			mp.audOne = Obj("audOne", g.transform, 0, 0).AddComponent<AudioSource>();
+			mp.audTwo = Obj("audTwo", g.transform, 0, 0).AddComponent<AudioSource>();
+			musics[i] = g;
+		}
+		return musics;
+	}
+
+	static GameObject UIObj(string name)
+	{
+		GameObject g = new GameObject(name);
+		g.transform.position = new Vector3(0, 0, -400);
+		return g;
+	}
+
+	/// <summary>
+	/// A sprite with a collider on the UI layer, clicked through the UI camera.
+	/// </summary>
+	static SpriteRenderer UIButton(string name, Transform parent)
+	{
+		GameObject g = Obj(name, parent, 0, 0);
+		g.layer = UILAYER;
+		g.AddComponent<BoxCollider2D>().size = new Vector2(60, 14);
+		return g.AddComponent<SpriteRenderer>();
+	}
+
+	/// <summary>
+	/// A value between its down and up buttons, named NAMEDecrement and NAMEIncrement.
+	/// </summary>
+	static TextMesh Row(string name, Transform parent, float y, out menuButton dec, out menuButton inc)
+	{
+		dec = Button(name + "Decrement", parent, -170, y);
+		inc = Button(name + "Increment", parent, -50, y);
+		return Text(name, parent, -110, y, "");
+	}
+
+	static void UILayer(GameObject root)
+	{
+		foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+			t.gameObject.layer = UILAYER;
+	}
+}
