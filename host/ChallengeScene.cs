@@ -17,6 +17,60 @@ public static class ChallengeScene
 	{
 		if (scene == "challengeEditor")
 			BuildEditor();
+		else if (scene == "challengeScreen")
+			BuildScreen();
+	}
+
+	/// <summary>
+	/// The list of challenges as cards, with the map of the card under the mouse behind them.
+	/// </summary>
+	static void BuildScreen()
+	{
+		GameObject camObj = new GameObject("Main Camera");
+		camObj.tag = "MainCamera";
+		camObj.transform.position = new Vector3(0, 0, -10);
+		Camera cam = camObj.AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.orthographicSize = 135;
+		Switcher();
+
+		GameObject root = new GameObject("challengeScreen");
+		root.SetActive(false);
+		root.AddComponent<AudioSource>();
+		challengeScreen cs = root.AddComponent<challengeScreen>();
+		cs.newChallengeButton = Obj("newChallengeButton", root.transform, 0, 0);
+		cs.newChallengeButton.AddComponent<BoxCollider2D>().size = new Vector2(100, 80);
+		Text("newChallengeText", cs.newChallengeButton.transform, 0, 0, "");
+		Obj("highlight", cs.newChallengeButton.transform, 0, 0).AddComponent<SpriteRenderer>();
+		cs.challengePath = Button("challengePath", root.transform, 0, -110);
+
+		// The card that each challenge is a copy of, kept under an object that stays off.
+		Transform holder = Obj("cardTemplate", null, 0, 0).transform;
+		holder.gameObject.SetActive(false);
+		challengeCard card = Obj("challengeCard", holder, 0, 0).AddComponent<challengeCard>();
+		card.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(100, 80);
+		card.portrait = Obj("portrait", card.transform, 0, 10).AddComponent<SpriteRenderer>();
+		card.highlight = Obj("highlight", card.transform, 0, 0).AddComponent<SpriteRenderer>();
+		card.shadow = Obj("shadow", card.transform, 0, 0).AddComponent<SpriteRenderer>();
+		card.name = Text("name", card.transform, 0, 30, "");
+		card.lastLoc = Text("lastLoc", card.transform, 0, -10, "");
+		card.completion = Text("completion", card.transform, 0, -20, "");
+		card.time = Text("time", card.transform, 0, -30, "");
+		// Delete and edit sit under the card, off its collider, so a click on them doesn't play it.
+		card.delete = CardButton("delete", card.transform, -25, out card.deleteHighlight, out card.deleteText);
+		card.edit = CardButton("edit", card.transform, 25, out card.editHighlight, out card.editText);
+		cs.challengeCardPrefab = card.gameObject;
+		root.SetActive(true);
+	}
+
+	static SpriteRenderer CardButton(string name, Transform card, float x, out SpriteRenderer highlight, out TextMesh text)
+	{
+		GameObject g = Obj(name, card, x, -50);
+		g.AddComponent<BoxCollider2D>().size = new Vector2(40, 12);
+		text = g.AddComponent<TextMesh>();
+		text.text = name.ToUpper();
+		highlight = Obj("highlight", g.transform, 0, 0).AddComponent<SpriteRenderer>();
+		return g.AddComponent<SpriteRenderer>();
 	}
 
 	static void BuildEditor()
