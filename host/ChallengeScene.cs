@@ -118,6 +118,8 @@ public static class ChallengeScene
 		cs.musics = Musics();
 		UILayer(settingsPanel);
 
+		unitPanel.SetActive(true);
+		settingsPanel.SetActive(true);
 		root.SetActive(true);
 	}
 
@@ -128,7 +130,9 @@ public static class ChallengeScene
 	{
 		GameObject camObj = new GameObject("Main Camera");
 		camObj.tag = "MainCamera";
-		camObj.AddComponent<Camera>().orthographic = true;
+		Camera cam = camObj.AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.cullingMask = ~(1 << UILAYER);
 		camObj.AddComponent<camInBounds>().enabled = false;
 		camObj.AddComponent<camScript>();
 	}
@@ -140,7 +144,9 @@ public static class ChallengeScene
 	{
 		GameObject g = new GameObject("uiCam");
 		g.SetActive(false);
-		g.AddComponent<Camera>().orthographic = true;
+		Camera cam = g.AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.cullingMask = 1 << UILAYER;
 		uiCam ui = g.AddComponent<uiCam>();
 		ui.deprec = false;
 		ui.uiMask = 1 << UILAYER;
@@ -185,6 +191,7 @@ public static class ChallengeScene
 	static GameObject UIObj(string name)
 	{
 		GameObject g = new GameObject(name);
+		g.SetActive(false);
 		g.transform.position = new Vector3(0, 0, -400);
 		return g;
 	}
