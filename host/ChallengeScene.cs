@@ -26,12 +26,7 @@ public static class ChallengeScene
 	/// </summary>
 	static void BuildScreen()
 	{
-		GameObject camObj = new GameObject("Main Camera");
-		camObj.tag = "MainCamera";
-		camObj.transform.position = new Vector3(0, 0, -10);
-		Camera cam = camObj.AddComponent<Camera>();
-		cam.orthographic = true;
-		cam.orthographicSize = 135;
+		MainCamera();
 		Switcher();
 
 		GameObject root = new GameObject("challengeScreen");
@@ -75,7 +70,7 @@ public static class ChallengeScene
 
 	static void BuildEditor()
 	{
-		MainCamera();
+		EditorCamera();
 		UICamera();
 		mapSwitcher switcher = Switcher();
 
@@ -126,7 +121,7 @@ public static class ChallengeScene
 	/// <summary>
 	/// The main camera, where the map and the units are; its bounds are not kept.
 	/// </summary>
-	static void MainCamera()
+	static void EditorCamera()
 	{
 		GameObject camObj = new GameObject("Main Camera");
 		camObj.tag = "MainCamera";

@@ -42,6 +42,14 @@ public static class Host
 				TitleScene.Build();
 			else if (scene.name.StartsWith("challenge"))
 				ChallengeScene.Build(scene.name);
+			else if (scene.name == "developmentNotice")
+				DevelopmentNoticeScene.Build();
+			else if (scene.name == "PreTutorialChoice")
+				PreTutorialChoiceScene.Build();
+			else if (scene.name == "abbolMap")
+				AbbolMapScene.Build();
+			else if (BattleScene.Builds(scene.name))
+				BattleScene.Build(scene.name);
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};

@@ -11,12 +11,7 @@ public static class TitleScene
 
 	public static void Build()
 	{
-		GameObject camObj = new GameObject("Main Camera");
-		camObj.tag = "MainCamera";
-		camObj.transform.position = new Vector3(0, 0, -10);
-		Camera cam = camObj.AddComponent<Camera>();
-		cam.orthographic = true;
-		cam.orthographicSize = 135;
+		MainCamera();
 
 		new GameObject("Cleanup").AddComponent<Cleanup>();
 
@@ -155,6 +150,20 @@ public static class TitleScene
 			slots[i] = mb;
 		}
 		return slots;
+	}
+
+	/// <summary>
+	/// The main camera that the scenes' objects are seen and clicked through.
+	/// </summary>
+	public static Camera MainCamera()
+	{
+		GameObject camObj = new GameObject("Main Camera");
+		camObj.tag = "MainCamera";
+		camObj.transform.position = new Vector3(0, 0, -10);
+		Camera cam = camObj.AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.orthographicSize = 135;
+		return cam;
 	}
 
 	public static GameObject Obj(string name, Transform parent, float x, float y)
