@@ -19,6 +19,24 @@ public static class ChallengeScene
 			BuildEditor();
 		else if (scene == "challengeScreen")
 			BuildScreen();
+		else if (scene == "challengePlayer")
+			BuildPlayer();
+	}
+
+	/// <summary>
+	/// A challenge's battle: challengePlayer, with the map switcher and the music, before the pieces
+	/// of every battle, so that mapInfo sees it and skips the preparation. It spawns the units of the
+	/// file itself.
+	/// </summary>
+	static void BuildPlayer()
+	{
+		GameObject g = new GameObject("challengePlayer");
+		g.SetActive(false);
+		challengePlayer cp = g.AddComponent<challengePlayer>();
+		cp.switcher = Switcher();
+		cp.musics = Musics();
+		g.SetActive(true);
+		cp.grid = BattleScene.Common(fgm.inst.currentChallenge.challengeName, Vector2.zero);
 	}
 
 	/// <summary>
