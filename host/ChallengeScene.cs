@@ -97,8 +97,8 @@ public static class ChallengeScene
 		challengeEditor ce = root.AddComponent<challengeEditor>();
 		ce.switcher = switcher;
 		ce.unitPin = Resources.Load<GameObject>("challengeEditor/unitPin");
-		ce.saveButton = UIButton("saveButton", root.transform);
-		ce.savePlay = UIButton("savePlay", root.transform);
+		ce.saveButton = UIButton("challengeSave", root.transform);
+		ce.savePlay = UIButton("saveAndPlay", root.transform);
 		ce.cursor = Obj("cursor", root.transform, 0, 0);
 		ce.cursor.AddComponent<BoxCollider2D>().size = new Vector2(8, 6);
 		ce.noGo = Obj("noGo", ce.cursor.transform, 0, 0);

@@ -22,20 +22,27 @@ public class ChallengeHostTests
 		Host.Run(new StringReader("wait 3\nkey Space\nwait 1\nclick main_challengeBtn\nwait 1\n" + commands));
 	}
 
-	// Creates the challenge and edits it: a swordsman of level 6 on each team (a third unit placed
-	// and removed, the first one dragged), the second map; saving is left to the caller.
+	// Creates the challenge and edits it: a level 6 swordsman against a level 1 swordsman with 3 hp
+	// (a third unit placed and removed, the first one dragged), on the second map; saving is left to
+	// the caller.
 	static string CreateAndEdit(string name)
 	{
 		return "click challengeNameField\ntype " + name + "\nwait 0.5\nclick challengeCreateBtn\nwait 1\n"
-			+ "click EditBtn\nwait 3\nclick levelIncrement\nclick class0Increment\nclickat -60 20\nwait 0.5\n"
-			+ "click colorButton\nclickat 60 20\nwait 0.5\nclickat 0 -40\nwait 0.5\nrclickat 0 -40\nwait 0.5\n"
-			+ "drag unitPin(Clone) -70 30\nclick mapIncrement\nwait 1\n";
+			+ "click EditBtn\nwait 3\nclick levelIncrement\nclick class0Increment\nclickat -20 0\nwait 0.5\n"
+			+ "click colorButton\n" + Repeat("click levelDecrement\n", 5) + Repeat("click hpDecrement\n", 7)
+			+ "clickat 40 0\nwait 0.5\nclickat 0 -40\nwait 0.5\nrclickat 0 -40\nwait 0.5\n"
+			+ "drag unitPin(Clone) -30 0\nclick mapIncrement\nwait 1\n";
+	}
+
+	static string Repeat(string command, int times)
+	{
+		return string.Concat(System.Linq.Enumerable.Repeat(command, times));
 	}
 
 	[Fact]
 	public void AnEditedChallengeIsSavedAndCreatingItsNameAgainKeepsIt()
 	{
-		Start(CreateAndEdit("Arena") + "click saveButton\nwait 1\n");
+		Start(CreateAndEdit("Arena") + "click challengeSave\nwait 1\n");
 
 		Assert.Equal("challengeEditor", SceneManager.GetActiveScene().name);
 		string saved = File.ReadAllText(Path.Combine(flamChallengeLoader.dataPath, "Arena.flch"));
@@ -45,11 +52,44 @@ public class ChallengeHostTests
 		Assert.Equal(2, fc.allUnits.Length);
 		Assert.Equal(new[] { 0, 1 }, System.Array.ConvertAll(fc.allUnits, u => u.team));
 		Assert.All(fc.allUnits, u => Assert.Equal(fjob.Swordsman, u.currentJob));
-		Assert.All(fc.allUnits, u => Assert.Equal(6, u.level));
-		Assert.Equal(new Vector2(-70, 30), fc.allUnits[0].position);
+		Assert.Equal(new[] { 6, 1 }, System.Array.ConvertAll(fc.allUnits, u => u.level));
+		Assert.Equal(3, fc.allUnits[1].health);
+		Assert.Equal(new Vector2(-30, 0), fc.allUnits[0].position);
 
 		Start("click challengeNameField\ntype Arena\nwait 0.5\nclick challengeCreateBtn\nwait 1\n");
 		Assert.Contains("nothing active is named challengeCreateBtn", output.ToString());
 		Assert.Equal(saved, File.ReadAllText(Path.Combine(flamChallengeLoader.dataPath, "Arena.flch")));
+	}
+
+	// Each turn the swordsman aims his lunge at the enemy in the manual firing mode and the phase
+	// button (two Fire1 presses) starts the acting, until the enemy falls; then any key leads on.
+	void Fight()
+	{
+		for (int turn = 0; turn < 10 && !manager.HasWon(); turn++)
+			Host.Run(new StringReader("click Swordsman []\nkey Q\nkey V\nclick Swordsman []#2\nkey LeftControl\nkey LeftControl\nwait 8\n"));
+		Assert.True(manager.HasWon(), output.ToString());
+		Host.Run(new StringReader("wait 2\nkey Space\nwait 4\n"));
+	}
+
+	[Fact]
+	public void AChallengeIsWonByFightingFromItsEditorAndFromTheTitleAndDeleted()
+	{
+		Start(CreateAndEdit("Duel") + "click saveAndPlay\nwait 6\n");
+		Assert.Equal("challengePlayer", SceneManager.GetActiveScene().name);
+		Fight();
+		Assert.Equal("challengeEditor", SceneManager.GetActiveScene().name);
+
+		Start("");
+		string slot = null;
+		foreach (TextMesh tm in Object.FindObjectsOfType<TextMesh>())
+			if (tm.name == "Save Name" && tm.text == "Duel")
+				slot = tm.transform.parent.name;
+		Host.Run(new StringReader("click " + slot + "\nwait 6\n"));
+		Assert.Equal("challengePlayer", SceneManager.GetActiveScene().name);
+		Fight();
+		Assert.Equal("challengeScreen", SceneManager.GetActiveScene().name);
+
+		Start("click challengeDeleteBtn\nwait 0.5\nclick " + slot + "\nwait 0.5\nclick " + slot + "\nwait 1\n");
+		Assert.False(flamChallengeLoader.Exists("Duel.flch"));
 	}
 }
