@@ -40,6 +40,8 @@ public static class Host
 			Out.WriteLine("scene: " + scene.name);
 			if (scene.name == "newTitle")
 				TitleScene.Build();
+			else if (scene.name.StartsWith("challenge"))
+				ChallengeScene.Build(scene.name);
 			else if (scene.name == "developmentNotice")
 				DevelopmentNoticeScene.Build();
 			else if (scene.name == "PreTutorialChoice")
