@@ -22,7 +22,7 @@ public static class AbbolMapScene
 		GameObject root = new GameObject("abbolMap");
 		root.SetActive(false);
 		root.AddComponent<AbbolMap>();
-		// No boss levels or shops: the scene held them and no file names them.
+		// No boss levels: the scene held them and no file names them. The shop is the map menus'.
 		root.AddComponent<bossLevelsList>();
 		root.AddComponent<shopLocation>();
 		// The victories are applied (mapProgressor's Awake) before the locations are read from the save, so
@@ -61,6 +61,7 @@ public static class AbbolMapScene
 		avatar.sr = av.AddComponent<SpriteRenderer>();
 		avatar.host = map.allLocations[0];
 		root.SetActive(true);
+		MapMenus.Build(map);
 	}
 
 	// What winning a battle location does to the map, which only the scene held: the location is done ("noVisit")

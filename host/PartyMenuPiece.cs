@@ -119,6 +119,7 @@ public static class PartyMenuPiece
 		details.imageRend = TitleScene.Obj("image", details.transform, -30, 10).AddComponent<SpriteRenderer>();
 		details.boxRend = details.gameObject.AddComponent<SpriteRenderer>();
 		pm.selectedItem = details;
+		MapMenus.PartyParts(pm);
 
 		root.SetActive(true);
 		return pm;

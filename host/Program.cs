@@ -46,6 +46,8 @@ public static class Host
 				PreTutorialChoiceScene.Build();
 			else if (scene.name == "abbolMap")
 				AbbolMapScene.Build();
+			else if (scene.name == "saveScreen")
+				SaveScreenScene.Build();
 			else if (BattleScene.Builds(scene.name))
 				BattleScene.Build(scene.name);
 			else

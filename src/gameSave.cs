@@ -174,8 +174,18 @@ public class gameSave  {
 
 		saveCaravan.AddPartyMember(character);
 		variables.Add("mapState_forestEdge","forestEdge");
+		AddEmptyTotemSlots(variables);
 
 		return;
+	}
+
+	/// <summary>
+	/// The three totem power slots start empty: TotemMenu takes a missing slot for an equipped one.
+	/// </summary>
+	private static void AddEmptyTotemSlots(myTable vars){
+		for(int i = 0; i < 3; i++){
+			vars.Add("totemPowerEquipped_" + i, string.Empty);
+		}
 	}
 
 	/// <summary>
@@ -240,6 +250,7 @@ public class gameSave  {
 
 		toReturn.toIntro = false;
 		toReturn.variables.Add("sidechar_olin","saved");
+		AddEmptyTotemSlots(toReturn.variables);
 		return toReturn;
 
 	}
@@ -316,6 +327,7 @@ public class gameSave  {
 		toReturn.variables.Add("mapState_underforest02","noVisit");
 		toReturn.variables.Add("mapState_meadow","meadow");
 		toReturn.variables.Add("sidechar_olin","saved");
+		AddEmptyTotemSlots(toReturn.variables);
 		toReturn.AddFact("totemUnlocked_surge");
 		toReturn.AddFact("totemUnlocked_fortify");
 		toReturn.AddFact("totemUnlocked_shade");

@@ -36,7 +36,7 @@ public class MatchServiceFixture : IDisposable
 }
 
 // The start: the host's title scene driven through the same typed commands a player gives it.
-public class HostTests : IClassFixture<MatchServiceFixture>
+public partial class HostTests : IClassFixture<MatchServiceFixture>
 {
 	StringWriter output = new StringWriter();
 	MatchServiceFixture match;
@@ -114,14 +114,7 @@ public class HostTests : IClassFixture<MatchServiceFixture>
 		foreach (partyMember pm in fgm.GetParty()) {
 			man m = pm.ToMan();
 			Assert.Equal(characterManager.GetCharValues(pm.character).beginningJob, m.jobType);
-			// The level-up table's starting stats, then its bonus for each level past the first.
-			int[] expected = jobStatInfo.GetStartingStats(m.jobType);
-			for (int level = 2; level <= pm.level; level++) {
-				int[] boon = jobStatInfo.GetLevelBoon(m.jobType, level);
-				for (int i = 0; i < 5; i++)
-					expected[i] += boon[i];
-			}
-			Assert.Equal(expected, new int[] { pm.vitality, pm.strength, pm.defense, pm.speed, pm.range });
+			Assert.Equal(TableStats(m.jobType, pm.level), new int[] { pm.vitality, pm.strength, pm.defense, pm.speed, pm.range });
 			Assert.True(m.GetFullHP() > 0);
 		}
 	}

@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The map's menus, driven from the title through the chapter-three skip with the commands a player types.
+public partial class HostTests
+{
+	// A new game on the chapter-three skip, on the map once the totem's tip is read and clicked away.
+	void ChapterThree(string name, string commands)
+	{
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick skip3\nwait 8\nclick Tooltip\nwait 1\n" + commands);
+	}
+
+	void Run(string commands)
+	{
+		Host.Run(new StringReader(commands));
+	}
+
+	// The level-up table's starting stats of the job, then its bonus for each level past the first.
+	static int[] TableStats(fjob job, int level)
+	{
+		int[] stats = jobStatInfo.GetStartingStats(job);
+		for (int l = 2; l <= level; l++) {
+			int[] boon = jobStatInfo.GetLevelBoon(job, l);
+			for (int i = 0; i < 5; i++)
+				stats[i] += boon[i];
+		}
+		return stats;
+	}
+
+	[Fact]
+	public void ThePartyMenuShowsEachMemberWithTheTablesStatsEquipsAndPromotesAndItsSaveKeepsThem()
+	{
+		string name = "party" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		ChapterThree(name, "click partyButton\nwait 2\n");
+
+		partyMember[] party = fgm.GetParty();
+		Assert.Equal(party.Length, partyMenu.inst.Chars().Length);
+		partyMenuMainCharDisplay shown = partyMenu.inst.mainChar;
+		for (int i = 0; i < party.Length; i++) {
+			Run("click " + (i == 0 ? "charButton" : "charButton(Clone)#" + i) + "\nwait 1\n");
+			Assert.Same(party[i], shown.currentPM);
+			Assert.Equal("LEVEL " + party[i].level, shown.level.text);
+			Assert.Equal(TableStats(party[i].ToMan().jobType, party[i].level), new int[] { int.Parse(shown.hp.text), int.Parse(shown.str.text), int.Parse(shown.def.text), int.Parse(shown.spd.text), int.Parse(shown.rng.text) });
+		}
+
+		// The last member shown takes the first accessory (the list opens on them: the party holds no weapon), then
+		// the first consumable, and is promoted to the first job the table lists for them.
+		partyMember last = party[party.Length - 1];
+		fjob promotion = rankUpScreen.UpgradesForClass(last.ToMan().jobType)[0];
+		Run("click itemBtn(Clone)\nwait 1\nclick sort2\nwait 1\nclick itemBtn(Clone)\nwait 1\nclick rankUpButton\nwait 1\nclick clickToPromote\nwait 3\nclick partySave\nwait 1\n");
+
+		partyMember saved = gameSaveLoader.Load(name + ".flam").saveCaravan.party[party.Length - 1];
+		Assert.IsType<cavalierboots>(saved.currentAccessory);
+		Assert.IsType<cherrybomb>(saved.currentConsumable);
+		Assert.Equal(promotion, saved.job);
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
+
+	[Fact]
+	public void TheShopAtNochwoodSellsForSilverRefusesWhatThePartyCannotAffordAndTheSavedGameKeepsTheEquippedPurchase()
+	{
+		string name = "shop" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		ChapterThree(name, "click nochwood\nwait 8\nclick shopButton\nwait 2\nclick shopItem0\nwait 1\nclick shopItem4\nwait 1\n");
+
+		// A longsword for 60 of the 150 silver; the earthshaker's 200 is more than is left.
+		Assert.Equal(90, fgm.GetCaravan().silver);
+		Assert.Single(Array.FindAll(fgm.GetInventory(true), i => i is battleWeapon));
+
+		Run("click shopClose\nwait 1\nclick partyButton\nwait 2\nclick sort0\nwait 1\nclick itemBtn(Clone)\nwait 1\nclick partyButton\nwait 1\nkey Escape\nwait 1\nclick sysSave\nwait 1\n");
+
+		gameSave saved = gameSaveLoader.Load(name + ".flam");
+		Assert.Equal(90, saved.saveCaravan.silver);
+		Assert.IsType<longsword>(saved.saveCaravan.party[0].currentWeapon);
+		shop.shopState state = saved.GetShopState(1);
+		Assert.Equal(1, state.items[0].numBought);
+		Assert.Equal(0, state.items[4].numBought);
+	}
+
+	[Fact]
+	public void ATotemPowerEquippedIsSavedTheSaveScreenLoadsThatSaveAndTheSystemMenuGoesBackToTheTitle()
+	{
+		string name = "totem" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		ChapterThree(name, "click totemButton\nwait 2\nclick surge\nclick surge\nwait 1\n");
+		Assert.Equal("surge", gameSave.GetString("totemPowerEquipped_0"));
+
+		// The menu's two tips are clicked away; the game is saved from the party menu, which opens the save screen
+		// (LOAD, then SURE?).
+		Run("click Tooltip\nwait 3\nclick Tooltip\nwait 1\nclick totemButton\nwait 1\nclick partyButton\nwait 2\nclick partySave\nwait 1\nclick partyLoad\nclick partyLoad\nwait 5\n");
+		Assert.Equal("saveScreen", SceneManager.GetActiveScene().name);
+		// The cards stand in a row, newest last: the mouse rests at the right edge, above them, until the row has
+		// scrolled to its end.
+		Run("clickat 239 100\nwait 3\n");
+		int card = 0, n = 0;
+		foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>()) {
+			if (g.name != "saveCard(Clone)")
+				continue;
+			n++;
+			if (g.GetComponent<saveCard>().currentSave.saveName == name)
+				card = n;
+		}
+		Assert.NotEqual(0, card);
+		Run("click saveCard(Clone)#" + card + "\nwait 6\n");
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		Assert.Equal(name, fgm.CurrentSave().saveName);
+		Assert.Equal("surge", gameSave.GetString("totemPowerEquipped_0"));
+
+		Run("key Escape\nwait 1\nclick sysTitle\nwait 5\n");
+		Assert.Equal("newTitle", SceneManager.GetActiveScene().name);
+	}
+}
