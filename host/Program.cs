@@ -52,6 +52,8 @@ public static class Host
 				PeacefulScene.Build(scene.name);
 			else if (scene.name == "camp")
 				CampScene.Build();
+			else if (scene.name == "saveScreen")
+				SaveScreenScene.Build();
 			else if (BattleScene.Builds(scene.name))
 				BattleScene.Build(scene.name);
 			else
