@@ -15,17 +15,17 @@ public static class Host
 
 	public static void Main(string[] args)
 	{
-		Start();
+		Start(args.Length > 0 ? args[0] : "newTitle");
 		Run(Console.In);
 	}
 
 	static bool started;
 
-	public static void Start()
+	public static void Start(string firstScene = "newTitle")
 	{
 		if (!started)
 			Listen();
-		SceneManager.LoadScene("newTitle");
+		SceneManager.LoadScene(firstScene);
 		EngineLoop.RunFrame();
 	}
 
@@ -39,6 +39,10 @@ public static class Host
 			Out.WriteLine("scene: " + scene.name);
 			if (scene.name == "newTitle")
 				TitleScene.Build();
+			else if (scene.name == "DebugScreen")
+				DebugScreenScene.Build();
+			else if (scene.name == "Showreel")
+				DebugScreenScene.BuildShowreel();
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};

@@ -11,12 +11,7 @@ public static class TitleScene
 
 	public static void Build()
 	{
-		GameObject camObj = new GameObject("Main Camera");
-		camObj.tag = "MainCamera";
-		camObj.transform.position = new Vector3(0, 0, -10);
-		Camera cam = camObj.AddComponent<Camera>();
-		cam.orthographic = true;
-		cam.orthographicSize = 135;
+		MainCamera();
 
 		new GameObject("Cleanup").AddComponent<Cleanup>();
 
@@ -120,7 +115,21 @@ public static class TitleScene
 		root.SetActive(true);
 	}
 
-	static void BuildLoadingScreen()
+	/// <summary>
+	/// The main camera, orthographic, 135 units to the top of the screen.
+	/// </summary>
+	internal static Camera MainCamera()
+	{
+		GameObject camObj = new GameObject("Main Camera");
+		camObj.tag = "MainCamera";
+		camObj.transform.position = new Vector3(0, 0, -10);
+		Camera cam = camObj.AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.orthographicSize = 135;
+		return cam;
+	}
+
+	internal static void BuildLoadingScreen()
 	{
 		GameObject g = new GameObject("loadingScreen");
 		g.SetActive(false);
@@ -157,7 +166,7 @@ public static class TitleScene
 		return slots;
 	}
 
-	static GameObject Obj(string name, Transform parent, float x, float y)
+	internal static GameObject Obj(string name, Transform parent, float x, float y)
 	{
 		GameObject g = new GameObject(name);
 		g.transform.SetParent(parent, false);
@@ -165,7 +174,7 @@ public static class TitleScene
 		return g;
 	}
 
-	static TextMesh Text(string name, Transform parent, float x, float y, string text)
+	internal static TextMesh Text(string name, Transform parent, float x, float y, string text)
 	{
 		TextMesh t = Obj(name, parent, x, y).AddComponent<TextMesh>();
 		t.text = text;
@@ -175,7 +184,7 @@ public static class TitleScene
 	/// <summary>
 	/// A button: a sprite, a collider to be clicked and a text that says what it does.
 	/// </summary>
-	static menuButton Button(string name, Transform parent, float x, float y)
+	internal static menuButton Button(string name, Transform parent, float x, float y)
 	{
 		GameObject g = Obj(name, parent, x, y);
 		SpriteRenderer sr = g.AddComponent<SpriteRenderer>();
