@@ -34,6 +34,9 @@ public static class Host
 		started = true;
 		if (Environment.GetEnvironmentVariable("GAME_DATA_PATH") == null)
 			Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(AppContext.BaseDirectory, "data"));
+		// The game's folder: the old flow keeps its saves in "savegame/" under the working folder.
+		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "savegame"));
+		Directory.SetCurrentDirectory(Application.persistentDataPath);
 		Application.logMessageReceived += (condition, stackTrace, type) => Out.WriteLine(type == LogType.Exception ? condition + "\n" + stackTrace : condition);
 		SceneManager.sceneLoaded += (scene, mode) => {
 			Out.WriteLine("scene: " + scene.name);
@@ -43,6 +46,8 @@ public static class Host
 				DebugScreenScene.Build();
 			else if (scene.name == "Showreel")
 				DebugScreenScene.BuildShowreel();
+			else if (scene.name == "worldMap")
+				WorldMapScene.Build();
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};
