@@ -51,6 +51,7 @@ public static class Host
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};
+		SceneManager.sceneLoaded += DebugTools.OnSceneLoaded;
 	}
 
 	public static void Run(TextReader input)
