@@ -55,6 +55,8 @@ public static class Host
 				DebugScreenScene.BuildShowreel();
 			else if (scene.name == "worldMap")
 				WorldMapScene.Build();
+			else if (BattleScene.Builds(scene.name))
+				BattleScene.Build(scene.name);
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};
