@@ -55,6 +55,8 @@ public static class Host
 				DebugScreenScene.BuildShowreel();
 			else if (scene.name == "worldMap")
 				WorldMapScene.Build();
+			else if (scene.name == "battle02")
+				Battle02Scene.Build();
 			else if (BattleScene.Builds(scene.name))
 				BattleScene.Build(scene.name);
 			else

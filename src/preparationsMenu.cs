@@ -126,11 +126,12 @@ public class preparationsMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Without a menu instance, the fallback draft is built once and cached in tempDraft.
+    /// Without a menu instance or a party menu (a challenge), the fallback draft is built once and
+    /// cached in tempDraft.
     /// </summary>
     public static partyMember[] GetDraft()
     {
-        if (inst == null)
+        if (inst == null || inst.pm == null)
         {
             if (tempDraft == null)
                 GetTempDraft();
