@@ -32,8 +32,8 @@ public static class Battle02Scene
 
 		enemiesPresent enemies = new GameObject("enemiesPresent").AddComponent<enemiesPresent>();
 		enemies.minLevel = 1;
-		enemies.maxLevel = 4;
-		enemies.classes = new fjob[] { fjob.Soldier, fjob.Swordsman, fjob.Archer };
+		enemies.maxLevel = 3;
+		enemies.classes = new fjob[] { fjob.Swordsman, fjob.Archer };
 
 		GameObject level = new GameObject("forestLevelGenerator");
 		level.SetActive(false);

@@ -113,10 +113,13 @@ public static class Host
 				break;
 			case "key":
 			case "hold":
-				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[0], true);
-				Input.SetKey(key, true);
+				// KEY+KEY presses keys together, for a combination (key LeftWindows+UpArrow).
+				string[] keys = words[0].Split('+');
+				foreach (string k in keys)
+					Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true), true);
 				Frames(verb == "key" ? 1 : Seconds(words[1]));
-				Input.SetKey(key, false);
+				foreach (string k in keys)
+					Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true), false);
 				Frames(1);
 				break;
 			case "type":

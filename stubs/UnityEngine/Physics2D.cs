@@ -137,6 +137,9 @@ namespace UnityEngine
 		// One fixed step of the given length: each rigidbody in the scene goes where MovePosition sent
 		// it, or else moves by its velocity (nothing stops or pushes it), then the trigger messages are
 		// sent. The frame loop calls this once per fixed step.
+		// Seconds a rigidbody keeps still before it sleeps (Unity's default).
+		public static float timeToSleep = 0.5f;
+
 		public static bool Simulate(float step)
 		{
 			foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
@@ -152,8 +155,8 @@ namespace UnityEngine
 
 		// Unity's trigger rules: two enabled colliders on active objects whose shapes overlap, at least one a
 		// trigger, at least one attached to a Rigidbody2D (on its object or a parent) and not both to the same one,
-		// the pair not ignored. OnTriggerEnter2D when a contact begins, OnTriggerStay2D at each later step,
-		// OnTriggerExit2D when it ends (also when a collider goes away), to both sides.
+		// the pair not ignored. OnTriggerEnter2D when a contact begins, OnTriggerStay2D at each later step while a
+		// rigidbody of the pair is awake, OnTriggerExit2D when it ends (also when a collider goes away), to both sides.
 		static void SendTriggerMessages()
 		{
 			List<Collider2D> all = new List<Collider2D>();
@@ -169,6 +172,7 @@ namespace UnityEngine
 				}
 			}
 			Dictionary<long, Collider2D[]> now = new Dictionary<long, Collider2D[]>();
+			HashSet<long> asleep = new HashSet<long>();
 			for (int i = 0; i < all.Count; i++)
 			{
 				for (int j = i + 1; j < all.Count; j++)
@@ -183,6 +187,10 @@ namespace UnityEngine
 					if (shapes[i].Overlaps(shapes[j]))
 					{
 						now[PairKey(a, b)] = new Collider2D[] { a, b };
+						if ((bodies[i] == null || bodies[i].IsSleeping()) && (bodies[j] == null || bodies[j].IsSleeping()))
+						{
+							asleep.Add(PairKey(a, b));
+						}
 					}
 				}
 			}
@@ -190,7 +198,14 @@ namespace UnityEngine
 			s_Triggers = now;
 			foreach (KeyValuePair<long, Collider2D[]> pair in now)
 			{
-				Message(before.ContainsKey(pair.Key) ? "OnTriggerStay2D" : "OnTriggerEnter2D", pair.Value);
+				if (!before.ContainsKey(pair.Key))
+				{
+					Message("OnTriggerEnter2D", pair.Value);
+				}
+				else if (!asleep.Contains(pair.Key))
+				{
+					Message("OnTriggerStay2D", pair.Value);
+				}
 			}
 			foreach (KeyValuePair<long, Collider2D[]> pair in before)
 			{

@@ -1,4 +1,5 @@
 // Stand-in for UnityEngine.Rigidbody2D: holds its velocity and moves its transform at each fixed step (Physics2D.Simulate); nothing pushes it.
+// A body that has not moved for Physics2D.timeToSleep sleeps, as in Unity, until it moves again.
 namespace UnityEngine
 {
 	public class Rigidbody2D : Component
@@ -7,6 +8,9 @@ namespace UnityEngine
 		Vector2 moveTarget;
 
 		public Vector2 velocity;
+
+		Vector2 lastPosition;
+		float stillTime;
 
 		public Vector2 position
 		{
@@ -32,6 +36,14 @@ namespace UnityEngine
 			{
 				Place((Vector2)transform.position + velocity * dt);
 			}
+			// However it was moved (by its velocity, MovePosition or its transform), moving keeps it awake.
+			stillTime = (Vector2)transform.position == lastPosition ? stillTime + dt : 0f;
+			lastPosition = transform.position;
+		}
+
+		public bool IsSleeping()
+		{
+			return stillTime >= Physics2D.timeToSleep;
 		}
 
 		// Moves in x and y only, keeping z.
