@@ -201,4 +201,45 @@ public class HostTests : IClassFixture<MatchServiceFixture>
 		Dictionary<string, JsonNode> kept = match.service.documents["players/" + Analytics.GetID()];
 		Assert.Contains(kept.Values, m => !(bool)m["loss"] && (int)m["numTurns"] > 0 && (int)m["drafted"][0]["character"] == (int)flamChar.Logan);
 	}
+
+	// The debug screen's list leads to the old world map, whose avatar walks to a location; its generated battle
+	// (battle02) makes the forest and the units, and is fought to a win: each turn an ally out of reach is dragged
+	// next to the nearest enemy, one in reach aims its attack at it (Q, manual firing mode, a click). F1 (debugRank)
+	// then ranks the followers up to Ram.
+	[Fact]
+	public void TheDebugScreenLeadsThroughTheOldMapToAGeneratedBattleFoughtToAWin()
+	{
+		EngineLoop.Reset();
+		Host.Start("DebugScreen");
+		Host.Run(new StringReader("wait 1\nclick worldMap\nwait 3\nclick mapLocationOLD(Clone)#3\nwait 15\nshow\n"));
+		Assert.Equal("battle02", SceneManager.GetActiveScene().name);
+		Assert.True(forestMaster.inst.transform.childCount > 0);
+		List<unit> allies = new List<unit>(), enemies = new List<unit>();
+		foreach (unit u in UnityEngine.Object.FindObjectsOfType<unit>())
+			(u.team == 0 ? allies : enemies).Add(u);
+		Assert.Equal(1 + currentGame.GetFollowers().Length, allies.Count);
+		Assert.Contains(allies, u => u.repMan == currentGame.GetHero());
+		Assert.InRange(enemies.Count, 1, 3);
+		Assert.Contains("  " + enemies[0].name, output.ToString());
+
+		for (int turn = 0; turn < 60 && !manager.HasWon(); turn++) {
+			string orders = "";
+			foreach (unit a in allies) {
+				unit near = null;
+				foreach (unit e in enemies)
+					if (!e.Dead() && (near == null || Vector2.Distance(a.truePos, e.truePos) < Vector2.Distance(a.truePos, near.truePos)))
+						near = e;
+				if (a.Dead() || near == null)
+					continue;
+				Vector2 to = Vector2.MoveTowards(near.truePos, a.truePos, 4);
+				orders += Vector2.Distance(a.truePos, near.truePos) > 40 ? "drag " + a.name + " " + to.x + " " + to.y + "\n" : "click " + a.name + "\nkey Q\nkey V\nclick " + near.name + "\n";
+				orders += "wait 0.3\n";
+			}
+			Host.Run(new StringReader(orders + "key LeftControl\nkey LeftControl\nwait 8\n"));
+		}
+		Assert.True(manager.HasWon());
+
+		Host.Run(new StringReader("key F1\nwait 0.5\n"));
+		Assert.All(currentGame.GetFollowers(), f => Assert.Equal(fjob.Ram, f.jobType));
+	}
 }
