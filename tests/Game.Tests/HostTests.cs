@@ -204,7 +204,8 @@ public class HostTests : IClassFixture<MatchServiceFixture>
 
 	// The debug screen's list leads to the old world map, whose avatar walks to a location; its generated battle
 	// (battle02) makes the forest and the units, and is fought to a win: each turn an ally out of reach is dragged
-	// next to the nearest enemy, one in reach aims its attack at it (Q, manual firing mode, a click). F1 (debugRank)
+	// toward the nearest enemy, one in reach aims its attack at it (Q, manual firing mode, a click; not the medic, whose
+	// cure would heal it). F1 (debugRank)
 	// then ranks the followers up to Ram.
 	[Fact]
 	public void TheDebugScreenLeadsThroughTheOldMapToAGeneratedBattleFoughtToAWin()
@@ -222,7 +223,7 @@ public class HostTests : IClassFixture<MatchServiceFixture>
 		Assert.InRange(enemies.Count, 1, 3);
 		Assert.Contains("  " + enemies[0].name, output.ToString());
 
-		for (int turn = 0; turn < 60 && !manager.HasWon(); turn++) {
+		for (int turn = 0; turn < 100 && !manager.HasWon(); turn++) {
 			string orders = "";
 			foreach (unit a in allies) {
 				unit near = null;
@@ -231,8 +232,11 @@ public class HostTests : IClassFixture<MatchServiceFixture>
 						near = e;
 				if (a.Dead() || near == null)
 					continue;
-				Vector2 to = Vector2.MoveTowards(near.truePos, a.truePos, 4);
-				orders += Vector2.Distance(a.truePos, near.truePos) > 40 ? "drag " + a.name + " " + to.x + " " + to.y + "\n" : "click " + a.name + "\nkey Q\nkey V\nclick " + near.name + "\n";
+				Vector2 to = Vector2.MoveTowards(near.truePos, a.truePos, 24);
+				if (Vector2.Distance(a.truePos, near.truePos) > 40)
+					orders += "drag " + a.name + " " + to.x + " " + to.y + "\n";
+				else if (a.repMan.jobType != fjob.Medic)
+					orders += "click " + a.name + "\nkey Q\nkey V\nclick " + near.name + "\n";
 				orders += "wait 0.3\n";
 			}
 			Host.Run(new StringReader(orders + "key LeftControl\nkey LeftControl\nwait 8\n"));
