@@ -210,6 +210,8 @@ public class HostTests : IClassFixture<MatchServiceFixture>
 	[Fact]
 	public void TheDebugScreenLeadsThroughTheOldMapToAGeneratedBattleFoughtToAWin()
 	{
+		// A fresh start: a battle that an earlier test left in its preparation keeps the manager's static hold.
+		manager.STAYONNOPHASE = false;
 		EngineLoop.Reset();
 		Host.Start("DebugScreen");
 		Host.Run(new StringReader("wait 1\nclick worldMap\nwait 3\nclick mapLocationOLD(Clone)#3\nwait 15\nshow\n"));
