@@ -16,17 +16,17 @@ public static class Host
 
 	public static void Main(string[] args)
 	{
-		Start();
+		Start(args.Length > 0 ? args[0] : "newTitle");
 		Run(Console.In);
 	}
 
 	static bool started;
 
-	public static void Start()
+	public static void Start(string firstScene = "newTitle")
 	{
 		if (!started)
 			Listen();
-		SceneManager.LoadScene("newTitle");
+		SceneManager.LoadScene(firstScene);
 		EngineLoop.RunFrame();
 	}
 
@@ -35,6 +35,9 @@ public static class Host
 		started = true;
 		if (Environment.GetEnvironmentVariable("GAME_DATA_PATH") == null)
 			Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(AppContext.BaseDirectory, "data"));
+		// The game's folder: the old flow keeps its saves in "savegame/" under the working folder.
+		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "savegame"));
+		Directory.SetCurrentDirectory(Application.persistentDataPath);
 		Application.logMessageReceived += (condition, stackTrace, type) => Out.WriteLine(type == LogType.Exception ? condition + "\n" + stackTrace : condition);
 		SceneManager.sceneLoaded += (scene, mode) => {
 			Out.WriteLine("scene: " + scene.name);
@@ -54,11 +57,20 @@ public static class Host
 				CampScene.Build();
 			else if (scene.name == "saveScreen")
 				SaveScreenScene.Build();
+			else if (scene.name == "DebugScreen")
+				DebugScreenScene.Build();
+			else if (scene.name == "Showreel")
+				DebugScreenScene.BuildShowreel();
+			else if (scene.name == "worldMap")
+				WorldMapScene.Build();
+			else if (scene.name == "battle02")
+				Battle02Scene.Build();
 			else if (BattleScene.Builds(scene.name))
 				BattleScene.Build(scene.name);
 			else
 				Out.WriteLine("the host doesn't build scene " + scene.name + " yet: it loads empty");
 		};
+		SceneManager.sceneLoaded += DebugTools.OnSceneLoaded;
 	}
 
 	public static void Run(TextReader input)
@@ -109,10 +121,13 @@ public static class Host
 				break;
 			case "key":
 			case "hold":
-				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[0], true);
-				Input.SetKey(key, true);
+				// KEY+KEY presses keys together, for a combination (key LeftWindows+UpArrow).
+				string[] keys = words[0].Split('+');
+				foreach (string k in keys)
+					Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true), true);
 				Frames(verb == "key" ? 1 : Seconds(words[1]));
-				Input.SetKey(key, false);
+				foreach (string k in keys)
+					Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true), false);
 				Frames(1);
 				break;
 			case "type":

@@ -115,7 +115,7 @@ public static class TitleScene
 		root.SetActive(true);
 	}
 
-	static void BuildLoadingScreen()
+	public static void BuildLoadingScreen()
 	{
 		GameObject g = new GameObject("loadingScreen");
 		g.SetActive(false);
