@@ -38,6 +38,10 @@ public static class Host
 		// The game's folder: the old flow keeps its saves in "savegame/" under the working folder.
 		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "savegame"));
 		Directory.SetCurrentDirectory(Application.persistentDataPath);
+		// The build settings' scene list (loads by build index, e.g. a restart), from the game's own copy of it.
+		foreach (string line in Resources.Load<TextAsset>("CopyOfBuildSettings").text.Split('\n'))
+			if (line.Contains("path:"))
+				SceneManager.buildScenes.Add(Path.GetFileNameWithoutExtension(line.Trim()));
 		Application.logMessageReceived += (condition, stackTrace, type) => Out.WriteLine(type == LogType.Exception ? condition + "\n" + stackTrace : condition);
 		SceneManager.sceneLoaded += (scene, mode) => {
 			Out.WriteLine("scene: " + scene.name);
