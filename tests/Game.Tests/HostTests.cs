@@ -201,4 +201,62 @@ public class HostTests : IClassFixture<MatchServiceFixture>
 		Dictionary<string, JsonNode> kept = match.service.documents["players/" + Analytics.GetID()];
 		Assert.Contains(kept.Values, m => !(bool)m["loss"] && (int)m["numTurns"] > 0 && (int)m["drafted"][0]["character"] == (int)flamChar.Logan);
 	}
+
+	// A chapter-two game from the title, on the map, into Nochwood's peaceful area.
+	string StartInNochwood()
+	{
+		string name = "area" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick skip2\nwait 6\nclick nochwood\nwait 6\nclick goButton\nwait 4\n");
+		Assert.Equal("nochwoodPeaceful", SceneManager.GetActiveScene().name);
+		return name;
+	}
+
+	// Back on the map, saved from the system menu, and loaded again after a restart.
+	void SaveOnTheMapAndLoad(string name)
+	{
+		Host.Run(new StringReader("key Escape\nwait 1\nclick sysSave\nwait 1\n"));
+		Load(name);
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void InAPeacefulAreaTheAvatarWalksTalksAndTheCutscenesChoiceLandsInTheSave()
+	{
+		string name = StartInNochwood();
+		Host.Run(new StringReader("hold D 1\nkey Space\nwait 4\n"));
+		Assert.True(peacefulAvatar.inst.transform.position.x > 30, output.ToString());
+		Assert.StartsWith("Welcome to Nochwood, traveller.", GameObject.Find("civilianText").GetComponent<TextMesh>().text);
+
+		// North into the cutscene: the villager's banter, the hero's line, then the choice.
+		Host.Run(new StringReader("key Space\nwait 0.5\nhold W 1.6\nwait 6\nkey Space\nwait 4\nkey Space\nwait 7\nkey Space\nwait 2\nclick choice1\nwait 4\nkey Space\nwait 2\n"));
+		Assert.True(fgm.CurrentSave().HasFact("nochwood_waited"), output.ToString());
+		Assert.False(fgm.CurrentSave().HasFact("nochwood_trail"));
+		Assert.False(fgm.cutscene);
+
+		Host.Run(new StringReader("hold W 1.5\nkey Space\nwait 4\n"));
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		Assert.DoesNotContain("Exception", output.ToString());
+		SaveOnTheMapAndLoad(name);
+		Assert.True(fgm.CurrentSave().HasFact("nochwood_waited"));
+	}
+
+	[Fact]
+	public void AtTheCampTwoAlliesTalkAndTheSaveHoldsTheirConversationLevel()
+	{
+		string name = StartInNochwood();
+		// West: the bushes clear the camp path, which leads to the camp.
+		Host.Run(new StringReader("hold A 1\nkey Space\nwait 1\nkey Space\nwait 4\n"));
+		Assert.Equal("camp", SceneManager.GetActiveScene().name);
+		Assert.Null(gameSave.GetString("arberine_x_logan_lastconvolevel", null));
+
+		Host.Run(new StringReader("click talk_Logan\nwait 1\nclick talk_Arberine\nwait 2\nkey Space\nwait 4\nkey Space\nwait 4\nkey Space\nwait 4\nkey Space\nwait 3\n"));
+		Assert.Equal("0", gameSave.GetString("arberine_x_logan_lastconvolevel", null));
+		Assert.False(fgm.cutscene);
+		Assert.DoesNotContain("Exception", output.ToString());
+
+		// South by the road to the map.
+		Host.Run(new StringReader("click exit_Logan\nwait 1\nhold S 2\nkey Space\nwait 4\n"));
+		SaveOnTheMapAndLoad(name);
+		Assert.Equal("0", gameSave.GetString("arberine_x_logan_lastconvolevel", null));
+	}
 }
