@@ -11,7 +11,7 @@ public static class BattleScene
 	/// <summary>
 	/// One enemy of a location: job, level and where it stands (the party sets up around the origin).
 	/// </summary>
-	class Enemy
+	public class Enemy
 	{
 		public fjob job;
 		public int level;
@@ -69,6 +69,9 @@ public static class BattleScene
 		zone.AddComponent<spawnAllies>();
 		zone.SetActive(true);
 
+		// A tutorial battle (TutorialPiece) places its own enemies.
+		if (TutorialPiece.Build(scene))
+			return;
 		foreach (Enemy e in loc.enemies)
 			Spawner(e);
 	}
@@ -115,7 +118,7 @@ public static class BattleScene
 	/// An enemy as a scene holds it: a newSpawner that spawns onto its own object, with the grunt AI and the colliders
 	/// of a unit (as unitPrefab has them: a root collider, the unitSelector and the hitbox).
 	/// </summary>
-	static void Spawner(Enemy e)
+	public static newSpawner Spawner(Enemy e)
 	{
 		GameObject g = new GameObject(e.job + " spawn");
 		g.SetActive(false);
@@ -136,6 +139,7 @@ public static class BattleScene
 		g.transform.Find("unitSelector").gameObject.layer = LayerMask.NameToLayer("unitSelector");
 		g.transform.Find("hitbox").gameObject.layer = LayerMask.NameToLayer("hitbox");
 		g.SetActive(true);
+		return s;
 	}
 
 	static BoxCollider2D Box(GameObject g, float x, float y, float w, float h)

@@ -1,0 +1,154 @@
+// Builds what the battles hold for teaching, in place of their scene files: the tutorial of a new game's first battle
+// (forestEdge with newTutorial, unless the save's TutorialSkip is "Skip") with the map its steps walk through, and
+// the help tips (helpfulTip, Tip_PrepScreen, Tip_Nochwood_VisionCircles, Help_Bleed, Help_Death). Where the tutorial's
+// code names places (the midterm camera, the ambusher's drop, the clouds' last heights) the layout follows it; the
+// rest of the layout, the enemies and the tips' words are chosen plainly (see README).
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class TutorialPiece
+{
+	// A tip for the preparation screen (mapInfo.tip, shown by helpfulTip), by battle location.
+	static readonly Dictionary<string, string> tips = new Dictionary<string, string> {
+		{ "forestEdge", "Drag a unit onto an enemy's path and let it come to you." },
+		{ "abandonedTower", "Archers hit hard from afar: close in on them first." },
+		{ "crossing", "The timeline shows how long each ally's turn runs." },
+	};
+
+	/// <summary>
+	/// Adds the help tips to a battle and, where the battle is a tutorial, the tutorial with its enemies: then it
+	/// returns true, and the battle holds no others.
+	/// </summary>
+	public static bool Build(string scene)
+	{
+		HelpTips(scene);
+		if (scene == "forestEdge" && gameSave.GetString("TutorialSkip") != "Skip") {
+			ForestEdge();
+			return true;
+		}
+		return false;
+	}
+
+	static void HelpTips(string scene)
+	{
+		string tip;
+		if (tips.TryGetValue(scene, out tip))
+			mapInfo.inst.tip = tip;
+		GameObject help = new GameObject("help");
+		help.layer = LayerMask.NameToLayer("UI");
+		TitleScene.Text("helpfulTip", help.transform, 0, 100, "").gameObject.AddComponent<readOut>();
+		help.transform.Find("helpfulTip").gameObject.AddComponent<helpfulTip>();
+		new GameObject("Tip_PrepScreen").AddComponent<Tip_PrepScreen>();
+		if (scene == "boulder" || scene == "hilt")
+			new GameObject("Tip_Nochwood_VisionCircles").AddComponent<Tip_Nochwood_VisionCircles>();
+		help.AddComponent<Help_Bleed>().tips = new List<Tooltip.Tip> {
+			new Tooltip.Tip("Wounds", "An ally has lost health. Health does not come back on its own during a battle."),
+			new Tooltip.Tip("Wounds", "Items such as the VULNERARY heal; a wounded ally is better kept out of reach."),
+		};
+		help.AddComponent<Help_Death>().tips = new List<Tooltip.Tip> {
+			new Tooltip.Tip("Fallen Ally", "An ally has fallen. A fallen ally earns nothing from this battle."),
+		};
+	}
+
+	/// <summary>
+	/// The tutorial of Forest Edge. Logan starts in the south; a cloud (mainBlocker) hides the first enemy until the
+	/// move is learnt, then the clearing (the ambush, the midterm enemy), then Arberine's clearing to the north, with a
+	/// gap (fireable over, not walkable) and two archers beyond it; a second cloud (sideBlocker) closes the way round
+	/// the gap until the end, when both clouds lift from the last two enemies.
+	/// </summary>
+	static void ForestEdge()
+	{
+		mapInfo.inst.skipPreparation = true;
+		spawnAllies.inst.transform.position = new Vector3(-24, -200, 0);
+		camScript.inst.truePos = new Vector2(-24, -170);
+
+		GameObject root = new GameObject("newTutorial");
+		root.SetActive(false);
+		root.AddComponent<AudioSource>();
+		newTutorial tut = root.AddComponent<newTutorial>();
+		tut.window = TitleScene.Obj("tutorialWindow", root.transform, 0, 0).AddComponent<SpriteRenderer>();
+		tut.window.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(160, 50);
+		tut.clickToContinue = TitleScene.Obj("tutorialContinue", root.transform, 60, -20).AddComponent<SpriteRenderer>();
+		tut.mainText = TitleScene.Text("tutorialText", root.transform, 0, 0, "").gameObject.AddComponent<readOut>();
+		tut.attackRangeArrow = TitleScene.Obj("attackRangeArrow", root.transform, 0, 0);
+		tut.attackRangeArrow.AddComponent<SpriteRenderer>();
+
+		tut.moveCircle = Circle("moveCircle", -24, -150, 10);
+		tut.moveCircle.AddComponent<ParticleSystem>();
+		tut.circle2 = Circle("clearingCircle", -24, -78, 16);
+		tut.cam1pos = new Vector2(-24, -100);
+
+		tut.mainBlocker = Wall("mainBlocker", 0, -110, 1000, "obstacle");
+		tut.main1 = 10;
+		tut.main2 = 330;
+		tut.sideBlocker = Wall("sideBlocker", 325, 180, 350, "obstacle");
+		Wall("gap", -175, 180, 650, "obstFireable");
+
+		tut.enemy1spawner = Enemy(fjob.Soldier, -24, -60, 3);
+		tut.enemy2spawner = Enemy(fjob.Archer, -40, 230, 2);
+		tut.enemy3spawner = Enemy(fjob.Archer, 40, 230, 2);
+		tut.midtermSpawner = BattleScene.Spawner(new BattleScene.Enemy(fjob.Soldier, 1, 39, -45, 2));
+		tut.midtermSpawner.spawnOnStart = false;
+		tut.finalEnemies = new SpawnsUnit[] {
+			BattleScene.Spawner(new BattleScene.Enemy(fjob.Soldier, 1, 0, 420, 2)),
+			BattleScene.Spawner(new BattleScene.Enemy(fjob.Soldier, 1, 60, 440, 2)),
+		};
+
+		// Walking into the clearing's strip in the acting phase brings Arberine: her arrow fells the soldier there.
+		GameObject clearing = TitleScene.Obj("arberineClearing", null, 0, 60);
+		clearing.AddComponent<BoxCollider2D>().size = new Vector2(1000, 30);
+		clearing_arberine arb = clearing.AddComponent<clearing_arberine>();
+		arb.arb = TitleScene.Obj("arberineFigure", null, 0, 130);
+		arb.arb.AddComponent<SpriteRenderer>();
+		arb.enemyToKill = Enemy(fjob.Soldier, 30, 110, 3);
+		arb.dialogue = TitleScene.Obj("arberineDialogue", null, 0, 100);
+		arb.dialogue.SetActive(false);
+		PeacefulScene.Reader(arb.dialogue, "/speaker:left:arberine\nThat one won't trouble you again.\n/speaker:right:logan\nThank you. Will you come with me?\n");
+		// A third soldier, not held back with the last two, keeps the battle from ending before they are let go.
+		Enemy(fjob.Soldier, 30, 480, 2);
+		new GameObject("assureCharacterJoin").AddComponent<assureCharacterJoin>().characters = new assureCharacterJoin.assuredCharacter[] {
+			new assureCharacterJoin.assuredCharacter { character = flamChar.Arberine, level = 1 },
+		};
+
+		// The grid spans the whole way north, and the gap is as closed to walking as the clouds.
+		Gridmap grid = Gridmap.inst;
+		grid.scanMask = abilityPrefabs.inst.fullObstMask;
+		grid.scanOrigin = new Vector2(-500, -550);
+		grid.scanWidth = 1000;
+		grid.scanHeight = 1300;
+		grid.DoScan();
+		root.SetActive(true);
+	}
+
+	static GameObject Circle(string name, float x, float y, float r)
+	{
+		GameObject g = TitleScene.Obj(name, null, x, y);
+		g.AddComponent<SpriteRenderer>();
+		g.AddComponent<CircleCollider2D>().radius = r;
+		g.SetActive(false);
+		return g;
+	}
+
+	/// <summary>
+	/// A band across the map, 24 high, on the given layer: its collider is a child's, as MoveVisionCloud looks for.
+	/// </summary>
+	static GameObject Wall(string name, float x, float y, float w, string layer)
+	{
+		GameObject g = TitleScene.Obj(name, null, x, y);
+		GameObject box = TitleScene.Obj("cover", g.transform, 0, 0);
+		box.layer = LayerMask.NameToLayer(layer);
+		box.AddComponent<SpriteRenderer>();
+		box.AddComponent<BoxCollider2D>().size = new Vector2(w, 24);
+		return g;
+	}
+
+	static enemySpawner Enemy(fjob job, float x, float y, int health)
+	{
+		enemySpawner s = TitleScene.Obj(job + " spawner", null, x, y).AddComponent<enemySpawner>();
+		s.job = job;
+		s.level = 1;
+		s.team = 1;
+		s.healthOverride = health;
+		return s;
+	}
+}
