@@ -42,11 +42,11 @@ public static class TutorialPiece
 		if (scene == "boulder" || scene == "hilt")
 			new GameObject("Tip_Nochwood_VisionCircles").AddComponent<Tip_Nochwood_VisionCircles>();
 		help.AddComponent<Help_Bleed>().tips = new List<Tooltip.Tip> {
-			new Tooltip.Tip("Wounds", "An ally has lost health. Health does not come back on its own during a battle."),
-			new Tooltip.Tip("Wounds", "Items such as the VULNERARY heal; a wounded ally is better kept out of reach."),
+			new Tooltip.Tip("Bleeding", "An ally is wounded. Each turn a wound bleeds: greatest health drops by 1 toward health."),
+			new Tooltip.Tip("Bleeding", "Heal a wound (a VULNERARY heals) before it bleeds away."),
 		};
 		help.AddComponent<Help_Death>().tips = new List<Tooltip.Tip> {
-			new Tooltip.Tip("Fallen Ally", "An ally has fallen. A fallen ally earns nothing from this battle."),
+			new Tooltip.Tip("Fallen Ally", "An ally has fallen. The battle is lost when every ally has fallen."),
 		};
 	}
 

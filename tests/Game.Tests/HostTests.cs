@@ -184,8 +184,9 @@ public class HostTests : IClassFixture<MatchServiceFixture>
 		Assert.True(manager.HasWon(), output.ToString());
 		Assert.Contains("  damage: 1", output.ToString());
 
-		// The after-battle screen counts the experience up (a level 1 soldier is worth 1), then saves and leaves.
-		Host.Run(new StringReader("wait 6\n"));
+		// The after-battle screen counts the experience up (a level 1 soldier is worth 1), then saves and leaves, once
+		// the help tip on Logan's wound (its two boxes) is closed.
+		Host.Run(new StringReader("wait 6\nclick Tooltip\nwait 8\nclick Tooltip\nwait 2\n"));
 		Assert.Equal("1/8", GameObject.Find("exp").GetComponent<TextMesh>().text);
 		Host.Run(new StringReader("click saveButton\nwait 5\n"));
 		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
@@ -200,6 +201,36 @@ public class HostTests : IClassFixture<MatchServiceFixture>
 			Thread.Sleep(5);
 		Dictionary<string, JsonNode> kept = match.service.documents["players/" + Analytics.GetID()];
 		Assert.Contains(kept.Values, m => !(bool)m["loss"] && (int)m["numTurns"] > 0 && (int)m["drafted"][0]["character"] == (int)flamChar.Logan);
+	}
+
+	// The tutorial's box: the tooltip's text, with the part still to be read out.
+	static string TutorialBox()
+	{
+		return GameObject.Find("tipText").GetComponent<TextMesh>().text.Replace("<color=#ffffff00>", "").Replace("</color>", "");
+	}
+
+	[Fact]
+	public void WithPlayTheFirstBattleIsTheTutorialWhoseNextBoxFollowsWhatThePlayerDoes()
+	{
+		string name = "tut" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Play\nwait 5\nclick goButton\nwait 8\n");
+		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
+		Assert.StartsWith("Welcome to the FLAMBERGE tutorial.", TutorialBox());
+
+		// The camera panned (by the arrow keys), then zoomed by the zoom buttons at the top right.
+		Host.Run(new StringReader("hold RightArrow 0.3\nwait 1\n"));
+		Assert.Contains("zoom the camera", TutorialBox());
+		Host.Run(new StringReader("click zoomIn\nwait 8\n"));
+		Assert.Contains("Feel free to set the zoom", TutorialBox());
+
+		// Three boxes closed by clicks lead to the planning phase; Logan dragged into the circle and the turn executed.
+		Host.Run(new StringReader("click Tooltip\nwait 10\nclick Tooltip\nwait 12\nclick Tooltip\nwait 8\n"));
+		Assert.Contains("Click and drag Logan to the circle.", TutorialBox());
+		Host.Run(new StringReader("drag LOGAN -24 -145\nwait 1\n"));
+		Assert.Contains("hit EXECUTE", TutorialBox());
+		Host.Run(new StringReader("key LeftControl\nkey LeftControl\nwait 10\n"));
+		Assert.Contains("Click Logan to select him.", TutorialBox());
+		Assert.DoesNotContain("Exception", output.ToString());
 	}
 
 	// A chapter-two game from the title, on the map, into Nochwood's peaceful area.
