@@ -22,11 +22,15 @@ public static class TutorialPiece
 	public static bool Build(string scene)
 	{
 		HelpTips(scene);
-		if (scene == "forestEdge" && gameSave.GetString("TutorialSkip") != "Skip") {
+		if (gameSave.GetString("TutorialSkip") == "Skip")
+			return false;
+		if (scene == "forestEdge")
 			ForestEdge();
-			return true;
-		}
-		return false;
+		else if (scene == "crossing")
+			Crossing();
+		else
+			return false;
+		return true;
 	}
 
 	static void HelpTips(string scene)
@@ -58,20 +62,7 @@ public static class TutorialPiece
 	/// </summary>
 	static void ForestEdge()
 	{
-		mapInfo.inst.skipPreparation = true;
-		spawnAllies.inst.transform.position = new Vector3(-24, -200, 0);
-		camScript.inst.truePos = new Vector2(-24, -170);
-
-		GameObject root = new GameObject("newTutorial");
-		root.SetActive(false);
-		root.AddComponent<AudioSource>();
-		newTutorial tut = root.AddComponent<newTutorial>();
-		tut.window = TitleScene.Obj("tutorialWindow", root.transform, 0, 0).AddComponent<SpriteRenderer>();
-		tut.window.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(160, 50);
-		tut.clickToContinue = TitleScene.Obj("tutorialContinue", root.transform, 60, -20).AddComponent<SpriteRenderer>();
-		tut.mainText = TitleScene.Text("tutorialText", root.transform, 0, 0, "").gameObject.AddComponent<readOut>();
-		tut.attackRangeArrow = TitleScene.Obj("attackRangeArrow", root.transform, 0, 0);
-		tut.attackRangeArrow.AddComponent<SpriteRenderer>();
+		newTutorial tut = Tutorial<newTutorial>(-24, -200);
 
 		tut.moveCircle = Circle("moveCircle", -24, -150, 10);
 		tut.moveCircle.AddComponent<ParticleSystem>();
@@ -110,14 +101,77 @@ public static class TutorialPiece
 			new assureCharacterJoin.assuredCharacter { character = flamChar.Arberine, level = 1 },
 		};
 
-		// The grid spans the whole way north, and the gap is as closed to walking as the clouds.
+		Finish(tut);
+	}
+
+	/// <summary>
+	/// The Crossing's tutorial (otherTutorial, CROSSING): the timeline, then, once the first two soldiers fall, the
+	/// vulnerary; the cloud lifts to the code's 52 from the next two, then to its 580 from the lever that lowers the
+	/// drawbridge over the moat, beyond which two soldiers wait.
+	/// </summary>
+	static void Crossing()
+	{
+		otherTutorial tut = Tutorial<otherTutorial>(0, -200);
+		tut.type = otherTutorial.tutorialType.CROSSING;
+		tut.mainBlocker = Wall("mainBlocker", 0, -60, 1000, "obstacle");
+		tut.firstSet = new enemySpawner[] { Enemy(fjob.Soldier, -40, -120, 3), Enemy(fjob.Soldier, 40, -110, 3) };
+		tut.secondSet = new enemySpawner[] { Enemy(fjob.Soldier, -40, 0, 3), Enemy(fjob.Archer, 40, 10, 3) };
+
+		Wall("moat", -255, 130, 490, "obstacle");
+		Wall("moat", 265, 130, 470, "obstacle");
+		GameObject up = Wall("drawbridge_UP", 10, 130, 40, "obstacle");
+		GameObject down = TitleScene.Obj("drawbridge_DOWN", null, 10, 130);
+		down.SetActive(false);
+		down.AddComponent<SpriteRenderer>();
+		down.AddComponent<RefreshGridmap>();
+		GameObject leverObj = TitleScene.Obj("lever", null, -25, 75);
+		leverObj.SetActive(false);
+		leverObj.AddComponent<SpriteRenderer>();
+		enablerDisabler lever = leverObj.AddComponent<enablerDisabler>();
+		lever.toEnable = down;
+		lever.toDisable = up;
+		lever.useString = "Lower";
+		leverObj.SetActive(true);
+		Enemy(fjob.Soldier, 0, 220, 3);
+		Enemy(fjob.Soldier, 40, 240, 3);
+		Finish(tut);
+	}
+
+	/// <summary>
+	/// A tutorial's object (inactive, for the caller to fill): its window, text, click-to-continue and range arrow. The
+	/// battle skips preparation (the tutorial drives the phases), the party starts at x, y and the camera over it.
+	/// </summary>
+	static T Tutorial<T>(float x, float y) where T : newTutorial
+	{
+		mapInfo.inst.skipPreparation = true;
+		spawnAllies.inst.transform.position = new Vector3(x, y, 0);
+		camScript.inst.truePos = new Vector2(x, y + 30);
+
+		GameObject root = new GameObject(typeof(T).Name);
+		root.SetActive(false);
+		root.AddComponent<AudioSource>();
+		T tut = root.AddComponent<T>();
+		tut.window = TitleScene.Obj("tutorialWindow", root.transform, 0, 0).AddComponent<SpriteRenderer>();
+		tut.window.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(160, 50);
+		tut.clickToContinue = TitleScene.Obj("tutorialContinue", root.transform, 60, -20).AddComponent<SpriteRenderer>();
+		tut.mainText = TitleScene.Text("tutorialText", root.transform, 0, 0, "").gameObject.AddComponent<readOut>();
+		tut.attackRangeArrow = TitleScene.Obj("attackRangeArrow", root.transform, 0, 0);
+		tut.attackRangeArrow.AddComponent<SpriteRenderer>();
+		return tut;
+	}
+
+	/// <summary>
+	/// The grid spans the tutorial's whole map, gaps as closed to walking as clouds; then the tutorial starts.
+	/// </summary>
+	static void Finish(newTutorial tut)
+	{
 		Gridmap grid = Gridmap.inst;
 		grid.scanMask = abilityPrefabs.inst.fullObstMask;
 		grid.scanOrigin = new Vector2(-500, -550);
 		grid.scanWidth = 1000;
 		grid.scanHeight = 1300;
 		grid.DoScan();
-		root.SetActive(true);
+		tut.gameObject.SetActive(true);
 	}
 
 	static GameObject Circle(string name, float x, float y, float r)

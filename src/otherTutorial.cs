@@ -406,7 +406,8 @@ public class otherTutorial : newTutorial
             if (oarberine.health == oarberine.totalHealth)
                 oarberine.Damage(1);
 
-            oarberine.currentConsumable = new vulnerary();
+            oarberine.currentConsumable = (battleConsumable)getBattleEquipable.GetBattleEquipable("Vulnerary");
+            oarberine.currentConsumable.self = oarberine;
             SetText("Damage", "Logan and Arberine are injured. \n\nThankfully, Arberine has an ITEM that can heal them.", true);
             player.inst.selected = oarberine;
             yield return StartCoroutine(WaitForClick());

@@ -22,7 +22,7 @@ public class useItem : ability
 	
 	public override void Reset()
 	{
-		name = "Use Item";
+		name = "UseItem";
 		canUseAuto = false;
 		canUseAdjusted = false;
 		isHeal = true;
