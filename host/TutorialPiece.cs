@@ -28,6 +28,8 @@ public static class TutorialPiece
 			ForestEdge();
 		else if (scene == "crossing")
 			Crossing();
+		else if (scene == "abandonedTower")
+			HommelTower();
 		else
 			return false;
 		return true;
@@ -92,9 +94,7 @@ public static class TutorialPiece
 		arb.arb = TitleScene.Obj("arberineFigure", null, 0, 130);
 		arb.arb.AddComponent<SpriteRenderer>();
 		arb.enemyToKill = Enemy(fjob.Soldier, 30, 110, 3);
-		arb.dialogue = TitleScene.Obj("arberineDialogue", null, 0, 100);
-		arb.dialogue.SetActive(false);
-		PeacefulScene.Reader(arb.dialogue, "/speaker:left:arberine\nThat one won't trouble you again.\n/speaker:right:logan\nThank you. Will you come with me?\n");
+		arb.dialogue = Dialogue("arberineDialogue", "/speaker:left:arberine\nThat one won't trouble you again.\n/speaker:right:logan\nThank you. Will you come with me?\n");
 		// A third soldier, not held back with the last two, keeps the battle from ending before they are let go.
 		Enemy(fjob.Soldier, 30, 480, 2);
 		new GameObject("assureCharacterJoin").AddComponent<assureCharacterJoin>().characters = new assureCharacterJoin.assuredCharacter[] {
@@ -135,6 +135,50 @@ public static class TutorialPiece
 		Enemy(fjob.Soldier, 0, 220, 3);
 		Enemy(fjob.Soldier, 40, 240, 3);
 		Finish(tut);
+	}
+
+	/// <summary>
+	/// The tower where Hommel joins (script_hommelTower, with otherTutorial's HOMMEL case for its parry lesson): the
+	/// first two soldiers fall, Hommel drops in, a third soldier goes for him alone and his parry is taught, he joins,
+	/// and the last two come; the battle can be won only then.
+	/// </summary>
+	static void HommelTower()
+	{
+		otherTutorial tut = Tutorial<otherTutorial>(0, -200);
+		tut.type = otherTutorial.tutorialType.HOMMEL;
+		tut.mainBlocker = TitleScene.Obj("mainBlocker", null, 0, 0);
+		GameObject tower = TitleScene.Obj("hommelTower", null, 150, -30);
+		tower.SetActive(false);
+		tower.AddComponent<BoxCollider2D>().size = new Vector2(60, 60);
+		script_hommelTower script = tower.AddComponent<script_hommelTower>();
+		script.tutWindowThing = tut;
+		script.hommelDown = TitleScene.Obj("hommelFigure", null, 150, -30);
+		script.hommelDown.AddComponent<SpriteRenderer>();
+		script.firstWave = new newSpawner[] { Soldier(-40, 60, true), Soldier(40, 60, true) };
+		script.nextGuy = Soldier(200, 40, false);
+		script.secondWave = new newSpawner[] { Soldier(120, 80, false), Soldier(220, 80, false) };
+		script.dialogue1 = Dialogue("hommelDialogue1", "/speaker:right:hommel\nStand aside. This one is mine.\n");
+		script.dialogue2 = Dialogue("hommelDialogue2", "/speaker:right:hommel\nI owe you. My sword is yours.\n/speaker:left:logan\nWelcome, Hommel.\n");
+		tower.SetActive(true);
+		Finish(tut);
+	}
+
+	static newSpawner Soldier(float x, float y, bool onStart)
+	{
+		newSpawner s = BattleScene.Spawner(new BattleScene.Enemy(fjob.Soldier, 1, x, y, 3));
+		s.spawnOnStart = onStart;
+		return s;
+	}
+
+	/// <summary>
+	/// A few lines on the dialogue screen, played when the object is switched on.
+	/// </summary>
+	static GameObject Dialogue(string name, string script)
+	{
+		GameObject g = TitleScene.Obj(name, null, 0, 0);
+		g.SetActive(false);
+		PeacefulScene.Reader(g, script);
+		return g;
 	}
 
 	/// <summary>
