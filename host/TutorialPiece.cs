@@ -1,8 +1,9 @@
-// Builds what the battles hold for teaching, in place of their scene files: the tutorial of a new game's first battle
-// (forestEdge with newTutorial, unless the save's TutorialSkip is "Skip") with the map its steps walk through, and
-// the help tips (helpfulTip, Tip_PrepScreen, Tip_Nochwood_VisionCircles, Help_Bleed, Help_Death). Where the tutorial's
-// code names places (the midterm camera, the ambusher's drop, the clouds' last heights) the layout follows it; the
-// rest of the layout, the enemies and the tips' words are chosen plainly (see README).
+// Builds what the battles hold for teaching, in place of their scene files: unless the save's TutorialSkip is "Skip",
+// the tutorial of a new game's first battle (forestEdge with newTutorial) and the two that follow in otherTutorial's
+// cases (the Crossing's lessons; the tower where Hommel joins, with script_hommelTower), each with the map its steps
+// walk through; and in every battle the help tips (helpfulTip, Tip_PrepScreen, Tip_Nochwood_VisionCircles,
+// Help_Bleed, Help_Death). Where the code names places (cameras, the ambusher's drop, the clouds' heights) the layout
+// follows it; the rest of the layout, the enemies and the words are chosen plainly (see README).
 using System.Collections.Generic;
 using UnityEngine;
 
