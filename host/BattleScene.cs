@@ -11,7 +11,7 @@ public static class BattleScene
 	/// <summary>
 	/// One enemy of a location: job, level and where it stands (the party sets up around the origin).
 	/// </summary>
-	class Enemy
+	public class Enemy
 	{
 		public fjob job;
 		public int level;
@@ -75,6 +75,9 @@ public static class BattleScene
 		zone.AddComponent<spawnAllies>();
 		zone.SetActive(true);
 
+		// A tutorial battle (TutorialPiece) places its own enemies.
+		if (TutorialPiece.Build(scene))
+			return;
 		foreach (Enemy e in loc.enemies)
 			Spawner(e);
 	}
@@ -121,7 +124,7 @@ public static class BattleScene
 	/// An enemy as a scene holds it: a newSpawner that spawns onto its own object, with the grunt AI and the colliders
 	/// of a unit (as unitPrefab has them: a root collider, the unitSelector and the hitbox).
 	/// </summary>
-	static void Spawner(Enemy e)
+	public static newSpawner Spawner(Enemy e)
 	{
 		GameObject g = new GameObject(e.job + " spawn");
 		g.SetActive(false);
@@ -139,6 +142,7 @@ public static class BattleScene
 		Box(TitleScene.Obj("unitSelector", g.transform, 0, 0), "unitSelector", 0, 7, 24, 24).gameObject.AddComponent<menuButton>().wobble = false;
 		Box(TitleScene.Obj("hitbox", g.transform, 0, 0), "hitbox", 0, 6, 10, 18);
 		g.SetActive(true);
+		return s;
 	}
 
 	/// <summary>

@@ -160,6 +160,72 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Assert.Equal("nochwoodPeaceful", SceneManager.GetActiveScene().name);
 		Assert.Equal("nochwood", fgm.currentlyVisiting);
 	}
+
+	[Fact]
+	public void ABattleFromTheMapIsWonByFightingAndItsExperienceSilverAndMatchAreKept()
+	{
+		string name = "war" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		PlayerPrefs.DeleteKey("Analytics");
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\nclick goButton\nwait 5\n");
+		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
+
+		// Preparation ends with the phase button (two Fire1 presses); then each turn Logan aims his charge at
+		// the soldier in the manual firing mode and the phase button starts the acting, until the soldier falls.
+		Host.Run(new StringReader("key LeftControl\nkey LeftControl\nwait 5\n"));
+		for (int turn = 0; turn < 10 && !manager.HasWon(); turn++)
+			Host.Run(new StringReader("click LOGAN\nkey Q\nkey V\nclick Soldier []\nkey LeftControl\nkey LeftControl\nwait 1.5\nshow\nwait 6.5\n"));
+		Assert.True(manager.HasWon(), output.ToString());
+		Assert.Contains("  damage: 1", output.ToString());
+
+		// The after-battle screen counts the experience up (a level 1 soldier is worth 1), then saves and leaves, once
+		// the help tip on Logan's wound (its two boxes) is closed.
+		Host.Run(new StringReader("wait 6\nclick Tooltip\nwait 8\nclick Tooltip\nwait 2\n"));
+		Assert.Equal("1/8", GameObject.Find("exp").GetComponent<TextMesh>().text);
+		Host.Run(new StringReader("click saveButton\nwait 5\n"));
+		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		gameSave saved = gameSaveLoader.Load(name + ".flam");
+		Assert.Equal(1, saved.saveCaravan.party[0].experience);
+		Assert.Equal(1, saved.saveCaravan.silver);
+
+		// The match went up under the id the title asked for.
+		Assert.NotEqual("", Analytics.GetID());
+		Stopwatch sw = Stopwatch.StartNew();
+		while (!match.service.documents.ContainsKey("players/" + Analytics.GetID()) && sw.Elapsed.TotalSeconds < 10)
+			Thread.Sleep(5);
+		Dictionary<string, JsonNode> kept = match.service.documents["players/" + Analytics.GetID()];
+		Assert.Contains(kept.Values, m => !(bool)m["loss"] && (int)m["numTurns"] > 0 && (int)m["drafted"][0]["character"] == (int)flamChar.Logan);
+	}
+
+	// The tutorial's box: the tooltip's text, with the part still to be read out.
+	static string TutorialBox()
+	{
+		return GameObject.Find("tipText").GetComponent<TextMesh>().text.Replace("<color=#ffffff00>", "").Replace("</color>", "");
+	}
+
+	[Fact]
+	public void WithPlayTheFirstBattleIsTheTutorialWhoseNextBoxFollowsWhatThePlayerDoes()
+	{
+		string name = "tut" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Play\nwait 5\nclick goButton\nwait 8\n");
+		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
+		Assert.Contains("Pan the camera around", TutorialBox());
+
+		// The camera panned (by the arrow keys), then zoomed by the zoom buttons at the top right.
+		Host.Run(new StringReader("hold RightArrow 0.3\nwait 1\n"));
+		Assert.Contains("zoom the camera", TutorialBox());
+		Host.Run(new StringReader("click zoomIn\nwait 8\n"));
+		Assert.Contains("Feel free to set the zoom", TutorialBox());
+
+		// Three boxes closed by clicks lead to the planning phase; Logan dragged into the circle and the turn executed.
+		Host.Run(new StringReader("click Tooltip\nwait 10\nclick Tooltip\nwait 12\nclick Tooltip\nwait 8\n"));
+		Assert.Contains("Click and drag Logan to the circle.", TutorialBox());
+		Host.Run(new StringReader("drag LOGAN -24 -145\nwait 1\n"));
+		Assert.Contains("hit EXECUTE", TutorialBox());
+		Host.Run(new StringReader("key LeftControl\nkey LeftControl\nwait 10\n"));
+		Assert.Contains("Click Logan to select him.", TutorialBox());
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
+
 	// A chapter-two game from the title, on the map, into Nochwood's peaceful area.
 	string StartInNochwood()
 	{
@@ -216,41 +282,6 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Host.Run(new StringReader("click exit_Logan\nwait 1\nhold S 2\nkey Space\nwait 4\n"));
 		SaveOnTheMapAndLoad(name);
 		Assert.Equal("0", gameSave.GetString("arberine_x_logan_lastconvolevel", null));
-	}
-
-
-	[Fact]
-	public void ABattleFromTheMapIsWonByFightingAndItsExperienceSilverAndMatchAreKept()
-	{
-		string name = "war" + Guid.NewGuid().ToString("N").Substring(0, 6);
-		PlayerPrefs.DeleteKey("Analytics");
-		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\nclick goButton\nwait 5\n");
-		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
-
-		// Preparation ends with the phase button (two Fire1 presses); then each turn Logan aims his charge at
-		// the soldier in the manual firing mode and the phase button starts the acting, until the soldier falls.
-		Host.Run(new StringReader("key LeftControl\nkey LeftControl\nwait 5\n"));
-		for (int turn = 0; turn < 10 && !manager.HasWon(); turn++)
-			Host.Run(new StringReader("click LOGAN\nkey Q\nkey V\nclick Soldier []\nkey LeftControl\nkey LeftControl\nwait 1.5\nshow\nwait 6.5\n"));
-		Assert.True(manager.HasWon(), output.ToString());
-		Assert.Contains("  damage: 1", output.ToString());
-
-		// The after-battle screen counts the experience up (a level 1 soldier is worth 1), then saves and leaves.
-		Host.Run(new StringReader("wait 6\n"));
-		Assert.Equal("1/8", GameObject.Find("exp").GetComponent<TextMesh>().text);
-		Host.Run(new StringReader("click saveButton\nwait 5\n"));
-		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
-		gameSave saved = gameSaveLoader.Load(name + ".flam");
-		Assert.Equal(1, saved.saveCaravan.party[0].experience);
-		Assert.Equal(1, saved.saveCaravan.silver);
-
-		// The match went up under the id the title asked for.
-		Assert.NotEqual("", Analytics.GetID());
-		Stopwatch sw = Stopwatch.StartNew();
-		while (!match.service.documents.ContainsKey("players/" + Analytics.GetID()) && sw.Elapsed.TotalSeconds < 10)
-			Thread.Sleep(5);
-		Dictionary<string, JsonNode> kept = match.service.documents["players/" + Analytics.GetID()];
-		Assert.Contains(kept.Values, m => !(bool)m["loss"] && (int)m["numTurns"] > 0 && (int)m["drafted"][0]["character"] == (int)flamChar.Logan);
 	}
 
 	// The debug screen's list leads to the old world map, whose avatar walks to a location; its generated battle
