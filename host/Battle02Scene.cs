@@ -32,7 +32,7 @@ public static class Battle02Scene
 
 		enemiesPresent enemies = new GameObject("enemiesPresent").AddComponent<enemiesPresent>();
 		enemies.minLevel = 1;
-		enemies.maxLevel = 3;
+		enemies.maxLevel = 2;
 		enemies.classes = new fjob[] { fjob.Swordsman, fjob.Archer };
 
 		GameObject level = new GameObject("forestLevelGenerator");
@@ -40,7 +40,7 @@ public static class Battle02Scene
 		forestLevelGenerator flg = level.AddComponent<forestLevelGenerator>();
 		flg.allyGen = Resources.Load<GameObject>("battle02/allyGen");
 		flg.unit = Resources.Load<GameObject>("battle02/enemy");
-		flg.maxEnemies = 3;
+		flg.maxEnemies = 2;
 		flg.minEraserRadius = 24;
 		flg.maxEraserRadius = 40;
 		flg.maxEraserDistance = 200;

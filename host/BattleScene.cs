@@ -67,6 +67,9 @@ public static class BattleScene
 		Location loc = locations[scene];
 		Common(loc.title, Vector2.zero);
 		PartyMenuPiece.Build(true);
+		// Preparation's totem button opens the totem menu, whose equipped powers the battle's totem abilities read.
+		MapMenus.Totems();
+		MapMenus.Helps();
 
 		GameObject zone = new GameObject("spawnAllies");
 		zone.SetActive(false);

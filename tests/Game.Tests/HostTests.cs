@@ -304,7 +304,7 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 			(u.team == 0 ? allies : enemies).Add(u);
 		Assert.Equal(1 + currentGame.GetFollowers().Length, allies.Count);
 		Assert.Contains(allies, u => u.repMan == currentGame.GetHero());
-		Assert.InRange(enemies.Count, 1, 3);
+		Assert.InRange(enemies.Count, 1, 2);
 		Assert.Contains("  " + enemies[0].name, output.ToString());
 
 		for (int turn = 0; turn < 100 && !manager.HasWon(); turn++) {
