@@ -110,4 +110,18 @@ public partial class HostTests
 		Run("key Escape\nwait 1\nclick sysTitle\nwait 5\n");
 		Assert.Equal("newTitle", SceneManager.GetActiveScene().name);
 	}
+
+	// Battle preparation's own totem button opens the battle's totem menu while the preparation tip (its second box)
+	// still shows; the power equipped there is the battle's once the party is readied.
+	[Fact]
+	public void APowerEquippedInBattlePreparationIsTheBattles()
+	{
+		ChapterThree("prep" + Guid.NewGuid().ToString("N").Substring(0, 6), "click meadow\nwait 10\nclick goButton\nwait 6\nclick Tooltip\nwait 3\nclick Tooltip\nwait 3\nclick totemButton#2\nwait 3\nclick surge\nclick surge\nwait 1\n");
+		Assert.Equal("surge", gameSave.GetString("totemPowerEquipped_0"));
+
+		Run("click Tooltip\nwait 3\nclick Tooltip\nwait 2\nclick totemButton#2\nwait 2\nkey LeftControl\nkey LeftControl\nwait 6\n");
+		Assert.Equal(1, TotemMenu.NumTotemsEquipped());
+		Assert.Contains("Your equipped powers", GameObject.Find("tipText").GetComponent<TextMesh>().text);
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
 }
