@@ -1,7 +1,8 @@
 // Builds the generated battle ("battle02") that the old world map loads, in place of its scene
 // file: the common battle pieces, with the grid under battleGenerator (which sizes it and makes the
 // plains), the forest (forestMaster) that forestLevelGenerator carves a clearing through, placing
-// the enemies and the allies (allyGen: currentGame's hero and followers), and debugRank (F1).
+// the enemies and the allies (allyGen: currentGame's hero and followers), debugRank (F1), and the way back to the
+// old map after a win (SkipPostBattleToScene: the after-battle screen reads a campaign's party, which this has not).
 using UnityEngine;
 
 public static class Battle02Scene
@@ -50,5 +51,6 @@ public static class Battle02Scene
 		level.SetActive(true);
 
 		new GameObject("debugRank").AddComponent<debugRank>();
+		new GameObject("SkipPostBattleToScene").AddComponent<SkipPostBattleToScene>().toScene = "worldMap";
 	}
 }

@@ -65,8 +65,13 @@ public class ChallengeHostTests
 	// button (two Fire1 presses) starts the acting, until the enemy falls; then any key leads on.
 	void Fight()
 	{
-		for (int turn = 0; turn < 10 && !manager.HasWon(); turn++)
+		for (int turn = 0; turn < 10 && !manager.HasWon(); turn++) {
 			Host.Run(new StringReader("click Swordsman []\nkey Q\nkey V\nclick Swordsman []#2\nkey LeftControl\nkey LeftControl\nwait 8\n"));
+			// Orders wait for the next planning phase and the last deaths: a key pressed after the victory leaves the battle.
+			for (int w = 0; w < 30 && !manager.HasWon() && manager.GetCurrentState() != 0; w++)
+				Host.Run(new StringReader("wait 1\n"));
+			Host.Run(new StringReader("wait 2\n"));
+		}
 		Assert.True(manager.HasWon(), output.ToString());
 		Host.Run(new StringReader("wait 2\nkey Space\nwait 4\n"));
 	}

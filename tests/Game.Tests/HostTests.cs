@@ -288,7 +288,7 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	// (battle02) makes the forest and the units, and is fought to a win: each turn an ally out of reach is dragged
 	// toward the nearest enemy, one in reach aims its attack at it (Q, manual firing mode, a click; not the medic, whose
 	// cure would heal it). F1 (debugRank)
-	// then ranks the followers up to Ram.
+	// then ranks the followers up to Ram, and as the victory's key leads back to the old map.
 	[Fact]
 	public void TheDebugScreenLeadsThroughTheOldMapToAGeneratedBattleFoughtToAWin()
 	{
@@ -324,10 +324,16 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 				orders += "wait 0.3\n";
 			}
 			Host.Run(new StringReader(orders + "key LeftControl\nkey LeftControl\nwait 8\n"));
+			// Orders wait for the next planning phase and the last deaths: a key pressed after the victory leaves the battle.
+			for (int w = 0; w < 30 && !manager.HasWon() && manager.GetCurrentState() != 0; w++)
+				Host.Run(new StringReader("wait 1\n"));
+			Host.Run(new StringReader("wait 2\n"));
 		}
-		Assert.True(manager.HasWon());
+		Assert.True(manager.HasWon(), SceneManager.GetActiveScene().name);
 
-		Host.Run(new StringReader("key F1\nwait 0.5\n"));
+		// F1 ranks up; as the victory's key, it leads back to the old map.
+		Host.Run(new StringReader("wait 2\nkey F1\nwait 4\n"));
 		Assert.All(currentGame.GetFollowers(), f => Assert.Equal(fjob.Ram, f.jobType));
+		Assert.Equal("worldMap", SceneManager.GetActiveScene().name);
 	}
 }
