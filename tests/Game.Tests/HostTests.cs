@@ -130,6 +130,29 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	}
 
 	[Fact]
+	public void UntickedInTheOptionsAnalyticsAsksForNoPlayerIdAfterARestartUntilTickedAgain()
+	{
+		PlayerPrefs.DeleteKey("Analytics");
+		Start("click main_settingsBtn\nwait 1\nclick analytics\nwait 0.5\nclick optionsBack\nwait 1\n");
+		Assert.Equal(0, PlayerPrefs.GetInt("Analytics", 1));
+
+		// The service answers from another thread: frames run for a second of real time, then until an id comes.
+		PlayerPrefs.DeleteKey("A_ID");
+		Start("");
+		Stopwatch sw = Stopwatch.StartNew();
+		while (sw.Elapsed.TotalSeconds < 1)
+			Host.Run(new StringReader("wait 0.1\n"));
+		Assert.Equal("", Analytics.GetID());
+
+		Host.Run(new StringReader("click main_settingsBtn\nwait 1\nclick analytics\nwait 0.5\nclick optionsBack\nwait 1\n"));
+		Start("");
+		sw.Restart();
+		while (Analytics.GetID() == "" && sw.Elapsed.TotalSeconds < 10)
+			Host.Run(new StringReader("wait 0.1\n"));
+		Assert.True(match.service.documents["players"].ContainsKey(Analytics.GetID()));
+	}
+
+	[Fact]
 	public void BackButtonsReturnToTheMainPanelAndQuitEndsTheGame()
 	{
 		Start("click main_challengeBtn\nwait 1\n");
