@@ -1,7 +1,8 @@
 // Builds the battle scenes from the game's own classes, in place of their scene files, which were never part of this
 // repository: one builder for every battle location the world map loads, told apart by name. The pieces every
 // battle has (camera, manager, grid with its pathfinder, mapInfo) are in Common, for the other battles to reuse; a
-// campaign battle adds the party's preparation (spawnAllies, the party menu's draft) and its enemies (newSpawners).
+// campaign battle adds the party's preparation (spawnAllies, the party menu's draft), its enemies (newSpawners) and,
+// as every location's scene, setCurrentlyVisiting.
 // Which enemies a location holds and where was only in its scene: they are chosen plainly here (see README).
 using System.Collections.Generic;
 using UnityEngine;
@@ -51,6 +52,9 @@ public static class BattleScene
 		{ "meadow", Pair("Meadow", fjob.Soldier, fjob.Archer, 8) },
 	};
 
+	// The battles whose visions the dream menu replays.
+	static readonly string[] VISIONS = { "forestEdge", "abandonedTower", "crossing" };
+
 	// Two enemies of one level side by side, the second a little further back.
 	static Location Pair(string title, fjob first, fjob second, int level)
 	{
@@ -70,6 +74,15 @@ public static class BattleScene
 		// Preparation's totem button opens the totem menu, whose equipped powers the battle's totem abilities read.
 		MapMenus.Totems();
 		MapMenus.Helps();
+
+		// The location as the map names it (the scene's name), kept as the save's last location; a battle the dream
+		// visions replay unlocks its vision (DreamMenu) once entered (chosen plainly).
+		GameObject visit = new GameObject("location");
+		visit.SetActive(false);
+		visit.AddComponent<setCurrentlyVisiting>().toVisit = scene;
+		if (System.Array.IndexOf(VISIONS, scene) >= 0)
+			visit.AddComponent<setSaveValue>().factsToAdd = new string[] { "VisionUnlocked_" + loc.title };
+		visit.SetActive(true);
 
 		GameObject zone = new GameObject("spawnAllies");
 		zone.SetActive(false);

@@ -1,8 +1,9 @@
 // Builds every peaceful area, the "<location>Peaceful" scene that a location's save value names
 // (nochwoodPeaceful, passageEntrancePeaceful...), from the game's own classes: the camera with
-// camSnapper, the avatar (the save's first party member), the civilian dialogue box, a villager
-// with one line, a peacefulTrigger that starts a short cutscene, a road back to the map (a
-// peacefulDoor), and bushes (a peacefulInteractable) that clear the path to the camp.
+// camSnapper, the avatar (the save's first party member), the civilian dialogue box,
+// setCurrentlyVisiting naming the location, the help notes (MapMenus.Helps), a villager with one
+// line, a peacefulTrigger that starts a short cutscene, a road back to the map (a peacefulDoor),
+// and bushes (a peacefulInteractable) that clear the path to the camp.
 // No file of the game names an area's layout, lines or script; they are chosen plainly, the same
 // for every area but for its name: the avatar starts at the origin, the villager stands east, the
 // bushes and the camp path west, the cutscene's strip and then the road lie north.
@@ -15,6 +16,10 @@ public static class PeacefulScene
 		string location = scene.Substring(0, scene.Length - "Peaceful".Length);
 		string title = AbbolMapScene.Title(location);
 		GameObject root = Area(scene);
+		// The map's name for the area, which a game saved on the map afterwards keeps as its last location.
+		root.AddComponent<setCurrentlyVisiting>().toVisit = location;
+		// Help_Promotions and Help_Totems read the peaceful avatar.
+		MapMenus.Helps();
 
 		GameObject villager = Thing("villager", root.transform, 60, 0, 16, 24);
 		civilian civ = villager.AddComponent<civilian>();

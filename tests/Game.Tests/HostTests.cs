@@ -265,6 +265,16 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	}
 
 	[Fact]
+	public void AGameSavedOnTheMapAfterAVisitToAPeacefulAreaLoadsWithTheAvatarThere()
+	{
+		string name = "visit" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		// Passage Entrance, left through the camp and its road back to the map.
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick skip2\nwait 6\nclick passageEntrance\nwait 8\nclick goButton\nwait 4\nhold A 1\nkey Space\nwait 1\nkey Space\nwait 4\nhold S 2\nkey Space\nwait 4\n");
+		SaveOnTheMapAndLoad(name);
+		Assert.Equal("passageEntrance", worldMapAvatar.inst.host.name);
+	}
+
+	[Fact]
 	public void AtTheCampTwoAlliesTalkAndTheSaveHoldsTheirConversationLevel()
 	{
 		string name = StartInNochwood();
