@@ -77,7 +77,7 @@ public static class BattleScene
 
 		// The location as the map names it (the scene's name), kept as the save's last location; a battle the dream
 		// visions replay unlocks its vision (DreamMenu) once entered (chosen plainly).
-		GameObject visit = new GameObject("location");
+		GameObject visit = new GameObject("visiting");
 		visit.SetActive(false);
 		visit.AddComponent<setCurrentlyVisiting>().toVisit = scene;
 		if (System.Array.IndexOf(VISIONS, scene) >= 0)
