@@ -1,16 +1,19 @@
 // Builds the node map "abbolMap" from the game's own classes: the camera, the map's managers
-// (AbbolMap, currentMap, bossLevelsList, shopLocation, mapProgressor, a LocationBlocker), one
-// mapLocation per mapState_<name> variable of the loaded save (its value is the scene that the
-// location's go button loads), the worldMapNodes joining them, the go button and the avatar.
-// No file of the game names the layout: the locations stand in the order the save holds them,
-// along rows that turn back at each end, each joined to the next by a straight path of nodes.
-using System.Collections.Generic;
+// (AbbolMap, currentMap, bossLevelsList, shopLocation, mapProgressor, a LocationBlocker), the
+// same eleven mapLocations whatever the save holds (each hides itself while its mapState_<name>
+// is unset, and that value is the scene that the location's go button loads), the worldMapNodes
+// joining them, the go button and the avatar. No file of the game names the layout: the
+// locations stand in the order the saves name them, along rows that turn back at each end, each
+// joined to the next by a straight path of nodes.
 using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class AbbolMapScene
 {
-	const string PREFIX = "mapState_";
+	// The locations the game's saves name, one per state of worldmap/newGameValues, in the order the saves list
+	// them (a save's playerLocation counts in it).
+	static readonly string[] LOCATIONS = { "forestEdge", "abandonedTower", "crossing", "cottage", "nochwood", "boulder",
+		"hilt", "passageEntrance", "underforest01", "underforest02", "meadow" };
 	const int PERROW = 5;
 	const float GAPX = 80, GAPY = 70;
 	// Path nodes split each gap in this many steps, closer than the 24 units that join two nodes.
@@ -43,18 +46,13 @@ public static class AbbolMapScene
 		go.AddComponent<BoxCollider2D>().size = new Vector2(40, 16);
 		go.AddComponent<goButton>();
 
-		List<mapLocation> locations = new List<mapLocation>();
-		myTable vars = fgm.CurrentSave().variables;
-		for (int i = 0; i < vars.num; i++) {
-			if (!vars.keys[i].StartsWith(PREFIX))
-				continue;
-			Vector2 at = Place(locations.Count);
-			if (locations.Count > 0)
+		map.allLocations = new mapLocation[LOCATIONS.Length];
+		for (int i = 0; i < LOCATIONS.Length; i++) {
+			if (i > 0)
 				for (int s = 1; s < STEPS; s++)
-					Node(root.transform, Vector2.Lerp(Place(locations.Count - 1), at, s / (float)STEPS));
-			locations.Add(Location(vars.keys[i].Substring(PREFIX.Length), root.transform, at));
+					Node(root.transform, Vector2.Lerp(Place(i - 1), Place(i), s / (float)STEPS));
+			map.allLocations[i] = Location(LOCATIONS[i], root.transform, Place(i));
 		}
-		map.allLocations = locations.ToArray();
 
 		GameObject av = TitleScene.Obj("worldMapAvatar", root.transform, 0, 0);
 		worldMapAvatar avatar = av.AddComponent<worldMapAvatar>();

@@ -101,6 +101,33 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Assert.Equal("Skip", gameSave.GetString("TutorialSkip"));
 	}
 
+	// The map's locations, by name and place.
+	static string[] Locations()
+	{
+		return Array.ConvertAll(currentMap.inst.allLocations, l => l.name + " " + l.transform.position);
+	}
+
+	// The map holds the same locations in the same places whatever the save holds, and a location still locked hides
+	// itself: for a new game, a chapter-two game and none (the debug screen's list).
+	[Fact]
+	public void TheMapHoldsTheSameLocationsForANewGameAChapterSaveAndNoSaveAndHidesTheLockedOnes()
+	{
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype fix" + Guid.NewGuid().ToString("N").Substring(0, 6) + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\n");
+		string[] places = Locations();
+		Assert.Equal(11, places.Length);
+		Assert.Null(GameObject.Find("abandonedTower"));
+
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype fix" + Guid.NewGuid().ToString("N").Substring(0, 6) + "\nkey Return\nwait 0.5\nclick skip2\nwait 6\n");
+		Assert.Equal(places, Locations());
+		Assert.NotNull(GameObject.Find("abandonedTower"));
+
+		EngineLoop.Reset();
+		Host.Start("DebugScreen");
+		Host.Run(new StringReader("wait 1\nclick abbolMap\nwait 2\n"));
+		Assert.Equal(places, Locations());
+		Assert.DoesNotContain("AbbolMapScene", output.ToString());
+	}
+
 	[Fact]
 	public void ChapterTwoSkipLoadsAPartyWithTheStatsOfTheirJobAndLevel()
 	{
@@ -183,6 +210,8 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Assert.Equal("1/8", GameObject.Find("exp").GetComponent<TextMesh>().text);
 		Host.Run(new StringReader("click saveButton\nwait 5\n"));
 		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		// The victory opened the Abandoned Tower, hidden until then.
+		Assert.NotNull(GameObject.Find("abandonedTower"));
 		gameSave saved = gameSaveLoader.Load(name + ".flam");
 		Assert.Equal(1, saved.saveCaravan.party[0].experience);
 		Assert.Equal(1, saved.saveCaravan.silver);
