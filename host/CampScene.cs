@@ -1,12 +1,16 @@
 // Builds the "camp" scene, which the camp path of every peaceful area loads: the area's camera,
 // avatar and dialogue box, a road back to the map, and the campfire with the game's campConvoMenu,
-// its cutsceneActionReader and one campfireAlly per party member of the loaded save, each with a
-// talk button (with its displaceAnim) and an exit button. A talk then another ally's talk plays
-// the pair's Resources/conversations/<a>_x_<b> text.
+// its cutsceneActionReader and a fixed seat (campfireAlly) per character who joins the party,
+// each with a talk button (with its displaceAnim) and an exit button; campfireAlly switches off
+// the seat of a character not in the caravan. A talk then another ally's talk plays the pair's
+// Resources/conversations/<a>_x_<b> text.
 using UnityEngine;
 
 public static class CampScene
 {
+	// The characters who join the party, in the order they join it (as the chapter saves hold them).
+	public static readonly flamChar[] PARTY = { flamChar.Logan, flamChar.Arberine, flamChar.Hommel, flamChar.Deliah, flamChar.Mott, flamChar.Roland };
+
 	public static void Build()
 	{
 		GameObject root = PeacefulScene.Area("camp");
@@ -16,13 +20,12 @@ public static class CampScene
 		PeacefulScene.Reader(fire, "").runOnStart = false;
 		fire.AddComponent<campConvoMenu>();
 
-		partyMember[] party = fgm.GetParty();
-		for (int i = 0; i < party.Length; i++) {
-			string name = party[i].character.ToString();
-			GameObject seat = TitleScene.Obj(name, fire.transform, (i - (party.Length - 1) / 2f) * 50, 0);
+		for (int i = 0; i < PARTY.Length; i++) {
+			string name = PARTY[i].ToString();
+			GameObject seat = TitleScene.Obj(name, fire.transform, (i - (PARTY.Length - 1) / 2f) * 50, 0);
 			seat.AddComponent<manRef>();
 			campfireAlly ally = seat.AddComponent<campfireAlly>();
-			ally.character = party[i].character;
+			ally.character = PARTY[i];
 			ally.talkButton = Button("talk_" + name, seat.transform);
 			displaceAnim bob = ally.talkButton.gameObject.AddComponent<displaceAnim>();
 			bob.frames = new Vector2[] { Vector2.zero, Vector2.up };

@@ -147,6 +147,15 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	}
 
 	[Fact]
+	public void OnTheChapterTwoPartyTheDebugLevelerAddsACharacterNotYetInIt()
+	{
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype lvl" + Guid.NewGuid().ToString("N").Substring(0, 6) + "\nkey Return\nwait 0.5\nclick skip2\nwait 6\nkey LeftWindows+UpArrow\nwait 0.5\nclick debugLevelerAdd\nwait 0.5\nkey LeftWindows+UpArrow\nwait 0.5\n");
+		partyMember[] party = fgm.GetParty();
+		Assert.Equal(5, party.Length);
+		Assert.Equal(flamChar.Mott, party[4].character);
+	}
+
+	[Fact]
 	public void ASettingChangedInTheOptionsIsKeptAfterARestart()
 	{
 		Start("click main_settingsBtn\nwait 1\nclick volume\nwait 0.5\nclick optionsBack\nwait 1\n");
@@ -301,6 +310,10 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Host.Run(new StringReader("hold A 1\nkey Space\nwait 1\nkey Space\nwait 4\n"));
 		Assert.Equal("camp", SceneManager.GetActiveScene().name);
 		Assert.Null(gameSave.GetString("arberine_x_logan_lastconvolevel", null));
+		// A seat per character; campfireAlly switches off the seat of one not in the party.
+		Transform fire = GameObject.Find("campfire").transform;
+		Assert.True(fire.Find("Deliah").gameObject.activeSelf);
+		Assert.False(fire.Find("Mott").gameObject.activeSelf);
 
 		Host.Run(new StringReader("click talk_Logan\nwait 1\nclick talk_Arberine\nwait 2\nkey Space\nwait 4\nkey Space\nwait 4\nkey Space\nwait 4\nkey Space\nwait 3\n"));
 		Assert.Equal("0", gameSave.GetString("arberine_x_logan_lastconvolevel", null));
