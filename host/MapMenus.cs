@@ -154,8 +154,9 @@ public static class MapMenus
 
 	/// <summary>
 	/// The caravan's inventory (caravanMenu), seen through the party menu's camera at the menu's right edge and
-	/// bottom: five items, the party to pick from (caravan_characterDisplay) and the picked member's card. A right
-	/// click on an item equips the picked member; one on the card's item sends it back.
+	/// bottom: five items, the party to pick from (caravan_characterDisplay, whose row of copies stands at the bottom
+	/// right, clear of the card and of the map's button strip) and the picked member's card. A right click on an item
+	/// equips the picked member; one on the card's item sends it back.
 	/// </summary>
 	static void Caravan(partyMenu pm)
 	{
@@ -166,7 +167,7 @@ public static class MapMenus
 		cm.firstItemMarker = TitleScene.Obj("firstItem", cm.list.transform, 225, 110);
 		cm.selectedDisplay = ItemDisplay("caravanSelected", g.transform, 225, -20);
 
-		caravan_characterDisplay cd = Part<caravan_characterDisplay>("caravanParty", g.transform, 0, 20);
+		caravan_characterDisplay cd = Part<caravan_characterDisplay>("caravanParty", g.transform, 248, 20);
 		cd.parent = cm;
 		cd.selector = Part<SpriteRenderer>("selector", cd.transform, 0, 0);
 		cd.highlighter = Part<SpriteRenderer>("highlighter", cd.transform, 0, 0);

@@ -35,7 +35,7 @@ public class caravan_characterDisplay : MonoBehaviour {
 				md [i] = Instantiate (mandrawprefab).GetComponent<manDrawer> ();
 				md [i].drawWeapon = true;
 				md [i].transform.parent = this.transform;
-				md [i].transform.localPosition = start + displace * i;
+				md [i].originalPos = start + displace * i;
 				man mn = new man ();
 				mn.currentCharacter = c.party [i].character;
 				mn.GenerateRandom = true;

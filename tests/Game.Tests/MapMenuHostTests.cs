@@ -80,6 +80,18 @@ public partial class HostTests
 	}
 
 	[Fact]
+	public void TheMemberPickedInTheCaravansRowIsEquippedWithTheRightClickedItemAndTheSaveKeepsIt()
+	{
+		string name = "row" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		ChapterThree(name, "click partyButton\nwait 2\nclick caravanMember(Clone)#3\nwait 1\nclick item(Clone)\nhold Mouse1 0.1\nwait 1\nclick partySave\nwait 1\n");
+
+		// The caravan's first item, the cavalier boots, goes to the third member.
+		gameSave saved = gameSaveLoader.Load(name + ".flam");
+		Assert.IsType<cavalierboots>(saved.saveCaravan.party[2].currentAccessory);
+		Assert.Null(saved.saveCaravan.party[0].currentAccessory);
+	}
+
+	[Fact]
 	public void ATotemPowerEquippedIsSavedTheSaveScreenLoadsThatSaveAndTheSystemMenuGoesBackToTheTitle()
 	{
 		string name = "totem" + Guid.NewGuid().ToString("N").Substring(0, 6);
