@@ -101,6 +101,33 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Assert.Equal("Skip", gameSave.GetString("TutorialSkip"));
 	}
 
+	// The map's locations, by name and place.
+	static string[] Locations()
+	{
+		return Array.ConvertAll(currentMap.inst.allLocations, l => l.name + " " + l.transform.position);
+	}
+
+	// The map holds the same locations in the same places whatever the save holds, and a location still locked hides
+	// itself: for a new game, a chapter-two game and none (the debug screen's list).
+	[Fact]
+	public void TheMapHoldsTheSameLocationsForANewGameAChapterSaveAndNoSaveAndHidesTheLockedOnes()
+	{
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype fix" + Guid.NewGuid().ToString("N").Substring(0, 6) + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\n");
+		string[] places = Locations();
+		Assert.Equal(11, places.Length);
+		Assert.Null(GameObject.Find("abandonedTower"));
+
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype fix" + Guid.NewGuid().ToString("N").Substring(0, 6) + "\nkey Return\nwait 0.5\nclick skip2\nwait 6\n");
+		Assert.Equal(places, Locations());
+		Assert.NotNull(GameObject.Find("abandonedTower"));
+
+		EngineLoop.Reset();
+		Host.Start("DebugScreen");
+		Host.Run(new StringReader("wait 1\nclick abbolMap\nwait 2\n"));
+		Assert.Equal(places, Locations());
+		Assert.DoesNotContain("AbbolMapScene", output.ToString());
+	}
+
 	[Fact]
 	public void ChapterTwoSkipLoadsAPartyWithTheStatsOfTheirJobAndLevel()
 	{
@@ -117,6 +144,15 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 			Assert.Equal(TableStats(m.jobType, pm.level), new int[] { pm.vitality, pm.strength, pm.defense, pm.speed, pm.range });
 			Assert.True(m.GetFullHP() > 0);
 		}
+	}
+
+	[Fact]
+	public void OnTheChapterTwoPartyTheDebugLevelerAddsACharacterNotYetInIt()
+	{
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype lvl" + Guid.NewGuid().ToString("N").Substring(0, 6) + "\nkey Return\nwait 0.5\nclick skip2\nwait 6\nkey LeftWindows+UpArrow\nwait 0.5\nclick debugLevelerAdd\nwait 0.5\nkey LeftWindows+UpArrow\nwait 0.5\n");
+		partyMember[] party = fgm.GetParty();
+		Assert.Equal(5, party.Length);
+		Assert.Equal(flamChar.Mott, party[4].character);
 	}
 
 	[Fact]
@@ -206,6 +242,8 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Assert.Equal("1/8", GameObject.Find("exp").GetComponent<TextMesh>().text);
 		Host.Run(new StringReader("click saveButton\nwait 5\n"));
 		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
+		// The victory opened the Abandoned Tower, hidden until then.
+		Assert.NotNull(GameObject.Find("abandonedTower"));
 		gameSave saved = gameSaveLoader.Load(name + ".flam");
 		Assert.Equal(1, saved.saveCaravan.party[0].experience);
 		Assert.Equal(1, saved.saveCaravan.silver);
@@ -305,6 +343,10 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Host.Run(new StringReader("hold A 1\nkey Space\nwait 1\nkey Space\nwait 4\n"));
 		Assert.Equal("camp", SceneManager.GetActiveScene().name);
 		Assert.Null(gameSave.GetString("arberine_x_logan_lastconvolevel", null));
+		// A seat per character; campfireAlly switches off the seat of one not in the party.
+		Transform fire = GameObject.Find("campfire").transform;
+		Assert.True(fire.Find("Deliah").gameObject.activeSelf);
+		Assert.False(fire.Find("Mott").gameObject.activeSelf);
 
 		Host.Run(new StringReader("click talk_Logan\nwait 1\nclick talk_Arberine\nwait 2\nkey Space\nwait 4\nkey Space\nwait 4\nkey Space\nwait 4\nkey Space\nwait 3\n"));
 		Assert.Equal("0", gameSave.GetString("arberine_x_logan_lastconvolevel", null));
