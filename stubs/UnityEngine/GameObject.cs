@@ -196,18 +196,20 @@ namespace UnityEngine
 			}
 		}
 
+		// The object itself is always searched, whatever its active state; only inactive children are skipped.
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			if (includeInactive || activeInHierarchy)
+			T own = GetComponent<T>();
+			if (own != null)
 			{
-				T own = GetComponent<T>();
-				if (own != null)
-				{
-					return own;
-				}
+				return own;
 			}
 			foreach (Transform child in m_Transform.m_Children)
 			{
+				if (!includeInactive && !child.m_GameObject.activeInHierarchy)
+				{
+					continue;
+				}
 				T found = child.m_GameObject.GetComponentInChildren<T>(includeInactive);
 				if (found != null)
 				{
