@@ -65,6 +65,11 @@ public class partyMenu : MonoBehaviour, NotifyOnSceneLoad
 
     public partyMember[] GetDraft()
     {
+        // No draft yet before the menu's first Update fills it.
+        if (draft == null)
+        {
+            return new partyMember[0];
+        }
         return draft.ToArray();
     }
 
@@ -164,7 +169,8 @@ public class partyMenu : MonoBehaviour, NotifyOnSceneLoad
 
     public static bool Preparing()
     {
-        return inst.preparationMenu;
+        // A battle without a party menu (a challenge) has no preparation.
+        return inst != null && inst.preparationMenu;
     }
 
     /// <summary>

@@ -164,10 +164,8 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	[Fact]
 	public void ABattleFromTheMapIsWonByFightingAndItsExperienceSilverAndMatchAreKept()
 	{
-		string name = "war" + Guid.NewGuid().ToString("N").Substring(0, 6);
 		PlayerPrefs.DeleteKey("Analytics");
-		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\nclick goButton\nwait 5\n");
-		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
+		string name = ForestEdge("war");
 
 		// Preparation ends with the phase button (two Fire1 presses); then each turn Logan aims his charge at
 		// the soldier in the manual firing mode and the phase button starts the acting, until the soldier falls.
@@ -194,6 +192,46 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 			Thread.Sleep(5);
 		Dictionary<string, JsonNode> kept = match.service.documents["players/" + Analytics.GetID()];
 		Assert.Contains(kept.Values, m => !(bool)m["loss"] && (int)m["numTurns"] > 0 && (int)m["drafted"][0]["character"] == (int)flamChar.Logan);
+	}
+
+	// A new game with the tutorial skipped, from the map into its first battle, Forest Edge, in preparation.
+	string ForestEdge(string prefix)
+	{
+		string name = prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\nclick goButton\nwait 5\n");
+		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
+		return name;
+	}
+
+	// One click on the phase button readies the party, the next executes the turn; its label names what it does.
+	[Fact]
+	public void ThePhaseButtonReadiesThePartyThenExecutesTheTurnAndItsLabelFollowsThePhase()
+	{
+		ForestEdge("phase");
+		Assert.True(preparationsMenu.preparing);
+		Assert.StartsWith("READY", GameObject.Find("phaseLabel").GetComponent<TextMesh>().text);
+
+		Host.Run(new StringReader("click NewPhaseButton\nwait 5\n"));
+		Assert.False(preparationsMenu.preparing);
+		Assert.Equal(0, manager.GetCurrentState());
+		Assert.StartsWith("EXECUTE", GameObject.Find("phaseLabel").GetComponent<TextMesh>().text);
+
+		Host.Run(new StringReader("click NewPhaseButton\nwait 1\n"));
+		Assert.Equal(1, manager.GetCurrentState());
+		Assert.StartsWith("ACTING", GameObject.Find("phaseLabel").GetComponent<TextMesh>().text);
+	}
+
+	// Right of and below the screen centre, where the debug palette's hidden buttons once caught the mouse, Logan's
+	// marker is placed at (15,-30); there a click selects him and a drag orders his move.
+	[Fact]
+	public void AUnitStandingAt15Minus30IsSelectedAndDragged()
+	{
+		ForestEdge("click");
+		Host.Run(new StringReader("click Tooltip\nwait 3\nclick Tooltip\nwait 3\nclick Tooltip\nwait 3\nclick Tooltip\nwait 3\ndrag allySpawnPoint(Clone) 15 -30\nwait 1\nkey LeftControl\nkey LeftControl\nwait 5\nclickat 15 -30\nwait 0.5\n"));
+		Assert.Equal("LOGAN", player.inst.selected?.name);
+
+		Host.Run(new StringReader("drag LOGAN 15 20\nwait 0.5\nkey LeftControl\nkey LeftControl\nwait 6\n"));
+		Assert.InRange(GameObject.Find("LOGAN").transform.position.y, 0f, 25f);
 	}
 
 	// The tutorial's box: the tooltip's text, with the part still to be read out.
