@@ -93,6 +93,14 @@ public static class MapMenus
 			abs.abilityBtns[i] = Button("ability" + i, abs.transform, 16 * i, 0, pm.cam, 14, 14);
 			Part<SpriteRenderer>("Overlay", abs.abilityBtns[i].transform, 0, 0);
 		}
+		// The hovered ability's tip (UI_AbilityCastInfo in party menu mode), above the ability buttons.
+		UI_AbilityCastInfo tip = Part<UI_AbilityCastInfo>("abilityTip", abs.transform, 24, 40);
+		tip.partyMenu = true;
+		tip.bg = Part<SpriteRenderer>("bg", tip.transform, 0, 0);
+		tip.bg.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(130, 60);
+		tip.display = AbilityDisplay("display", tip.transform, -50, 15);
+		tip.actualDamageNumber = TitleScene.Text("tipDamage", tip.transform, 40, -20, "");
+		tip.firingMode = TitleScene.Text("tipFiringMode", tip.transform, 40, -10, "");
 
 		RankUp(pm, pm.classUpgrade);
 		Caravan(pm);
@@ -132,7 +140,16 @@ public static class MapMenus
 		foreach (string stat in new string[] { "vitStats", "strStats", "defStats", "spdStats", "rngStats" })
 			TitleScene.Text(stat, up.statViewer.transform, 0, 0, "");
 
-		abilityDisplay ad = Part<abilityDisplay>("abDisplay", u, 150, -80);
+		up.abDisplay = AbilityDisplay("abDisplay", u, 150, -80);
+	}
+
+	/// <summary>
+	/// An ability's panel (abilityDisplay): icon, name, description and the lower half with damage, cooldown, hits and
+	/// firing modes.
+	/// </summary>
+	static abilityDisplay AbilityDisplay(string name, Transform parent, float x, float y)
+	{
+		abilityDisplay ad = Part<abilityDisplay>(name, parent, x, y);
 		ad.icon = Part<SpriteRenderer>("icon", ad.transform, 0, 0);
 		ad.nameText = Read("name", ad.transform, 20, 0);
 		ad.description = Read("description", ad.transform, 20, -10);
@@ -149,7 +166,7 @@ public static class MapMenus
 		ad.auto = TitleScene.Text("auto", low, 0, -10, "AUTO");
 		ad.manual = TitleScene.Text("manual", low, 20, -10, "MANUAL");
 		ad.adjusted = TitleScene.Text("adjusted", low, 40, -10, "ADJUSTED");
-		up.abDisplay = ad;
+		return ad;
 	}
 
 	/// <summary>
