@@ -69,8 +69,8 @@ public static class BattleScene
 	public static void Build(string scene)
 	{
 		Location loc = locations[scene];
-		Common(loc.title, Vector2.zero);
 		PartyMenuPiece.Build(true);
+		Common(loc.title, Vector2.zero);
 		// Preparation's totem button opens the totem menu, whose equipped powers the battle's totem abilities read.
 		MapMenus.Totems();
 		MapMenus.Helps();

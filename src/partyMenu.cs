@@ -65,11 +65,6 @@ public class partyMenu : MonoBehaviour, NotifyOnSceneLoad
 
     public partyMember[] GetDraft()
     {
-        // No draft yet before the menu's first Update fills it.
-        if (draft == null)
-        {
-            return new partyMember[0];
-        }
         return draft.ToArray();
     }
 
