@@ -124,4 +124,38 @@ public partial class HostTests
 		Assert.Contains("Your equipped powers", GameObject.Find("tipText").GetComponent<TextMesh>().text);
 		Assert.DoesNotContain("Exception", output.ToString());
 	}
+
+	// Surge, equipped on the map, is the battle's first power tab. Pulled from its tab, it follows the mouse (brought
+	// there by a right click, which planning ignores) and a click drops it between Hommel and Logan with its time, 2;
+	// a right click on it gives the use back. Dropped again, it fires 2 seconds into the acting: the surge status on
+	// the two allies in its radius, not on Mott below them; its one use is spent for the battle.
+	[Fact]
+	public void ATotemPowerPulledFromItsTabFiresAtItsTimeOnTheAlliesInItsRadius()
+	{
+		ChapterThree("power" + Guid.NewGuid().ToString("N").Substring(0, 6), "click totemButton\nwait 2\nclick surge\nclick surge\nwait 1\nclick Tooltip\nwait 3\nclick Tooltip\nwait 1\nclick totemButton\nwait 1\nclick meadow\nwait 10\nclick goButton\nwait 6\nclick Tooltip\nwait 3\nclick Tooltip\nwait 3\nkey LeftControl\nkey LeftControl\nwait 6\n");
+		AbbolAbility tab = AbbolAbilities.inst.abilities[0];
+		Assert.Equal("surge", tab.nameText.text);
+		string place = "click powerTab0\nwait 0.5\nrclickat -22 -41\nwait 1\nclickat -22 -41\nwait 1\n";
+		Run(place);
+		TimedBattleEffect power = UnityEngine.Object.FindObjectOfType<TimedBattleEffect>();
+		Assert.Equal("2", power.num.text);
+		Assert.Equal(1, tab.usesSoFar);
+		Run("rclickat -22 -41\nwait 1\nrclickat 60 -41\nwait 1\n");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<TimedBattleEffect>());
+		Assert.Equal(0, tab.usesSoFar);
+
+		Run(place);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<TimedBattleEffect>());
+		Run("key LeftControl\nkey LeftControl\n");
+		for (int i = 0; i < 100 && UnityEngine.Object.FindObjectOfType<TimedBattleEffect>() != null; i++)
+			Run("wait 0.05\n");
+		Assert.InRange(manager.inst.GetTurnTimer(), 2f, 2.1f);
+		Func<string, bool> surged = n => GameObject.Find(n).GetComponent<unit>().allConditions.Exists(c => c is SurgeEffect);
+		Assert.True(surged("LOGAN") && surged("HOMMEL"));
+		Assert.False(surged("MOTT"));
+		Run("wait 8\n");
+		Assert.Equal(0, manager.GetCurrentState());
+		Assert.True(tab.transform.position.x > 240);
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
 }
