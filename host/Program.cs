@@ -120,7 +120,13 @@ public static class Host
 				break;
 			case "clickat":
 			case "rclickat":
+			case "move":
 				Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(F(words[0]), F(words[1]), 0));
+				if (verb == "move") {
+					Input.SetMousePosition(at);
+					Frames(1);
+					break;
+				}
 				Press(verb == "clickat" ? 0 : 1, 6, i => at);
 				break;
 			case "key":
@@ -157,7 +163,7 @@ public static class Host
 			case "":
 				break;
 			default:
-				Out.WriteLine("commands: click NAME[#N], drag NAME X Y, clickat X Y, rclickat X Y, key KEYCODE, hold KEYCODE SECONDS, type TEXT, wait SECONDS, show [NAME[#N]], quit");
+				Out.WriteLine("commands: click NAME[#N], drag NAME X Y, clickat X Y, rclickat X Y, move X Y, key KEYCODE, hold KEYCODE SECONDS, type TEXT, wait SECONDS, show [NAME[#N]], quit");
 				break;
 		}
 	}

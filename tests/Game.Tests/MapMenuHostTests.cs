@@ -125,34 +125,38 @@ public partial class HostTests
 		Assert.DoesNotContain("Exception", output.ToString());
 	}
 
-	// Surge, equipped on the map, is the battle's first power tab. Pulled from its tab, it follows the mouse (brought
-	// there by a right click, which planning ignores) and a click drops it between Hommel and Logan with its time, 2;
-	// a right click on it gives the use back. Dropped again, it fires 2 seconds into the acting: the surge status on
-	// the two allies in its radius, not on Mott below them; its one use is spent for the battle.
+	// Surge, equipped on the map, is the battle's first power tab. Logan walks west and then charges the soldier; the
+	// tab (clicked twice: the first click leaves Logan) gives the placer, which follows the mouse and drops at a click,
+	// by the end of Logan's walk, with its time: 2. A right click on it gives the use back. Dropped again, it fires 2
+	// seconds into the acting, as Logan ends his walk: he alone is surged, and his charge deals 4 more (the charge
+	// alone deals 6). Its one use is spent for the battle.
 	[Fact]
 	public void ATotemPowerPulledFromItsTabFiresAtItsTimeOnTheAlliesInItsRadius()
 	{
-		ChapterThree("power" + Guid.NewGuid().ToString("N").Substring(0, 6), "click totemButton\nwait 2\nclick surge\nclick surge\nwait 1\nclick Tooltip\nwait 3\nclick Tooltip\nwait 1\nclick totemButton\nwait 1\nclick meadow\nwait 10\nclick goButton\nwait 6\nclick Tooltip\nwait 3\nclick Tooltip\nwait 3\nkey LeftControl\nkey LeftControl\nwait 6\n");
+		ChapterThree("power" + Guid.NewGuid().ToString("N").Substring(0, 6), "click totemButton\nwait 2\nclick surge\nclick surge\nwait 1\nclick Tooltip\nwait 3\nclick Tooltip\nwait 1\nclick totemButton\nwait 1\nclick meadow\nwait 10\nclick goButton\nwait 6\nclick Tooltip\nwait 3\nclick Tooltip\nwait 3\nkey LeftControl\nkey LeftControl\nwait 6\nclick Tooltip\nwait 3\n");
 		AbbolAbility tab = AbbolAbilities.inst.abilities[0];
 		Assert.Equal("surge", tab.nameText.text);
-		string place = "click powerTab0\nwait 0.5\nrclickat -22 -41\nwait 1\nclickat -22 -41\nwait 1\n";
-		Run(place);
-		TimedBattleEffect power = UnityEngine.Object.FindObjectOfType<TimedBattleEffect>();
-		Assert.Equal("2", power.num.text);
+		string place = "click powerTab0\nwait 0.5\nmove -140 -62\nwait 1\nclickat -140 -62\nwait 1\n";
+		Run("drag LOGAN -160 -41\nwait 0.3\nkey Q\nclick Soldier []\nwait 1\nclick powerTab0\nwait 1\n" + place);
+		Assert.Equal("2", UnityEngine.Object.FindObjectOfType<TimedBattleEffect>().num.text);
 		Assert.Equal(1, tab.usesSoFar);
-		Run("rclickat -22 -41\nwait 1\nrclickat 60 -41\nwait 1\n");
+		Run("rclickat -140 -62\nwait 1\n");
 		Assert.Null(UnityEngine.Object.FindObjectOfType<TimedBattleEffect>());
 		Assert.Equal(0, tab.usesSoFar);
 
 		Run(place);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<TimedBattleEffect>());
+		unit soldier = GameObject.Find("Soldier []").GetComponent<unit>();
+		int health = soldier.health;
 		Run("key LeftControl\nkey LeftControl\n");
 		for (int i = 0; i < 100 && UnityEngine.Object.FindObjectOfType<TimedBattleEffect>() != null; i++)
 			Run("wait 0.05\n");
 		Assert.InRange(manager.inst.GetTurnTimer(), 2f, 2.1f);
-		Func<string, bool> surged = n => GameObject.Find(n).GetComponent<unit>().allConditions.Exists(c => c is SurgeEffect);
-		Assert.True(surged("LOGAN") && surged("HOMMEL"));
-		Assert.False(surged("MOTT"));
+		foreach (unit u in UnityEngine.Object.FindObjectsOfType<unit>())
+			Assert.Equal(u.name == "LOGAN", u.allConditions.Exists(c => c is SurgeEffect));
+		Run("wait 0.5\n");
+		Assert.Equal(health - 10, soldier.health);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<TextMesh>(), t => t.name == "damage" && t.text == "10");
 		Run("wait 8\n");
 		Assert.Equal(0, manager.GetCurrentState());
 		Assert.True(tab.transform.position.x > 240);
