@@ -1,5 +1,5 @@
 // Builds the "PreTutorialChoice" scene: a GeneralChoice that writes the save's TutorialSkip value
-// (Play or Skip; newTutorial skips the tutorial on "Skip") and then loads the world map.
+// (Play or Skip; newTutorial skips the tutorial on "Skip") and then loads the difficulty choice.
 using UnityEngine;
 
 public static class PreTutorialChoiceScene
@@ -11,7 +11,7 @@ public static class PreTutorialChoiceScene
 		g.SetActive(false);
 		GeneralChoice choice = g.AddComponent<GeneralChoice>();
 		choice.key = "TutorialSkip";
-		choice.sceneToLoad = "abbolMap";
+		choice.sceneToLoad = "DifficultyChoice";
 		TitleScene.Text("question", g.transform, 0, 40, "Play the tutorial?");
 		choice.buttons = new GeneralChoice.Button[] { Choice("Play", g.transform, -40), Choice("Skip", g.transform, 40) };
 		g.SetActive(true);

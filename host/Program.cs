@@ -53,6 +53,8 @@ public static class Host
 				DevelopmentNoticeScene.Build();
 			else if (scene.name == "PreTutorialChoice")
 				PreTutorialChoiceScene.Build();
+			else if (scene.name == "DifficultyChoice")
+				DifficultyChoiceScene.Build();
 			else if (scene.name == "abbolMap")
 				AbbolMapScene.Build();
 			else if (scene.name.EndsWith("Peaceful"))

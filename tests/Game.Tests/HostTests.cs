@@ -85,20 +85,24 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	}
 
 	[Fact]
-	public void ANewGameReachesTheMapPastTheNoticeAndTheTutorialChoiceAndOnceSavedThereLoadsOnTheMap()
+	public void ANewGameReachesTheMapPastTheNoticeTheTutorialChoiceAndTheDifficultyChoiceAndOnceSavedThereLoadsOnTheMap()
 	{
 		string name = "intro" + Guid.NewGuid().ToString("N").Substring(0, 6);
 
 		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\n");
 		Assert.Equal("PreTutorialChoice", SceneManager.GetActiveScene().name);
-		Host.Run(new StringReader("click Skip\nwait 5\nkey Escape\nwait 1\nclick sysSave\nwait 1\n"));
+		Host.Run(new StringReader("click Skip\nwait 5\n"));
+		Assert.Equal("DifficultyChoice", SceneManager.GetActiveScene().name);
+		Host.Run(new StringReader("click Mild\nwait 5\nkey Escape\nwait 1\nclick sysSave\nwait 1\n"));
 		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
 		Assert.Equal("forestEdge", worldMapAvatar.inst.host.name);
 		Assert.Equal("Skip", gameSave.GetString("TutorialSkip"));
+		Assert.Equal(Difficulty.Type.Mild, gameSaveLoader.Load(name + ".flam").difficulty);
 
 		Load(name);
 		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
 		Assert.Equal("Skip", gameSave.GetString("TutorialSkip"));
+		Assert.Equal(Difficulty.Type.Mild, fgm.CurrentSave().difficulty);
 	}
 
 	[Fact]
@@ -166,7 +170,7 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	{
 		string name = "war" + Guid.NewGuid().ToString("N").Substring(0, 6);
 		PlayerPrefs.DeleteKey("Analytics");
-		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\nclick goButton\nwait 5\n");
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\nclick Standard\nwait 5\nclick goButton\nwait 5\n");
 		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
 
 		// Preparation ends with the phase button (two Fire1 presses); then each turn Logan aims his charge at
@@ -206,7 +210,7 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	public void WithPlayTheFirstBattleIsTheTutorialWhoseNextBoxFollowsWhatThePlayerDoes()
 	{
 		string name = "tut" + Guid.NewGuid().ToString("N").Substring(0, 6);
-		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Play\nwait 5\nclick goButton\nwait 8\n");
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Play\nwait 5\nclick Standard\nwait 5\nclick goButton\nwait 8\n");
 		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
 		Assert.Contains("Pan the camera around", TutorialBox());
 
