@@ -112,6 +112,10 @@ public static class Host
 					return;
 				}
 				Camera cam = CameraOf(target);
+				if (cam == null) {
+					Out.WriteLine("no camera shows " + name + " on the screen");
+					return;
+				}
 				if (verb == "click") {
 					// Aimed every frame, since menus slide while they settle.
 					Press(0, 6, i => cam.WorldToScreenPoint(Aim(target)));
@@ -131,7 +135,16 @@ public static class Host
 				string[] keys = words[0].Split('+');
 				foreach (string k in keys)
 					Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true), true);
-				Frames(verb == "key" ? 1 : Seconds(words[1]));
+				if (words.Length > 3) {
+					// hold KEY SECONDS X Y: meanwhile the mouse moves evenly by X Y world units as the main camera sees them.
+					Vector3 start = Input.mousePosition, end = Camera.main.WorldToScreenPoint(Camera.main.ScreenToWorldPoint(start) + new Vector3(F(words[2]), F(words[3]), 0));
+					int n = Seconds(words[1]);
+					for (int i = 1; i <= n && !Application.quitRequested; i++) {
+						Input.SetMousePosition(Vector3.Lerp(start, end, (float)i / n));
+						Frames(1);
+					}
+				} else
+					Frames(verb == "key" ? 1 : Seconds(words[1]));
 				foreach (string k in keys)
 					Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true), false);
 				Frames(1);
@@ -159,7 +172,7 @@ public static class Host
 			case "":
 				break;
 			default:
-				Out.WriteLine("commands: click NAME[#N], drag NAME X Y, clickat X Y, rclickat X Y, key KEYCODE, hold KEYCODE SECONDS, type TEXT, wait SECONDS, show [NAME[#N]], quit");
+				Out.WriteLine("commands: click NAME[#N], drag NAME X Y, clickat X Y, rclickat X Y, key KEYCODE, hold KEYCODE SECONDS [X Y], type TEXT, wait SECONDS, show [NAME[#N]], quit");
 				break;
 		}
 	}
@@ -246,7 +259,7 @@ public static class Host
 
 	/// <summary>
 	/// The camera the object is clicked through: a menuButton's own Cam(), else the deepest enabled camera whose view
-	/// and culling mask hold it (the main camera on a tie), else the main camera.
+	/// and culling mask hold it (the main camera on a tie); null when no camera shows it on the screen.
 	/// </summary>
 	static Camera CameraOf(GameObject g)
 	{
@@ -257,7 +270,7 @@ public static class Host
 		foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
 			if (Sees(c, g) && (best == null || c.depth > best.depth))
 				best = c;
-		return best ?? Camera.main;
+		return best;
 	}
 
 	static bool Sees(Camera c, GameObject g)

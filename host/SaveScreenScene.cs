@@ -8,7 +8,8 @@ public static class SaveScreenScene
 {
 	public static void Build()
 	{
-		TitleScene.MainCamera();
+		// In front of the cards, which saveScreen brings forward to z -80 and above.
+		TitleScene.MainCamera().transform.position = new Vector3(0, 0, -100);
 		GameObject root = new GameObject("saveScreen");
 		root.SetActive(false);
 		root.AddComponent<AudioSource>();

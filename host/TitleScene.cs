@@ -8,6 +8,7 @@ public static class TitleScene
 {
 	// Panels sit this far apart, so only the one under the camera is on the screen.
 	const float PANELGAP = 400;
+	const int LOADINGLAYER = 31;
 
 	public static void Build()
 	{
@@ -123,10 +124,13 @@ public static class TitleScene
 		Camera cam = g.AddComponent<Camera>();
 		cam.orthographic = true;
 		cam.orthographicSize = 135;
+		// It draws only its cover and icon, on a layer of their own (no code names it), not the world around the origin.
+		cam.cullingMask = 1 << LOADINGLAYER;
 		loadingScreen ls = g.AddComponent<loadingScreen>();
 		ls.cover = Obj("cover", g.transform, 0, 0).AddComponent<SpriteRenderer>();
 		ls.cover.color = new Color(0, 0, 0, 0);
 		ls.icon = Obj("icon", g.transform, 0, 0).AddComponent<SpriteRenderer>();
+		ls.cover.gameObject.layer = ls.icon.gameObject.layer = LOADINGLAYER;
 		g.SetActive(true);
 	}
 

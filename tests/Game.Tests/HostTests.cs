@@ -214,8 +214,8 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
 		Assert.Contains("Pan the camera around", TutorialBox());
 
-		// The camera panned (by the arrow keys), then zoomed by the zoom buttons at the top right.
-		Host.Run(new StringReader("hold RightArrow 0.3\nwait 1\n"));
+		// The camera panned as the box says (Shift held while the mouse moves), then zoomed by the zoom buttons at the top right.
+		Host.Run(new StringReader("hold LeftShift 0.5 -30 0\nwait 1\n"));
 		Assert.Contains("zoom the camera", TutorialBox());
 		Host.Run(new StringReader("click zoomIn\nwait 8\n"));
 		Assert.Contains("Feel free to set the zoom", TutorialBox());

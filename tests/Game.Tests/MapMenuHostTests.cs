@@ -88,7 +88,7 @@ public partial class HostTests
 
 		// The menu's two tips are clicked away; the game is saved from the party menu, which opens the save screen
 		// (LOAD, then SURE?).
-		Run("click Tooltip\nwait 3\nclick Tooltip\nwait 1\nclick totemButton\nwait 1\nclick partyButton\nwait 2\nclick partySave\nwait 1\nclick partyLoad\nclick partyLoad\nwait 5\n");
+		Run("click Tooltip\nwait 4\nclick Tooltip\nwait 1\nclick totemButton\nwait 1\nclick partyButton\nwait 2\nclick partySave\nwait 1\nclick partyLoad\nclick partyLoad\nwait 5\n");
 		Assert.Equal("saveScreen", SceneManager.GetActiveScene().name);
 		// The cards stand in a row, newest last: the mouse rests at the right edge, above them, until the row has
 		// scrolled to its end.
