@@ -85,20 +85,24 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	}
 
 	[Fact]
-	public void ANewGameReachesTheMapPastTheNoticeAndTheTutorialChoiceAndOnceSavedThereLoadsOnTheMap()
+	public void ANewGameReachesTheMapPastTheNoticeTheTutorialChoiceAndTheDifficultyChoiceAndOnceSavedThereLoadsOnTheMap()
 	{
 		string name = "intro" + Guid.NewGuid().ToString("N").Substring(0, 6);
 
 		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\n");
 		Assert.Equal("PreTutorialChoice", SceneManager.GetActiveScene().name);
-		Host.Run(new StringReader("click Skip\nwait 5\nkey Escape\nwait 1\nclick sysSave\nwait 1\n"));
+		Host.Run(new StringReader("click Skip\nwait 5\n"));
+		Assert.Equal("DifficultyChoice", SceneManager.GetActiveScene().name);
+		Host.Run(new StringReader("click Mild\nwait 5\nkey Escape\nwait 1\nclick sysSave\nwait 1\n"));
 		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
 		Assert.Equal("forestEdge", worldMapAvatar.inst.host.name);
 		Assert.Equal("Skip", gameSave.GetString("TutorialSkip"));
+		Assert.Equal(Difficulty.Type.Mild, gameSaveLoader.Load(name + ".flam").difficulty);
 
 		Load(name);
 		Assert.Equal("abbolMap", SceneManager.GetActiveScene().name);
 		Assert.Equal("Skip", gameSave.GetString("TutorialSkip"));
+		Assert.Equal(Difficulty.Type.Mild, fgm.CurrentSave().difficulty);
 	}
 
 	// The map's locations, by name and place.
@@ -112,7 +116,7 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	[Fact]
 	public void TheMapHoldsTheSameLocationsForANewGameAChapterSaveAndNoSaveAndHidesTheLockedOnes()
 	{
-		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype fix" + Guid.NewGuid().ToString("N").Substring(0, 6) + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\n");
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype fix" + Guid.NewGuid().ToString("N").Substring(0, 6) + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\nclick Standard\nwait 5\n");
 		string[] places = Locations();
 		Assert.Equal(11, places.Length);
 		Assert.Null(GameObject.Find("abandonedTower"));
@@ -259,7 +263,7 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	string ForestEdge(string prefix)
 	{
 		string name = prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
-		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\nclick goButton\nwait 5\n");
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Skip\nwait 5\nclick Standard\nwait 5\nclick goButton\nwait 5\n");
 		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
 		return name;
 	}
@@ -305,12 +309,12 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	public void WithPlayTheFirstBattleIsTheTutorialWhoseNextBoxFollowsWhatThePlayerDoes()
 	{
 		string name = "tut" + Guid.NewGuid().ToString("N").Substring(0, 6);
-		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Play\nwait 5\nclick goButton\nwait 8\n");
+		Start("click main_campaignBtn\nwait 1\nclick newGameButton\nwait 1\nclick nameEntryBtn\ntype " + name + "\nkey Return\nwait 0.5\nclick start\nwait 5\nkey Space\nkey Space\nwait 6\nclick Play\nwait 5\nclick Standard\nwait 5\nclick goButton\nwait 8\n");
 		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
 		Assert.Contains("Pan the camera around", TutorialBox());
 
-		// The camera panned (by the arrow keys), then zoomed by the zoom buttons at the top right.
-		Host.Run(new StringReader("hold RightArrow 0.3\nwait 1\n"));
+		// The camera panned as the box says (Shift held while the mouse moves), then zoomed by the zoom buttons at the top right.
+		Host.Run(new StringReader("hold LeftShift 0.5 -30 0\nwait 1\n"));
 		Assert.Contains("zoom the camera", TutorialBox());
 		Host.Run(new StringReader("click zoomIn\nwait 8\n"));
 		Assert.Contains("Feel free to set the zoom", TutorialBox());
