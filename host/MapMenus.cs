@@ -219,8 +219,9 @@ public static class MapMenus
 		tm.cam = Cam("totemCam", root.transform, 0, 8);
 		tm.cam.gameObject.AddComponent<CamCanRumble>();
 
-		// The powers before the slots: an equipped slot takes its power's name, and the power's button comes first.
-		TotemPowerButtons tree = Part<TotemPowerButtons>("TotemPowerButtons", root.transform, -90, 40);
+		// The powers before the slots: an equipped slot takes its power's name, and the power's button comes first. They
+		// stand in the lower half, clear of the tip box, since the totem menu's own tips show as it opens.
+		TotemPowerButtons tree = Part<TotemPowerButtons>("TotemPowerButtons", root.transform, -90, -40);
 		tree.lineObj = Part<LineRenderer>("line", tree.transform, 0, 0).gameObject;
 		tree.flashingBorder = Part<SpriteRenderer>("flashingBorder", root.transform, 0, 400).gameObject;
 		tree.buyColor = new Color(1, 0.9f, 0.5f, 1);
