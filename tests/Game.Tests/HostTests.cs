@@ -423,6 +423,8 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Assert.Contains(allies, u => u.repMan == currentGame.GetHero());
 		Assert.InRange(enemies.Count, 1, 2);
 		Assert.Contains("  " + enemies[0].name, output.ToString());
+		// Zoomed out, as a player would, so every unit stands on the screen, where a click can reach it.
+		Host.Run(new StringReader("click zoomOut\nwait 0.5\nclick zoomOut\nwait 1\n"));
 
 		for (int turn = 0; turn < 100 && !manager.HasWon(); turn++) {
 			string orders = "";
@@ -440,8 +442,11 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 					orders += "click " + a.name + "\nkey Q\nkey V\nclick " + near.name + "\n";
 				orders += "wait 0.3\n";
 			}
-			Host.Run(new StringReader(orders + "key LeftControl\nkey LeftControl\nwait 8\n"));
-			// Orders wait for the next planning phase and the last deaths: a key pressed after the victory leaves the battle.
+			// An enemy may fall while orders are given: a key pressed after the victory leaves the battle.
+			foreach (string line in (orders + "key LeftControl\nkey LeftControl\nwait 8").Split('\n'))
+				if (!manager.HasWon())
+					Host.Command(line);
+			// Orders wait for the next planning phase and the last deaths.
 			for (int w = 0; w < 30 && !manager.HasWon() && manager.GetCurrentState() != 0; w++)
 				Host.Run(new StringReader("wait 1\n"));
 			Host.Run(new StringReader("wait 2\n"));
