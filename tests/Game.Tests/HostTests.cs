@@ -424,7 +424,7 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 		Assert.InRange(enemies.Count, 1, 2);
 		Assert.Contains("  " + enemies[0].name, output.ToString());
 		// Zoomed out, as a player would, so every unit stands on the screen, where a click can reach it.
-		Host.Run(new StringReader("click zoomOut\nwait 0.5\nclick zoomOut\nwait 1\n"));
+		Host.Run(new StringReader("click zoomOut\nwait 0.5\nclick zoomOut\nwait 0.5\nclick zoomOut\nwait 1\n"));
 
 		for (int turn = 0; turn < 100 && !manager.HasWon(); turn++) {
 			string orders = "";
