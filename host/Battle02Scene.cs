@@ -18,7 +18,11 @@ public static class Battle02Scene
 		GameObject gen = new GameObject("battleGenerator");
 		gen.SetActive(false);
 		grid.transform.SetParent(gen.transform);
-		gen.AddComponent<battleGenerator>().seed = currentGame.CurrentLocation().seed;
+		battleGenerator generator = gen.AddComponent<battleGenerator>();
+		generator.seed = currentGame.CurrentLocation().seed;
+		// The grid spans 1024 by 1024 (chosen plainly): the circle a look at a unit draws (up to 256) stays on it around
+		// any unit in the forest, whose trees stand within 256 of the centre.
+		generator.bound = new Vector2(512, 512);
 		gen.AddComponent<plainsMaker>();
 		gen.SetActive(true);
 

@@ -123,9 +123,11 @@ public static class BattleScene
 		grid.autoStart = true;
 		grid.createFromScan = true;
 		grid.scanMask = LayerMask.GetMask("obstacle");
-		grid.scanOrigin = centre - new Vector2(400, 300);
-		grid.scanWidth = 800;
-		grid.scanHeight = 600;
+		// 1400 by 1400 (chosen plainly): the circles a look at a unit draws, up to 225 (a level-11 unit's movement
+		// range), stay on it around a unit up to 475 from the centre, where the battles' units start and meet.
+		grid.scanOrigin = centre - new Vector2(700, 700);
+		grid.scanWidth = 1400;
+		grid.scanHeight = 1400;
 		gridObj.AddComponent<Pathfinder>().currentGrid = grid;
 		gridObj.SetActive(true);
 

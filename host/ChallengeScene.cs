@@ -44,7 +44,8 @@ public static class ChallengeScene
 	/// </summary>
 	static void BuildScreen()
 	{
-		MainCamera();
+		// In front of the cards, which challengeScreen brings forward to z -80 and above.
+		MainCamera().transform.position = new Vector3(0, 0, -100);
 		Switcher();
 
 		GameObject root = new GameObject("challengeScreen");

@@ -112,6 +112,7 @@ public class DreamMenu : MonoBehaviour
                         soundPlayer.PlayFromResources("sounds/goToBattle", 1, 1);
 						StartCoroutine(tools.FlickerObject(visions[j].button.gameObject, false));
 						loadingScreen.LoadLevel(-1, visions[j].levelString, 0, true, false);
+						active = false;
 					}
 				}
 			}

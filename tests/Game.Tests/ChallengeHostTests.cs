@@ -22,16 +22,27 @@ public class ChallengeHostTests
 		Host.Run(new StringReader("wait 3\nkey Space\nwait 1\nclick main_challengeBtn\nwait 1\n" + commands));
 	}
 
-	// Creates the challenge and edits it: a level 6 swordsman against a level 1 swordsman with 3 hp
-	// (a third unit placed and removed, the first one dragged), on the second map; saving is left to
-	// the caller.
-	static string CreateAndEdit(string name)
+	// Creates the challenge and edits it from its slot: a level 6 swordsman against a level 1 swordsman
+	// with 3 hp (a third unit placed and removed, the first one dragged), on the second map; saving is
+	// left to the caller.
+	void CreateAndEdit(string name)
 	{
-		return "click challengeNameField\ntype " + name + "\nwait 0.5\nclick challengeCreateBtn\nwait 1\n"
-			+ "click EditBtn\nwait 3\nclick levelIncrement\nclick class0Increment\nclickat -20 0\nwait 0.5\n"
+		Start("click challengeNameField\ntype " + name + "\nwait 0.5\nclick challengeCreateBtn\nwait 1\n");
+		string slot = Slot(name);
+		Host.Run(new StringReader("click EditBtn#" + (slot[slot.Length - 1] - '0' + 1) + "\nwait 3\n"
+			+ "click levelIncrement\nclick class0Increment\nclickat -20 0\nwait 0.5\n"
 			+ "click colorButton\n" + Repeat("click levelDecrement\n", 5) + Repeat("click hpDecrement\n", 7)
 			+ "clickat 40 0\nwait 0.5\nclickat 0 -40\nwait 0.5\nrclickat 0 -40\nwait 0.5\n"
-			+ "drag unitPin(Clone) -30 0\nclick mapIncrement\nwait 1\n";
+			+ "drag unitPin(Clone) -30 0\nclick mapIncrement\nwait 1\n"));
+	}
+
+	// The slot of the title's challenge panel that lists the challenge of that name.
+	static string Slot(string name)
+	{
+		foreach (TextMesh tm in Object.FindObjectsOfType<TextMesh>())
+			if (tm.name == "Save Name" && tm.text == name)
+				return tm.transform.parent.name;
+		return null;
 	}
 
 	static string Repeat(string command, int times)
@@ -42,7 +53,8 @@ public class ChallengeHostTests
 	[Fact]
 	public void AnEditedChallengeIsSavedAndCreatingItsNameAgainKeepsIt()
 	{
-		Start(CreateAndEdit("Arena") + "click challengeSave\nwait 1\n");
+		CreateAndEdit("Arena");
+		Host.Run(new StringReader("click challengeSave\nwait 1\n"));
 
 		Assert.Equal("challengeEditor", SceneManager.GetActiveScene().name);
 		string saved = File.ReadAllText(Path.Combine(flamChallengeLoader.dataPath, "Arena.flch"));
@@ -77,22 +89,32 @@ public class ChallengeHostTests
 	}
 
 	[Fact]
-	public void AChallengeIsWonByFightingFromItsEditorAndFromTheTitleAndDeleted()
+	public void AChallengeIsWonByFightingFromItsEditorAndFromTheTitleAndDeletedFromTheListAndTheTitle()
 	{
-		Start(CreateAndEdit("Duel") + "click saveAndPlay\nwait 6\n");
+		CreateAndEdit("Duel");
+		Host.Run(new StringReader("click saveAndPlay\nwait 6\n"));
 		Assert.Equal("challengePlayer", SceneManager.GetActiveScene().name);
 		Fight();
 		Assert.Equal("challengeEditor", SceneManager.GetActiveScene().name);
 
 		Start("");
-		string slot = null;
-		foreach (TextMesh tm in Object.FindObjectsOfType<TextMesh>())
-			if (tm.name == "Save Name" && tm.text == "Duel")
-				slot = tm.transform.parent.name;
+		string slot = Slot("Duel");
 		Host.Run(new StringReader("click " + slot + "\nwait 6\n"));
 		Assert.Equal("challengePlayer", SceneManager.GetActiveScene().name);
 		Fight();
 		Assert.Equal("challengeScreen", SceneManager.GetActiveScene().name);
+
+		// On the challenge list a card's delete takes two clicks; the file is then put back, for the title's delete.
+		string file = Path.Combine(flamChallengeLoader.dataPath, "Duel.flch");
+		byte[] kept = File.ReadAllBytes(file);
+		int n = 0, duel = 0;
+		foreach (GameObject g in Object.FindObjectsOfType<GameObject>())
+			if (g.name == "delete" && ++n > 0 && g.transform.parent.GetComponent<challengeCard>().currentChallenge.challengeName == "Duel")
+				duel = n;
+		Host.Run(new StringReader("wait 2\nclick delete#" + duel + "\nwait 0.5\nclick delete#" + duel + "\nwait 1\n"));
+		Assert.False(flamChallengeLoader.Exists("Duel.flch"), output.ToString());
+		Assert.DoesNotContain(Object.FindObjectsOfType<challengeCard>(), c => c.currentChallenge.challengeName == "Duel");
+		File.WriteAllBytes(file, kept);
 
 		Start("click challengeDeleteBtn\nwait 0.5\nclick " + slot + "\nwait 0.5\nclick " + slot + "\nwait 1\n");
 		Assert.False(flamChallengeLoader.Exists("Duel.flch"));

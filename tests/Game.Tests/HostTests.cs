@@ -229,13 +229,7 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	{
 		PlayerPrefs.DeleteKey("Analytics");
 		string name = ForestEdge("war");
-
-		// Preparation ends with the phase button (two Fire1 presses); then each turn Logan aims his charge at
-		// the soldier in the manual firing mode and the phase button starts the acting, until the soldier falls.
-		Host.Run(new StringReader("key LeftControl\nkey LeftControl\nwait 5\n"));
-		for (int turn = 0; turn < 10 && !manager.HasWon(); turn++)
-			Host.Run(new StringReader("click LOGAN\nkey Q\nkey V\nclick Soldier []\nkey LeftControl\nkey LeftControl\nwait 1.5\nshow\nwait 6.5\n"));
-		Assert.True(manager.HasWon(), output.ToString());
+		WinForestEdge();
 		Assert.Contains("  damage: 1", output.ToString());
 
 		// The after-battle screen counts the experience up (a level 1 soldier is worth 1), then saves and leaves, once
@@ -257,6 +251,31 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 			Thread.Sleep(5);
 		Dictionary<string, JsonNode> kept = match.service.documents["players/" + Analytics.GetID()];
 		Assert.Contains(kept.Values, m => !(bool)m["loss"] && (int)m["numTurns"] > 0 && (int)m["drafted"][0]["character"] == (int)flamChar.Logan);
+	}
+
+	// Preparation ends with the phase button (two Fire1 presses); then each turn Logan aims his charge at the soldier
+	// in the manual firing mode and the phase button starts the acting, until the soldier falls.
+	void WinForestEdge()
+	{
+		Host.Run(new StringReader("key LeftControl\nkey LeftControl\nwait 5\n"));
+		for (int turn = 0; turn < 10 && !manager.HasWon(); turn++)
+			Host.Run(new StringReader("click LOGAN\nkey Q\nkey V\nclick Soldier []\nkey LeftControl\nkey LeftControl\nwait 1.5\nshow\nwait 6.5\n"));
+		Assert.True(manager.HasWon(), output.ToString());
+	}
+
+	// Forest Edge, once entered, is a dream vision: after the win, from the map's dream menu, its battle starts with
+	// the phase button shown, and a click on it readies the party.
+	[Fact]
+	public void AVisionsBattleFromTheDreamMenuShowsThePhaseButtonThatReadiesTheParty()
+	{
+		ForestEdge("dream");
+		WinForestEdge();
+		Host.Run(new StringReader("wait 6\nclick Tooltip\nwait 8\nclick Tooltip\nwait 2\nclick saveButton\nwait 5\nclick dreamButton\nwait 2\nclick visionFE\nwait 8\n"));
+		Assert.Equal("forestEdge", SceneManager.GetActiveScene().name);
+		Assert.NotNull(GameObject.Find("phaseLabel"));
+
+		Host.Run(new StringReader("click NewPhaseButton\nwait 5\n"));
+		Assert.False(preparationsMenu.preparing);
 	}
 
 	// A new game with the tutorial skipped, from the map into its first battle, Forest Edge, in preparation.

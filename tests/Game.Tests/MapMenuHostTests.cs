@@ -137,10 +137,24 @@ public partial class HostTests
 		Assert.DoesNotContain("Exception", output.ToString());
 	}
 
+	// In Meadow, the camera panned up a little so the enemies stand clear of the phase button, a click on the archer
+	// draws its movement range as cells of the grid, and a second click its vision range.
+	[Fact]
+	public void AMeadowEnemyClickedShowsItsMovementRangeThenItsVisionRange()
+	{
+		ChapterThree("look" + Guid.NewGuid().ToString("N").Substring(0, 6), "click meadow\nwait 10\nclick goButton\nwait 6\nclick Tooltip\nwait 3\nclick Tooltip\nwait 3\nkey LeftControl\nkey LeftControl\nwait 6\nclick Tooltip\nwait 3\nhold UpArrow 0.3\n");
+		foreach (string range in new[] { "MOVEMENT RANGE", "VISION RANGE" }) {
+			Run("click Archer []\nwait 3\n");
+			Assert.Equal(range, GameObject.Find("enemyMoveText").GetComponent<TextMesh>().text);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), b => b.name == "bl" && b.sprite != null);
+		}
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
+
 	// Surge, equipped on the map, is the battle's first power tab. Logan walks west and then charges the soldier; the
 	// tab (clicked twice: the first click leaves Logan) gives the placer, which follows the mouse and drops at a click,
-	// by the end of Logan's walk, with its time: 2. A right click on it gives the use back. Dropped again, it fires 2
-	// seconds into the acting, as Logan ends his walk: he alone is surged, and his charge deals 4 more (the charge
+	// halfway along Logan's walk, with its time: 2. A right click on it gives the use back. Dropped again, it fires 2
+	// seconds into the acting, as Logan passes: he alone is surged, and his charge deals 4 more (the charge
 	// alone deals 6). Its one use is spent for the battle.
 	[Fact]
 	public void ATotemPowerPulledFromItsTabFiresAtItsTimeOnTheAlliesInItsRadius()
@@ -148,11 +162,11 @@ public partial class HostTests
 		ChapterThree("power" + Guid.NewGuid().ToString("N").Substring(0, 6), "click totemButton\nwait 2\nclick surge\nclick surge\nwait 1\nclick Tooltip\nwait 3\nclick Tooltip\nwait 1\nclick totemButton\nwait 1\nclick meadow\nwait 10\nclick goButton\nwait 6\nclick Tooltip\nwait 3\nclick Tooltip\nwait 3\nkey LeftControl\nkey LeftControl\nwait 6\nclick Tooltip\nwait 3\n");
 		AbbolAbility tab = AbbolAbilities.inst.abilities[0];
 		Assert.Equal("surge", tab.nameText.text);
-		string place = "click powerTab0\nwait 0.5\nmove -140 -62\nwait 1\nclickat -140 -62\nwait 1\n";
+		string place = "click powerTab0\nwait 0.5\nmove -90 -62\nwait 1\nclickat -90 -62\nwait 1\n";
 		Run("drag LOGAN -160 -41\nwait 0.3\nkey Q\nclick Soldier []\nwait 1\nclick powerTab0\nwait 1\n" + place);
 		Assert.Equal("2", UnityEngine.Object.FindObjectOfType<TimedBattleEffect>().num.text);
 		Assert.Equal(1, tab.usesSoFar);
-		Run("rclickat -140 -62\nwait 1\n");
+		Run("rclickat -90 -62\nwait 1\n");
 		Assert.Null(UnityEngine.Object.FindObjectOfType<TimedBattleEffect>());
 		Assert.Equal(0, tab.usesSoFar);
 
@@ -166,7 +180,8 @@ public partial class HostTests
 		Assert.InRange(manager.inst.GetTurnTimer(), 2f, 2.1f);
 		foreach (unit u in UnityEngine.Object.FindObjectsOfType<unit>())
 			Assert.Equal(u.name == "LOGAN", u.allConditions.Exists(c => c is SurgeEffect));
-		Run("wait 0.5\n");
+		for (int i = 0; i < 100 && soldier.health == health; i++)
+			Run("wait 0.05\n");
 		Assert.Equal(health - 10, soldier.health);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<TextMesh>(), t => t.name == "damage" && t.text == "10");
 		Run("wait 8\n");
