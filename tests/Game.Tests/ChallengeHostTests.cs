@@ -108,9 +108,13 @@ public class ChallengeHostTests
 		string file = Path.Combine(flamChallengeLoader.dataPath, "Duel.flch");
 		byte[] kept = File.ReadAllBytes(file);
 		int n = 0, duel = 0;
-		foreach (GameObject g in Object.FindObjectsOfType<GameObject>())
-			if (g.name == "delete" && ++n > 0 && g.transform.parent.GetComponent<challengeCard>().currentChallenge.challengeName == "Duel")
+		foreach (GameObject g in Object.FindObjectsOfType<GameObject>()) {
+			if (g.name != "delete")
+				continue;
+			n++;
+			if (g.transform.parent.GetComponent<challengeCard>().currentChallenge.challengeName == "Duel")
 				duel = n;
+		}
 		Host.Run(new StringReader("wait 2\nclick delete#" + duel + "\nwait 0.5\nclick delete#" + duel + "\nwait 1\n"));
 		Assert.False(flamChallengeLoader.Exists("Duel.flch"), output.ToString());
 		Assert.DoesNotContain(Object.FindObjectsOfType<challengeCard>(), c => c.currentChallenge.challengeName == "Duel");
