@@ -90,9 +90,9 @@ public class BattleTrigger : MonoBehaviour
         {
             a.SetActive(false);
         }
-        // Routines run only in consecutive mode; each one is awaited in turn before triggered is
-        // set.
-        if (runRoutinesConsecutively)
+        // In consecutive mode each routine is awaited in turn before triggered is set; otherwise
+        // they are all started at once.
+        if (routines != null)
         {
             foreach (doRoutine r in routines)
             {
@@ -114,15 +114,14 @@ public class BattleTrigger : MonoBehaviour
 
     private void Update()
     {
-        // willTrigger is never reset, so Trigger starts again every frame once the condition has
-        // been met.
-        if (willTrigger)
-        {
-            Trigger();
-        }
-        if (!triggered)
+        // willTrigger stays set once the condition has been met, so Trigger starts only once.
+        if (!triggered && !willTrigger)
         {
             CheckForTrigger();
+            if (willTrigger)
+            {
+                Trigger();
+            }
         }
     }
     /// <summary>
