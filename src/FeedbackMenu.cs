@@ -112,7 +112,7 @@ public class FeedbackMenu : MonoBehaviour
 			return;
 		}
 
-		if(Input.GetButtonDown("Menu") || backBtn.ClickOff())
+		if(active && (Input.GetButtonDown("Menu") || backBtn.ClickOff()))
 		{
 			if(!addingText || backBtn.ClickOff())
 			{
