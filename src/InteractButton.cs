@@ -31,9 +31,9 @@ public class InteractButton : MonoBehaviour
 	public void SetHeight(float h)
     {
         height = h;
-        // Sets the world y while reusing local x and z; height also becomes the target the local y
+        // Sets the local y and keeps local x and z; height also becomes the target the local y
         // eases toward.
-        mb.transform.position = new Vector3(mb.transform.localPosition.x, h, mb.transform.localPosition.z);
+        mb.transform.localPosition = new Vector3(mb.transform.localPosition.x, h, mb.transform.localPosition.z);
     }
 
     public void SetText(string s)
