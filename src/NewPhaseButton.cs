@@ -58,7 +58,7 @@ public class NewPhaseButton : MonoBehaviour {
             fgm.inst.StartCoroutine(tools.FlickerButton(mb));
         }
 
-        if (texts.Length > manager.GetCurrentState()) {
+        if (manager.GetCurrentState() >= 0 && texts.Length > manager.GetCurrentState()) {
             tm.SetText(texts[manager.GetCurrentState()]);
         }
     }
