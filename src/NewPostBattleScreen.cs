@@ -129,7 +129,7 @@ public class NewPostBattleScreen : MonoBehaviour, NotifyOnSceneLoad {
         fgm.GetCaravan().Earn(manager.inst.silver);
         yield return new WaitForSeconds(0.05f);
 
-        for (int i = 0; i < spawnAllies.followers.Count; i++) {
+        for (int i = 0; i < spawnAllies.followers.Count && i < cards.Count; i++) {
             // Dead fighters get no experience.
             if (spawnAllies.inst.Dead(i)) {
                 continue;
