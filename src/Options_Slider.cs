@@ -15,6 +15,7 @@ public class Options_Slider : MonoBehaviour {
 	void Start(){
 	}
 	void OnEnable(){
+		Get ();
 	}
 	void Update(){
 		if(mb.ClickOn() || mb.Click()){
@@ -26,6 +27,7 @@ public class Options_Slider : MonoBehaviour {
 			// min..max, so currentPortion holds a value in the min..max range, not a 0..1
 			// fraction.
 			float port = (x - minX)/(maxX-minX);
+			port = Mathf.Clamp01(port);
 
 			port = min + (max-min)*port;
 			currentPortion = port;
@@ -54,7 +56,7 @@ public class Options_Slider : MonoBehaviour {
 		if(v < 0){
 			v = defaultAmt;
 		}
-		currentPortion = (v-min)/(max-min);
+		currentPortion = v;
 		
 		Vector3 lp = selector.transform.localPosition;
 		float normal = (currentPortion-min)/(max-min);
