@@ -80,7 +80,7 @@ public class Options_SoundSlider : MonoBehaviour {
 		if(mixer != null){
 			mixer.SetFloat("Volume", newV);
 		}else{
-			AudioListener.volume = newV;
+			AudioListener.volume = currentPortion;
 		}
 	}
 	void Get(){
