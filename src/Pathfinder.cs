@@ -400,6 +400,7 @@ public class Pathfinder : MonoBehaviour
         }
         // Seeding makes the roam offsets repeatable for a given seed; cells marked noDiagonal keep
         // their exact centers.
+        Random.State previousRandomState = Random.state;
         Random.InitState(seed);
         while (true)
         {
@@ -428,6 +429,7 @@ public class Pathfinder : MonoBehaviour
         {
             forward[n] = backwards[(q - 1) - n];
         }
+        Random.state = previousRandomState;
 
         path2D p1 = new path2D();
         p1.points = forward;

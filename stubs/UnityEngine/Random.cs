@@ -25,6 +25,19 @@ namespace UnityEngine
 			s_W = s_Z * 1812433253u + 1u;
 		}
 
+		// The generator's whole state, to be read and put back.
+		public struct State
+		{
+			internal uint x, y, z, w;
+			internal int seed;
+		}
+
+		public static State state
+		{
+			get { return new State { x = s_X, y = s_Y, z = s_Z, w = s_W, seed = s_Seed }; }
+			set { s_X = value.x; s_Y = value.y; s_Z = value.z; s_W = value.w; s_Seed = value.seed; }
+		}
+
 		// The old API: reading gives the last seed set, writing reseeds like InitState.
 		public static int seed
 		{
