@@ -50,9 +50,10 @@ public class PeaceMobDrawer : CharDrawer //like Unit drawer but basically x2 for
         if (facingUp) { wep.transform.localPosition = new Vector3(0, 0, .1f); }
         else { wep.transform.localPosition = new Vector3(0, 0, -.1f); }
 
-        // When idle this flips on the same rule the running branches use, but nothing here sets
-        // the scale back.
+        // When idle this flips on the same rule the running branches use, and sets the scale
+        // back otherwise.
         if (facingUp == facingLeft) { transform.localScale = new Vector3(-1, 1, 1); }
+        else { transform.localScale = new Vector3(1, 1, 1); }
 
         if (running)
         {
