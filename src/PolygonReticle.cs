@@ -243,6 +243,10 @@ public class PolygonReticle : MonoBehaviour
 
 
 			dists[i] += Time.deltaTime*velocity;
+			while(totalDist > 0 && dists[i] > totalDist*2)
+			{
+				dists[i] -= totalDist;
+			}
 			Vector2 prev = truePositions[i];
 			truePositions[i] = GetPoint(dists[i]);
 
