@@ -88,6 +88,7 @@ public class TwilightFog : MonoBehaviour {
                             }
                             else {
                                 manager.stillActing = true;
+                                yield return 1;
 
                             }
                         }
