@@ -144,6 +144,8 @@ public class UI_TotemCastInfo : MonoBehaviour {
 	/// </summary>
 	TotemPower GetTotemPowerFromButton(menuButton mb) {
 		if (mb == null) {
+			abbolAbilityButton=null;
+			timedBattleEffect=null;
 			return null;
 		}
 
