@@ -61,6 +61,7 @@ public class UnitCardItems : MonoBehaviour
                     buttons[i].active = true;
                     if (eq[i].Cooldown() > 0 || u.abilityBufferTimer > 0)
                     {
+                        buttonOverlays[i].enabled = true;
                         buttonOverlays[i].transform.localScale = Vector3.one;
                     }
                     if (buttons[i].MouseOver())
