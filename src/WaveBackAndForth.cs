@@ -45,6 +45,7 @@ public class WaveBackAndForth : MonoBehaviour
    IEnumerator ShakeShakeShakeToRemoveClouds()
     {
         // The level-generation flag stays set while the shake runs.
+        shaking = true;
         loadingScreen.levelIsGenerating = true;
         yield return new WaitForSeconds(0.25f);
         yield return new WaitForFixedUpdate();
@@ -57,6 +58,7 @@ public class WaveBackAndForth : MonoBehaviour
         yield return new WaitForFixedUpdate();
         yield return 1;
         transform.localPosition = truePos;
+        shaking = false;
         loadingScreen.levelIsGenerating = false;
         yield return new WaitForSeconds(0.4f);
         // Afterwards collision, emission and velocity limits are turned off and the system is
