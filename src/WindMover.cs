@@ -74,6 +74,6 @@ public class windMover : MonoBehaviour {
 		if(calculateZ){
 			Z = 0.01f * truePos.y;
 		}
-		transform.position = truePos;
+		transform.position = new Vector3(truePos.x, truePos.y, Z);
 	}
 }
