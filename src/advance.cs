@@ -179,8 +179,8 @@ public class advance : ability {
 
     /// <summary>
     /// Attacks from attackers within spearRange whose bearing lies within degreesToBlock (15°) of
-    /// the spear are deflected. The raw difference is used, so bearings on either side of the angle
-    /// wrap, such as 355° and 5°, are not treated as close.
+    /// the spear are deflected. The difference is wrapped, so bearings on either side of the angle
+    /// wrap, such as 355° and 5°, are treated as close.
     /// </summary>
     public override unit.DamageReturn OnDamage(int dmg, unit attacker)
     {
@@ -193,7 +193,7 @@ public class advance : ability {
         {
             return unit.DamageReturn.damaged;
         }
-        float angle = Mathf.Abs(tools.TrueAngleDegrees(direction.normalized) - tools.TrueAngleDegrees((attacker.truePos - parent.truePos).normalized));
+        float angle = Mathf.Abs(Mathf.DeltaAngle(tools.TrueAngleDegrees(direction.normalized), tools.TrueAngleDegrees((attacker.truePos - parent.truePos).normalized)));
         if (angle <= degreesToBlock)
         {
             return unit.DamageReturn.deflected;
