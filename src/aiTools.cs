@@ -261,7 +261,7 @@ public class aiTools
             {
                 // Used by nodes matching the name, or by every aiNode when s is empty; the winner
                 // is the node farthest from its nearest non-team-1 unit.
-                if ((FindNearestEnemyUnit(node.transform.position).GetHome() - (Vector2)node.transform.position).magnitude > biggestDist)
+                if (FindNearestEnemyUnit(node.transform.position) != null && (FindNearestEnemyUnit(node.transform.position).GetHome() - (Vector2)node.transform.position).magnitude > biggestDist)
                 {
                     biggestDist = (FindNearestEnemyUnit(node.transform.position).GetHome() - (Vector2)node.transform.position).magnitude;
 
