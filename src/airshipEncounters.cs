@@ -136,7 +136,11 @@ public class airshipEncounters : updateMe
             // after that.
             if (currentEncounter.goTo.Length <= currentEncounter.index)
             {
-                yield return StartCoroutine(MoveOffMap());
+                IEnumerator moveOff = MoveOffMap();
+                while (moveOff.MoveNext())
+                {
+                    yield return moveOff.Current;
+                }
                 
                 currentEncounter = null;
             }
