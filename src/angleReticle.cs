@@ -21,9 +21,9 @@ public class angleReticle : MonoBehaviour {
         two.parentDisp = parentDisp;
         if (parent != null)
         {
-            // The displacement term subtracts parent.truePos and then adds parentDisp.
-            one.transform.position = parent.truePos + parentDisp + ((Vector2)transform.position - parent.truePos + parentDisp).Rotate( + angle / 2);
-            two.transform.position = parent.truePos + parentDisp + ((Vector2)transform.position - parent.truePos + parentDisp).Rotate(-angle / 2);
+            // The displacement term subtracts parent.truePos and parentDisp.
+            one.transform.position = parent.truePos + parentDisp + ((Vector2)transform.position - parent.truePos - parentDisp).Rotate( + angle / 2);
+            two.transform.position = parent.truePos + parentDisp + ((Vector2)transform.position - parent.truePos - parentDisp).Rotate(-angle / 2);
         }
         else
         {
