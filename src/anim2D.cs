@@ -61,11 +61,16 @@ public class anim2D : MonoBehaviour {
         if (frameLengthMs <= 0)
         {
             Debug.Log("FRAME LENGTH 0 OR LESS, NEVER DO THIS");
+            die = true;
             Destroy(gameObject);
+            return;
         }
         truePos = transform.localPosition;
-        // Throws an exception when frames is empty, even though animating was set false above.
-        GetComponent<SpriteRenderer>().sprite = frames[0];
+        // Only shows the first frame when there is one; an empty frames array leaves the sprite as is.
+        if (frames.Length > 0)
+        {
+            GetComponent<SpriteRenderer>().sprite = frames[0];
+        }
         timer = frameLengthMs / 1000;
         if (delaySeconds > 0)
         {
