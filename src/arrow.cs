@@ -252,6 +252,7 @@ public class arrow : updateMe
                         stuck = true;
                         Debug.Log("hit and stuck");
                         Debug.Log(pierceEnemies);
+                        active = true;
                         GetStuckArrow(hit[i].point,go);
                         abilityPrefabs.SpawnHitEffect(1,go);
                         if (GetComponent<particleSystem2D>() != null)
@@ -264,8 +265,8 @@ public class arrow : updateMe
             }
             
            
-            // Layer 17 is treated as an obstacle unless ignoreObstacles is set. The loop does not
-            // break here, so later hits in the same cast are still processed.
+            // Layer 17 is treated as an obstacle unless ignoreObstacles is set. The loop stops
+            // after an obstacle hit, so later hits in the same cast are not processed.
             if (hit[i].collider.gameObject.layer == 17&&!ignoreObstacles)
             {
                 hitSomething = true;
@@ -289,6 +290,10 @@ public class arrow : updateMe
                 var particle = Instantiate(hitObj);
                 particle.transform.position = tools.RoundVector(hit[i].point, transform.position.z);
                 particle.transform.parent = spriteRef.GetTransform();
+            }
+            if (hitSomething)
+            {
+                break;
             }
         }
         if (explode&&!stuck)
@@ -383,9 +388,8 @@ public class arrow : updateMe
             u.AddStatus(new burning());
         }
         Debug.Log("stuckarrow");
-        // Guards against running twice. An enemy hit already clears active before calling here, so
-        // in that case the explosion and stuck sprite are skipped and the arrow is not destroyed
-        // here.
+        // Guards against running twice. An enemy hit sets active again before calling here, so
+        // the explosion and stuck sprite still happen on the first call.
         if (!active)
         {
             return;
