@@ -46,9 +46,7 @@ public class arrowRain : ability {
     numLeft = fullNum;
     name = "???";
     damage = 1;
-    // Same integer-rounded speed term as the other abilities, so fullTimer is 0.7 minus a whole
-    // number.
-    fullTimer = 0.7f - Mathf.RoundToInt(GetParentMan().speed*0.004333333f);
+    fullTimer = 0.7f - GetParentMan().speed*0.004333333f;
     description = "???";
 
     ignoreColliders = true;
@@ -226,7 +224,7 @@ public class arrowRain : ability {
 
     
     // Clock reseeding means the spread of later arrows is not repeatable between runs.
-    Random.InitState(System.DateTime.Now.Millisecond+1000*System.DateTime.Now.Second);
+    Random.InitState(System.DateTime.Now.Millisecond+1000*System.DateTime.Now.Second+60000*numLeft);
 
     Vector2 target1 = rpos;
     float dist = (target1-parent.truePos).magnitude;
