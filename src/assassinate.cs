@@ -143,7 +143,7 @@ public class assassinate : ability
         enemiesHit = new unit[100];
         numHit = 0;
         GameObject smoke = (GameObject)Object.Instantiate(Resources.Load("sneakSmoke"));
-        smoke.transform.position = parent.drawer.drawBody.position + new Vector3(0, 4, 0);
+        smoke.transform.position = (parent.drawer.drawBody != null ? parent.drawer.drawBody.position : parent.transform.position) + new Vector3(0, 4, 0);
         soundPlayer.PlayFromResources("sounds/sneak", 1f, 1f);
 
         parent.stealthed = true;
@@ -300,10 +300,10 @@ public class assassinate : ability
     {
         // After a dodge, damage checks pause for half a second so the same swing does not land at
         // once.
-        if(noDamageTimer > 0)
+        bool noDamage = noDamageTimer > 0;
+        if(noDamage)
         {
             noDamageTimer -= unit.fdt(); 
-            return false; 
         }
 
         RaycastHit2D[] rc =  Physics2D.RaycastAll(parent.truePos + swordOrigin
@@ -330,7 +330,7 @@ public class assassinate : ability
 
                     // Allies and already-hit enemies are passed over so the dash continues through
                     // them.
-                    if(t != null && t.team != parent.team && !alreadyHit)
+                    if(t != null && t.team != parent.team && !alreadyHit && !noDamage)
                     {
 
                        unit.DamageReturn dm  =  t.Damage(damage, parent, new Vector2());
