@@ -269,6 +269,7 @@ public class basicUnitEditor : MonoBehaviour
                 }
                 else
                 {
+                    jobIndex[ji] = -1;
                     jobs[ji] = fjob.NONE;
                     RefreshJobs();
                     return;
@@ -347,10 +348,12 @@ public class basicUnitEditor : MonoBehaviour
             if (!JobContained(upgrade1, jobs[1]))
             {
                 jobs[1] = fjob.NONE;
+                jobIndex[1] = -1;
             }
             if (jobs[1] == fjob.NONE)
             {
                 jobs[2] = fjob.NONE;
+                jobIndex[2] = -1;
                 upgrade2 = new fjob[0];
             }
             else
@@ -359,6 +362,7 @@ public class basicUnitEditor : MonoBehaviour
                 if (!JobContained(upgrade2, jobs[2]))
                 {
                     jobs[2] = fjob.NONE;
+                    jobIndex[2] = -1;
                 }
             }
         }
