@@ -249,7 +249,7 @@ public class blast : ability
         go.GetComponent<arrow>().tracking = tracking;
         soundPlayer.PlayFromResources("sounds/gunshot", 1.0f, 1.0f);
         GameObject blastFire = Object.Instantiate(Resources.Load<GameObject>("blastFire")) as GameObject;
-        blastFire.transform.position = parent.drawer.drawBody.position + (Vector3)direction.normalized * 3;
+        blastFire.transform.position = (parent.drawer.drawBody != null ? parent.drawer.drawBody.position : parent.transform.position) + (Vector3)direction.normalized * 3;
         blastFire.transform.forward = direction;
         go.GetComponent<arrow>().OverrideStart();
         go.GetComponent<arrow>().radiusForCollision = 3.0f;
