@@ -305,7 +305,7 @@ public class blink : ability
             acting = false;
             aura.GetComponent<Renderer>().enabled = false;
             GameObject sneakSmoke = Object.Instantiate(Resources.Load("sneakSmoke")) as GameObject;
-            sneakSmoke.transform.position = parent.drawer.drawBody.position + new Vector3(0.0f, 4.0f, 0.0f);
+            sneakSmoke.transform.position = (parent.drawer.drawBody != null ? parent.drawer.drawBody.position : parent.transform.position) + new Vector3(0.0f, 4.0f, 0.0f);
             soundPlayer.PlayFromResources("sounds/sneak", 1.0f, 1.0f);
             parent.stealthed = true;
             timer = fullTimer;
