@@ -124,9 +124,8 @@ this.sr.GetComponent<Renderer>().enabled = true;
 
         this.parent.moving = false;
 
-        // Rotate adds to the current rotation and is never undone here, so each use turns the
-        // hitbox further from where it was.
-        this.hb.transform.Rotate(new Vector3(0, 0, angle * 180 / 3.1415927f));
+        // The hitbox rotation is set outright on each use, so it always faces the chosen angle.
+        this.hb.transform.localRotation = Quaternion.Euler(0, 0, angle * 180 / 3.1415927f);
     }
 
     public override void ActUpdate() 
