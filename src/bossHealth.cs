@@ -94,7 +94,10 @@ public class bossHealth : MonoBehaviour {
 			
 			// A unit given directly wins. Otherwise the first assigned spawner in order toTrack,
 			// newSpawner, spawner supplies it.
-			if (toTrackUnit == null && toTrack != null) {
+			if (toTrackUnit != null) {
+				u = toTrackUnit;
+			}
+			else if (toTrackUnit == null && toTrack != null) {
 				u = toTrack.spawned;
 			}
 			else if (toTrackUnit == null && toTrackNewSpawner != null) {
@@ -105,8 +108,10 @@ public class bossHealth : MonoBehaviour {
 			}
 			// The health at setup becomes the full-bar value. A zero here would divide by zero
 			// below.
-			maxHealth = u.health;
-			prevHealth = u.health;
+			if (u != null) {
+				maxHealth = u.health;
+				prevHealth = u.health;
+			}
 		}
 		
 		if (u == null || u.gameObject == null || !u.gameObject.activeSelf) {
