@@ -41,8 +41,7 @@ public class burningShot : ability {
     numLeft = fullNum;
     name = "Burning Shot";
     damage = 1;
-    // Integer rounding of the speed term means fullTimer steps in whole seconds below 0.7.
-    fullTimer = 0.7f - Mathf.RoundToInt(GetParentMan().speed*0.004333333f);
+    fullTimer = 0.7f - GetParentMan().speed*0.004333333f;
     description = "Felina fires a flaming arrow at a unit's rough location. Requires no vision.";
 
     ignoreColliders = true;
@@ -233,9 +232,9 @@ public class burningShot : ability {
     ar.initialH = parent.drawer.drawBodyHeight;
     ar.initialHV = arrowVelocity;
     float flightTime = 2*ar.initialHV / (ar.gravity*-1);
-    // This line reads closestEnemy.truePos; a null enemy here would throw, since only the
+    // This line reads closestEnemy.truePos, or the locked spot when no enemy was found, since only the
     // null-enemy-and-no-spot case returns above.
-    ar.initialVelocity = direction.normalized * (closestEnemy.truePos-parent.truePos).magnitude * (1/flightTime);
+    ar.initialVelocity = direction.normalized * ((closestEnemy != null ? closestEnemy.truePos : targetSpot)-parent.truePos).magnitude * (1/flightTime);
     ar.lifetime = arrowTimer;
     ar.parent = parent;
     ar.damage = damage;
