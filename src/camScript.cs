@@ -162,10 +162,10 @@ public class camScript : camSnapper {
         }
         int cz = currentZoom;
         orthToGo = zooms[currentZoom];
-        // Steps mainZoom entries closer from the start zoom, capped by the array length of 20.
+        // Steps mainZoom entries closer from the start zoom, capped by the filled zoom entries.
         for (int i = 0; i < mainZoom; i++)
         {
-            if(zooms.Length > cz + i)
+            if(numZooms > cz + i)
             {
                 currentZoom = cz + i;
             }
@@ -364,7 +364,7 @@ public class camScript : camSnapper {
         {
             if (panning)
             {
-                if ((Input.GetButton("MousePan") || PanButton.Panning()))
+                if ((Input.GetButton("MousePan") || PanButton.Panning() || toucher.NumTouches() == 2))
                 {
                     desiredPosition = Vector2.zero;
                     panMouse = panAnchor - FInput.mousePosition;
@@ -377,9 +377,9 @@ public class camScript : camSnapper {
                     }
                     if (toucher.NumTouches() == 2)
                     {
-                        // Two-finger panning moves the transform directly at a fixed 0.2 ratio
+                        // Two-finger panning moves the view directly at a fixed 0.2 ratio
                         // instead of the zoom-based ratio.
-                        transform.position = prevPos + (panAnchor - touchPosition) * 0.2f;
+                        truePos = prevPos + (panAnchor - touchPosition) * 0.2f;
                     }
                     else
                     {
@@ -392,7 +392,7 @@ public class camScript : camSnapper {
         }
         if(desiredPosition != Vector2.zero)
         {
-            transform.position = Vector2.Lerp(transform.position, desiredPosition, unit.dt() * 1);
+            truePos = Vector2.Lerp(truePos, desiredPosition, unit.dt() * 1);
         }
     }
     /// <summary>
@@ -470,6 +470,7 @@ public class camScript : camSnapper {
     }
 
     float currentRumbleMag = 0;
+    Coroutine rumbleRoutine;
     public void StartRumble(float maxMagnitude, float duration, float frequency = 30)
     {
         
@@ -482,19 +483,25 @@ public class camScript : camSnapper {
         }
 
         
-        StopCoroutine("Rumble");
+        if (rumbleRoutine != null)
+        {
+            StopCoroutine(rumbleRoutine);
+        }
         if (uiCam.inst != null)
         {
             // The UI camera shakes at half the strength.
             uiCam.inst.StartRumble(maxMagnitude / 2.0f, duration, frequency);
         }
         rumbleVec = Vector2.zero;
-        StartCoroutine(Rumble(maxMagnitude, duration, frequency));
+        rumbleRoutine = StartCoroutine(Rumble(maxMagnitude, duration, frequency));
     }
 
     public void StopRumble()
     {
-        StopCoroutine("Rumble");
+        if (rumbleRoutine != null)
+        {
+            StopCoroutine(rumbleRoutine);
+        }
         rumbleVec = Vector2.zero;
     }
 
