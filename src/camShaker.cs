@@ -11,6 +11,7 @@ public class camShaker : MonoBehaviour {
     public static camShaker inst;
 
     Vector2 rumbleVec = Vector2.zero;
+    Coroutine rumbleRoutine;
     private void Awake()
     {
         inst = this;
@@ -27,13 +28,14 @@ public class camShaker : MonoBehaviour {
     }
     public void StartRumble(float maxMagnitude, float duration, float frequency)
     {
-        StopCoroutine("Rumble");
+        if (rumbleRoutine != null) StopCoroutine(rumbleRoutine);
         rumbleVec = Vector2.zero;
-        StartCoroutine(Rumble(maxMagnitude, duration, frequency));
+        rumbleRoutine = StartCoroutine(Rumble(maxMagnitude, duration, frequency));
     }
     public void StopRumble()
     {
-        StopCoroutine("Rumble");
+        if (rumbleRoutine != null) StopCoroutine(rumbleRoutine);
+        rumbleRoutine = null;
         rumbleVec = Vector2.zero;
     }
     public IEnumerator Rumble(float maxMagnitude, float duration, float frequency)
