@@ -34,8 +34,8 @@ public class cannonTEMP : MonoBehaviour {
                         cannonball.transform.position = hitArray[i].point;
                         cannonball.GetComponent<ParticleSystem>().Stop();
                         hitArray[i].collider.transform.parent.GetComponent<unit>().Damage(1000, null, Vector2.zero, false);
-                        // Only one unit is hit per frame, but the ball keeps moving afterwards and
-                        // can hit more on later frames.
+                        // Only one unit is hit; the ball stops here and is no longer moved or checked.
+                        cannonball = null;
                         break;
                     }
                 }
