@@ -60,6 +60,16 @@ public class captureTheFlag : notifyMe{
 
 	}
 	public override void Reset(){
+		if (currentBlueOwner != null) {
+			currentBlueOwner.ResetMoveSpeed ();
+		}
+		if (currentRedOwner != null) {
+			currentRedOwner.ResetMoveSpeed ();
+		}
+		blueAura.transform.parent = this.transform;
+		blueAura.SetActive (false);
+		redAura.transform.parent = this.transform;
+		redAura.SetActive (false);
 		currentBlueOwner = null;
 		currentRedOwner = null;
 		currentBlue = blueOrig;
@@ -177,6 +187,7 @@ public class captureTheFlag : notifyMe{
 
 			blueAura.transform.parent = this.transform;
 			blueAura.gameObject.SetActive (false);
+			currentRedOwner.ResetMoveSpeed ();
 			currentRedOwner = null;
 		}
 		if (team == 1) {
@@ -188,6 +199,7 @@ public class captureTheFlag : notifyMe{
 
 			redAura.transform.parent = this.transform;
 			redAura.gameObject.SetActive (false);
+			currentBlueOwner.ResetMoveSpeed ();
 			currentBlueOwner = null;
 		}
 
@@ -248,7 +260,7 @@ public class captureTheFlag : notifyMe{
 			currentBlue.gameObject.SetActive (false);
 			currentBlue = null;
 			currentBlueOwner = u;
-			// Carrying a sword slows the unit. ResetMoveSpeed undoes this on drop, but not after a
+			// Carrying a sword slows the unit. ResetMoveSpeed undoes this on drop and after a
 			// score.
 			u.moveSpeed = speedDebuff;
 
