@@ -61,7 +61,7 @@ public class caravanMenu : MonoBehaviour {
 			selectedDisplay.SetItem (highlightItem, null, -1);
 		}
 		for (int i = 0; i < invDisplays.Length; i++) {
-			if (invDisplays [i].RightClick ()) {
+			if (invDisplays [i].gameObject.activeSelf && invDisplays [i].RightClick ()) {
 				battleEquipable replace = c.party [charDisplay.selectedMan].AddItem (invDisplays [i].holding as battleEquipable);
 				charDisplay.RefreshCard ();
 				// The slot index is removed as i, not page * 5 + i, so this matches the item only
@@ -76,6 +76,7 @@ public class caravanMenu : MonoBehaviour {
 	}
 	public void RefreshInventory(){
 		for (int i = 0; i < 5; i++) {
+			invDisplays [i].gameObject.SetActive (oldEq.Length > i);
 			if (oldEq.Length > i) {
 				invDisplays [i].SetItem (oldEq [page * 5 + i], null, -1);
 			}
