@@ -47,6 +47,7 @@ public class carry : ability
         {
             this.dropTimer = this.dropTimerFull;
             this.throwTurn = true;
+            this.prevPos = this.parent.truePos;
         }
     }
 
