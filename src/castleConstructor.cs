@@ -599,10 +599,10 @@ public class castleConstructor : MonoBehaviour
     /// </summary>
     public int GetRoom(int[,] rc, int x, int y)
     {
-        x = x / minRoomWidth;
-        y = y / minRoomHeight;
-        // A coordinate of -1 divides to 0 in C#, so the block just left of or below the grid reads
-        // as block 0 instead of -1.
+        x = x < 0 ? -1 : x / minRoomWidth;
+        y = y < 0 ? -1 : y / minRoomHeight;
+        // A coordinate of -1 divides to 0 in C#, so negative coordinates are kept negative and
+        // read as outside the grid.
         if (x < 0 || x >= width / minRoomWidth || y < 0 || y >= height / minRoomHeight)
         {
             return -1;
