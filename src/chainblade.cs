@@ -359,6 +359,10 @@ public class chainblade : ability {
 			{
 				if(nextVictim == null || numVictims >= maxVictims)
 				{
+					if(parent.transform.localScale == Vector3.zero)
+					{
+						Exit();
+					}
 					DamageAndFinish();
 				}
 				else
@@ -553,7 +557,7 @@ public class chainblade : ability {
 
 		// A second lookup further along the queue, to aim where the target will be by the time the
 		// lunge reaches it.
-		target = aiTools.TargetForAbility(parent,1 + queuePoint + Mathf.RoundToInt(chargeSpeed*useUnit.moveSpeed / (5f * (target - parent.GetCurrentDragPoint()).magnitude)),out useUnit,5f);
+		target = aiTools.TargetForAbility(parent,1 + queuePoint + Mathf.RoundToInt((target - parent.GetCurrentDragPoint()).magnitude*useUnit.moveSpeed / (5f * chargeSpeed)),out useUnit,5f);
 
 		// Only commits when the target is within 80% of the 75-unit reach (60 units) and no
 		// obstacle blocks the line.
