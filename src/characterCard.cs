@@ -38,12 +38,13 @@ public class characterCard : MonoBehaviour {
 
     public void SetPartyMember (partyMember pm) {
         current = pm;
-        // For null the text fields are cleared, but the portrait and item lines below still read
-        // current.
+        // For null the text fields and portrait are cleared and the lines below are skipped.
         if (pm == null) {
             name.text = string.Empty;
             level.text = string.Empty;
             job.text = string.Empty;
+            characterRenderer.sprite = null;
+            return;
         } else {
             name.text = current.character.ToString ();
             level.text = "lv. " + current.level;
