@@ -56,8 +56,8 @@ public class civilian : MonoBehaviour {
         // Seeded by instance ID so each civilian gets its own repeatable random sequence.
         Random.InitState(gameObject.GetInstanceID());
         if (random) {
-            // Range's upper bound is exclusive, so the last set is never picked at random.
-            nextDialogue = Random.Range(0, totalDialogues.Length - 1);
+            // Range's upper bound is exclusive, so passing the length lets every set be picked.
+            nextDialogue = Random.Range(0, totalDialogues.Length);
         }
     }
 
@@ -109,7 +109,7 @@ public class civilian : MonoBehaviour {
             if (sel.requiresCondition && !sel.condition.IsTrue()) {
                 //Move past this condition
                 if (random) {
-                    nextDialogue = Random.Range(0, totalDialogues.Length - 1);
+                    nextDialogue = Random.Range(0, totalDialogues.Length);
                 }
                 else {
                     nextDialogue++;
@@ -139,7 +139,7 @@ public class civilian : MonoBehaviour {
 
         // The index moves on after each talk, so the next talk starts from a different set.
         if (random) {
-            nextDialogue = Random.Range(0, totalDialogues.Length - 1);
+            nextDialogue = Random.Range(0, totalDialogues.Length);
         }
         else {
             nextDialogue++;
