@@ -93,6 +93,7 @@ public class clearing_arberine : MonoBehaviour {
                     spawnedArberine = ally;
                     soundPlayer.PlaySound(19);
                     arb.gameObject.SetActive(false);
+                    break;
                 }
             }
         }
