@@ -85,9 +85,12 @@ public class crush : ability {
 			
 				 
 			if (unit.mouseClick && !uiCam.overlapGUI){
-				// The leap target is not clipped by obstacles like the reticle is, so it can lie
-				// past a wall.
+				// The leap target is clipped by obstacles like the reticle is, so it stops at a wall.
 				targetPos = parent.truePos + (mouse - parent.truePos).normalized * adjustedDistance;
+				RaycastHit2D targetObstHit = Physics2D.Linecast(parent.truePos, targetPos, abilityPrefabs.inst.obstMask);
+				if (targetObstHit.collider != null){
+					targetPos = targetObstHit.point;
+				}
 				if (reticle != null){
 					reticle.transform.position = new Vector3(-10000, 0, 0);
 					reticle.GetComponent<radialReticle>().parent = null;
