@@ -181,8 +181,8 @@ public class cure : ability {
 		}
 	}
 
-	public override void AIEvaluateChild(int queuePoint){ // this AI is pretty simple: just tries to get in range of the enemy if any
-		unit tryingToReach = aiTools.FindClosestEnemy(parent, 500, false);
+	public override void AIEvaluateChild(int queuePoint){ // this AI is pretty simple: just tries to get in range of an ally to heal if any
+		unit tryingToReach = parent.commander != null ? parent.commander.FindHealTarget(parent) : null;
 		if (tryingToReach == null){
 			return;
 		}
