@@ -663,9 +663,9 @@ public class cutsceneActionReader: doRoutine {
         GameObject g = ParamObject(i);
         float v = parseHelper.ParseFloat(s[1]);
         float t = parseHelper.ParseFloat(s[2]);
-        // The start volume and rate are read from this object's AudioSource, but the volume is
-        // written to the target object's AudioSource.
-        float current = GetComponent<AudioSource>().volume;
+        // The start volume and rate are read from the target object's AudioSource, and the volume
+        // is written to the target object's AudioSource.
+        float current = g.GetComponent<AudioSource>().volume;
         float vv = (current - v) / t;
         vv = Mathf.Abs(vv);
 
