@@ -142,7 +142,7 @@ public class debugSpeedPlayer : MonoBehaviour
 				{
 					return mapLocation;
 				}
-				if (gameSave.GetString("overrideObjective", null).ToLower() == mapLocation.mapCallString.ToLower())
+				if ((gameSave.GetString("overrideObjective", null) ?? string.Empty).ToLower() == mapLocation.mapCallString.ToLower())
 				{
 					return mapLocation;
 				}
