@@ -78,7 +78,7 @@ public class dialogueChoice : MonoBehaviour
             mp += new Vector3(4, -4, 0);
             // Only the buttons that received a string are polled, so a hidden button cannot be
             // picked.
-            for (int i = 0; i < choiceStrings.Length; i++)
+            for (int i = 0; i < Mathf.Min(choiceStrings.Length, choices.Length); i++)
             {
                 if (choices[i].ClickOn())
                 {
