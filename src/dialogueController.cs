@@ -125,6 +125,7 @@ public class dialogueController : MonoBehaviour
                 yield return false;
             }
         }
+        replacementMouse.show = true;
         yield return StartCoroutine(FadeOut());
         
     }
