@@ -148,8 +148,11 @@ public class dialogue_speakerOLD : MonoBehaviour {
 		}
 		eyes.color = new Color(sr.color.r, sr.color.g, sr.color.b, 0f);
 		sr.color = new Color(sr.color.r, sr.color.g, sr.color.b, 0f);
-		// A switch to None leaves currentActor unchanged and fading still set.
+		// A switch to None clears currentActor and ends the fade with the portrait hidden.
 		if(newActor == flamChar.None) {
+			currentActor = newActor;
+			talking = temp;
+			fading = false;
 			yield break;
 		}
 		yield return true;
