@@ -129,7 +129,7 @@ public class direfoot : ability
 		parent.drawer.runFrameTime = parent.drawer.runFrameTime / multiplier;
 		parent.moveSpeed = multiplier * parent.moveSpeed;
 		GameObject newObj = (GameObject)GameObject.Instantiate(Resources.Load("sneakSmoke"));
-		newObj.transform.position = parent.drawer.drawBody.position + new Vector3(0f,4f,0f);
+		newObj.transform.position = (parent.drawer.drawBody != null ? parent.drawer.drawBody.position : parent.transform.position) + new Vector3(0f,4f,0f);
 		soundPlayer.PlayFromResources("sounds/sneak", 1f, 1f);
 		parent.stealthed = true;
 		// Adds to any stealth turns already pending rather than replacing them.
