@@ -38,9 +38,11 @@ public class displaceAnim : MonoBehaviour
         {
             Debug.Log("FRAME LENGTH 0 OR LESS, NEVER DO THIS");
             Destroy(gameObject);
+            animating = false;
+            return;
         }
-        // frames[0] is read even when frames is empty, which throws.
-        truePos = home + frames[0];
+        // frames[0] is read only when frames has entries; otherwise the start is home.
+        truePos = frames.Length > 0 ? home + frames[0] : home;
         timer = frameLengthMs / 1000f;
         if(delaySeconds > 0)
         {
