@@ -196,7 +196,8 @@ public class editorUnit : MonoBehaviour
     {
         if(currentUnit.mobName != string.Empty)
         {
-            Sprite[] mobSprites = Resources.LoadAll<Sprite>("mobs/" + GetMainMobName());
+            string mainMobName = GetMainMobName();
+            Sprite[] mobSprites = mainMobName == null ? null : Resources.LoadAll<Sprite>("mobs/" + mainMobName);
             // If no sprites load for the mob name, the unit goes back to a normal man and the mob
             // name is cleared.
             if(mobSprites == null || mobSprites.Length == 0)
@@ -232,6 +233,10 @@ public class editorUnit : MonoBehaviour
     private string GetMainMobName()
     {
         GameObject g = Resources.Load<GameObject>("challenges/specials/" + currentUnit.mobName);
+        if (g == null)
+        {
+            return null;
+        }
         newSpawner ns = g.GetComponent<newSpawner>();
         return ns.mobStats.name;
     }
