@@ -194,8 +194,12 @@ public class enemySpawner : MonoBehaviour {
 		if(overrideAggroDist > 0)
 		{
 			u.overrideAggroRadius = overrideAggroDist;
-			u.gameObject.GetComponent<gruntAI>().aggroDist = overrideAggroDist;
-			u.gameObject.GetComponent<gruntAI>().overrideAggroDist = overrideAggroDist;
+			gruntAI g = u.gameObject.GetComponent<gruntAI>();
+			if(g != null)
+			{
+				g.aggroDist = overrideAggroDist;
+				g.overrideAggroDist = overrideAggroDist;
+			}
 		}
 		if(chooseRandom)
 			job = (fjob)UnityEngine.Random.Range(1,15);
