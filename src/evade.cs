@@ -38,9 +38,9 @@ public class evade : ability {
 		canUseAdjusted = false;
 		moveTimer = moveFullTimer;
 		other_formulae = new string[]{"Move during cast if %SPD >= 5"};
-		// With speed 5 or more the cast blocks later movement and spends the move; Reset clears
+		// Below speed 5 the cast blocks later movement and spends the move; Reset clears
 		// noMoveAfterCast again.
-		noMoveAfterCast = m.speed >= 5;
+		noMoveAfterCast = m.speed < 5;
 		expendsMove = noMoveAfterCast;
 	}
 	public override void Reset() {
@@ -94,9 +94,8 @@ public class evade : ability {
 		clickPos = UnityEngine.Random.insideUnitCircle.normalized;
 	}
 	public void StartMove() {
-		// StartMove subtracts truePos from clickPos, so the dash heads along that result, not
-		// along the random direction alone.
-		velocity = clickPos - parent.truePos;
+		// StartMove dashes along the random direction held in clickPos.
+		velocity = clickPos;
 		velocity = velocity.normalized;
 		moveTimer = moveFullTimer;
 		soundPlayer.PlaySound(33);
