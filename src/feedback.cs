@@ -9,12 +9,23 @@ public class feedback : MonoBehaviour {
 	public UnityEngine.UI.Button submit;
 	public UnityEngine.UI.Text subText;
 
+	private bool submitPressed = false;
+
+	void Start () {
+		submit.onClick.AddListener(OnSubmitClicked);
+	}
+
+	private void OnSubmitClicked () {
+		submitPressed = true;
+	}
+
 	void Update () {
-		// Submits as soon as all three fields hold at least two characters; clearing them inside
+		// Submits when the button is pressed and all three fields hold at least two characters; clearing them inside
 		// Submit stops it firing again next frame.
-		if (name.text.Length > 1 && subject.text.Length > 1 && message.text.Length > 1 && submit.onClick != null) {
+		if (submitPressed && name.text.Length > 1 && subject.text.Length > 1 && message.text.Length > 1 && submit.onClick != null) {
 			StartCoroutine(Submit());
 		}
+		submitPressed = false;
 	}
 
 	IEnumerator Submit () {
