@@ -205,8 +205,8 @@ public class felinaAerialShot : ability {
         }
 
         // Each active golem node costs three bombs: none gives 12, two give 6. Four or more gives
-        // zero or fewer, and the timer division below then has no positive count to divide by.
-        numLeft = 12 - numCannonsOnField * 3;
+        // none, and the ability then ends on its next update.
+        numLeft = Mathf.Max(0, 12 - numCannonsOnField * 3);
         // Sized to the initial count, since every fire records one spot and numLaunched never
         // passes it.
         spotsSoFar = new Vector2[numLeft];
@@ -219,7 +219,7 @@ public class felinaAerialShot : ability {
         sr.sprite = abilityPrefabs.inst.GetBow(tools.TrueAngle(direction), false);
         sr.transform.localScale = Vector3.one * 4;
         // Spreads the volley over about five seconds: 12 bombs start 5/12 s apart.
-        timer = 5f / numLeft;
+        timer = numLeft > 0 ? 5f / numLeft : 0f;
 		if (direction.y > 0)
         {
             float h = -1f;
