@@ -35,9 +35,8 @@ public class felinaAnnihilate : ability {
 		name = "Piercer";
 		// Reset overrides the field default of 15.
 		damage = 5;
-		// RoundToInt turns the speed term into a whole number, so the wind-up stays 0.7 s until
-		// speed reaches about 116 (116 × 0.004333 ≈ 0.5 rounds to 1, giving -0.3).
-		fullTimer = 0.7f - Mathf.RoundToInt(GetParentMan().speed * 0.004333333f);
+		// Speed shortens the wind-up by its fraction; the wind-up never drops below 0.
+		fullTimer = Mathf.Max(0.0f, 0.7f - GetParentMan().speed * 0.004333333f);
 		description = "Unit fires an\narrow that\npierces enemies.";
 		noMoveAfterCast = false;
 		overrideNoMove = true;
