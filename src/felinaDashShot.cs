@@ -9,6 +9,7 @@ public class felinaDashShot : ability {
 	private bool pressing;
 	private SpriteRenderer sr;
 	bool alreadyFired = false;
+	bool cannonOverride = false;
     private float arrowVelocity = 1000f;
     private float arrowTimer = 5f;
 	public Vector2 direction = Vector2.one;
@@ -45,9 +46,7 @@ public class felinaDashShot : ability {
 		overrideNoMove = true;
 		name = "????";
 		damage = 1;
-		// Same rounded speed term as the bounce shot: whole-number steps, and 0.7 s only while it
-		// rounds to 0.
-		fullTimer = 0.7f - Mathf.RoundToInt(GetParentMan().speed * 0.004333333f);
+		fullTimer = 0.7f - GetParentMan().speed * 0.004333333f;
 		description = "???";
 	}
 
@@ -161,6 +160,7 @@ public class felinaDashShot : ability {
 		// A cannon chosen by the behavior overrides both the clicked and the auto-tracked
 		// direction.
 		smallCannon s = felinaBehavior.FindCannonToDestroy();
+		cannonOverride = s != null;
 
 		if (s != null) {
 			Debug.Log ("oh shit");
@@ -196,7 +196,11 @@ public class felinaDashShot : ability {
 	private void Fire()
 	{
 
-        if (useAutoTrack)
+        if (cannonOverride)
+        {
+            // Keep the direction toward the cannon chosen in StartAbility.
+        }
+        else if (useAutoTrack)
         {
             unit autoEn = FindInAutoCircle(true, false, false, false);
 
