@@ -68,7 +68,7 @@ public class flamChallengeLoader {
                     continue;
                 }
                 if (readAttempt.challengeName == saveScreen.lastMade) {
-                    finalRead[currentReadNum] = fileInfoArray[0];
+                    finalRead[currentReadNum] = finalRead[0];
                     finalRead[0] = fileInfoArray[i];
                     currentReadNum++;
                 }
