@@ -65,7 +65,7 @@ public class forestLevelGenerator : MonoBehaviour {
 
 		// The carving path runs between the points scaled by 1.3 from the origin, so both ends lie
 		// a little past start and end.
-		Vector2 cursor = startPos*1.3f;
+		Vector2 cursor = origin + (startPos-origin)*1.3f;
 
 		int errorFlag = 0;
 		int spawnedUnits = 0;
@@ -87,7 +87,7 @@ public class forestLevelGenerator : MonoBehaviour {
 		}
 		
 		// errorFlag caps the walk at 500 steps so an unlucky path can't hang level loading.
-		while((cursor-endPos*1.3f).magnitude > minEraserRadius && errorFlag < 500){
+		while((cursor-(origin + (endPos-origin)*1.3f)).magnitude > minEraserRadius && errorFlag < 500){
 			errorFlag++;
 
 			float rad = UnityEngine.Random.Range(minEraserRadius,maxEraserRadius);
@@ -136,11 +136,11 @@ public class forestLevelGenerator : MonoBehaviour {
 						break;
 
 					case 2:
-						if((cursor-endPos*1.3f).magnitude<minEraserRadius){
-							cursor = endPos*1.3f;
+						if((cursor-(origin + (endPos-origin)*1.3f)).magnitude<minEraserRadius){
+							cursor = origin + (endPos-origin)*1.3f;
 							phase = 3;
 						}else{
-							cursor = Vector3.MoveTowards(cursor,endPos*1.3f,rad);
+							cursor = Vector3.MoveTowards(cursor,origin + (endPos-origin)*1.3f,rad);
 						}
 						break;
 
