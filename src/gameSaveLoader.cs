@@ -56,7 +56,7 @@ public class gameSaveLoader {
 						if(g.saveName == saveScreen.lastMade){
 							// Swaps the last-made save into slot 0 and moves whatever held slot 0
 							// into the next free slot.
-							newFinfo[foundFiles] = finfo[0];
+							newFinfo[foundFiles] = newFinfo[0];
 							newFinfo[0] = finfo[i];
 							foundFiles++;
 						} else {
