@@ -30,7 +30,7 @@ public class greyknightthrow : ability
 		{
 			return;
 		}
-		vector = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt(this.chargeSpeed * b.moveSpeed / (5f * (vector - this.parent.GetCurrentDragPoint()).magnitude)), out b, 5f, false);
+		vector = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt((vector - this.parent.GetCurrentDragPoint()).magnitude * b.moveSpeed / (5f * this.chargeSpeed)), out b, 5f, false);
 		if (vector != Vector2.zero && Vector2.Distance(this.parent.GetCurrentDragPoint(), vector) < this.chargeSpeed * this.fullTimer / 2f && Physics2D.Linecast(this.parent.GetCurrentDragPoint() + new Vector2(0f, 6f), vector, abilityPrefabs.inst.obstMask).collider == null)
 		{
 			this.parent.aimingPower = this;
@@ -97,9 +97,8 @@ public class greyknightthrow : ability
 						this.damageTimer = 0.7f;
 						this.AddHit(component);
 						component.AddKnockUpVelocity(this.knockUp);
-						// Knockback is pushed away from axePos, which at this point is still the
-						// previous throw's position or zero.
-						component.AddKnockBackVelocity((component.truePos - this.axePos).normalized * this.knockBack);
+						// Knockback is pushed away from the knight's body.
+						component.AddKnockBackVelocity((component.truePos - this.parent.truePos).normalized * this.knockBack);
 					}
 				}
 			}
