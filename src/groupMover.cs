@@ -62,7 +62,7 @@ public class groupMover : MonoBehaviour
         {
             Pickup();
         }
-        if (dragging && FInput.GetMouseButtonUp(0))
+        if (dragging && !settingDown && FInput.GetMouseButtonUp(0))
         {
             StartCoroutine(SetDown());
         }
