@@ -73,6 +73,10 @@ public class gruntConversation : MonoBehaviour
 
     IEnumerator Do()
     {
+        if (dialogues.Length == 0)
+        {
+            yield break;
+        }
         while (true)
         {
             for (int i = 0; i < dialogues.Length; i++)
