@@ -34,9 +34,10 @@ public class hitFreeze : MonoBehaviour
     public static void Freeze()
     {
         Debug.Log(1);
-        // A second Freeze during a freeze saves 0 as prev, so the scale is not restored
+        // A second Freeze during a freeze keeps the earlier prev, so the scale is restored
         // afterwards.
-        inst.prev = unit.timeScale;
+        if (inst.timer <= 0f)
+            inst.prev = unit.timeScale;
         
         unit.timeScale = 0f;
         
