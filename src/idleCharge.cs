@@ -369,6 +369,7 @@ public class idleCharge : ability
                             hitYet = true;
                             this.hit = hit;
                             drawBodyHeight = drawBodyBaseHeight;
+                            drawBodyVelocity = drawBodyBaseVelocity;
                             if(hit.status != null)
                             {
                                 hit.AddKnockBackVelocity((hit.truePos - this.parent.truePos).normalized * 20);
@@ -391,6 +392,7 @@ public class idleCharge : ability
                         parent.AddKnockBackVelocity((-velocity).normalized * 50);
                         parent.AddKnockUpVelocity(70);
                         drawBodyHeight = drawBodyBaseHeight;
+                        drawBodyVelocity = drawBodyBaseVelocity;
                         return true;
                     }
                 }
@@ -410,7 +412,7 @@ public class idleCharge : ability
         }
         // The target is re-queried further along its path, offset by how long the charge takes to
         // reach it, to lead a moving target.
-        targetB = aiTools.TargetForAbility(parent, 1 + queuePoint + Mathf.RoundToInt(chargeSpeed * target.moveSpeed / (5 * (targetB - parent.GetCurrentDragPoint()).magnitude)), out target, 5f, false);
+        targetB = aiTools.TargetForAbility(parent, 1 + queuePoint + Mathf.RoundToInt((targetB - parent.GetCurrentDragPoint()).magnitude * target.moveSpeed / (5 * chargeSpeed)), out target, 5f, false);
         if (targetB != Vector2.zero)
         {
             if (Vector2.Distance(parent.GetCurrentDragPoint(), targetB) < chargeSpeed * fullTimer)
