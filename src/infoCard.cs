@@ -165,7 +165,7 @@ public class infoCard : MonoBehaviour {
 			manDraw.mobName = u.mobStats.name;
 			lv.text = u.mobStats.level.ToString ();
 		}
-		else if (manDraw.mobName.Length < 1 && u.repMan.mobName.Length > 1) {
+		else if (manDraw.mobName.Length < 1 && u.repMan != null && u.repMan.mobName.Length > 1) {
 			manDraw.mobName = u.repMan.mobName;
 		}
 		else
