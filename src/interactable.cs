@@ -26,10 +26,10 @@ public class interactable : MonoBehaviour {
 	public bool claimedByAIThisTurn;
 
 	void Awake () {
-		// Clearing here means each Awake empties the shared list; every instance re-adds itself in
+		// Pruning here drops entries destroyed with an earlier load; every instance adds itself in
 		// Start, which runs after all Awakes of the same load.
 		if (allInteractables != null) {
-			allInteractables.Clear ();
+			allInteractables.RemoveAll (i => i == null);
 		}
 		else {
 			allInteractables = new List<interactable>();
@@ -63,8 +63,8 @@ public class interactable : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Registration happens here rather than in Awake so it survives the Clear calls made by other
-	/// instances' Awake.
+	/// Registration happens here rather than in Awake, after all Awakes of the same load have
+	/// pruned the list.
 	/// </summary>
 	void Start () {
 		if (allInteractables == null) {
