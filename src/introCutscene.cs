@@ -69,7 +69,7 @@ public class introCutscene : MonoBehaviour {
         // the right frame.
         int i = 0;
         while (true) {
-            if (frames[i + 1].timeOnTimeline < timer) {
+            if (i + 1 < frames.Length && frames[i + 1].timeOnTimeline < timer) {
                 i++;
             }
             else {
@@ -104,8 +104,8 @@ public class introCutscene : MonoBehaviour {
             }
             // With a transition, the wait runs 1/fadeOutSpeed + betweenFades past the next frame's
             // time. The defaults give 2 + 0.5 = 2.5 s.
-            float tt = frames[i + 1].timeOnTimeline;
-            if (!frames[i + 1].noTransition) {
+            float tt = i + 1 < frames.Length ? frames[i + 1].timeOnTimeline : timer;
+            if (i + 1 < frames.Length && !frames[i + 1].noTransition) {
                 tt += 1 / fadeOutSpeed + betweenFades;
             }
             while (timer < tt) {
