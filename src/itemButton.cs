@@ -44,9 +44,10 @@ public class itemButton : MonoBehaviour {
 			// is this button's item.
 			aiming = parent.u.aimingPower.name == "UseItem" && ((useItem)parent.u.aimingPower).toUse == be;
 		}
-		// Visuals refresh when the card's unit changes and on every frame a power is in use, to
-		// follow item changes.
-		if (parent.u != prevUnit || (parent.u!=null && parent.u.usingPower!=null)) {
+		// Visuals refresh when the card's unit changes and on every frame a unit is shown, to
+		// follow item changes (a consumable used up, items stolen).
+		if (parent.u != prevUnit || parent.u!=null) {
+			prevUnit = parent.u;
 			UpdateVisuals ();
 		}
 
@@ -91,6 +92,9 @@ public class itemButton : MonoBehaviour {
 	}
 
 	private void UpdateVisuals () {
+		if (parent.u == null) {
+			be = null;
+		} else
 		switch(type) {
 		case itemType.weapon:
 			be = parent.u.currentWeapon;
