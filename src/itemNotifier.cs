@@ -115,9 +115,9 @@ public class itemNotifier : MonoBehaviour
         {
             be = getBattleEquipable.GetBattleEquipable(itemName);
         }
-        // This needs be to be non-null; an unknown itemName with no override item reaches this
-        // line with be null.
-        if (overrideName == string.Empty) { overrideName = be.name; }
+        // An unknown itemName with no override item reaches this line with be null; the item
+        // name is shown then.
+        if (overrideName == string.Empty) { overrideName = be != null ? be.name : itemName; }
 
 
 
@@ -132,7 +132,7 @@ public class itemNotifier : MonoBehaviour
         }
         else
         {
-            descText.SetText(be.description);
+            descText.SetText(be != null ? be.description : string.Empty);
             while (!descText.done) { yield return 1; }
         }
 
