@@ -9,15 +9,17 @@ public class killAreaOnEnable : MonoBehaviour
 
     public GameObject whenThisIsEnabled;
 
+    void Start()
+    {
+        //Need this or else the area dies the moment the level is loaded
+        objectWasDisabled = !whenThisIsEnabled.activeSelf;
+    }
+
     void Update()
     {
         
 
-        //Need this or else the area dies the moment the level is loaded
-        objectWasDisabled = !whenThisIsEnabled.activeSelf;
-
-        // The line above has just set the flag from the current state, so this condition can never
-        // be true here.
+        // True only on the first frame the watched object is active after having been disabled.
         if (whenThisIsEnabled.activeSelf && objectWasDisabled)
         {
             objectWasDisabled = false;
