@@ -71,8 +71,7 @@ public class leap : ability {
 			if (reticle != null) {
 				Vector2 movePoint = parent.truePos + (mousePos - parent.truePos) .normalized * d;
 
-				// The reticle stops at the first obstacle, but targetPos below uses the unclamped
-				// distance d, so the leap itself ignores walls.
+				// The reticle stops at the first obstacle, and targetPos below is clipped the same way.
 				RaycastHit2D hit = Physics2D.Linecast (parent.truePos, movePoint, abilityPrefabs.inst.obstMask);
 				if (hit.collider != null) {
 					movePoint = hit.point;
@@ -82,6 +81,10 @@ public class leap : ability {
 			}
 			if (unit.mouseClick == true && !uiCam.overlapGUI) {
 				targetPos = parent.truePos + (mousePos - parent.truePos).normalized * d;
+				RaycastHit2D wallHit = Physics2D.Linecast (parent.truePos, targetPos, abilityPrefabs.inst.obstMask);
+				if (wallHit.collider != null) {
+					targetPos = wallHit.point;
+				}
 				if (reticle != null) {
 					reticle.transform.position = new Vector3 (-10000f, 0f, 0f);
 					reticle.GetComponent<radialReticle> ().parent = null;
