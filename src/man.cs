@@ -235,10 +235,13 @@ public class man
 				}
 			}
 		}
-		this.powers[num] = abilityPrefabs.GetAbilityFromJob(this.jobType);
-		if (this.powers[num] != null)
+		if (num < this.powers.Length)
 		{
-			num++;
+			this.powers[num] = abilityPrefabs.GetAbilityFromJob(this.jobType);
+			if (this.powers[num] != null)
+			{
+				num++;
+			}
 		}
 		if (this.previousJobs == null || this.previousJobs.Length == 0)
 		{
