@@ -209,7 +209,11 @@ public class manDrawer : MonoBehaviour
 		{
 			skin = new GameObject("skin");
 		}
-		skinSprite = skin.AddComponent<SpriteRenderer>();
+		skinSprite = skin.GetComponent<SpriteRenderer>();
+		if (skinSprite == null)
+		{
+			skinSprite = skin.AddComponent<SpriteRenderer>();
+		}
 		skin.transform.parent = drawBody;
 		skin.transform.localPosition = new Vector3(0, 0, 0.001f);
 		skin.gameObject.name = "skin";
