@@ -851,7 +851,7 @@ public class manager : MonoBehaviour
         {
             if (updaters[i] == null)
             {
-                break;
+                continue;
             }
             updaters[i].PlanningPhase();
         }
