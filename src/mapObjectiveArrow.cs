@@ -30,9 +30,9 @@ public class mapObjectiveArrow : MonoBehaviour {
             pos = pos.normalized;
             Vector2 outPos = Vector2.zero;
             // Chooses the side or top/bottom edge by comparing slope with 16:9, then pins the
-            // arrow 24 units inside that edge. A negative ratio always falls to the top or bottom
-            // branch.
-            if (pos.x/pos.y > 1.7777778f) {
+            // arrow 24 units inside that edge. The slope is compared by magnitude, so every
+            // quadrant picks the nearer edge.
+            if (Mathf.Abs(pos.x) > 1.7777778f * Mathf.Abs(pos.y)) {
                 if (pos.x > 0)
                 {
                     outPos = new Vector2(cam.orthographicSize * 16 / 9-24, (cam.orthographicSize * 16 / 9 - 24) * pos.y / pos.x);
