@@ -364,8 +364,10 @@ public class musicPlayer : MonoBehaviour {
 			Play();
 		} else if (temp == 1) {
 			audOne.Play();
+			playing = true;
 		} else if (temp == 2) {
 			audTwo.Play();
+			playing = true;
 		}
         temp = 0;
     }
