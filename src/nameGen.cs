@@ -51,10 +51,16 @@ public class nameGen : MonoBehaviour {
 		string pr, su, s;
 		while (true) {
 			pr = inst.prefixes[Mathf.FloorToInt(Random.value*inst.prefixes.Length)];
+			if (pr.Length == 0) {
+				continue;
+			}
 			// Drops the last character of each piece, which assumes each line ends with a
 			// one-character terminator.
 			pr = pr.Substring (0, pr.Length - 1);
 			su = inst.suffixes[Mathf.FloorToInt(Random.value*inst.suffixes.Length)];
+			if (su.Length == 0) {
+				continue;
+			}
 			su = su.Substring (0, su.Length - 1);
 			s = pr+su;
 			// Rerolls until the combined name is longer than four characters.
