@@ -800,7 +800,7 @@ Debug.Log("A");
 			if (manager.GetCurrentState() == 0){
 				if (logan.aimingPower == null){
 					if (logan.LastQueuePoint().power != null){
-						if (logan.LastQueuePoint().power.fMode == ability.FiringMode.Manual){
+						if (logan.LastQueuePoint().power.fMode == ability.FiringMode.Adjusted){
 							SetText("Execute", "The turn is now set.\nEXECUTE the turn.", false);
 							manager.cannotExecute = false;
 							currentDemo = demoType.EXEC;
@@ -826,7 +826,7 @@ Debug.Log("A");
 						}
 					}
 				} else {
-					if (logan.aimingPower.fMode != ability.FiringMode.Manual){
+					if (logan.aimingPower.fMode != ability.FiringMode.Adjusted){
 						SetText("Firing Mode", "Switch firing modes by pressing TAB or Q.\n\nUse the ADJUSTED firing mode.", false);
 						currentDemo = demoType.FIRINGMODES;
 						// Mouse clicks are blocked while the wrong firing mode is aimed, so the
