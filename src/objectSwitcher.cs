@@ -21,8 +21,8 @@ public class objectSwitcher : MonoBehaviour {
             s = debugValue;
         debugValue = string.Empty;
 
-        // This is set only by an exact name match. A child matched through a ';' list still lets
-        // the DEFAULT fallback below run.
+        // This is set by an exact name match or by a match within a ';' list. Either one skips
+        // the DEFAULT fallback below.
         bool active = false;
         foreach (Transform child in transform)
         {
@@ -44,6 +44,7 @@ public class objectSwitcher : MonoBehaviour {
                     {
                         child.gameObject.SetActive(true);
                         activeLocal = true;
+                        active = true;
                     }
                 }
                 if (!activeLocal)
