@@ -519,6 +519,11 @@ public class otherTutorial : newTutorial
             yield return new WaitForSeconds(.5f);
             StartCoroutine(tools.FadeSprite(window, false, 10f, 1f));
         }
+        else
+        {
+            manager.cannotExecute = false;
+            StartCoroutine(tools.FadeSprite(window, false, 10f, 1f));
+        }
         yield break;
     }
 
