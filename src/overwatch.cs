@@ -213,7 +213,7 @@ public class overwatch : shoot
         sr.sprite = abilityPrefabs.inst.GetBow(tools.TrueAngle(direction), true);
         GameObject go = Object.Instantiate(abilityPrefabs.inst.arrow);
         go.GetComponent<arrow>().OverrideStart();
-        go.GetComponent<arrow>().velocity = (v - parent.truePos + origin).normalized * arrowVelocity;
+        go.GetComponent<arrow>().velocity = (v - parent.truePos - origin).normalized * arrowVelocity;
         // Arrows start at origin, above the unit's position.
         go.GetComponent<arrow>().truePos = parent.truePos + origin;
         go.GetComponent<arrow>().team = parent.team;
@@ -245,7 +245,7 @@ public class overwatch : shoot
                 float check = tools.TrueAngle(u.truePos - parent.truePos);
                 // angle is in degrees and is converted to radians, then halved. For example, 25
                 // degrees allows about 0.218 rad on each side.
-                if(Mathf.Abs(dir - check) < angle * Mathf.PI/180/2)
+                if(Mathf.Abs(Mathf.Repeat(dir - check + Mathf.PI, 2 * Mathf.PI) - Mathf.PI) < angle * Mathf.PI/180/2)
                 {
                     if(Physics2D.Linecast(parent.truePos + origin, u.truePos, abilityPrefabs.inst.obstMask).collider == null)
                     {
