@@ -14,6 +14,7 @@ public class panReminder : MonoBehaviour {
     // Use this for initialization
     void Start () {
         transform.position = (Vector2)Camera.main.transform.position;
+        prevPos = Camera.main.transform.position;
     }
 
 	// Update is called once per frame
