@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class parseHelper
 {
@@ -67,13 +68,13 @@ public class parseHelper
 		int parens = s.IndexOf(')');
 		string first = s.Substring(1, comma - 1);
 		string second = s.Substring(comma + 1, parens - (comma+1));
-		return new Vector2(Convert.ToSingle(first), Convert.ToSingle(second));
+		return new Vector2(Convert.ToSingle(first, CultureInfo.InvariantCulture), Convert.ToSingle(second, CultureInfo.InvariantCulture));
 
 
     }
 	public static float ParseFloat(string s)
     {
-		return Convert.ToSingle(s);
+		return Convert.ToSingle(s, CultureInfo.InvariantCulture);
     }
 
 	public static int ParseInt(string s)
