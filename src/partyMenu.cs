@@ -194,7 +194,7 @@ public class partyMenu : MonoBehaviour, NotifyOnSceneLoad
                 {
                     break;
                 }
-                if (!chars[fgm.CurrentSave().lastDraftOrder[i]].drafted)
+                if (!draft.Contains(chars[fgm.CurrentSave().lastDraftOrder[i]].current))
                 {
                     ChooseCharacter(chars[fgm.CurrentSave().lastDraftOrder[i]], true);
                     numAdded++;
@@ -211,7 +211,7 @@ public class partyMenu : MonoBehaviour, NotifyOnSceneLoad
             {
                 break;
             }
-            if (!chars[i].drafted)
+            if (!draft.Contains(chars[i].current))
             {
                 ChooseCharacter(chars[i], true);
                 numAdded++;
@@ -406,6 +406,7 @@ public class partyMenu : MonoBehaviour, NotifyOnSceneLoad
             numChosenPosition++;
         }
 
+        currentlySelected = Mathf.Clamp(currentlySelected, 0, chars.Length - 1);
         RefreshChar();
     }
 
@@ -1314,9 +1315,10 @@ public class partyMenu : MonoBehaviour, NotifyOnSceneLoad
                 {
                     continue;
                 }
-                // Every existing button is hidden before the array is rebuilt, so buttons from the
-                // previous category or page do not stay on screen.
+                // Every existing button is hidden and destroyed before the array is rebuilt, so
+                // buttons from the previous category or page do not stay on screen.
                 items[i].gameObject.SetActive(false);
+                Destroy(items[i].gameObject);
             }
         }
 
@@ -1391,7 +1393,7 @@ public class partyMenu : MonoBehaviour, NotifyOnSceneLoad
                 emptyNotifier.text = "No weapons available.";
             }
             // A fresh array is made on every refresh, so the null check below always creates new
-            // buttons. The old buttons were only deactivated above, not reused.
+            // buttons. The old buttons were destroyed above, not reused.
             items = new partyMenuItem[numItems];
             int itemIndex = 0;
 
