@@ -19,7 +19,7 @@ public class path2D
     public bool HasNextPoint()
     {
 
-        if (currentPoint >=points.Length)
+        if (currentPoint >=numPoints)
         {
             return false;
         }
@@ -35,6 +35,7 @@ public class path2D
         // last stored point is never returned, end is given instead.
         if (currentPoint + 1 >= numPoints)
         {
+            currentPoint = numPoints;
             return end;
         }
         currentPoint++;
@@ -89,15 +90,18 @@ public class path2D
             return;
         }
         int iter = 1;
+        Vector2 prev = points[0];
         for (int i=1; i<numPoints; i++)
         {
-            if (Physics2D.CircleCast(start, radius, points[i] - start, (points[i] - start).magnitude, obstmask).collider!=null ||
+            Vector2 cur = points[i];
+            if (Physics2D.CircleCast(start, radius, cur - start, (cur - start).magnitude, obstmask).collider!=null ||
                 Physics2D.OverlapCircle(start, 5f, obstmask)!=null)
             {
-                points[iter] = points[i-1];
+                points[iter] = prev;
                 iter++;
-                start = points[i - 1];
+                start = prev;
             }
+            prev = cur;
         }
         // One slot is added for the final point, which is then overwritten with end.
         iter++;
