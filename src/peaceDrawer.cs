@@ -282,6 +282,18 @@ public class peaceDrawer : CharDrawer
                 shadow.GetComponent<Renderer>().enabled = true;
             }
         }
+        else
+        {
+            if(legs!=null)
+            {
+                FireFrameUpdate(fireFrame);
+            }
+            fireTimer -= unit.dt();
+            if(fireTimer<0)
+            {
+                fireFrame = -1;
+            }
+        }
 
 
         FlashUpdate();
