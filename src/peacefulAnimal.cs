@@ -265,7 +265,7 @@ public class peacefulAnimal : MonoBehaviour
                         b = false;
                     }
 
-                    if(Physics2D.Raycast(truePos,v,d,obstMask).collider==null)
+                    if(v!=Vector2.zero && Physics2D.Raycast(truePos,v,d,obstMask).collider==null)
                     {
                         truePos+=vv;
                     }
