@@ -248,6 +248,13 @@ public class peacefulAvatarDEPREC : manRef
             {
                 repathTimer = .02f;
                 currentPath = Pathfinder.GetStaticPath2D(pd.truePos, doorToGo.transform.position + doorToGo.displace);
+                if (currentPath == null)
+                {
+                    Debug.Log("problem pathing");
+                    doorToGo = null;
+                    currentTarg = Vector2.zero;
+                    return;
+                }
                 currentPath.Optimize(6);
                 currentTarg = currentPath.NextPoint();
                 currentTarg = currentPath.NextPoint();
@@ -273,6 +280,13 @@ public class peacefulAvatarDEPREC : manRef
             {
                 repathTimer = .02f;
                 currentPath = Pathfinder.GetStaticPath2D(pd.truePos, civToTalkTo.transform.position);
+                if (currentPath == null)
+                {
+                    Debug.Log("problem pathing");
+                    civToTalkTo = null;
+                    currentTarg = Vector2.zero;
+                    return;
+                }
                 currentPath.Optimize(6);
                 currentTarg = currentPath.NextPoint();
                 currentTarg = currentPath.NextPoint();
@@ -300,6 +314,13 @@ public class peacefulAvatarDEPREC : manRef
             {
                 repathTimer = .02f;
                 currentPath = Pathfinder.GetStaticPath2D(pd.truePos, toInteract.transform.position);
+                if (currentPath == null)
+                {
+                    Debug.Log("problem pathing");
+                    toInteract = null;
+                    currentTarg = Vector2.zero;
+                    return;
+                }
                 currentPath.Optimize(6);
                 currentTarg = currentPath.NextPoint();
                 currentTarg = currentPath.NextPoint();
