@@ -119,8 +119,6 @@ public class phaseButton : MonoBehaviour
                 // gives 24.
                 calcBar.transform.localScale = new Vector3((int)Mathf.FloorToInt((float)ready / (float)tot * 32), 1, 1);
                 calcBar.transform.localPosition = new Vector3(-32 + calcBar.transform.localScale.x, -7, -1);
-                // Scale is zeroed straight after placement, so the bar is not shown at that width.
-                calcBar.transform.localScale = Vector3.zero;
             }
             FlickerUpdate();
             return;
