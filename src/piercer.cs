@@ -42,7 +42,7 @@ public class piercer : ability
         alreadyFired = false;
 
         autoRadius = 48;
-        fullTimer = 0.7f - Mathf.RoundToInt((float)GetParentMan().speed * 0.004333333333333f);
+        fullTimer = 0.7f - (float)GetParentMan().speed * 0.004333333333333f;
         if(sr != null)
             sr.sprite = null;
     }
