@@ -547,7 +547,7 @@ public class player : MonoBehaviour {
 			}
 		}
 		if (FInput.GetMouseButtonDown (1)) {
-			if (selected == null || selected.aimingPower == null) {
+			if (!justCanceledAim && (selected == null || selected.aimingPower == null)) {
 				if (!actionPauser.paused){
 					if (hit != null && !hit.noDrawer) {
 						if (hit.team == team)
