@@ -263,6 +263,9 @@ public class prematchSpawner : MonoBehaviour
 		UnityEngine.Object.Destroy(sel);
 		UnityEngine.Object.Destroy(hl);
 		UnityEngine.Object.Destroy(beginButton);
+		UnityEngine.Object.Destroy(csel);
+		UnityEngine.Object.Destroy(chl);
+		UnityEngine.Object.Destroy(holderFlash);
 		// Execution stays blocked for half a second after the planning phase starts.
 		float t = 0.5f;
 		while (t > 0f)
