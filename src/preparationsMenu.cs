@@ -37,6 +37,7 @@ public class preparationsMenu : MonoBehaviour
     void Awake()
     {
         aboutDone = false;
+        tempDraft = null;
     }
 
     // Start is called before the first frame update
