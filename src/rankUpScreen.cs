@@ -43,6 +43,9 @@ public class rankUpScreen : MonoBehaviour
 
     Vector3 bigHome, bigHide, bigPromotionHome;
 
+    bool promoting;
+    fjob lastJob;
+
     void Awake()
     {
         firstPos = choices[0].transform.localPosition;
@@ -60,12 +63,18 @@ public class rankUpScreen : MonoBehaviour
     {
         clickToPromote.gameObject.SetActive(false);
 
-        if (choices != null && choices.Length > 0)
+        promoting = false;
+        selected = null;
+        if (choices != null)
         {
-            selected = choices[0];
-        } else
-        {
-            selected = null;
+            for (int i = 0; i < choices.Length; i++)
+            {
+                if (choices[i].gameObject.activeSelf)
+                {
+                    selected = choices[i];
+                    break;
+                }
+            }
         }
 
         clickToPromote.ResetClicks();
@@ -97,19 +106,18 @@ public class rankUpScreen : MonoBehaviour
 
                 statViewer.SetJob(j);
                 ai = abilityPrefabs.GetAbilityFromJob(j);
-                // The ability name becomes its type name with the first letter capitalized.
-                ai.name = ai.GetType().ToString();
-                ai.name = ai.name.Substring(0, 1).ToUpper() + ai.name.Substring(1);
 
                 if (FInput.GetMouseButtonDown(0))
                 {
                     selected = choices[i];
                 }
 
-                // This null check comes after ai has already been used above, so a null ability
-                // throws earlier.
+                // The ability is used only when the lookup found one.
                 if (ai != null)
                 {
+                    // The ability name becomes its type name with the first letter capitalized.
+                    ai.name = ai.GetType().ToString();
+                    ai.name = ai.name.Substring(0, 1).ToUpper() + ai.name.Substring(1);
                     ai.overrideParentMan = lastSet.ToMan();
                     ai.SetStats(ai.overrideParentMan);
                 }
@@ -122,11 +130,11 @@ public class rankUpScreen : MonoBehaviour
                 fjob j = choices[i].current.jobType;
                 statViewer.SetJob(j);
                 ai = abilityPrefabs.GetAbilityFromJob(j);
-                ai.name = ai.GetType().ToString();
-                ai.name = ai.name.Substring(0, 1).ToUpper() + ai.name.Substring(1);
 
                 if (ai != null)
                 {
+                    ai.name = ai.GetType().ToString();
+                    ai.name = ai.name.Substring(0, 1).ToUpper() + ai.name.Substring(1);
                     ai.overrideParentMan = lastSet.ToMan();
                     ai.SetStats(ai.overrideParentMan);
                 }
@@ -134,7 +142,7 @@ public class rankUpScreen : MonoBehaviour
             
         }
 
-        clickToPromote.gameObject.SetActive(selected != null);
+        clickToPromote.gameObject.SetActive(selected != null && !promoting);
 
         if (clickToPromote.gameObject.activeSelf && clickToPromote.ClickOn())
         {
@@ -175,6 +183,9 @@ public class rankUpScreen : MonoBehaviour
 
     void Promote()
     {
+        if (promoting)
+            return;
+        promoting = true;
         musicPlayer.quieter = true;
         StartCoroutine(IEPromote());
     }
@@ -234,6 +245,7 @@ public class rankUpScreen : MonoBehaviour
         parent.mainChar.SetPartyMember(lastSet);
         parent.RefreshChars();
         selected = null;
+        promoting = false;
         clickToPromote.ResetClicks();
         clickToPromote.gameObject.SetActive(false);
 
@@ -243,8 +255,8 @@ public class rankUpScreen : MonoBehaviour
 
     public void SetCharacter(partyMember pm)
     {
-        // Repeat calls for the character already shown are ignored.
-        if (active && pm == lastSet)
+        // Repeat calls for the character already shown, in the class already shown, are ignored.
+        if (active && pm == lastSet && pm.ToMan().jobType == lastJob)
             return;
         newAbility.sprite = null;
         abilityName.SetText(string.Empty);
@@ -254,6 +266,7 @@ public class rankUpScreen : MonoBehaviour
         lastSet = pm;
 
         man main = pm.ToMan();
+        lastJob = main.jobType;
         active = true;
         current.SetMan(main);
 
@@ -294,6 +307,20 @@ public class rankUpScreen : MonoBehaviour
         for (int i = currentUpgrades.Length; i < choices.Length; i++)
         {
             choices[i].gameObject.SetActive(false);
+        }
+
+        // A selection left on a hidden button moves to the first shown choice.
+        if (selected == null || !selected.gameObject.activeSelf)
+        {
+            selected = null;
+            for (int i = 0; i < choices.Length; i++)
+            {
+                if (choices[i].gameObject.activeSelf)
+                {
+                    selected = choices[i];
+                    break;
+                }
+            }
         }
     }
 
