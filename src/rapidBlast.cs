@@ -228,6 +228,8 @@ public class rapidBlast : ability
     {
         alreadyFired = false;
 
+        numFired = 0;
+
         if (useAutoTrack)
         {
             unit u = FindInAutoCircle(true, false, true);
@@ -318,7 +320,7 @@ public class rapidBlast : ability
 
         GameObject hit = Object.Instantiate(blastFireObj);
 
-        hit.transform.position = parent.drawer.drawBody.position + (Vector3)direction.normalized * 3f;
+        hit.transform.position = (parent.drawer.drawBody != null ? parent.drawer.drawBody.position : parent.transform.position) + (Vector3)direction.normalized * 3f;
         hit.transform.forward = direction;
 
         g.GetComponent<arrow>().OverrideStart();
