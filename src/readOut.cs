@@ -372,6 +372,7 @@ public class readOut : MonoBehaviour
 		this.StopAllCoroutines();
 		this.text = tex;
 		this.currentText = tex;
+		this.total = tex;
 		lastSet = this.text;
 
 		if(currentText != tex)
@@ -403,7 +404,8 @@ public class readOut : MonoBehaviour
 		// While done, the sigian text is redrawn every frame so the glitch colours keep changing.
 		if(sigian && done)
         {
-			Set(RichTextSubstring(text, text.Length, sigian, numSigRC));
+			string shown = total ?? text;
+			Set(RichTextSubstring(shown, shown.Length, sigian, numSigRC));
 		}
 		
 		if(!done && currentText != text)
