@@ -73,11 +73,11 @@ public class replacementMouse : MonoBehaviour {
 			transform.localScale = Vector3.one * (overrideCamera.orthographicSize / DEFAULTORTH);
 		}
 		
-		// These objects are only deactivated here. Visibility is driven by the renderer enabled
+		// These objects are kept active here. Visibility is driven by the renderer enabled
 		// flags in LateUpdate.
-		reg.gameObject.SetActive(false);
-		move.gameObject.SetActive(false);
-		target.gameObject.SetActive(false);
+		reg.gameObject.SetActive(true);
+		move.gameObject.SetActive(true);
+		target.gameObject.SetActive(true);
 	}
 	
 	void LateUpdate()
