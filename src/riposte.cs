@@ -114,9 +114,9 @@ public class riposte : ability {
 
     public override void ActUpdate () {
         timer -= unit.fdt();
-        // The sweet window is closed on the first acting frame, so only a hit landing before that
-        // frame counts as a perfect block.
-        sweetTimer = -1;
+        // The sweet window counts down from sweetFullTimer, so only a hit landing within that
+        // time counts as a perfect block.
+        sweetTimer -= unit.fdt();
 
         // The caster's knockback is zeroed every frame, so the caster holds position while
         // parrying.
@@ -229,7 +229,7 @@ public class riposte : ability {
             int numGos = 10*perfectBlock;
             for (int x = 0; x < numGos; x += 1) {
                 GameObject explosion = Object.Instantiate(abilityPrefabs.inst.parryEx) as GameObject;
-                explosion.transform.position = tools.RoundVector(attacker.truePos + new Vector2(0, 7f) + direction*2*(perfectBlock-5), -50f);
+                explosion.transform.position = tools.RoundVector(attacker.truePos + new Vector2(0, 7f) + direction*2*(x-5), -50f);
                 explosion.transform.localScale = new Vector3(2*perfectBlock, 2*perfectBlock, 2*perfectBlock);
                 // For a perfect block, numGos is 20 and numGos/5 is 4, so the start frames still
                 // fall in the range 5 to 1.
