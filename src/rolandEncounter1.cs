@@ -34,7 +34,7 @@ public class rolandEncounter1 : MonoBehaviour
 				
 				if(turnsSinceDiscovered >= 1 && gameSave.GetString("roland") != "happy")
 				{	
-					roland.GetComponent<gruntAI>().passive = false;
+					roland.LastSpawned().GetComponent<gruntAI>().passive = false;
 				}
 			}
 		}
