@@ -80,7 +80,7 @@ public class sneak : ability
     public override void StartAbility()
     {
         GameObject g = Object.Instantiate(Resources.Load("sneakSmoke")) as GameObject;
-        g.transform.position = parent.drawer.drawBody.position + new Vector3(0, 4, 0);
+        g.transform.position = (parent.drawer.drawBody != null ? parent.drawer.drawBody.position : parent.transform.position) + new Vector3(0, 4, 0);
         soundPlayer.PlayFromResources("sounds/sneak", 1f, 1f);
 
         parent.stealthed = true;
