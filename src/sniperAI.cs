@@ -214,7 +214,9 @@ public class sniperAI : gruntAI {
 			if (oldNode != currentNode) break;
 			oldNode = nodes[Random.Range(0, nodes.Length)];
 		}
-		currentNode = oldNode;
+		Transform picked = oldNode;
+		oldNode = currentNode;
+		currentNode = picked;
 		float range = 200;
 		while((oldNode.position-currentNode.position).magnitude < range || oldNode == currentNode){
 			currentNode = nodes[Random.Range(0, nodes.Length)];
