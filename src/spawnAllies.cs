@@ -105,7 +105,7 @@ public class spawnAllies : MonoBehaviour
 		int num2 = 0;
 		int num3 = 0;
 		// Start offsets for up to 13 markers: the centre, then rings 16 and 32 units out; a party
-		// larger than 13 indexes past this array.
+		// larger than 13 reuses these offsets in turn.
 		Vector2[] array = new Vector2[13]
 		{
 			V(0f, 0f),
@@ -130,7 +130,7 @@ public class spawnAllies : MonoBehaviour
 				{
 					spawns[i] = (UnityEngine.Object.Instantiate(Resources.Load("allySpawnPoint")) as GameObject).GetComponent<preparations_spawnPoint>();
 					spawns[i].transform.position = base.transform.position;
-					Vector3 vector = base.transform.position + (Vector3)array[i];
+					Vector3 vector = base.transform.position + (Vector3)array[i % array.Length];
 					// Pulls a marker back toward the centre when a wall lies between it and the
 					// centre, stopping 4 units short of the hit point.
 					RaycastHit2D raycastHit2D = Physics2D.Linecast(base.transform.position, vector, fgm.GetResourcesAbilityPrefabs().fullObstMask);
