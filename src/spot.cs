@@ -20,11 +20,11 @@ public class spot : ability {
         SetReticle(0, 0, 0);
         while (true) {
             yield return 1;
-            // DoAimCast clamps the reticle to range; the click position itself is kept unclamped.
+            // DoAimCast clamps the reticle to range; the click position uses the same clamped point.
             Vector2 truePoint = charge.DoAimCast(parent.truePos,camScript.GetMousePos(),range);
             reticle.transform.position = truePoint;
             if (unit.mouseClick) {
-                clickPos = camScript.GetMousePos();
+                clickPos = truePoint;
                 FinishAiming();
             }
         }
