@@ -48,13 +48,11 @@ public class teamAI : MonoBehaviour
     public static float defaultAggroRange = -1;
 
     /// <summary>
-    /// Runs before Start; the component destroys itself right after copying aggroDist into the
-    /// static default, so the rest of this object's lifecycle is cut short.
+    /// Runs before Start; copies aggroDist into the static default.
     /// </summary>
     void Awake()
     {
         defaultAggroRange = aggroDist;
-        Destroy(this);
     }
     // Use this for initialization
     void Start()
@@ -384,8 +382,8 @@ public class teamAI : MonoBehaviour
                 //if friendly has abilities, they override
                 for (int j = friendlies[i].powers.Length - 1; j >= 0; j--)
                 {
-                    // Unlike the async version this does not check for a null power.
-                    if (friendlies[i].cooldowns[j] <= 0)
+                    // Like the async version, empty power slots are skipped.
+                    if (friendlies[i].cooldowns[j] <= 0 && friendlies[i].powers[j] != null)
                     {
                         Vector2 desired = friendlies[i].powers[j].AIDesiredPosition();
                         if (desired != Vector2.zero)
@@ -449,7 +447,7 @@ public class teamAI : MonoBehaviour
         }
         if (lightCollider.InLight(target.truePos))
         {
-            if ((from.truePos - target.truePos).magnitude > visionRange)
+            if ((from.truePos - target.truePos).magnitude <= visionRange)
             {
                 return true;
             }
@@ -496,7 +494,7 @@ public class teamAI : MonoBehaviour
         {
             if (g.name == s || s == string.Empty)
             {
-                if ((FindNearestEnemyUnit(g.transform.position).GetHome() - (Vector2)g.transform.position).magnitude > mostRemoteDist)
+                if (FindNearestEnemyUnit(g.transform.position) != null && (FindNearestEnemyUnit(g.transform.position).GetHome() - (Vector2)g.transform.position).magnitude > mostRemoteDist)
                 {
                     mostRemoteDist = (FindNearestEnemyUnit(g.transform.position).GetHome() - (Vector2)g.transform.position).magnitude;
                     mostRemote = g;
