@@ -22,6 +22,12 @@ public class tempCameraMove : triggerable {
     {
         playing = true;
         accelerating = true;
+        truePos = Camera.main.transform.localPosition;
+        if (Camera.main.transform.parent != null)
+        {
+            prevParentPos = Camera.main.transform.parent.position;
+        }
+        z = Camera.main.transform.localPosition.z;
         Debug.Log("going");
     }
 
