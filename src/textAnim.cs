@@ -35,6 +35,8 @@ public class textAnim : MonoBehaviour {
             Debug.Log("FRAME LENGTH 0 OR LESS, NEVER DO THIS");
             // A non-positive frame length would spin the catch-up loop forever.
             Destroy(gameObject);
+            animating = false;
+            return;
         }
         truePos = transform.localPosition;
         // Throws if frames is empty.
