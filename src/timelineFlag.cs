@@ -109,7 +109,7 @@ public class timelineFlag : MonoBehaviour {
 			same = false;
 			for (int i = 0; i < parent.flags.Count; i++) {
 				// Only flags of the same kind, unit or effect, push each other into new rows.
-				if (following == null != (parent.flags [i] == null)) {
+				if (parent.flags [i] != null && (following == null) != (parent.flags [i].following == null)) {
 					continue;
 				}
 				// Climbs rows until no flag with higher priority sits within 5 units of x on the
