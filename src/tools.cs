@@ -1051,7 +1051,7 @@ public class tools
             if (i != index) {
                 j++;
             }
-            if (j < 0) {
+            if (j < 0 || i == index) {
                 continue;
             }
             n[j] = arr[i];
