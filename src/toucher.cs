@@ -19,9 +19,9 @@ public class toucher : MonoBehaviour {
     public bool twoDown;
 
     private void Awake() {
-        // Keeps an object only if it is already the assigned inst; this Awake never assigns inst
-        // itself.
-        if (inst != this) { Destroy(gameObject); }
+        // The first object to awake becomes inst; any other object destroys itself.
+        if (inst == null) { inst = this; }
+        else if (inst != this) { Destroy(gameObject); }
     }
 
     private void Update() {
