@@ -391,6 +391,7 @@ public class unit : MonoBehaviour {
                 powers = repMan.powers;
                 if (powers == null || powers.Length == 0 || powers[0] == null){
                     repMan.GeneratePowerFromJob();
+                    powers = repMan.powers;
                 }
                 if (powers == null) powers = new ability[4];
                 for (int i = 0; i < powers.Length; i ++){
@@ -801,7 +802,7 @@ public class unit : MonoBehaviour {
         }
         if (!stealthed && prevStealthed){
             GameObject smoke = Instantiate(Resources.Load("sneakSmoke")) as GameObject;
-            smoke.transform.position = drawer.drawBody.position + new Vector3(0f, 4f, 0f);
+            smoke.transform.position = (drawer.drawBody != null ? drawer.drawBody.position : transform.position) + new Vector3(0f, 4f, 0f);
             soundPlayer.PlayFromResources("sounds/sneak", 1f, 1f);
             items.OnUnstealth();
         }
@@ -1864,6 +1865,7 @@ public class unit : MonoBehaviour {
     }
 
     public void StartPathJobWithInteract(Vector2 v, float roam, interactable toInteract, Vector2 input){
+        AddInteractAfterJobEnd(toInteract, input);
         waitingForPathfind = true;
         StartCoroutine(Pathfinder.inst.GetPathAsync(GetCurrentDragPoint(), v, roam, battleID));
     }
@@ -2472,6 +2474,7 @@ public class unit : MonoBehaviour {
         if (unkillable || lastChanceAvailable){
             if (health < 1){
                 health = 1;
+                lastChanceAvailable = false;
             }
         }
 
