@@ -389,7 +389,7 @@ public class unitDrawer : MonoBehaviour
 			{
 				SetOpacity(0.25f);
 			}
-			else
+			else if (flag)
 			{
 				SetOpacity(1f);
 				if (self.hTag != null)
@@ -399,11 +399,11 @@ public class unitDrawer : MonoBehaviour
 			}
 			// This block runs after the stealth branch and overrides it: when not group dragging,
 			// a unit the player's team cannot see ends at opacity target 0 even if the stealth
-			// branch set 1, and a non-stealthed unit is first set to 1 and then hidden again if
-			// not visible.
+			// branch set 1, and a non-stealthed unit is set to 1 only if visible and is otherwise
+			// hidden.
 			if (!groupDragging)
 			{
-				if (!stealthed)
+				if (!stealthed && flag)
 				{
 					SetOpacity(1f);
 					if (self != null && self.hTag != null)
@@ -419,6 +419,15 @@ public class unitDrawer : MonoBehaviour
 						self.hTag.gameObject.SetActive(value: false);
 					}
 				}
+			}
+		}
+		else
+		{
+			FireFrameUpdate(fireFrame);
+			fireTimer -= unit.dt();
+			if (fireTimer < 0f)
+			{
+				fireFrame = -1;
 			}
 		}
 		FlashUpdate();
