@@ -193,6 +193,7 @@ public class volley : ability {
 			this.direction = (e.GetHome() - parent.GetCurrentDragPoint()).normalized;
 			// The AI aims every shot at the same closest enemy, only when in range with no
 			// obstacle in the line.
+			directions = new List<Vector2>();
 			for (int k = 0; k < this.numShots; k++)
 			{
 				this.directions.Add(this.direction);
