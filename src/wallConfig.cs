@@ -34,9 +34,25 @@ public class wallConfig : MonoBehaviour
             // retiling.
             if (!prevPos.Equals(position))
             {
+                ConfigNearCell(prevPos);
                 ConfigNear();
                 Config();
                 prevPos = position;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Retiles the walls directly next to the given cell.
+    /// </summary>
+    private void ConfigNearCell(Coord2 cell)
+    {
+        foreach (GameObject w in GameObject.FindGameObjectsWithTag("wall"))
+        {
+            wallConfig wc = w.GetComponent<wallConfig>();
+            if (wc != null && wc.position != null && Math.Abs(wc.position.x - cell.x) + Math.Abs(wc.position.y - cell.y) == 1)
+            {
+                wc.Config();
             }
         }
     }
