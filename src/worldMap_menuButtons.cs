@@ -122,9 +122,9 @@ public class worldMap_menuButtons : MonoBehaviour, NotifyOnSceneLoad{
 		if(!AbbolMap.Active() && preparationsMenu.preparing){
 			home = battleHome;
 
-			// The start battle button is deactivated in both branches, so its click is only read
-			// while it is inactive.
-			startBattleButton.gameObject.SetActive(false);
+			// The start battle button shows only while preparing a battle away from the world
+			// map, and its click is read here.
+			startBattleButton.gameObject.SetActive(true);
 			if(startBattleButton.ClickOn()){
 				StartCoroutine(tools.FlickerButton(startBattleButton));
 				preparationsMenu.Ready();
