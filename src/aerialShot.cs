@@ -42,9 +42,7 @@ public class aerialShot : ability {
     numLeft = fullNum;
     name = "Barrage";
     damage = 1;
-    // RoundToInt makes the speed term a whole number, so fullTimer is 0.7 minus an integer. Speed
-    // 100 gives 0.433, rounded to 0, so 0.7; speed 116 rounds to 1, so -0.3.
-    fullTimer = 0.7f - Mathf.RoundToInt(GetParentMan().speed*0.004333333f);
+    fullTimer = 0.7f - GetParentMan().speed*0.004333333f;
     description = "Felina fires a volley at a unit's rough location. Requires no vision.";
 
     ignoreColliders = true;
