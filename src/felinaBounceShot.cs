@@ -46,9 +46,7 @@ public class felinaBounceShot : ability {
 
 		name = "???";
         damage = 1;
-		// RoundToInt makes the speed term whole: below about 115 speed it is 0 and the delay stays
-		// 0.7 s; once it rounds to 1 or more the delay goes negative.
-		fullTimer = 0.7f - Mathf.RoundToInt(GetParentMan().speed * 0.004333333f);
+		fullTimer = 0.7f - GetParentMan().speed * 0.004333333f;
 		description = "???";
         ignoreColliders = true;
 		ignoreForContinue = false;
