@@ -29,10 +29,7 @@ public class felinaScatterShot : ability
 		this.autoRadius = 64f;
 		this.name = "???   ";
 		this.damage = 5;
-		// RoundToInt makes the speed term a whole number, so for speed below about 115 it rounds
-		// to 0 and the wind-up stays 0.7 s; at speed 300 it becomes 0.7 - 1 = -0.3 and the arrow
-		// fires on the first update.
-		this.fullTimer = 0.7f - (float)Mathf.RoundToInt(this.GetParentMan().speed * 0.004333333f);
+		this.fullTimer = 0.7f - this.GetParentMan().speed * 0.004333333f;
 		this.description = "???";
 	}
 
