@@ -59,9 +59,7 @@ public class fireCannon : ability
         autoRadius = 64;
         name = "Fire Cannon";
         damage = 12;
-        // RoundToInt yields a whole number, so fullTimer stays 0.7 until speed is about 116, then
-        // drops to -0.3.
-        fullTimer = .7f - Mathf.RoundToInt(GetParentMan().speed * 0.004333333f);
+        fullTimer = .7f - GetParentMan().speed * 0.004333333f;
         description = "Unit fires its \ndeployed cannon..";
         canUseAdjusted = false;
         canUseAuto = false;
