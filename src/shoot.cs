@@ -27,9 +27,7 @@ public class shoot : ability {
         numHits = 1;
         totalCooldown = 2;
         canUseAuto = false;
-        // The speed term is rounded to an int, so it removes a whole second once speed × 0.13/30
-        // reaches 0.5, which is at speed 116 or more. Below that, the windup stays at 0.7 s.
-        fullTimer = 0.7f-Mathf.RoundToInt(m.speed*(.13f/30f));
+        fullTimer = 0.7f-m.speed*(.13f/30f);
         // This is integer division. For example, strength 5 gives 1 + 2 = 3.
         damage = 1 + m.strength/2;
         dmg_formulae = "%STR/2 + 1";
