@@ -68,8 +68,12 @@ public class peacefulFollower : MonoBehaviour
             // Repaths about twenty times a second so a moving target is followed closely.
             repathTimer = .05f;
             currentPath = Pathfinder.GetStaticPath2D(truePos, target);
-            currentPath.Optimize(6);
-            currentTarg = currentPath.NextPoint();
+            if (currentPath == null) { currentTarg = Vector2.zero; }
+            else
+            {
+                currentPath.Optimize(6);
+                currentTarg = currentPath.NextPoint();
+            }
 
         }
 
