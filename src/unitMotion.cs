@@ -45,7 +45,8 @@ public class unitMotion:MonoBehaviour
     public void SetPath(Vector2 to)
     {
         path = Pathfinder.GetStaticPath2D(truePos, to);
-        path.Optimize(6);
+        if (path != null)
+            path.Optimize(6);
     }
 
     public void DoPath()
