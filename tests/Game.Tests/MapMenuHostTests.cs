@@ -60,6 +60,24 @@ public partial class HostTests
 	}
 
 	[Fact]
+	public void APromotionClickedAgainWhileItPlaysPromotesTheMemberOnce()
+	{
+		string name = "promo" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		ChapterThree(name, "click partyButton\nwait 2\n");
+
+		// The last member is promoted; the promote button is clicked a second time while the promotion plays.
+		partyMember[] party = fgm.GetParty();
+		fjob job = party[party.Length - 1].ToMan().jobType;
+		fjob promotion = rankUpScreen.UpgradesForClass(job)[0];
+		Run("click charButton(Clone)#" + (party.Length - 1) + "\nwait 1\nclick rankUpButton\nwait 1\nclick clickToPromote\nwait 0.1\nclick clickToPromote\nwait 3\nclick partySave\nwait 1\n");
+
+		partyMember saved = gameSaveLoader.Load(name + ".flam").saveCaravan.party[party.Length - 1];
+		Assert.Equal(promotion, saved.job);
+		Assert.Equal(new fjob[] { job }, saved.prevJobs);
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
+
+	[Fact]
 	public void TheShopAtNochwoodSellsForSilverRefusesWhatThePartyCannotAffordAndTheSavedGameKeepsTheEquippedPurchase()
 	{
 		string name = "shop" + Guid.NewGuid().ToString("N").Substring(0, 6);
