@@ -29,9 +29,9 @@ public class greyknightspin : ability
 		{
 			return;
 		}
-		// Asks again for the target's position a few queue steps later, scaled by its move speed
-		// over distance. A target at zero distance divides by zero here.
-		vector = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt(this.chargeSpeed * b.moveSpeed / (5f * (vector - this.parent.GetCurrentDragPoint()).magnitude)), out b, 5f, false);
+		// Asks again for the target's position a few queue steps later: the steps it covers
+		// at its move speed while the charge travels the distance.
+		vector = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt((vector - this.parent.GetCurrentDragPoint()).magnitude * b.moveSpeed / (5f * this.chargeSpeed)), out b, 5f, false);
 		if (vector != Vector2.zero && Vector2.Distance(this.parent.GetCurrentDragPoint(), vector) < this.chargeSpeed * this.fullTimer / 2f && Physics2D.Linecast(this.parent.GetCurrentDragPoint() + new Vector2(0f, 6f), vector, abilityPrefabs.inst.obstMask).collider == null)
 		{
 			this.parent.aimingPower = this;
