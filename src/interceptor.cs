@@ -358,9 +358,8 @@ public class interceptor : ability {
 			return;
 		}
 		// Second lookup further along the queue, to lead a moving target: the step offset grows
-		// with the target's speed and shrinks as the distance grows. Division by zero if p equals
-		// the drag point.
-		p = aiTools.TargetForAbility (parent, 1 + queuePoint + Mathf.RoundToInt (chargeSpeed * u.moveSpeed / ((5f) * (p - parent.GetCurrentDragPoint()).magnitude)), out u, 5f, false);
+		// with the target's speed and with the distance the charge must travel.
+		p = aiTools.TargetForAbility (parent, 1 + queuePoint + Mathf.RoundToInt ((p - parent.GetCurrentDragPoint()).magnitude * u.moveSpeed / ((5f) * chargeSpeed)), out u, 5f, false);
 		if (p != Vector2.zero && Vector2.Distance (parent.GetCurrentDragPoint (), p) < range) {
 			if (Physics2D.Linecast (parent.GetCurrentDragPoint () + new Vector2 (0, 6f), p, abilityPrefabs.inst.obstMask).collider == null) {
 					parent.aimingPower = this;
