@@ -482,7 +482,7 @@ public class charge : ability {
 		{
 			return;
 		}
-		target = aiTools.TargetForAbility(parent,1 + queuePoint + Mathf.RoundToInt(chargeSpeed*useUnit.moveSpeed / (5f * (target - parent.GetCurrentDragPoint()).magnitude)),out useUnit,5f);
+		target = aiTools.TargetForAbility(parent,1 + queuePoint + Mathf.RoundToInt((target - parent.GetCurrentDragPoint()).magnitude*useUnit.moveSpeed / (5f * chargeSpeed)),out useUnit,5f);
 
 		// Unlike the lunge, the full reach counts here, as long as the line is clear.
 		if(target != Vector2.zero && Vector2.Distance(parent.GetCurrentDragPoint(),target) < (chargeSpeed * fullTimer))
