@@ -295,8 +295,8 @@ public class cleave : ability {
 			return;
 		}
 		// Re-targets further along the queue by a lookahead that grows with the target's speed and
-		// shrinks with distance.
-		evaluatedTarget = aiTools.TargetForAbility(parent, 1 + queuePoint + Mathf.RoundToInt(chargeSpeed * targetUnit.moveSpeed/(5*(evaluatedTarget - parent.GetCurrentDragPoint()).magnitude)), out targetUnit, 5);
+		// with distance.
+		evaluatedTarget = aiTools.TargetForAbility(parent, 1 + queuePoint + Mathf.RoundToInt((evaluatedTarget - parent.GetCurrentDragPoint()).magnitude * targetUnit.moveSpeed/(5*chargeSpeed)), out targetUnit, 5);
 		// calculate range
 		if (evaluatedTarget != Vector2.zero && Vector2.Distance(parent.GetCurrentDragPoint(), evaluatedTarget) < chargeSpeed * fullTimer * 0.8f){
 			if (Physics2D.Linecast(parent.GetCurrentDragPoint() + new Vector2(0,6), evaluatedTarget, abilityPrefabs.inst.obstMask).collider == null){
