@@ -352,7 +352,7 @@ public class stampede : ability {
 		}
 		// Looks ahead along the target's path by roughly the time the charge needs to reach it,
 		// then re-targets at that later point.
-		vector = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt(this.chargeSpeed * unit.moveSpeed / (5f * (vector - this.parent.GetCurrentDragPoint()).magnitude)), out unit, 5f, false);
+		vector = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt((vector - this.parent.GetCurrentDragPoint()).magnitude * unit.moveSpeed / (5f * this.chargeSpeed)), out unit, 5f, false);
 		// The AI commits only if the predicted point lies within charge distance and the line to
 		// it is clear of obstacles.
 		if (vector != Vector2.zero && Vector2.Distance(this.parent.GetCurrentDragPoint(), vector) < this.chargeSpeed * this.fullTimer && Physics2D.Linecast(this.parent.GetCurrentDragPoint() + new Vector2(0f, 6f), vector, abilityPrefabs.inst.obstMask).collider == null)
