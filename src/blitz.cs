@@ -360,8 +360,8 @@ public class blitz : ability
             return;
         }
         // Re-targets further along the queue, by an offset that grows with target speed and
-        // shrinks with distance; a zero distance would divide by zero.
-        post = aiTools.TargetForAbility(parent, 1 + queuePoint + Mathf.RoundToInt(chargeSpeed * target.moveSpeed / (5.0f * (post - parent.GetCurrentDragPoint()).magnitude)),out target, 5.0f, false);
+        // with distance.
+        post = aiTools.TargetForAbility(parent, 1 + queuePoint + Mathf.RoundToInt((post - parent.GetCurrentDragPoint()).magnitude * target.moveSpeed / (5.0f * chargeSpeed)),out target, 5.0f, false);
         // Vector2.zero is treated as no target found.
         if (post != Vector2.zero && Vector2.Distance(parent.GetCurrentDragPoint(), post) < chargeSpeed * fullTimer)
         {
