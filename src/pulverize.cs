@@ -94,6 +94,11 @@ public class pulverize : ability
             if (unit.mouseClick && uiCam.overlapGUI == false)
             {
             	targetPos = parent.truePos + (p - parent.truePos).normalized * dist;
+                RaycastHit2D targetHit = Physics2D.Linecast(parent.truePos, targetPos, abilityPrefabs.inst.obstMask);
+                if(targetHit.collider != null)
+                {
+                    targetPos = targetHit.point;
+                }
                 if (reticle != null)
                 {
                     reticle.transform.position = new Vector3(-10000, 0, 0);
