@@ -170,6 +170,19 @@ public partial class HostTests : IClassFixture<MatchServiceFixture>
 	}
 
 	[Fact]
+	public void TheStickSensitivitySliderShowsTheSavedSettingAfterARestart()
+	{
+		Start("click main_settingsBtn\nwait 1\nclick stickSensitivity\nwait 0.5\nclick optionsBack\nwait 1\n");
+		float saved = PlayerPrefs.GetFloat("JoystickSensitivity", 1);
+		Assert.InRange(saved, 3.8f, 4.6f);
+
+		Start("click main_settingsBtn\nwait 1\n");
+		// Its track runs from x -40 to 40 for a sensitivity of 0.4 to 8.
+		Transform selector = GameObject.Find("stickSensitivity").transform.Find("selector");
+		Assert.Equal(-40 + 80 * (saved - 0.4f) / 7.6f, selector.localPosition.x, 0);
+	}
+
+	[Fact]
 	public void UntickedInTheOptionsAnalyticsAsksForNoPlayerIdAfterARestartUntilTickedAgain()
 	{
 		PlayerPrefs.DeleteKey("Analytics");
