@@ -116,9 +116,9 @@ public class blockade : ability
     public override void ActUpdate() 
     {
         this.timer -= unit.fdt();
-        // Clears the sweet window on the first act frame, so the doubled response in OnDamage only
-        // applies before ActUpdate runs.
-        this.sweetTimer = -1f;
+        // The sweet window counts down from sweetFullTimer, so the doubled response in OnDamage
+        // applies to hits landing within that time.
+        this.sweetTimer -= unit.fdt();
         // Cancels knockback every frame so the unit holds its ground while the stance lasts.
         this.parent.SetKnockBackVelocity(Vector2.zero);
         Collider2D[] colliders = Physics2D.OverlapCircleAll(this.parent.truePos, this.rad, abilityPrefabs.inst.justHitBoxMask);
@@ -233,7 +233,7 @@ GameObject mirrorHit = UnityEngine.Object.Instantiate(abilityPrefabs.inst.parryH
             for(int i = 0; i < num2; i++)
             {
                 GameObject mirrorEx = UnityEngine.Object.Instantiate(abilityPrefabs.inst.parryEx);
-                mirrorEx.transform.position = tools.RoundVector(attacker.truePos + (new Vector2(0f, 7f)) + diff * 2 * ((float) num - 5));
+                mirrorEx.transform.position = tools.RoundVector(attacker.truePos + (new Vector2(0f, 7f)) + diff * 2 * ((float) i - 5));
                 mirrorEx.transform.localScale = new Vector3(2 * num, 2 *num, 2 *num);
                 // Assigns frames 5 down to 1 across the effects; num2 is 10 or 20, so num2/5 is
                 // never zero.

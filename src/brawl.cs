@@ -130,7 +130,7 @@ public class brawl : ability
     public override void ActUpdate() 
     {
         this.timer -= unit.fdt();
-        // Same as blockade: the sweet window closes on the first act frame.
+        // The sweet window closes on the first act frame.
         this.sweetTimer = -1f;
         this.parent.SetKnockBackVelocity(Vector2.zero);
         if((double) this.timer < 0.0)
