@@ -155,6 +155,20 @@ public partial class HostTests
 		Assert.DoesNotContain("Exception", output.ToString());
 	}
 
+	// In Meadow's battle preparation the menu's START button shows, and a click on it readies the party: the
+	// preparation ends and the battle begins.
+	[Fact]
+	public void TheStartButtonOfBattlePreparationStartsTheBattle()
+	{
+		ChapterThree("start" + Guid.NewGuid().ToString("N").Substring(0, 6), "click meadow\nwait 10\nclick goButton\nwait 6\nclick Tooltip\nwait 3\nclick Tooltip\nwait 3\n");
+		Assert.True(preparationsMenu.preparing);
+
+		Run("click startBattleButton\nwait 6\n");
+		Assert.DoesNotContain("nothing active is named startBattleButton", output.ToString());
+		Assert.False(preparationsMenu.preparing);
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
+
 	// In Meadow, the camera panned up a little so the enemies stand clear of the phase button, a click on the archer
 	// draws its movement range as cells of the grid, and a second click its vision range.
 	[Fact]
