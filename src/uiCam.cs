@@ -91,17 +91,17 @@ public class uiCam : MonoBehaviour {
 	}
 	
 	public void StartRumble(float maxMagnitude, float duration, float frequency) {
-		// Stopping by name works only for coroutines that were started by name, so a running shake
-		// may not be stopped here.
-		StopCoroutine("Rumble");
+		if (rumbleRoutine != null) StopCoroutine(rumbleRoutine);
 		rumbleVec = Vector2.zero;
-		StartCoroutine(Rumble(maxMagnitude, duration, frequency));
+		rumbleRoutine = StartCoroutine(Rumble(maxMagnitude, duration, frequency));
 	}
 	public void StopRumble() {
-		StopCoroutine("Rumble");
+		if (rumbleRoutine != null) StopCoroutine(rumbleRoutine);
+		rumbleRoutine = null;
 		rumbleVec = Vector2.zero;
 	}
 	Vector2 rumbleVec;
+	Coroutine rumbleRoutine;
 	public IEnumerator Rumble(float maxMagnitude, float duration, float frequency) {
 		rumbleVec = Random.insideUnitCircle * maxMagnitude;
 		float timer = duration;
