@@ -73,6 +73,18 @@ public class ChallengeHostTests
 		Assert.Equal(saved, File.ReadAllText(Path.Combine(flamChallengeLoader.dataPath, "Arena.flch")));
 	}
 
+	[Fact]
+	public void AnUpgradeSteppedDownPastNoneAndUpAgainShowsTheFirstUpgrade()
+	{
+		Start("click challengeNameField\ntype Steps\nwait 0.5\nclick challengeCreateBtn\nwait 1\n");
+		string slot = Slot("Steps");
+		Host.Run(new StringReader("click EditBtn#" + (slot[slot.Length - 1] - '0' + 1) + "\nwait 3\n"
+			+ "click class0Increment\nwait 0.5\nclick class1Decrement\nwait 0.5\nclick class1Increment\nwait 0.5\n"));
+
+		Assert.DoesNotContain("Exception", output.ToString());
+		Assert.Equal(basicUnitEditor.inst.GetClasses(1)[0].ToString(), basicUnitEditor.inst.class1.text);
+	}
+
 	// Each turn the swordsman aims his lunge at the enemy in the manual firing mode and the phase
 	// button (two Fire1 presses) starts the acting, until the enemy falls; then any key leads on.
 	void Fight()
