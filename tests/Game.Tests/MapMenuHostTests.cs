@@ -110,6 +110,25 @@ public partial class HostTests
 	}
 
 	[Fact]
+	public void ASlotLeftBehindWhenTheCaravansItemsRunShortCannotEquipAnItemTwice()
+	{
+		string name = "few" + Guid.NewGuid().ToString("N").Substring(0, 6);
+		string equip = "click caravanMember(Clone)#{0}\nwait 1\nclick item(Clone)\nhold Mouse1 0.1\nwait 1\n";
+		// Six of the ten items go to the members, so four are left on the page of five.
+		ChapterThree(name, "click partyButton\nwait 2\n" + string.Format(equip, 3) + string.Format(equip, 1) + string.Format(equip, 2)
+			+ string.Format(equip, 4) + string.Format(equip, 4) + string.Format(equip, 5)
+			+ "click caravanMember(Clone)#6\nwait 1\nclick item(Clone)#5\nhold Mouse1 0.1\nwait 1\n");
+
+		caravan c = fgm.inst.currentSave.saveCaravan;
+		int held = 0;
+		foreach (partyMember pm in c.party)
+			held += (pm.currentWeapon != null ? 1 : 0) + (pm.currentAccessory != null ? 1 : 0) + (pm.currentConsumable != null ? 1 : 0);
+		Assert.Equal(4, c.inventory.Length);
+		Assert.Equal(10, c.inventory.Length + held);
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
+
+	[Fact]
 	public void ATotemPowerEquippedIsSavedTheSaveScreenLoadsThatSaveAndTheSystemMenuGoesBackToTheTitle()
 	{
 		string name = "totem" + Guid.NewGuid().ToString("N").Substring(0, 6);
