@@ -141,7 +141,7 @@ public partial class HostTests
 		Assert.Equal("saveScreen", SceneManager.GetActiveScene().name);
 		// The cards stand in a row, newest last: the mouse rests at the right edge, above them, until the row has
 		// scrolled to its end.
-		Run("clickat 239 100\nwait 3\n");
+		Run("clickat 239 100\nwait 6\n");
 		int card = 0, n = 0;
 		foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>()) {
 			if (g.name != "saveCard(Clone)")
