@@ -226,7 +226,7 @@ public class blink : ability
         if (smokeTimer < 0.0f)
         {
             GameObject go = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
-            go.transform.position = tools.RoundVector((Vector2)Random.insideUnitCircle * 5 + parent.truePos, parent.truePos.y * 0.01f);
+            go.transform.position = tools.RoundVector(Random.insideUnitCircle * 5 + parent.truePos, parent.truePos.y * 0.01f);
             smokeTimer = 0.05f;
         }
         stepTimer -= unit.fdt();

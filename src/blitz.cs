@@ -256,7 +256,7 @@ public class blitz : ability
             if (smokeTimer < 0.0f)
             {
                 GameObject go = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
-                go.transform.position = tools.RoundVector((Vector2)Random.insideUnitCircle * 5 + parent.truePos, parent.truePos.y * 0.01f);
+                go.transform.position = tools.RoundVector(Random.insideUnitCircle * 5 + parent.truePos, parent.truePos.y * 0.01f);
                 smokeTimer = 0.05f;
             }
             stepTimer -= unit.fdt();
@@ -388,9 +388,9 @@ public class blitz : ability
         if (drawBodyHeight < drawBodyBaseHeight)
         {
             GameObject go = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
-            go.transform.position = tools.RoundVector((Vector2)Random.insideUnitCircle * 7 + parent.truePos, parent.truePos.y * 0.01f);
+            go.transform.position = tools.RoundVector(Random.insideUnitCircle * 7 + parent.truePos, parent.truePos.y * 0.01f);
             go = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
-            go.transform.position = tools.RoundVector((Vector2)Random.insideUnitCircle * 7 + parent.truePos, parent.truePos.y * 0.01f);
+            go.transform.position = tools.RoundVector(Random.insideUnitCircle * 7 + parent.truePos, parent.truePos.y * 0.01f);
             drawBodyHeight = drawBodyBaseHeight;
             Finish();
         }

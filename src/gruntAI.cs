@@ -374,7 +374,7 @@ public class gruntAI : baseAI
             {
                 if ((self.LastQueuePoint().position - self.aggroTarget.GetHome()).magnitude > 64)
                 { 
-                    yield return StartCoroutine(self.PathfindBlipsTo(self.LastQueuePoint().position + (Vector2)Random.insideUnitCircle.normalized * 128f)); 
+                    yield return StartCoroutine(self.PathfindBlipsTo(self.LastQueuePoint().position + Random.insideUnitCircle.normalized * 128f)); 
                 }
             }
 

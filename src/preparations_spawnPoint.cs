@@ -144,7 +144,7 @@ public class preparations_spawnPoint : MonoBehaviour
                     for (int i = 0; i < 5; i++)
                     {
                         GameObject smoke = Instantiate(abilityPrefabs.inst.kickSmoke) as GameObject;
-                        smoke.transform.position = tools.RoundVector(((Vector2)(Random.insideUnitCircle * 5.0f)) + (Vector2)transform.position + new Vector2(0, -1), 25);
+                        smoke.transform.position = tools.RoundVector((Random.insideUnitCircle * 5.0f) + (Vector2)transform.position + new Vector2(0, -1), 25);
                     }
                 }
             }

@@ -293,7 +293,7 @@ public class ram : ability
                 {
                     GameObject g = Object.Instantiate(abilityPrefabs.inst.kickSmoke);
 
-                    g.transform.position = tools.RoundVector((Vector2)Random.insideUnitCircle * 5f + parent.truePos, parent.truePos.y * 0.01f);
+                    g.transform.position = tools.RoundVector(Random.insideUnitCircle * 5f + parent.truePos, parent.truePos.y * 0.01f);
 
                     smokeTimer = 0.05f;
                 }
