@@ -101,12 +101,12 @@ public class spawnAllies : MonoBehaviour
 		spawns = new preparations_spawnPoint[fgm.GetParty().Length];
 		// The row and column counters built from this square root are counted but never used to
 		// place markers.
-		int num = Mathf.CeilToInt(Mathf.Sqrt(fgm.GetParty().Length));
-		int num2 = 0;
-		int num3 = 0;
+		int perRow = Mathf.CeilToInt(Mathf.Sqrt(fgm.GetParty().Length));
+		int column = 0;
+		int row = 0;
 		// Start offsets for up to 13 markers: the centre, then rings 16 and 32 units out; a party
 		// larger than 13 reuses these offsets in turn.
-		Vector2[] array = new Vector2[13]
+		Vector2[] startOffsets = new Vector2[13]
 		{
 			V(0f, 0f),
 			V(16f, 0f),
@@ -130,24 +130,24 @@ public class spawnAllies : MonoBehaviour
 				{
 					spawns[i] = (UnityEngine.Object.Instantiate(Resources.Load("allySpawnPoint")) as GameObject).GetComponent<preparations_spawnPoint>();
 					spawns[i].transform.position = base.transform.position;
-					Vector3 vector = base.transform.position + (Vector3)array[i % array.Length];
+					Vector3 spot = base.transform.position + (Vector3)startOffsets[i % startOffsets.Length];
 					// Pulls a marker back toward the centre when a wall lies between it and the
 					// centre, stopping 4 units short of the hit point.
-					RaycastHit2D raycastHit2D = Physics2D.Linecast(base.transform.position, vector, fgm.GetResourcesAbilityPrefabs().fullObstMask);
-					if (raycastHit2D.collider != null)
+					RaycastHit2D wallHit = Physics2D.Linecast(base.transform.position, spot, fgm.GetResourcesAbilityPrefabs().fullObstMask);
+					if (wallHit.collider != null)
 					{
-						vector = raycastHit2D.point + ((Vector2)base.transform.position - raycastHit2D.point).normalized * 4f;
+						spot = wallHit.point + ((Vector2)base.transform.position - wallHit.point).normalized * 4f;
 					}
-					spawns[i].transform.position = vector;
-					spawns[i].initialSpot = vector;
+					spawns[i].transform.position = spot;
+					spawns[i].initialSpot = spot;
 					points[i] = spawns[i].transform;
 					points[i].transform.parent = base.transform;
 				}
-				num2++;
-				if (num2 == num)
+				column++;
+				if (column == perRow)
 				{
-					num3++;
-					num2 = 0;
+					row++;
+					column = 0;
 				}
 			}
 		}
@@ -163,13 +163,13 @@ public class spawnAllies : MonoBehaviour
 		Sprite sprite = Resources.Load<Sprite>("2blip");
 		// A 33 x 33 lattice at 4-unit spacing spanning ±64 around the centre; only points within
 		// 64.2 units that are clear of obstacles get a blip, so at most 1024 fit the array.
-		for (float num = 0f; num <= 128f; num += 4f)
+		for (float gridX = 0f; gridX <= 128f; gridX += 4f)
 		{
-			for (float num2 = 0f; num2 <= 128f; num2 += 4f)
+			for (float gridY = 0f; gridY <= 128f; gridY += 4f)
 			{
-				Vector3 position = gridObject.transform.position + new Vector3(num - 64f, num2 - 64f);
-				float f = Vector2.Distance(position, base.transform.position);
-				if (!(Mathf.Abs(f) > 64.2f) && !Physics2D.OverlapCircle(position, 2f, abilityPrefabs.inst.obstMask))
+				Vector3 position = gridObject.transform.position + new Vector3(gridX - 64f, gridY - 64f);
+				float distance = Vector2.Distance(position, base.transform.position);
+				if (!(Mathf.Abs(distance) > 64.2f) && !Physics2D.OverlapCircle(position, 2f, abilityPrefabs.inst.obstMask))
 				{
 					SpriteRenderer spriteRenderer = new GameObject("blip").AddComponent<SpriteRenderer>();
 					gridBlips[numBlips] = spriteRenderer;
@@ -203,11 +203,10 @@ public class spawnAllies : MonoBehaviour
 		{
 			gridAlpha = 0.25f;
 		}
-		SpriteRenderer[] array = gridBlips;
 		// Unused array slots are null and are passed to SetAlpha as well.
-		foreach (SpriteRenderer alpha in array)
+		foreach (SpriteRenderer blip in gridBlips)
 		{
-			tools.SetAlpha(alpha, gridAlpha);
+			tools.SetAlpha(blip, gridAlpha);
 		}
 	}
 
@@ -280,7 +279,7 @@ public class spawnAllies : MonoBehaviour
 			yield return true;
 		}
 		yield return true;
-		int num = -1;
+		int selectedIndex = -1;
 		rr.dotHolder.SetActive(value: true);
 		while (preparationsMenu.preparing)
 		{
@@ -290,9 +289,9 @@ public class spawnAllies : MonoBehaviour
 			{
 				continue;
 			}
-			Vector2 vector = (Vector2)camScript.GetMousePos();
+			Vector2 mousePos = (Vector2)camScript.GetMousePos();
 			hl = null;
-			float num2 = 10000f;
+			float nearestDistance = 10000f;
 			// Stops at the first missing marker; later ones are never checked.
 			for (int i = 0; i < spawns.Length && spawns.Length > i && !(spawns[i] == null); i++)
 			{
@@ -309,13 +308,13 @@ public class spawnAllies : MonoBehaviour
 				{
 					spawns[i].MoveTo(base.transform.position + (spawns[i].transform.position - base.transform.position).normalized * (zoneRadius - 1f));
 				}
-				float magnitude = (vector - (Vector2)spawns[i].transform.position).magnitude;
+				float magnitude = (mousePos - (Vector2)spawns[i].transform.position).magnitude;
 				// Picks the nearest active marker within 8 units of the cursor.
-				if (magnitude < 8f && magnitude < num2)
+				if (magnitude < 8f && magnitude < nearestDistance)
 				{
-					num2 = magnitude;
+					nearestDistance = magnitude;
 					hl = spawns[i];
-					num = i;
+					selectedIndex = i;
 				}
 			}
 			if (fgm.CutsceneOrMenu())
@@ -337,15 +336,15 @@ public class spawnAllies : MonoBehaviour
 			hl.hl.enabled = true;
 			if (FInput.GetMouseButtonDown(0))
 			{
-				if (num != -1)
+				if (selectedIndex != -1)
 				{
-					partyMenu.inst.SetCurrentlySelected(num);
+					partyMenu.inst.SetCurrentlySelected(selectedIndex);
 				}
 				hl.hl.enabled = false;
 				hl.sel.enabled = true;
 				hl.dragging = true;
 				// Keeps the grab offset so the marker doesn't jump its centre to the cursor.
-				Vector2 off = (Vector2)hl.transform.position - vector;
+				Vector2 off = (Vector2)hl.transform.position - mousePos;
 				while (FInput.GetMouseButtonDown(0) || FInput.GetMouseButton(0))
 				{
 					yield return true;
@@ -355,14 +354,14 @@ public class spawnAllies : MonoBehaviour
 						// restored on release.
 						Physics2D.IgnoreCollision(hl.col, spawns[j].col);
 					}
-					vector = (Vector2)camScript.GetMousePos();
-					if ((vector + off - (Vector2)base.transform.position).magnitude < zoneRadius)
+					mousePos = (Vector2)camScript.GetMousePos();
+					if ((mousePos + off - (Vector2)base.transform.position).magnitude < zoneRadius)
 					{
-						hl.MoveTo(vector + off);
+						hl.MoveTo(mousePos + off);
 					}
 					else
 					{
-						hl.MoveTo((Vector2)base.transform.position + (vector + off - (Vector2)base.transform.position).normalized * (zoneRadius - 1f));
+						hl.MoveTo((Vector2)base.transform.position + (mousePos + off - (Vector2)base.transform.position).normalized * (zoneRadius - 1f));
 					}
 					CheckMen();
 				}
@@ -454,10 +453,10 @@ public class spawnAllies : MonoBehaviour
 	private void SpawnDefaults()
 	{
 		spawnAllies.spawned = true;
-		int num = defaultChars.Length;
-		if (num > numAlliesAllowed)
+		int numToSpawn = defaultChars.Length;
+		if (numToSpawn > numAlliesAllowed)
 		{
-			num = numAlliesAllowed;
+			numToSpawn = numAlliesAllowed;
 		}
 		followers = new List<man>();
 		followersUnits = new List<unit>();
@@ -476,7 +475,7 @@ public class spawnAllies : MonoBehaviour
 	{
 		spawnAllies.spawned = true;
 		partyMember[] pm = preparationsMenu.GetDraft();
-		int num = preparationsMenu.inst.pm.GetNumChosen();
+		int numChosen = preparationsMenu.inst.pm.GetNumChosen();
 		followers = new List<man>();
 		followersUnits = new List<unit>();
 		int notInParty = 0;
@@ -523,21 +522,21 @@ public class spawnAllies : MonoBehaviour
 	private void SpawnFromSave()
 	{
 		partyMember[] party = fgm.inst.currentSave.saveCaravan.party;
-		int num = addTheseCharacters.Length;
+		int numMissing = addTheseCharacters.Length;
 		for (int i = 0; i < addTheseCharacters.Length; i++)
 		{
 			for (int j = 0; j < party.Length; j++)
 			{
 				if (party[j].character == addTheseCharacters[i])
 				{
-					num--;
+					numMissing--;
 					break;
 				}
 			}
 		}
 		followers = new List<man>();
 		followersUnits = new List<unit>();
-		int num2 = 0;
+		int numSpawned = 0;
 		for (int k = 0; k < party.Length; k++)
 		{
 			// Spawns saved party members in order until markers run out or the ally cap is
@@ -546,10 +545,10 @@ public class spawnAllies : MonoBehaviour
 			{
 				break;
 			}
-			unit unit2 = alliesPresent.SpawnPartyMember(party[k], points[k].transform.position, facingUp, facingLeft);
-			followers.Add(unit2.repMan);
-			followersUnits.Add(unit2);
-			num2++;
+			unit allyUnit = alliesPresent.SpawnPartyMember(party[k], points[k].transform.position, facingUp, facingLeft);
+			followers.Add(allyUnit.repMan);
+			followersUnits.Add(allyUnit);
+			numSpawned++;
 		}
 		for (int l = 0; l < spawns.Length; l++)
 		{
