@@ -124,22 +124,22 @@ public class abilityPrefabs : MonoBehaviour
 
 	public Sprite[] ManAtk()
 	{
-		Sprite[] array = new Sprite[2];
+		Sprite[] frames = new Sprite[2];
 		// Fixed indices into the "firingModesAtk" sheet; reordering that sheet changes which
 		// frames are returned.
-		Sprite[] array2 = Resources.LoadAll<Sprite>("firingModesAtk");
-		array[0] = array2[2];
-		array[1] = array2[5];
-		return array;
+		Sprite[] sheet = Resources.LoadAll<Sprite>("firingModesAtk");
+		frames[0] = sheet[2];
+		frames[1] = sheet[5];
+		return frames;
 	}
 
 	public Sprite[] AutAtk()
 	{
-		Sprite[] array = new Sprite[2];
-		Sprite[] array2 = Resources.LoadAll<Sprite>("firingModesAtk");
-		array[0] = array2[0];
-		array[1] = array2[3];
-		return array;
+		Sprite[] frames = new Sprite[2];
+		Sprite[] sheet = Resources.LoadAll<Sprite>("firingModesAtk");
+		frames[0] = sheet[0];
+		frames[1] = sheet[3];
+		return frames;
 	}
 
 	private void Awake()
