@@ -23,19 +23,19 @@ public class greyknightspin : ability
 
 	public override void AIEvaluateChild(int queuePoint)
 	{
-		unit b;
-		Vector2 vector = aiTools.TargetForAbility(this.parent, queuePoint, out b, 5f, false);
-		if (b == null)
+		unit target;
+		Vector2 targetPos = aiTools.TargetForAbility(this.parent, queuePoint, out target, 5f, false);
+		if (target == null)
 		{
 			return;
 		}
 		// Asks again for the target's position a few queue steps later: the steps it covers
 		// at its move speed while the charge travels the distance.
-		vector = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt((vector - this.parent.GetCurrentDragPoint()).magnitude * b.moveSpeed / (5f * this.chargeSpeed)), out b, 5f, false);
-		if (vector != Vector2.zero && Vector2.Distance(this.parent.GetCurrentDragPoint(), vector) < this.chargeSpeed * this.fullTimer / 2f && Physics2D.Linecast(this.parent.GetCurrentDragPoint() + new Vector2(0f, 6f), vector, abilityPrefabs.inst.obstMask).collider == null)
+		targetPos = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt((targetPos - this.parent.GetCurrentDragPoint()).magnitude * target.moveSpeed / (5f * this.chargeSpeed)), out target, 5f, false);
+		if (targetPos != Vector2.zero && Vector2.Distance(this.parent.GetCurrentDragPoint(), targetPos) < this.chargeSpeed * this.fullTimer / 2f && Physics2D.Linecast(this.parent.GetCurrentDragPoint() + new Vector2(0f, 6f), targetPos, abilityPrefabs.inst.obstMask).collider == null)
 		{
 			this.parent.aimingPower = this;
-			this.velocity = (vector - this.parent.GetCurrentDragPoint()).normalized;
+			this.velocity = (targetPos - this.parent.GetCurrentDragPoint()).normalized;
 			this.parent.spendingLeft = 0f;
 			this.FinishAiming();
 		}
@@ -79,9 +79,9 @@ public class greyknightspin : ability
 		// Animation progress from 0 to 1. Movement only happens between 0.2 and 0.8, ramping up
 		// over 0.2 to 0.4 and down over 0.7 to 0.8; between 0.4 and 0.7 it runs at full
 		// chargeSpeed.
-		float num = (float)(this.a2.currentFrame + 1) / (float)(this.a2.frames.Length + 1);
-		Vector2 b = this.velocity.normalized * this.chargeSpeed;
-		if (num > 0.2f && num < 0.8f)
+		float progress = (float)(this.a2.currentFrame + 1) / (float)(this.a2.frames.Length + 1);
+		Vector2 moveVelocity = this.velocity.normalized * this.chargeSpeed;
+		if (progress > 0.2f && progress < 0.8f)
 		{
 			if (this.ps == null)
 			{
@@ -98,40 +98,40 @@ public class greyknightspin : ability
 				this.ps.Play();
 			}
 			camScript.inst.SetRumbleVectorRand(1f);
-			if (num >= 0.2f && num <= 0.4f)
+			if (progress >= 0.2f && progress <= 0.4f)
 			{
-				float d = (num - 0.2f) * 5f;
-				b *= d;
+				float rampIn = (progress - 0.2f) * 5f;
+				moveVelocity *= rampIn;
 			}
-			else if (num > 0.7f && num <= 0.8f)
+			else if (progress > 0.7f && progress <= 0.8f)
 			{
-				float d2 = -(num - 0.8f) * 5f;
-				b *= d2;
+				float rampOut = -(progress - 0.8f) * 5f;
+				moveVelocity *= rampOut;
 			}
 		}
 		else
 		{
-			b = Vector2.zero;
+			moveVelocity = Vector2.zero;
 			if (this.ps != null)
 			{
 				this.ps.Stop();
 			}
 		}
-		this.parent.truePos += b * unit.fdt();
+		this.parent.truePos += moveVelocity * unit.fdt();
 		// Looks two frames ahead along the heading so a fast spin bounces before it enters a wall.
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(this.parent.truePos, this.velocity.normalized, this.chargeSpeed * unit.fdt() * 2f, abilityPrefabs.inst.obstMask);
-		if (raycastHit2D.collider != null)
+		RaycastHit2D wallAhead = Physics2D.Raycast(this.parent.truePos, this.velocity.normalized, this.chargeSpeed * unit.fdt() * 2f, abilityPrefabs.inst.obstMask);
+		if (wallAhead.collider != null)
 		{
-			this.velocity = Vector3.Reflect(this.velocity.normalized, raycastHit2D.normal);
+			this.velocity = Vector3.Reflect(this.velocity.normalized, wallAhead.normal);
 			camScript.inst.StartRumble(4f, 0.2f, 30f);
 		}
 		else if (Physics2D.OverlapCircle(this.parent.truePos, this.radius / 3f, abilityPrefabs.inst.obstMask) != null)
 		{
-			Collider2D component = Physics2D.OverlapCircle(this.parent.truePos, this.radius / 3f, abilityPrefabs.inst.obstMask).GetComponent<Collider2D>();
-			RaycastHit2D raycastHit2D2 = Physics2D.Linecast(this.parent.truePos, component.transform.position, abilityPrefabs.inst.obstMask);
-			if (raycastHit2D2.collider != null)
+			Collider2D obstacle = Physics2D.OverlapCircle(this.parent.truePos, this.radius / 3f, abilityPrefabs.inst.obstMask).GetComponent<Collider2D>();
+			RaycastHit2D obstacleHit = Physics2D.Linecast(this.parent.truePos, obstacle.transform.position, abilityPrefabs.inst.obstMask);
+			if (obstacleHit.collider != null)
 			{
-				this.velocity = Vector3.Reflect(this.velocity.normalized, raycastHit2D2.normal);
+				this.velocity = Vector3.Reflect(this.velocity.normalized, obstacleHit.normal);
 				camScript.inst.StartRumble(4f, 0.2f, 30f);
 			}
 		}
@@ -143,21 +143,21 @@ public class greyknightspin : ability
 				// when that enemy was already hit.
 				if (collider2D.transform.parent.GetComponent<unit>().team != this.parent.team)
 				{
-					unit component2 = collider2D.transform.parent.GetComponent<unit>();
-					if (this.AlreadyHitUnit(component2))
+					unit victim = collider2D.transform.parent.GetComponent<unit>();
+					if (this.AlreadyHitUnit(victim))
 					{
 						break;
 					}
-					unit.DamageReturn damageReturn = component2.Damage(this.damage, this.parent, default(Vector2), false);
+					unit.DamageReturn damageReturn = victim.Damage(this.damage, this.parent, default(Vector2), false);
 					this.damageTimer = 0.3f;
-					component2.AddKnockUpVelocity(this.knockUp);
-					component2.AddKnockBackVelocity((component2.truePos - this.parent.truePos).normalized * this.knockBack);
-					this.AddHit(component2);
+					victim.AddKnockUpVelocity(this.knockUp);
+					victim.AddKnockBackVelocity((victim.truePos - this.parent.truePos).normalized * this.knockBack);
+					this.AddHit(victim);
 					// A dodged hit still counts as hit and still pushes the enemy, but the spin
 					// keeps its heading.
 					if (damageReturn != unit.DamageReturn.dodged)
 					{
-						this.velocity = Vector3.Reflect(this.velocity.normalized, (component2.truePos - this.parent.truePos).normalized);
+						this.velocity = Vector3.Reflect(this.velocity.normalized, (victim.truePos - this.parent.truePos).normalized);
 					}
 					break;
 				}

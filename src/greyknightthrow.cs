@@ -24,17 +24,17 @@ public class greyknightthrow : ability
 
 	public override void AIEvaluateChild(int queuePoint)
 	{
-		unit b;
-		Vector2 vector = aiTools.TargetForAbility(this.parent, queuePoint, out b, 5f, false);
-		if (b == null)
+		unit target;
+		Vector2 targetPos = aiTools.TargetForAbility(this.parent, queuePoint, out target, 5f, false);
+		if (target == null)
 		{
 			return;
 		}
-		vector = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt((vector - this.parent.GetCurrentDragPoint()).magnitude * b.moveSpeed / (5f * this.chargeSpeed)), out b, 5f, false);
-		if (vector != Vector2.zero && Vector2.Distance(this.parent.GetCurrentDragPoint(), vector) < this.chargeSpeed * this.fullTimer / 2f && Physics2D.Linecast(this.parent.GetCurrentDragPoint() + new Vector2(0f, 6f), vector, abilityPrefabs.inst.obstMask).collider == null)
+		targetPos = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt((targetPos - this.parent.GetCurrentDragPoint()).magnitude * target.moveSpeed / (5f * this.chargeSpeed)), out target, 5f, false);
+		if (targetPos != Vector2.zero && Vector2.Distance(this.parent.GetCurrentDragPoint(), targetPos) < this.chargeSpeed * this.fullTimer / 2f && Physics2D.Linecast(this.parent.GetCurrentDragPoint() + new Vector2(0f, 6f), targetPos, abilityPrefabs.inst.obstMask).collider == null)
 		{
 			this.parent.aimingPower = this;
-			this.velocity = (vector - this.parent.GetCurrentDragPoint()).normalized;
+			this.velocity = (targetPos - this.parent.GetCurrentDragPoint()).normalized;
 			this.parent.spendingLeft = 0f;
 			this.FinishAiming();
 		}
@@ -87,18 +87,18 @@ public class greyknightthrow : ability
 			}
 			else if (this.damageTimer <= 0f)
 			{
-				Collider2D[] array = Physics2D.OverlapCircleAll(this.parent.truePos, 16f, abilityPrefabs.inst.justHitBoxMask);
-				for (int i = 0; i < array.Length; i++)
+				Collider2D[] hits = Physics2D.OverlapCircleAll(this.parent.truePos, 16f, abilityPrefabs.inst.justHitBoxMask);
+				for (int i = 0; i < hits.Length; i++)
 				{
-					unit component = array[i].transform.parent.GetComponent<unit>();
-					if (component.team != this.parent.team && this.damageTimer <= 0f && !this.AlreadyHitUnit(component))
+					unit victim = hits[i].transform.parent.GetComponent<unit>();
+					if (victim.team != this.parent.team && this.damageTimer <= 0f && !this.AlreadyHitUnit(victim))
 					{
-						component.Damage(this.damage, this.parent, default(Vector2), false);
+						victim.Damage(this.damage, this.parent, default(Vector2), false);
 						this.damageTimer = 0.7f;
-						this.AddHit(component);
-						component.AddKnockUpVelocity(this.knockUp);
+						this.AddHit(victim);
+						victim.AddKnockUpVelocity(this.knockUp);
 						// Knockback is pushed away from the knight's body.
-						component.AddKnockBackVelocity((component.truePos - this.parent.truePos).normalized * this.knockBack);
+						victim.AddKnockBackVelocity((victim.truePos - this.parent.truePos).normalized * this.knockBack);
 					}
 				}
 			}
@@ -113,19 +113,19 @@ public class greyknightthrow : ability
 			{
 				this.axePos += this.velocity.normalized * this.chargeSpeed * unit.fdt();
 				camScript.inst.SetRumbleVectorRand(1f);
-				Collider2D[] array = Physics2D.OverlapCircleAll(this.axePos, 16f, abilityPrefabs.inst.justHitBoxMask);
-				for (int i = 0; i < array.Length; i++)
+				Collider2D[] hits = Physics2D.OverlapCircleAll(this.axePos, 16f, abilityPrefabs.inst.justHitBoxMask);
+				for (int i = 0; i < hits.Length; i++)
 				{
-					unit component2 = array[i].transform.parent.GetComponent<unit>();
-					if (component2.team != this.parent.team && this.damageTimer <= 0f && !this.AlreadyHitUnit(component2))
+					unit victim = hits[i].transform.parent.GetComponent<unit>();
+					if (victim.team != this.parent.team && this.damageTimer <= 0f && !this.AlreadyHitUnit(victim))
 					{
 						// One damageTimer is shared by all targets, so after a hit nobody else
 						// takes damage for 0.3 s even if several stand in the blade's path.
-						component2.Damage(this.damage, this.parent, component2.truePos - this.axePos, true);
+						victim.Damage(this.damage, this.parent, victim.truePos - this.axePos, true);
 						this.damageTimer = 0.3f;
-						this.AddHit(component2);
-						component2.AddKnockUpVelocity(this.knockUp);
-						component2.AddKnockBackVelocity((component2.truePos - this.axePos).normalized * this.knockBack);
+						this.AddHit(victim);
+						victim.AddKnockUpVelocity(this.knockUp);
+						victim.AddKnockBackVelocity((victim.truePos - this.axePos).normalized * this.knockBack);
 					}
 				}
 			}
