@@ -23,17 +23,17 @@ public class postBattleScreen : MonoBehaviour
 		float orthographicSize = uiCam.UICam().orthographicSize;
 		// Width is half the visible width minus half the border, rounded to whole units. Example:
 		// orthographic size 90 at aspect 16/9 gives 160 - 12 = 148.
-		Vector3 vector = new Vector3(Mathf.Round(orthographicSize * aspect - this.xBorder / 2f), 54f, 1f);
-		this.mainCover.transform.localScale = vector;
+		Vector3 coverScale = new Vector3(Mathf.Round(orthographicSize * aspect - this.xBorder / 2f), 54f, 1f);
+		this.mainCover.transform.localScale = coverScale;
 		this.coverColor = this.mainCover.color;
 		// Text lines hang from the cover's top-left corner, inset 13 units and pulled 2 units
 		// toward the camera so they draw over it.
-		this.victoryName.transform.position = this.mainCover.transform.position + new Vector3(-vector.x + 13f, vector.y - 13f, -2f);
+		this.victoryName.transform.position = this.mainCover.transform.position + new Vector3(-coverScale.x + 13f, coverScale.y - 13f, -2f);
 		this.kills.transform.position = this.victoryName.transform.position + new Vector3(0f, -15f, 0f);
 		this.gold.transform.position = this.victoryName.transform.position + new Vector3(0f, -22f, 0f);
 		this.stealth.transform.position = this.victoryName.transform.position + new Vector3(0f, -29f, 0f);
 		this.totalEx.transform.position = this.victoryName.transform.position + new Vector3(0f, -36f, 0f);
-		this.art.transform.position = this.mainCover.transform.position + new Vector3(-vector.x, -vector.y, 0f) + new Vector3(58f, 28f, -1f);
+		this.art.transform.position = this.mainCover.transform.position + new Vector3(-coverScale.x, -coverScale.y, 0f) + new Vector3(58f, 28f, -1f);
 		this.art.color = Color.clear;
 		// The "press to continue" prompt stays hidden by zero scale until AddExperiences finishes.
 		this.pressToGo.transform.localScale = Vector3.zero;
@@ -46,10 +46,10 @@ public class postBattleScreen : MonoBehaviour
 			// Spreads the figures evenly over 72 units. With 4 followers the step is 18, giving x
 			// offsets -26, -8, 10, 28. An empty follower array divides by zero, but the loop then
 			// never runs.
-			float num = 72f / (float)this.followers.Length;
+			float spacing = 72f / (float)this.followers.Length;
 			for (int i = 0; i < this.followers.Length; i++)
 			{
-				this.drawers[i].originalPos = this.art.transform.localPosition + new Vector3(-26f + num * (float)i, -4f, -2f);
+				this.drawers[i].originalPos = this.art.transform.localPosition + new Vector3(-26f + spacing * (float)i, -4f, -2f);
 			}
 			// Alpha rises at fadeSpeed per unit.dt() and is clamped so it never passes the scene's
 			// original alpha.
@@ -63,8 +63,7 @@ public class postBattleScreen : MonoBehaviour
 			}
 			// Small state machine. Each stage waits until the previous readOut reports done,
 			// starts the next line, then advances. Stages 0 to 3 each run only once.
-			int num2 = this.whichText;
-			switch (num2)
+			switch (this.whichText)
 			{
 			case 0:
 			{
@@ -73,8 +72,7 @@ public class postBattleScreen : MonoBehaviour
 					break;
 				}
 				this.kills.SetText("KILLS: " + manager.inst.kills, 1f, false);
-				int num3 = this.whichText + 1;
-				this.whichText = num3;
+				this.whichText++;
 				break;
 			}
 			case 1:
@@ -115,8 +113,7 @@ public class postBattleScreen : MonoBehaviour
 				}
 				// Stealth bonus is added to the shared pool before it is displayed and before
 				// AddExperiences reads it.
-				int num3 = this.StealthExperience();
-				unit.allyExp += num3;
+				unit.allyExp += this.StealthExperience();
 				this.totalEx.SetText("EXPERIENCE: " + unit.allyExp, 1f, false);
 				this.whichText++;
 				base.StartCoroutine(this.AddExperiences());
@@ -131,18 +128,18 @@ public class postBattleScreen : MonoBehaviour
 			fgm.inst.justWon = true;
 			// Default destination, used unless a nextLevelOverride in the scene supplies the map,
 			// castle flag and fast flag.
-			string text = "abbolMap";
-			bool flag = true;
-			bool flag2 = false;
+			string nextLevel = "abbolMap";
+			bool castle = true;
+			bool fast = false;
 			if (nextLevelOverride.inst != null)
 			{
-				text = nextLevelOverride.inst.nextLevelString;
-				flag = nextLevelOverride.inst.castle;
-				flag2 = nextLevelOverride.inst.fast;
+				nextLevel = nextLevelOverride.inst.nextLevelString;
+				castle = nextLevelOverride.inst.castle;
+				fast = nextLevelOverride.inst.fast;
 			}
 			victoryProgression.IncorporateChanges();
 			fgm.GetCaravan().Victory();
-			loadingScreen.LoadLevel(-1, text, 0, flag, flag2);
+			loadingScreen.LoadLevel(-1, nextLevel, 0, castle, fast);
 			musicPlayer.FadeAllOut(1f);
 		}
 		// Leaving is accepted only after AddExperiences sets waitingToLeave, and only once,
@@ -166,9 +163,9 @@ public class postBattleScreen : MonoBehaviour
 	/// </summary>
 	private int StealthExperience()
 	{
-		float num = (float)this.GetStealthed() / (float)this.GetTotalEnemies();
-		float num2 = 0.25f + num * 0.75f;
-		float num3 = 0f;
+		float stealthRatio = (float)this.GetStealthed() / (float)this.GetTotalEnemies();
+		float weight = 0.25f + stealthRatio * 0.75f;
+		float total = 0f;
 		foreach (unit unit in manager.allUnits)
 		{
 			if (!(unit == null))
@@ -179,13 +176,13 @@ public class postBattleScreen : MonoBehaviour
 					{
 						if (unit.hasNotSpottedAllies)
 						{
-							num3 += unit.CalcExperience(null, unit, true) * num2;
+							total += unit.CalcExperience(null, unit, true) * weight;
 						}
 					}
 				}
 			}
 		}
-		return Mathf.CeilToInt(num3);
+		return Mathf.CeilToInt(total);
 	}
 
 	/// <summary>
@@ -193,7 +190,7 @@ public class postBattleScreen : MonoBehaviour
 	/// </summary>
 	private int GetStealthed()
 	{
-		int num = 0;
+		int count = 0;
 		foreach (unit unit in manager.allUnits)
 		{
 			if (!(unit == null))
@@ -204,13 +201,13 @@ public class postBattleScreen : MonoBehaviour
 					{
 						if (unit.hasNotSpottedAllies)
 						{
-							num++;
+							count++;
 						}
 					}
 				}
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -218,37 +215,36 @@ public class postBattleScreen : MonoBehaviour
 	/// </summary>
 	private int GetTotalEnemies()
 	{
-		int num = 0;
+		int count = 0;
 		foreach (unit unit in manager.allUnits)
 		{
 			if (!(unit == null))
 			{
 				if (unit.team == 1)
 				{
-					num++;
+					count++;
 				}
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public int GetExperiences()
 	{
-		int num = unit.allyExp;
-		return num;
+		return unit.allyExp;
 	}
 
 	public int FollowersAlive()
 	{
-		int num = 0;
+		int alive = 0;
 		for (int i = 0; i < this.followers.Length; i++)
 		{
 			if (!this.followers[i].dead)
 			{
-				num++;
+				alive++;
 			}
 		}
-		return num;
+		return alive;
 	}
 
 	/// <summary>
@@ -265,12 +261,12 @@ public class postBattleScreen : MonoBehaviour
 		this.Scale();
 		this.whichText = 0;
 		this.FadeIn();
-		string text = "VICTORY";
+		string title = "VICTORY";
 		if (mapInfo.inst != null)
 		{
-			text = mapInfo.inst.name;
+			title = mapInfo.inst.name;
 		}
-		this.victoryName.SetText(text, 1f, false);
+		this.victoryName.SetText(title, 1f, false);
 		// ToArray on the list never returns null, so the early-exit branch below depends on that
 		// result.
 		this.followers = spawnAllies.followers.ToArray();
@@ -287,23 +283,23 @@ public class postBattleScreen : MonoBehaviour
 		{
 			// Spacing is 73 units divided by the follower count here, while Update repositions
 			// with 72. Drawers start inactive.
-			float num = 73f / (float)this.followers.Length;
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.manDraw, this.art.transform.position + new Vector3(-18f + num * (float)i, -5f, -2f), Quaternion.identity);
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.card);
+			float spacing = 73f / (float)this.followers.Length;
+			GameObject drawerObject = UnityEngine.Object.Instantiate<GameObject>(this.manDraw, this.art.transform.position + new Vector3(-18f + spacing * (float)i, -5f, -2f), Quaternion.identity);
+			GameObject cardObject = UnityEngine.Object.Instantiate<GameObject>(this.card);
 			// Cards sit 38 units apart, starting 131 units in from the cover's left edge.
-			float num2 = (float)(131 + 38 * i);
-			gameObject2.transform.position = this.mainCover.transform.position + new Vector3(-localScale.x, -localScale.y + 43f, -2f) + new Vector3(num2, 0f, 0f);
-			gameObject2.transform.parent = base.transform;
-			this.cards[i] = gameObject2.GetComponent<charCard_postBattle>();
-			gameObject.GetComponent<manDrawer>().SetMan(this.followers[i]);
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = this.art.transform.localPosition + new Vector3(-18f + num * (float)i, 12f, -2f);
+			float cardX = (float)(131 + 38 * i);
+			cardObject.transform.position = this.mainCover.transform.position + new Vector3(-localScale.x, -localScale.y + 43f, -2f) + new Vector3(cardX, 0f, 0f);
+			cardObject.transform.parent = base.transform;
+			this.cards[i] = cardObject.GetComponent<charCard_postBattle>();
+			drawerObject.GetComponent<manDrawer>().SetMan(this.followers[i]);
+			drawerObject.transform.parent = base.transform;
+			drawerObject.transform.localPosition = this.art.transform.localPosition + new Vector3(-18f + spacing * (float)i, 12f, -2f);
 			this.cards[i].SetMan(this.followers[i], manager.GetTeamColor(0, true, false));
-			this.drawers[i] = gameObject.GetComponent<manDrawer>();
+			this.drawers[i] = drawerObject.GetComponent<manDrawer>();
 			this.drawers[i].currentState = 2;
 			this.drawers[i].SetColor(manager.GetTeamColor(player.Team(), true, false));
-			this.drawers[i].transform.localPosition = this.art.transform.localPosition + new Vector3(-18f + num * (float)i, 12f, -2f);
-			gameObject.gameObject.SetActive(false);
+			this.drawers[i].transform.localPosition = this.art.transform.localPosition + new Vector3(-18f + spacing * (float)i, 12f, -2f);
+			drawerObject.gameObject.SetActive(false);
 		}
 	}
 
@@ -317,37 +313,37 @@ public class postBattleScreen : MonoBehaviour
 		this.whichText = 0;
 		this.hero = currentGame.GetHero();
 		this.FadeIn();
-		string text = "VICTORY";
+		string title = "VICTORY";
 		if (mapInfo.inst != null)
 		{
-			text = mapInfo.inst.name.ToUpper();
+			title = mapInfo.inst.name.ToUpper();
 		}
-		this.victoryName.SetText(text, 1f, false);
+		this.victoryName.SetText(title, 1f, false);
 		this.followers = currentGame.GetFollowers();
 		Vector3 localScale = this.mainCover.transform.localScale;
 		this.drawers = new manDrawer[this.followers.Length + 1];
 		this.cards = new charCard_postBattle[this.followers.Length + 1];
 		for (int i = 0; i < this.followers.Length + 1; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.manDraw);
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.card);
-			float num = (float)(131 + 38 * i);
-			gameObject2.transform.position = this.mainCover.transform.position + new Vector3(-localScale.x, -localScale.y + 43f, -2f) + new Vector3(num, 0f, 0f);
-			gameObject2.transform.parent = base.transform;
-			this.cards[i] = gameObject2.GetComponent<charCard_postBattle>();
-			float num3 = 73f / (float)this.followers.Length;
-			gameObject.transform.position = this.mainCover.transform.position + new Vector3(-localScale.x + 3f, -localScale.y + 12f, -2f) + new Vector3(18f + num3 * (float)i, 12f, 0f);
+			GameObject drawerObject = UnityEngine.Object.Instantiate<GameObject>(this.manDraw);
+			GameObject cardObject = UnityEngine.Object.Instantiate<GameObject>(this.card);
+			float cardX = (float)(131 + 38 * i);
+			cardObject.transform.position = this.mainCover.transform.position + new Vector3(-localScale.x, -localScale.y + 43f, -2f) + new Vector3(cardX, 0f, 0f);
+			cardObject.transform.parent = base.transform;
+			this.cards[i] = cardObject.GetComponent<charCard_postBattle>();
+			float spacing = 73f / (float)this.followers.Length;
+			drawerObject.transform.position = this.mainCover.transform.position + new Vector3(-localScale.x + 3f, -localScale.y + 12f, -2f) + new Vector3(18f + spacing * (float)i, 12f, 0f);
 			if (i == 0)
 			{
-				gameObject.GetComponent<manDrawer>().SetMan(this.hero);
+				drawerObject.GetComponent<manDrawer>().SetMan(this.hero);
 				this.cards[i].SetMan(this.hero, manager.GetTeamColor(0, true, false));
 			}
 			else
 			{
-				gameObject.GetComponent<manDrawer>().SetMan(this.followers[i - 1]);
+				drawerObject.GetComponent<manDrawer>().SetMan(this.followers[i - 1]);
 				this.cards[i].SetMan(this.followers[i - 1], manager.GetTeamColor(0, true, false));
 			}
-			this.drawers[i] = gameObject.GetComponent<manDrawer>();
+			this.drawers[i] = drawerObject.GetComponent<manDrawer>();
 			this.drawers[i].currentState = 2;
 			this.drawers[i].SetColor(manager.GetTeamColor(player.Team(), true, false));
 			this.drawers[i].transform.parent = base.transform;
