@@ -80,20 +80,20 @@ public class stampede : ability {
 	/// </summary>
 	public override void AimUpdate()
 	{
-		Vector2 vector = Camera.main.ScreenToWorldPoint(FInput.mousePosition);
+		Vector2 mousePos = Camera.main.ScreenToWorldPoint(FInput.mousePosition);
 		this.SetReticle(0, 0f, 0);
-		if (Vector2.Distance(vector, this.parent.truePos) > 0f)
+		if (Vector2.Distance(mousePos, this.parent.truePos) > 0f)
 		{
-			float num = this.chargeSpeed * this.fullTimer;
+			float chargeDistance = this.chargeSpeed * this.fullTimer;
 			if (this.reticle != null)
 			{
-				Vector2 vector2 = this.parent.truePos + this.swordOrigin + (vector - (this.parent.truePos + this.swordOrigin)).normalized * num;
-				RaycastHit2D raycastHit2D = Physics2D.Linecast(this.parent.truePos + this.swordOrigin, vector2, abilityPrefabs.inst.obstMask);
-				if (raycastHit2D.collider != null)
+				Vector2 reticlePos = this.parent.truePos + this.swordOrigin + (mousePos - (this.parent.truePos + this.swordOrigin)).normalized * chargeDistance;
+				RaycastHit2D wallHit = Physics2D.Linecast(this.parent.truePos + this.swordOrigin, reticlePos, abilityPrefabs.inst.obstMask);
+				if (wallHit.collider != null)
 				{
-					vector2 = raycastHit2D.point;
+					reticlePos = wallHit.point;
 				}
-				this.reticle.transform.position = tools.RoundVector(vector2, -80f);
+				this.reticle.transform.position = tools.RoundVector(reticlePos, -80f);
 				this.reticle.GetComponent<abilityReticle>().parent = this.parent;
 				this.reticle.GetComponent<abilityReticle>().parentDisp = this.swordOrigin;
 			}
@@ -105,7 +105,7 @@ public class stampede : ability {
 			}
 			if (unit.mouseClick && !uiCam.overlapGUI && this.pressing)
 			{
-				this.velocity = (vector - this.parent.truePos).normalized;
+				this.velocity = (mousePos - this.parent.truePos).normalized;
 				this.FinishAiming();
 				this.pressing = false;
 			}
@@ -134,19 +134,19 @@ public class stampede : ability {
 			unit unit = this.FindInAutoCircle(true, false, false, false);
 			if (unit != null)
 			{
-				Vector2 vector;
+				Vector2 aimPoint;
 				// Leads a moving target: its position after the time the charge needs to reach it,
 				// using its queued path when it has enough points, otherwise its last-frame
 				// velocity.
 				if (unit.queuePoints > 2 && unit.currentPoint < unit.queuePoints)
 				{
-					vector = unit.truePos + (unit.queue[unit.currentPoint].position - unit.truePos).normalized * unit.moveSpeed * ((unit.truePos - this.parent.truePos).magnitude / this.chargeSpeed);
+					aimPoint = unit.truePos + (unit.queue[unit.currentPoint].position - unit.truePos).normalized * unit.moveSpeed * ((unit.truePos - this.parent.truePos).magnitude / this.chargeSpeed);
 				}
 				else
 				{
-					vector = unit.truePos + (unit.truePos - unit.prevPos) / unit.fdt() * ((unit.truePos - this.parent.truePos).magnitude / this.chargeSpeed);
+					aimPoint = unit.truePos + (unit.truePos - unit.prevPos) / unit.fdt() * ((unit.truePos - this.parent.truePos).magnitude / this.chargeSpeed);
 				}
-				this.velocity = (vector - this.parent.truePos).normalized;
+				this.velocity = (aimPoint - this.parent.truePos).normalized;
 			}
 		}
 		else
@@ -305,15 +305,15 @@ public class stampede : ability {
 			this.noDamageTimer -= unit.fdt();
 			return false;
 		}
-		RaycastHit2D[] array = Physics2D.CircleCastAll(this.parent.truePos + this.swordOrigin, 5f, this.velocity.normalized, this.currentSpeed * unit.fdt() + 5f, abilityPrefabs.inst.obstHitboxMask);
-		if (array.Length > 0)
+		RaycastHit2D[] hits = Physics2D.CircleCastAll(this.parent.truePos + this.swordOrigin, 5f, this.velocity.normalized, this.currentSpeed * unit.fdt() + 5f, abilityPrefabs.inst.obstHitboxMask);
+		if (hits.Length > 0)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < hits.Length; i++)
 			{
 				unit unit = null;
-				if (array[i].collider.transform.parent != null)
+				if (hits[i].collider.transform.parent != null)
 				{
-					unit = array[i].collider.transform.parent.GetComponent<unit>();
+					unit = hits[i].collider.transform.parent.GetComponent<unit>();
 				}
 				if (unit != null && unit.team != this.parent.team && !this.AlreadyHit(unit))
 				{
@@ -345,20 +345,20 @@ public class stampede : ability {
 	public override void AIEvaluateChild(int queuePoint)
 	{
 		unit unit;
-		Vector2 vector = aiTools.TargetForAbility(this.parent, queuePoint, out unit, 5f, false);
+		Vector2 targetPos = aiTools.TargetForAbility(this.parent, queuePoint, out unit, 5f, false);
 		if (unit == null)
 		{
 			return;
 		}
 		// Looks ahead along the target's path by roughly the time the charge needs to reach it,
 		// then re-targets at that later point.
-		vector = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt((vector - this.parent.GetCurrentDragPoint()).magnitude * unit.moveSpeed / (5f * this.chargeSpeed)), out unit, 5f, false);
+		targetPos = aiTools.TargetForAbility(this.parent, 1 + queuePoint + Mathf.RoundToInt((targetPos - this.parent.GetCurrentDragPoint()).magnitude * unit.moveSpeed / (5f * this.chargeSpeed)), out unit, 5f, false);
 		// The AI commits only if the predicted point lies within charge distance and the line to
 		// it is clear of obstacles.
-		if (vector != Vector2.zero && Vector2.Distance(this.parent.GetCurrentDragPoint(), vector) < this.chargeSpeed * this.fullTimer && Physics2D.Linecast(this.parent.GetCurrentDragPoint() + new Vector2(0f, 6f), vector, abilityPrefabs.inst.obstMask).collider == null)
+		if (targetPos != Vector2.zero && Vector2.Distance(this.parent.GetCurrentDragPoint(), targetPos) < this.chargeSpeed * this.fullTimer && Physics2D.Linecast(this.parent.GetCurrentDragPoint() + new Vector2(0f, 6f), targetPos, abilityPrefabs.inst.obstMask).collider == null)
 		{
 			this.parent.aimingPower = this;
-			this.velocity = (vector - this.parent.GetCurrentDragPoint()).normalized;
+			this.velocity = (targetPos - this.parent.GetCurrentDragPoint()).normalized;
 			this.parent.spendingLeft = 0f;
 			this.FinishAiming();
 		}
