@@ -103,15 +103,15 @@ public class statMouseOver : MonoBehaviour
 			{
 				// The sprite name is lowercased with spaces removed. For example, "Iron Sword"
 				// becomes "ironsword".
-				string text = itemMouseOver.be.name;
-				text = text.ToLower();
-				text = text.Replace(" ", string.Empty);
-				abilityShow.sprite = item.FindItemSprite(text);
+				string spriteName = itemMouseOver.be.name;
+				spriteName = spriteName.ToLower();
+				spriteName = spriteName.Replace(" ", string.Empty);
+				abilityShow.sprite = item.FindItemSprite(spriteName);
 				tools.SetAlpha(abilityShow, abilityShow.color.a + Time.deltaTime * 8f);
 				tools.SetAlpha(frame, frame.color.a - Time.deltaTime * 8f);
 				title.SetText(string.Empty + itemMouseOver.be.name);
-				string text2 = itemMouseOver.type.ToString();
-				description.SetText(text2 + "\n\n" + itemMouseOver.be.description);
+				string typeLabel = itemMouseOver.type.ToString();
+				description.SetText(typeLabel + "\n\n" + itemMouseOver.be.description);
 			}
 		}
 		else if (baseItemMouseOver != null)
@@ -129,29 +129,29 @@ public class statMouseOver : MonoBehaviour
 			}
 			else
 			{
-				string text3 = baseItemMouseOver.name;
-				text3 = text3.ToLower();
-				text3 = text3.Replace(" ", string.Empty);
-				abilityShow.sprite = item.FindItemSprite(text3);
+				string spriteName = baseItemMouseOver.name;
+				spriteName = spriteName.ToLower();
+				spriteName = spriteName.Replace(" ", string.Empty);
+				abilityShow.sprite = item.FindItemSprite(spriteName);
 				tools.SetAlpha(abilityShow, abilityShow.color.a + Time.deltaTime * 8f);
 				tools.SetAlpha(frame, frame.color.a + Time.deltaTime * 8f);
 				title.SetText(string.Empty + baseItemMouseOver.name);
-				string text4 = string.Empty;
+				string typeLabel = string.Empty;
 				if (baseItemMouseOver is battleConsumable)
 				{
-					text4 = "consumable";
+					typeLabel = "consumable";
 				}
 				else if (baseItemMouseOver is battleAccessory)
 				{
-					text4 = "accessory";
+					typeLabel = "accessory";
 				}
 				// The weapon check runs separately from the ones above, so a weapon always gets
 				// the tool label.
 				if (baseItemMouseOver is battleWeapon)
 				{
-					text4 = "tool - " + ((battleWeapon)(object)baseItemMouseOver).wepType;
+					typeLabel = "tool - " + ((battleWeapon)(object)baseItemMouseOver).wepType;
 				}
-				description.SetText(text4 + "\n\n" + baseItemMouseOver.description);
+				description.SetText(typeLabel + "\n\n" + baseItemMouseOver.description);
 			}
 		}
 		else if (baseAbilityMouseOver != null)
@@ -192,19 +192,19 @@ public class statMouseOver : MonoBehaviour
 		{
 			if (itemMouseOver != null && itemMouseOver.be is battleConsumable)
 			{
-				Sprite[] array = Resources.LoadAll<Sprite>("keys");
-				anim2D component = key.GetComponent<anim2D>();
-				component.frames[0] = array[8];
-				component.frames[1] = array[9];
+				Sprite[] keySprites = Resources.LoadAll<Sprite>("keys");
+				anim2D keyAnim = key.GetComponent<anim2D>();
+				keyAnim.frames[0] = keySprites[8];
+				keyAnim.frames[1] = keySprites[9];
 				// The current frame is shown at once so the key keeps the animation's phase.
-				key.sprite = component.frames[component.currentFrame];
+				key.sprite = keyAnim.frames[keyAnim.currentFrame];
 			}
 			else
 			{
 				key.sprite = null;
-				anim2D component2 = key.GetComponent<anim2D>();
-				component2.frames[0] = null;
-				component2.frames[1] = null;
+				anim2D keyAnim = key.GetComponent<anim2D>();
+				keyAnim.frames[0] = null;
+				keyAnim.frames[1] = null;
 			}
 			return;
 		}
@@ -213,44 +213,44 @@ public class statMouseOver : MonoBehaviour
 		if (ability == null || ability.parent == null || ability.parent.team != player.Team())
 		{
 			key.sprite = null;
-			anim2D component3 = key.GetComponent<anim2D>();
-			component3.frames[0] = null;
-			component3.frames[1] = null;
+			anim2D keyAnim = key.GetComponent<anim2D>();
+			keyAnim.frames[0] = null;
+			keyAnim.frames[1] = null;
 			return;
 		}
 		if (abilityMouseOver != null)
 		{
 			int powerIndex = abilityMouseOver.powerIndex;
-			anim2D component4 = key.GetComponent<anim2D>();
-			Sprite[] array2 = Resources.LoadAll<Sprite>("keys");
-			component4.frames[0] = array2[powerIndex * 2];
-			component4.frames[1] = array2[powerIndex * 2 + 1];
-			key.sprite = component4.frames[component4.currentFrame];
+			anim2D keyAnim = key.GetComponent<anim2D>();
+			Sprite[] keySprites = Resources.LoadAll<Sprite>("keys");
+			keyAnim.frames[0] = keySprites[powerIndex * 2];
+			keyAnim.frames[1] = keySprites[powerIndex * 2 + 1];
+			key.sprite = keyAnim.frames[keyAnim.currentFrame];
 		}
 		else if (itemMouseOver != null)
 		{
 			if (itemMouseOver.type == itemButton.itemType.consumable)
 			{
-				anim2D component5 = key.GetComponent<anim2D>();
-				Sprite[] array3 = Resources.LoadAll<Sprite>("keys");
-				key.sprite = component5.frames[component5.currentFrame];
-				component5.frames[0] = array3[8];
-				component5.frames[1] = array3[9];
+				anim2D keyAnim = key.GetComponent<anim2D>();
+				Sprite[] keySprites = Resources.LoadAll<Sprite>("keys");
+				key.sprite = keyAnim.frames[keyAnim.currentFrame];
+				keyAnim.frames[0] = keySprites[8];
+				keyAnim.frames[1] = keySprites[9];
 			}
 			else
 			{
 				key.sprite = null;
-				anim2D component6 = key.GetComponent<anim2D>();
-				component6.frames[0] = null;
-				component6.frames[1] = null;
+				anim2D keyAnim = key.GetComponent<anim2D>();
+				keyAnim.frames[0] = null;
+				keyAnim.frames[1] = null;
 			}
 		}
 		else
 		{
 			key.sprite = null;
-			anim2D component7 = key.GetComponent<anim2D>();
-			component7.frames[0] = null;
-			component7.frames[1] = null;
+			anim2D keyAnim = key.GetComponent<anim2D>();
+			keyAnim.frames[0] = null;
+			keyAnim.frames[1] = null;
 		}
 	}
 }
