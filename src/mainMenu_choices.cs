@@ -9,17 +9,17 @@ public class mainMenu_choices : MonoBehaviour
 		// Fisher-Yates shuffle: walks from the end, swapping each slot with a random slot at or
 		// below it, so every order is equally likely. Empty or single-entry arrays are left as
 		// they are.
-		int num = loops.Length;
+		int last = loops.Length;
 		// Reseeds Unity's shared generator, which also changes the sequence any other code draws
 		// from it afterwards.
 		UnityEngine.Random.InitState(DateTime.Now.Millisecond);
-		while (num > 1)
+		while (last > 1)
 		{
-			num--;
-			int num2 = UnityEngine.Random.Range(0, num + 1);
-			GameObject gameObject = loops[num2];
-			loops[num2] = loops[num];
-			loops[num] = gameObject;
+			last--;
+			int swapIndex = UnityEngine.Random.Range(0, last + 1);
+			GameObject swapped = loops[swapIndex];
+			loops[swapIndex] = loops[last];
+			loops[last] = swapped;
 		}
 	}
 
@@ -158,13 +158,13 @@ public class mainMenu_choices : MonoBehaviour
 				}
 			}
 		}
-		Vector2 vector = Camera.main.ScreenToWorldPoint(FInput.mousePosition);
+		Vector2 mousePos = Camera.main.ScreenToWorldPoint(FInput.mousePosition);
 		// Mouse point is rounded to whole world units before hit-testing the label colliders.
-		vector = tools.RoundVector(vector, 0f);
+		mousePos = tools.RoundVector(mousePos, 0f);
 		bool flag = false;
 		for (int j = 0; j < this.choices.Length; j++)
 		{
-			if (this.choices[j].GetComponent<Collider2D>().OverlapPoint(vector) && !flag)
+			if (this.choices[j].GetComponent<Collider2D>().OverlapPoint(mousePos) && !flag)
 			{
 				this.choices[j].color = this.highlightColor;
 				this.choices[j].transform.localPosition = this.choiceHomes[j] + new Vector2(0f, 1f);
