@@ -70,11 +70,11 @@ public class transition : MonoBehaviour
         this.text.GetComponent<TextMesh>().anchor = TextAnchor.LowerLeft;
         this.text.GetComponent<TextMesh>().alignment = TextAlignment.Left;
         this.lowerLeft = uiCam.UICam().ScreenToWorldPoint(new Vector2(5f, 5f));
-        Vector3 vector = uiCam.UICam().ScreenToWorldPoint(new Vector3((float)(Screen.width / 2), 0f, 0f));
-        vector = new Vector3(vector.x, vector.y, 150f);
-        this.planParticles.transform.position = vector;
-        this.executeParticles.transform.position = vector;
-        this.prepareParticles.transform.position = vector;
+        Vector3 particlePos = uiCam.UICam().ScreenToWorldPoint(new Vector3((float)(Screen.width / 2), 0f, 0f));
+        particlePos = new Vector3(particlePos.x, particlePos.y, 150f);
+        this.planParticles.transform.position = particlePos;
+        this.executeParticles.transform.position = particlePos;
+        this.prepareParticles.transform.position = particlePos;
         // Scales are tied to the UI camera's orthographic size so the overlay spans the view at
         // any resolution.
         this.gradient.localScale = new Vector3(this.orth, this.orth / 2000f, 1f);
@@ -127,9 +127,9 @@ public class transition : MonoBehaviour
             // Alpha peaks at the midpoint: with timer 0.75 it is sqrt(1 - 0) = 1; at 0 or 1.5 it
             // is 0.
             float a = Mathf.Sqrt(1f - Mathf.Abs(this.timer - transition.transitionTime / 2f) * 2f / transition.transitionTime);
-            // A fifth power makes the text rush in, linger near the midpoint and rush out; num is
+            // A fifth power makes the text rush in, linger near the midpoint and rush out; slide is
             // 0 at 0.75 and 0.0625 at timer 1.25.
-            float num = -Mathf.Pow(transition.transitionTime / 2f - this.timer, 5f) * 2f;
+            float slide = -Mathf.Pow(transition.transitionTime / 2f - this.timer, 5f) * 2f;
             this.gradient.GetComponent<SpriteRenderer>().color = new Color(transition.darkGradient.r, transition.darkGradient.g, transition.darkGradient.b, a * transition.darkGradient.a);
             this.cover.GetComponent<SpriteRenderer>().color = new Color(this.overlayColor.r, this.overlayColor.g, this.overlayColor.b, a * this.overlayColor.a);
             if (this.timer >= transition.transitionTime)
@@ -141,12 +141,12 @@ public class transition : MonoBehaviour
             }
             else
             {
-                this.text.transform.localPosition = new Vector3(this.lowerLeft.x + this.orth * 20f * num, this.lowerLeft.y, -2f);
+                this.text.transform.localPosition = new Vector3(this.lowerLeft.x + this.orth * 20f * slide, this.lowerLeft.y, -2f);
             }
-            // Text alpha grows as num nears zero; at the exact midpoint this is a division by zero
+            // Text alpha grows as slide nears zero; at the exact midpoint this is a division by zero
             // giving infinity.
-            float a2 = 1f / Mathf.Abs(this.orth * 10f * num);
-            tools.SetAlpha(this.text.GetComponent<TextMesh>(), a2);
+            float textAlpha = 1f / Mathf.Abs(this.orth * 10f * slide);
+            tools.SetAlpha(this.text.GetComponent<TextMesh>(), textAlpha);
         }
         else
         {
