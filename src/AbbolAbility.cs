@@ -90,21 +90,21 @@ public class AbbolAbility : MonoBehaviour
 		}
 		// Only leftward drag counts. The square term speeds it up: a drag of -20 becomes -20 +
 		// 1.44 = -18.56, and -30 gives -26.76.
-		float num = mousePosition.x - this.pull_homeMP.x;
-		if (num > 0f)
+		float pull = mousePosition.x - this.pull_homeMP.x;
+		if (pull > 0f)
 		{
-			num = 0f;
+			pull = 0f;
 		}
-		float num2 = num * 0.06f * (num * 0.06f);
-		num += num2;
+		float speedUp = pull * 0.06f * (pull * 0.06f);
+		pull += speedUp;
 		// The tab turns into a placer once the adjusted drag passes -40.
-		if (num < -40f || base.GetComponentInChildren<menuButton>().ClickOff())
+		if (pull < -40f || base.GetComponentInChildren<menuButton>().ClickOff())
 		{
 			this.StartPlace();
 			return;
 		}
-		Vector3 b = this.home + new Vector3(-4f + num, 0f, 0f);
-		base.transform.localPosition = Vector3.Lerp(base.transform.localPosition, b, Time.deltaTime * 20f);
+		Vector3 target = this.home + new Vector3(-4f + pull, 0f, 0f);
+		base.transform.localPosition = Vector3.Lerp(base.transform.localPosition, target, Time.deltaTime * 20f);
 	}
 
 	private void StartPlace()
@@ -153,17 +153,17 @@ public class AbbolAbility : MonoBehaviour
 				return;
 			}
 		}
-		bool flag = false;
+		bool highlighted = false;
 		this.available = (manager.GetCurrentState() == 0);
-		bool flag2 = this.col.OverlapPoint(uiCam.GetMousePosition());
-		Vector3 b = this.home;
+		bool mouseOver = this.col.OverlapPoint(uiCam.GetMousePosition());
+		Vector3 target = this.home;
 		// Tabs stay inert while another placer is being dragged.
 		if (this.available && AbbolAbilityPlacer.dragged == null)
 		{
-			if (flag2)
+			if (mouseOver)
 			{
-				flag = true;
-				b = this.home + new Vector3(-4f, 0f, 0f);
+				highlighted = true;
+				target = this.home + new Vector3(-4f, 0f, 0f);
 				if (FInput.GetMouseButtonDown(0))
 				{
 					this.pulling = true;
@@ -172,21 +172,21 @@ public class AbbolAbility : MonoBehaviour
 			}
 			else
 			{
-				flag = false;
-				b = this.home;
+				highlighted = false;
+				target = this.home;
 			}
 		}
 		else
 		{
-			flag = false;
+			highlighted = false;
 			this.pulling = false;
-			b = this.hide;
+			target = this.hide;
 		}
 		if (!this.pulling)
 		{
-			base.transform.localPosition = Vector3.Lerp(base.transform.localPosition, b, Time.deltaTime * 5f);
+			base.transform.localPosition = Vector3.Lerp(base.transform.localPosition, target, Time.deltaTime * 5f);
 		}
-		if (flag)
+		if (highlighted)
 		{
 			tools.MoveAlphaTo(this.highlight, 1f, Time.deltaTime * 14f);
 		}
