@@ -56,8 +56,8 @@ public class prematchSpawner : MonoBehaviour
 		GameObject chl = UnityEngine.Object.Instantiate(Resources.Load("cursorHighlight")) as GameObject;
 		GameObject holderFlash = UnityEngine.Object.Instantiate(Resources.Load("2bl")) as GameObject;
 		GameObject holder = new GameObject("choiceHolder");
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("choiceText")) as GameObject;
-		TextMesh choiceText = gameObject.GetComponent<TextMesh>();
+		GameObject choiceTextObject = UnityEngine.Object.Instantiate(Resources.Load("choiceText")) as GameObject;
+		TextMesh choiceText = choiceTextObject.GetComponent<TextMesh>();
 		choiceText.transform.parent = holder.transform;
 		choiceText.transform.localPosition = new Vector3(-12f, 12f);
 		holder.layer = 13;
@@ -70,22 +70,22 @@ public class prematchSpawner : MonoBehaviour
 		for (int i = 0; i < this.numAlliesAllowed; i++)
 		{
 			currentlyOut[i] = true;
-			GameObject gameObject2 = new GameObject("charPreview");
-			previews[i] = gameObject2.AddComponent<manDrawer>();
-			gameObject2.transform.parent = base.transform;
-			gameObject2.transform.position = this.points[i].position;
+			GameObject previewObject = new GameObject("charPreview");
+			previews[i] = previewObject.AddComponent<manDrawer>();
+			previewObject.transform.parent = base.transform;
+			previewObject.transform.position = this.points[i].position;
 			previews[i].drawShadow = true;
 			previews[i].drawWeapon = true;
 			previews[i].SetMan(fgm.inst.currentSave.saveCaravan.party[i].ToMan());
-			GameObject gameObject3 = UnityEngine.Object.Instantiate(Resources.Load("charChooseHighlight")) as GameObject;
-			gameObject3.transform.position = previews[i].transform.position + new Vector3(0f, 0f, 2f);
-			gameObject3.GetComponent<SpriteRenderer>().color = manager.GetTeamColor(0, true, false);
-			highlights[i] = gameObject3.GetComponent<SpriteRenderer>();
+			GameObject highlight = UnityEngine.Object.Instantiate(Resources.Load("charChooseHighlight")) as GameObject;
+			highlight.transform.position = previews[i].transform.position + new Vector3(0f, 0f, 2f);
+			highlight.GetComponent<SpriteRenderer>().color = manager.GetTeamColor(0, true, false);
+			highlights[i] = highlight.GetComponent<SpriteRenderer>();
 		}
 		for (int j = 0; j < fgm.GetParty().Length; j++)
 		{
-			GameObject gameObject4 = new GameObject("choice");
-			choices[j] = gameObject4.AddComponent<manDrawer>();
+			GameObject choiceObject = new GameObject("choice");
+			choices[j] = choiceObject.AddComponent<manDrawer>();
 			choices[j].transform.parent = holder.transform;
 			choices[j].gameObject.layer = 13;
 			// Choices are laid out 16 units apart in party order, so index k in choices matches
@@ -94,8 +94,8 @@ public class prematchSpawner : MonoBehaviour
 			choices[j].drawShadow = true;
 			choices[j].drawWeapon = true;
 			choices[j].SetMan(fgm.GetParty()[j].ToMan());
-			GameObject gameObject5 = new GameObject("pedestal");
-			SpriteRenderer spriteRenderer = gameObject5.AddComponent<SpriteRenderer>();
+			GameObject pedestalObject = new GameObject("pedestal");
+			SpriteRenderer spriteRenderer = pedestalObject.AddComponent<SpriteRenderer>();
 			spriteRenderer.sprite = Resources.Load<Sprite>("char chooser/character_pedestal");
 			spriteRenderer.transform.parent = choices[j].transform;
 			spriteRenderer.transform.localPosition = new Vector3(0f, -11f, 15f);
@@ -171,32 +171,31 @@ public class prematchSpawner : MonoBehaviour
 							// Swaps the drafted flags of the clicked member and the slot's current
 							// member. If the clicked member is already in another slot, that slot
 							// receives the current member, so the two trade places.
-							int num = k;
-							int num2 = -1;
+							int slotMember = -1;
 							for (int l = 0; l < fgm.GetParty().Length; l++)
 							{
 								if (fgm.GetParty()[l].character == previews[selected].current.currentCharacter)
 								{
-									num2 = l;
+									slotMember = l;
 									break;
 								}
 							}
-							bool flag = currentlyOut[num];
-							currentlyOut[num] = currentlyOut[num2];
-							currentlyOut[num2] = flag;
+							bool wasOut = currentlyOut[k];
+							currentlyOut[k] = currentlyOut[slotMember];
+							currentlyOut[slotMember] = wasOut;
 							for (int m = 0; m < previews.Length; m++)
 							{
 								if (previews[m].current.currentCharacter == currentCharacter)
 								{
 									previews[m].SetMan(fgm.inst.currentSave.saveCaravan.CallPartyMember(currentCharacter2).ToMan());
-									GameObject gameObject6 = UnityEngine.Object.Instantiate(Resources.Load("charSwitch")) as GameObject;
-									gameObject6.transform.position = previews[m].transform.position + new Vector3(0f, -3f, 0f);
+									GameObject otherSwitchEffect = UnityEngine.Object.Instantiate(Resources.Load("charSwitch")) as GameObject;
+									otherSwitchEffect.transform.position = previews[m].transform.position + new Vector3(0f, -3f, 0f);
 									break;
 								}
 							}
 							previews[selected].SetMan(fgm.inst.currentSave.saveCaravan.CallPartyMember(currentCharacter).ToMan());
-							GameObject gameObject7 = UnityEngine.Object.Instantiate(Resources.Load("charSwitch")) as GameObject;
-							gameObject7.transform.position = previews[selected].transform.position + new Vector3(0f, -3f, 0f);
+							GameObject switchEffect = UnityEngine.Object.Instantiate(Resources.Load("charSwitch")) as GameObject;
+							switchEffect.transform.position = previews[selected].transform.position + new Vector3(0f, -3f, 0f);
 						}
 					}
 					else if (!currentlyOut[k])
@@ -248,16 +247,16 @@ public class prematchSpawner : MonoBehaviour
 		// Replaces the follower lists that the victory screen later reads, in preview order.
 		spawnAllies.followers = new System.Collections.Generic.List<man>();
 		spawnAllies.followersUnits = new System.Collections.Generic.List<unit>();
-		for (int num3 = 0; num3 < previews.Length; num3++)
+		for (int i = 0; i < previews.Length; i++)
 		{
-			man man3 = previews[num3].current;
-			unit unit = alliesPresent.SpawnAlly(man3.currentCharacter, previews[num3].transform.position + new Vector3(0f, -4f, 0f), man3.level, this.facingUp, this.facingLeft, true, null);
+			man previewMan = previews[i].current;
+			unit unit = alliesPresent.SpawnAlly(previewMan.currentCharacter, previews[i].transform.position + new Vector3(0f, -4f, 0f), previewMan.level, this.facingUp, this.facingLeft, true, null);
 			spawnAllies.followers.Add(unit.repMan);
 			spawnAllies.followersUnits.Add(unit);
-			GameObject gameObject8 = UnityEngine.Object.Instantiate(Resources.Load("charSwitch")) as GameObject;
-			gameObject8.transform.position = previews[num3].transform.position + new Vector3(0f, -4f, 0f);
-			UnityEngine.Object.Destroy(previews[num3].gameObject);
-			UnityEngine.Object.Destroy(highlights[num3].gameObject);
+			GameObject switchEffect = UnityEngine.Object.Instantiate(Resources.Load("charSwitch")) as GameObject;
+			switchEffect.transform.position = previews[i].transform.position + new Vector3(0f, -4f, 0f);
+			UnityEngine.Object.Destroy(previews[i].gameObject);
+			UnityEngine.Object.Destroy(highlights[i].gameObject);
 		}
 		manager.inst.PlanningPhase();
 		UnityEngine.Object.Destroy(sel);
