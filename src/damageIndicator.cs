@@ -26,11 +26,11 @@ public class damageIndicator : MonoBehaviour
 		// systems, and none for the rest.
 		for (int i = 0; i < this.blasts.Length; i++)
 		{
-			int num = i * 3;
-			int num2 = this.damage - num;
-			if (num2 > 0)
+			int threshold = i * 3;
+			int count = this.damage - threshold;
+			if (count > 0)
 			{
-				this.blasts[i].Emit(num2);
+				this.blasts[i].Emit(count);
 			}
 		}
 	}
