@@ -95,14 +95,14 @@ public class abilityReticle : MonoBehaviour
 				}
 				// Stops the reticle at the first obstacle between the parent and the target;
 				// fireable obstacles also block unless blockedByObstFireable is false.
-				RaycastHit2D raycastHit2D = Physics2D.Linecast(parent.transform.position, desiredPosition, layerMask);
-				if (raycastHit2D.collider == null)
+				RaycastHit2D wallHit = Physics2D.Linecast(parent.transform.position, desiredPosition, layerMask);
+				if (wallHit.collider == null)
 				{
 					base.transform.position = desiredPosition;
 				}
 				else
 				{
-					base.transform.position = raycastHit2D.point;
+					base.transform.position = wallHit.point;
 				}
 			}
 			else
@@ -118,31 +118,31 @@ public class abilityReticle : MonoBehaviour
 		}
 		if (parent != null)
 		{
-			Vector2 vector = Vector2.MoveTowards((Vector2)parent.transform.position + parentDisp, base.transform.position, t);
-			int num = 0;
+			Vector2 dotPos = Vector2.MoveTowards((Vector2)parent.transform.position + parentDisp, base.transform.position, t);
+			int dotsPlaced = 0;
 			// Stops placing dots within 15 units of the reticle or when the pool runs out.
-			while ((vector - (Vector2)base.transform.position).magnitude > 15f && num < dots.Length)
+			while ((dotPos - (Vector2)base.transform.position).magnitude > 15f && dotsPlaced < dots.Length)
 			{
-				vector = Vector2.MoveTowards(vector, base.transform.position, dotDist);
-				dots[num].transform.position = new Vector3(vector.x, vector.y, dotHeight);
-				dots[num].GetComponent<BlipPointer>().direction = (Vector2)base.transform.position - (Vector2)parent.transform.position;
-				float magnitude = ((Vector2)dots[num].transform.position - (Vector2)parent.transform.position).magnitude;
-				float magnitude2 = ((Vector2)dots[num].transform.position - (Vector2)base.transform.position).magnitude;
-				if (magnitude2 < magnitude)
+				dotPos = Vector2.MoveTowards(dotPos, base.transform.position, dotDist);
+				dots[dotsPlaced].transform.position = new Vector3(dotPos.x, dotPos.y, dotHeight);
+				dots[dotsPlaced].GetComponent<BlipPointer>().direction = (Vector2)base.transform.position - (Vector2)parent.transform.position;
+				float fade = ((Vector2)dots[dotsPlaced].transform.position - (Vector2)parent.transform.position).magnitude;
+				float fromReticle = ((Vector2)dots[dotsPlaced].transform.position - (Vector2)base.transform.position).magnitude;
+				if (fromReticle < fade)
 				{
-					magnitude = magnitude2;
+					fade = fromReticle;
 				}
 				// Fade by distance from the nearer end: full alpha from 6 units away, e.g. a dot 3
 				// units from the reticle gets 0.5 times dotAlpha.
-				magnitude /= 6f;
-				if (magnitude > 1f)
+				fade /= 6f;
+				if (fade > 1f)
 				{
-					magnitude = 1f;
+					fade = 1f;
 				}
-				tools.SetAlpha(dots[num].GetComponent<SpriteRenderer>(), magnitude * dotAlpha);
-				num++;
+				tools.SetAlpha(dots[dotsPlaced].GetComponent<SpriteRenderer>(), fade * dotAlpha);
+				dotsPlaced++;
 			}
-			for (int i = num; i < numDots; i++)
+			for (int i = dotsPlaced; i < numDots; i++)
 			{
 				dots[i].transform.position = def;
 			}
@@ -163,8 +163,8 @@ public class abilityReticle : MonoBehaviour
 		if (secondRange != -1f && parent != null)
 		{
 			secondReticle.enabled = true;
-			Vector2 vector = (Vector2)base.transform.position - (Vector2)parent.transform.position;
-			secondReticle.transform.position = tools.RoundVector((Vector2)parent.transform.position + vector.normalized * secondRange, base.transform.position.z);
+			Vector2 aim = (Vector2)base.transform.position - (Vector2)parent.transform.position;
+			secondReticle.transform.position = tools.RoundVector((Vector2)parent.transform.position + aim.normalized * secondRange, base.transform.position.z);
 			secondReticle.transform.right = base.transform.right;
 		}
 		else
