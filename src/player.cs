@@ -419,17 +419,17 @@ public class player : MonoBehaviour {
 	/// manager.allUnits are skipped.
 	/// </summary>
 	public void UpdateFriendliesLocal(){
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < manager.numUnits; i++){
 			if (manager.allUnits[i] != null && manager.allUnits[i].team == team)
-				num++;
+				count++;
 		}
-		friendlies = new unit[num];
-		num = 0;
+		friendlies = new unit[count];
+		count = 0;
 		for (int i = 0; i < manager.numUnits; i++){
 			if (manager.allUnits[i] != null && manager.allUnits[i].team == team){
-				friendlies[num] = manager.allUnits[i];
-				num++;
+				friendlies[count] = manager.allUnits[i];
+				count++;
 			}
 		}
 	}
