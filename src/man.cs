@@ -38,10 +38,10 @@ public class man
 
 	public string StatsString()
 	{
-		string text = "VITALITY\n\t\t\t" + this.vitality.ToString();
-		text = string.Concat(new string[]
+		string stats = "VITALITY\n\t\t\t" + this.vitality.ToString();
+		stats = string.Concat(new string[]
 		{
-			text,
+			stats,
 			"\nSTRENGTH\n\t\t\t",
 			this.strength.ToString(),
 			"\nDEFENSE\n\t\t\t",
@@ -51,7 +51,7 @@ public class man
 			"\nRANGE\n\t\t\t",
 			this.range.ToString()
 		});
-		return text;
+		return stats;
 	}
 
 	public void ResetPower()
@@ -116,11 +116,11 @@ public class man
 		this.defense = startingStats[2];
 		this.speed = startingStats[3];
 		this.range = startingStats[4];
-		int num = this.level;
+		int oldLevel = this.level;
 		// Level is reset to 1 so InstaLevelTo replays every level-up boon up to the old level;
 		// level 0 or 1 adds none.
 		this.level = 1;
-		this.InstaLevelTo(num);
+		this.InstaLevelTo(oldLevel);
 		this.GeneratePowerFromJob();
 	}
 
@@ -133,10 +133,10 @@ public class man
 		this.mobName = charValues.mobName;
 		// True means "use the character's default job and sprites"; any non-NONE previous job
 		// turns it off, unless the current job is the starting one.
-		bool flag = true;
+		bool useDefaults = true;
 		if (this.previousJobs == null || this.jobType == charValues.beginningJob)
 		{
-			flag = true;
+			useDefaults = true;
 		}
 		else
 		{
@@ -144,11 +144,11 @@ public class man
 			{
 				if (this.previousJobs[i] != fjob.NONE)
 				{
-					flag = false;
+					useDefaults = false;
 				}
 			}
 		}
-		if (this.jobType == fjob.NONE || flag)
+		if (this.jobType == fjob.NONE || useDefaults)
 		{
 			this.customFront = charValues.customFront;
 			this.customBack = charValues.customBack;
@@ -173,24 +173,24 @@ public class man
 	/// </summary>
 	public void RankUp(fjob toJob)
 	{
-		fjob[] array;
+		fjob[] history;
 		if (this.previousJobs == null)
 		{
-			array = new fjob[]
+			history = new fjob[]
 			{
 				this.jobType
 			};
 		}
 		else
 		{
-			array = new fjob[this.previousJobs.Length + 1];
+			history = new fjob[this.previousJobs.Length + 1];
 			for (int i = 0; i < this.previousJobs.Length; i++)
 			{
-				array[i] = this.previousJobs[i];
+				history[i] = this.previousJobs[i];
 			}
-			array[this.previousJobs.Length] = this.jobType;
+			history[this.previousJobs.Length] = this.jobType;
 		}
-		this.previousJobs = array;
+		this.previousJobs = history;
 		this.jobType = toJob;
 		this.GeneratePowerFromJob();
 	}
@@ -212,7 +212,7 @@ public class man
 			return;
 		}
 		this.powers = new ability[4];
-		int num = 0;
+		int slot = 0;
 		if (this.previousJobs == null)
 		{
 			this.previousJobs = new fjob[0];
@@ -221,31 +221,31 @@ public class man
 		{
 			// Slot index only advances when a lookup succeeds, so null results leave no gaps; more
 			// than three past jobs would overflow the four slots.
-			this.powers[num] = abilityPrefabs.GetAbilityFromJob(this.previousJobs[i]);
-			if (this.powers[num] != null)
+			this.powers[slot] = abilityPrefabs.GetAbilityFromJob(this.previousJobs[i]);
+			if (this.powers[slot] != null)
 			{
-				num++;
+				slot++;
 			}
 			if (i == 0)
 			{
-				this.powers[num] = abilityPrefabs.GetDefensiveAbilityFromJob(this.previousJobs[i]);
-				if (this.powers[num] != null)
+				this.powers[slot] = abilityPrefabs.GetDefensiveAbilityFromJob(this.previousJobs[i]);
+				if (this.powers[slot] != null)
 				{
-					num++;
+					slot++;
 				}
 			}
 		}
-		if (num < this.powers.Length)
+		if (slot < this.powers.Length)
 		{
-			this.powers[num] = abilityPrefabs.GetAbilityFromJob(this.jobType);
-			if (this.powers[num] != null)
+			this.powers[slot] = abilityPrefabs.GetAbilityFromJob(this.jobType);
+			if (this.powers[slot] != null)
 			{
-				num++;
+				slot++;
 			}
 		}
 		if (this.previousJobs == null || this.previousJobs.Length == 0)
 		{
-			this.powers[num] = abilityPrefabs.GetDefensiveAbilityFromJob(this.jobType);
+			this.powers[slot] = abilityPrefabs.GetDefensiveAbilityFromJob(this.jobType);
 		}
 		// A negative maxAbilities means no cap; otherwise slots from maxAbilities onward are
 		// cleared, e.g. 2 keeps slots 0 and 1.
@@ -307,13 +307,13 @@ public class man
 
 	public void TestRandomize(int seed)
 	{
-		int num = this.level;
+		int oldLevel = this.level;
 		if (this.jobType == fjob.NONE)
 		{
 			this.jobType = (fjob)(1 + Mathf.FloorToInt(UnityEngine.Random.value * 7f));
 		}
 		this.SetStartingStats();
-		this.InstaLevelTo(num);
+		this.InstaLevelTo(oldLevel);
 	}
 
 	public void SetStats(int lv, int vit, int str, int def, int spd, int rng)
@@ -429,12 +429,12 @@ public class man
 
 	public static man[] CopyArray(man[] m)
 	{
-		man[] array = new man[m.Length];
+		man[] copies = new man[m.Length];
 		for (int i = 0; i < m.Length; i++)
 		{
-			array[i] = new man(m[i]);
+			copies[i] = new man(m[i]);
 		}
-		return array;
+		return copies;
 	}
 
 	/// <summary>
@@ -444,7 +444,7 @@ public class man
 	public static float[] RandomStatBias(int seed)
 	{
 		UnityEngine.Random.InitState(seed);
-		float[] array = new float[]
+		float[] bias = new float[]
 		{
 			0.2f,
 			0.4f,
@@ -454,7 +454,7 @@ public class man
 		};
 		if (UnityEngine.Random.value < 0.35f)
 		{
-			array = new float[]
+			bias = new float[]
 			{
 				0.2f,
 				0.2f,
@@ -464,7 +464,7 @@ public class man
 			};
 			if (UnityEngine.Random.value < 0.3f)
 			{
-				array = new float[]
+				bias = new float[]
 				{
 					0.2f,
 					0.6f,
@@ -476,12 +476,12 @@ public class man
 		}
 		for (int i = 0; i < 5; i++)
 		{
-			float num = array[i];
-			int num2 = Mathf.FloorToInt(UnityEngine.Random.value * 5f);
-			array[i] = array[num2];
-			array[num2] = num;
+			float held = bias[i];
+			int swapIndex = Mathf.FloorToInt(UnityEngine.Random.value * 5f);
+			bias[i] = bias[swapIndex];
+			bias[swapIndex] = held;
 		}
-		return array;
+		return bias;
 	}
 
 	public static int manCount = 0;
