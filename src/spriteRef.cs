@@ -162,9 +162,9 @@ public class spriteRef : MonoBehaviour
 	/// </summary>
 	public static Sprite[] GetTorsos(fjob jobType, int team = 0)
 	{
-		string text = "skin";
-		text = jobType.ToString().ToLower();
-		return Resources.LoadAll<Sprite>("bodySets/torso_" + text);
+		string jobName = "skin";
+		jobName = jobType.ToString().ToLower();
+		return Resources.LoadAll<Sprite>("bodySets/torso_" + jobName);
 	}
 
 	public static Sprite[] GetSkins()
@@ -183,24 +183,24 @@ public class spriteRef : MonoBehaviour
 			return null;
 		}
 		team = 0;
-		string text = "skin";
-		text = ((fjob)jobType).ToString().ToLower();
-		Sprite[] array = Resources.LoadAll<Sprite>("bodySets/torso_" + text);
+		string jobName = "skin";
+		jobName = ((fjob)jobType).ToString().ToLower();
+		Sprite[] sheet = Resources.LoadAll<Sprite>("bodySets/torso_" + jobName);
 		// If the sheet has no pair for the team, this falls back to the first pair.
-		if (array.Length < team * 2 + 2)
+		if (sheet.Length < team * 2 + 2)
 		{
 			team = 0;
 		}
 		// An empty or missing sheet gives null.
-		if (array.Length == 0)
+		if (sheet.Length == 0)
 		{
 			return null;
 		}
 		if (facingUp)
 		{
-			return array[1 + 2 * team];
+			return sheet[1 + 2 * team];
 		}
-		return array[2 * team];
+		return sheet[2 * team];
 	}
 
 	/// <summary>
@@ -248,25 +248,25 @@ public class spriteRef : MonoBehaviour
 	/// </summary>
 	public static Sprite JobWeapon(fjob jobType)
 	{
-		Sprite[] array = Resources.LoadAll<Sprite>("bodySets/weapons");
+		Sprite[] sheet = Resources.LoadAll<Sprite>("bodySets/weapons");
 		switch (jobType)
 		{
 		case fjob.Soldier:
 		case fjob.Peltast:
-			return array[2];
+			return sheet[2];
 		case fjob.Swordsman:
 		case fjob.Knight:
 		case fjob.Swordmaster:
 		case fjob.Sabreur:
 		case fjob.Verutine:
-			return array[0];
+			return sheet[0];
 		case fjob.Archer:
 		case fjob.Ranger:
 		case fjob.Marksman:
 		case fjob.Nomad:
-			return array[4];
+			return sheet[4];
 		case fjob.Champion:
-			return array[3];
+			return sheet[3];
 		case fjob.Medic:
 		case fjob.Nurse:
 		case fjob.Healmaster:
@@ -274,9 +274,9 @@ public class spriteRef : MonoBehaviour
 		case fjob.Thief:
 		case fjob.Rogue:
 		case fjob.Assassin:
-			return array[5];
+			return sheet[5];
 		case fjob.Warrior:
-			return array[1];
+			return sheet[1];
 		default:
 			return null;
 		}
@@ -287,30 +287,30 @@ public class spriteRef : MonoBehaviour
 	/// </summary>
 	public static Sprite GetWeaponWithIndex(int i)
 	{
-		Sprite[] array = Resources.LoadAll<Sprite>("bodySets/weapons");
+		Sprite[] sheet = Resources.LoadAll<Sprite>("bodySets/weapons");
 		if (i < 0)
 		{
 			return null;
 		}
-		return array[i];
+		return sheet[i];
 	}
 
 	public static Sprite GetLegs(int index, bool facingUp, int jobType = 0)
 	{
-		bool flag = false;
+		bool wide = false;
 		// Job types past the end of widePants use the narrow legs.
 		if (jobType < jobNames.inst.widePants.Length)
 		{
-			flag = jobNames.inst.widePants[jobType];
+			wide = jobNames.inst.widePants[jobType];
 		}
-		Sprite[] array;
-		if (flag)
+		Sprite[] sheet;
+		if (wide)
 		{
-			array = Resources.LoadAll<Sprite>("bodySets/legs_wide");
+			sheet = Resources.LoadAll<Sprite>("bodySets/legs_wide");
 		}
 		else
 		{
-			array = Resources.LoadAll<Sprite>("bodySets/legs");
+			sheet = Resources.LoadAll<Sprite>("bodySets/legs");
 		}
 		// An index of -1 picks the bare frames 0 (down) or 1 (up). Other indexes start at 2 facing
 		// down and at 6 facing up, so index 1 facing up gives 7.
@@ -318,15 +318,15 @@ public class spriteRef : MonoBehaviour
 		{
 			if (facingUp)
 			{
-				return array[1];
+				return sheet[1];
 			}
-			return array[0];
+			return sheet[0];
 		}
 		if (facingUp)
 		{
-			return array[6 + index];
+			return sheet[6 + index];
 		}
-		return array[2 + index];
+		return sheet[2 + index];
 	}
 
 	public static Sprite GetHeadSprite()
@@ -414,8 +414,8 @@ public class spriteRef : MonoBehaviour
 	public static Sprite RandomHairStyle(int seed)
 	{
 		Random.InitState(seed);
-		int num = Mathf.FloorToInt(Random.value * (float)inst.hairStyles.Length);
-		return inst.hairStyles[num];
+		int pick = Mathf.FloorToInt(Random.value * (float)inst.hairStyles.Length);
+		return inst.hairStyles[pick];
 	}
 
 	public static int RandomHairInt(int seed)
@@ -428,15 +428,15 @@ public class spriteRef : MonoBehaviour
 	public static Color RandomHairColor(int seed)
 	{
 		Random.InitState(seed);
-		int num = Mathf.FloorToInt(Random.value * (float)inst.hairColors.Length);
-		return inst.hairColors[num];
+		int pick = Mathf.FloorToInt(Random.value * (float)inst.hairColors.Length);
+		return inst.hairColors[pick];
 	}
 
 	public static Color RandomSkinColor(int seed)
 	{
 		Random.InitState(seed);
-		int num = Mathf.FloorToInt(Random.value * (float)inst.skinColors.Length);
-		return inst.skinColors[num];
+		int pick = Mathf.FloorToInt(Random.value * (float)inst.skinColors.Length);
+		return inst.skinColors[pick];
 	}
 
 	public static Sprite GetArcherFire(int job, int index)
