@@ -198,8 +198,8 @@ public class unitDrawer : MonoBehaviour
 	{
 		if (idleTimer < IDLE_ANIMTIMER_DOWN)
 		{
-			baseAI component = self.GetComponent<baseAI>();
-			if (component != null && component.Alert())
+			baseAI ai = self.GetComponent<baseAI>();
+			if (ai != null && ai.Alert())
 			{
 				return true;
 			}
@@ -349,7 +349,7 @@ public class unitDrawer : MonoBehaviour
 				break;
 			}
 			prevState = currentState;
-			bool flag = self.VisibleToTeam(player.Team());
+			bool visibleToPlayer = self.VisibleToTeam(player.Team());
 			if (!stopDisplacing)
 			{
 				SetDisplacement();
@@ -368,7 +368,7 @@ public class unitDrawer : MonoBehaviour
 						SetOpacity(0.25f);
 					}
 				}
-				else if (flag)
+				else if (visibleToPlayer)
 				{
 					SetOpacity(1f);
 					if (self.hTag != null)
@@ -389,7 +389,7 @@ public class unitDrawer : MonoBehaviour
 			{
 				SetOpacity(0.25f);
 			}
-			else if (flag)
+			else if (visibleToPlayer)
 			{
 				SetOpacity(1f);
 				if (self.hTag != null)
@@ -403,7 +403,7 @@ public class unitDrawer : MonoBehaviour
 			// hidden.
 			if (!groupDragging)
 			{
-				if (!stealthed && flag)
+				if (!stealthed && visibleToPlayer)
 				{
 					SetOpacity(1f);
 					if (self != null && self.hTag != null)
@@ -411,7 +411,7 @@ public class unitDrawer : MonoBehaviour
 						self.hTag.gameObject.SetActive(value: true);
 					}
 				}
-				if (!flag)
+				if (!visibleToPlayer)
 				{
 					SetOpacity(0f);
 					if (self.hTag != null)
@@ -592,14 +592,14 @@ public class unitDrawer : MonoBehaviour
 	/// </summary>
 	public void SetDisplacement()
 	{
-		int num = -1;
+		int idleY = -1;
 		// Idle head/hair y is -1 + extraHeight; e.g. extraHeight 2 puts them at y 1, and the
 		// weapon at y 0.
-		int num2 = num + selfMan.extraHeight;
-		int num3 = -1;
-		int num4 = num3 + selfMan.extraHeight;
-		int num5 = -2;
-		int num6 = num5 + selfMan.extraHeight;
+		int idleHeadY = idleY + selfMan.extraHeight;
+		int walkY = -1;
+		int walkHeadY = walkY + selfMan.extraHeight;
+		int stepY = -2;
+		int stepHeadY = stepY + selfMan.extraHeight;
 		if (mob)
 		{
 			SetJustWeapon();
@@ -610,14 +610,14 @@ public class unitDrawer : MonoBehaviour
 		case 0:
 			// Z offsets order the layers: facing down the head and weapon are in front of the body
 			// and hair behind; facing up the signs flip so the hair and weapon come forward.
-			hair.transform.localPosition = new Vector3(0f, num2, 0.002f);
-			head.transform.localPosition = new Vector3(0f, num2, -0.001f);
-			wep.transform.localPosition = new Vector3(0f, num + 1, -0.003f);
+			hair.transform.localPosition = new Vector3(0f, idleHeadY, 0.002f);
+			head.transform.localPosition = new Vector3(0f, idleHeadY, -0.001f);
+			wep.transform.localPosition = new Vector3(0f, idleY + 1, -0.003f);
 			break;
 		case 1:
-			hair.transform.localPosition = new Vector3(0f, num2, -0.002f);
-			head.transform.localPosition = new Vector3(0f, num2, 0.001f);
-			wep.transform.localPosition = new Vector3(0f, num + 1, 0.003f);
+			hair.transform.localPosition = new Vector3(0f, idleHeadY, -0.002f);
+			head.transform.localPosition = new Vector3(0f, idleHeadY, 0.001f);
+			wep.transform.localPosition = new Vector3(0f, idleY + 1, 0.003f);
 			break;
 		case 2:
 			// Walking holds the idle timer at kidm, so the idle crouch bob does not run while
@@ -625,30 +625,30 @@ public class unitDrawer : MonoBehaviour
 			idleTimer = kidm;
 			if (currentFrame == 0 || currentFrame == 2)
 			{
-				hair.transform.localPosition = new Vector3(0f, num4, 0.002f);
-				head.transform.localPosition = new Vector3(0f, num4, -0.001f);
-				wep.transform.localPosition = new Vector3(0f, num3 + 1, -0.003f);
+				hair.transform.localPosition = new Vector3(0f, walkHeadY, 0.002f);
+				head.transform.localPosition = new Vector3(0f, walkHeadY, -0.001f);
+				wep.transform.localPosition = new Vector3(0f, walkY + 1, -0.003f);
 			}
 			else
 			{
-				hair.transform.localPosition = new Vector3(0f, num6, 0.002f);
-				head.transform.localPosition = new Vector3(0f, num6, -0.001f);
-				wep.transform.localPosition = new Vector3(0f, num5 + 1, -0.003f);
+				hair.transform.localPosition = new Vector3(0f, stepHeadY, 0.002f);
+				head.transform.localPosition = new Vector3(0f, stepHeadY, -0.001f);
+				wep.transform.localPosition = new Vector3(0f, stepY + 1, -0.003f);
 			}
 			break;
 		case 3:
 			idleTimer = kidm;
 			if (currentFrame == 0 || currentFrame == 2)
 			{
-				hair.transform.localPosition = new Vector3(0f, num4, -0.002f);
-				head.transform.localPosition = new Vector3(0f, num4, 0.001f);
-				wep.transform.localPosition = new Vector3(0f, num3 + 1, 0.003f);
+				hair.transform.localPosition = new Vector3(0f, walkHeadY, -0.002f);
+				head.transform.localPosition = new Vector3(0f, walkHeadY, 0.001f);
+				wep.transform.localPosition = new Vector3(0f, walkY + 1, 0.003f);
 			}
 			else
 			{
-				hair.transform.localPosition = new Vector3(0f, num6, -0.002f);
-				head.transform.localPosition = new Vector3(0f, num6, 0.001f);
-				wep.transform.localPosition = new Vector3(0f, num5 + 1, 0.003f);
+				hair.transform.localPosition = new Vector3(0f, stepHeadY, -0.002f);
+				head.transform.localPosition = new Vector3(0f, stepHeadY, 0.001f);
+				wep.transform.localPosition = new Vector3(0f, stepY + 1, 0.003f);
 			}
 			break;
 		}
@@ -656,17 +656,17 @@ public class unitDrawer : MonoBehaviour
 		{
 			if (currentFrame == 0 || currentFrame == 2)
 			{
-				body.transform.localPosition = new Vector3(0f, num + 1, 0f);
+				body.transform.localPosition = new Vector3(0f, idleY + 1, 0f);
 			}
 			else
 			{
-				body.transform.localPosition = new Vector3(0f, num, 0f);
+				body.transform.localPosition = new Vector3(0f, idleY, 0f);
 			}
 			legs.sprite = FetchLegs(currentFrame, self.facingUp);
 		}
 		else
 		{
-			body.transform.localPosition = new Vector3(0f, num + 1, 0f);
+			body.transform.localPosition = new Vector3(0f, idleY + 1, 0f);
 			legs.sprite = FetchLegs(-1, self.facingUp);
 		}
 		if (self != null && headFadedSprite != null)
@@ -1035,8 +1035,8 @@ public class unitDrawer : MonoBehaviour
 			body.transform.parent = drawBody;
 			body.transform.localPosition = Vector3.zero;
 			body.name = "mobBody";
-			mobDrawer component = body.GetComponent<mobDrawer>();
-			component.parent = self;
+			mobDrawer mobDraw = body.GetComponent<mobDrawer>();
+			mobDraw.parent = self;
 			if (selfMan.mobName.Length > 1)
 			{
 				body.GetComponent<mobDrawer>().name = selfMan.mobName;
