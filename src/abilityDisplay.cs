@@ -77,15 +77,15 @@ public class abilityDisplay : MonoBehaviour
 		tools.SetAlpha(auto, 0.1f);
 		// Items show only the manual firing mode as available.
 		tools.SetAlpha(manual, 0.8f);
-		for (int num = 0; num < weaponIcons.Length; num++)
+		for (int slot = 0; slot < weaponIcons.Length; slot++)
 		{
 			Sprite sprite = null;
-			if (num == 0 && be is battleWeapon && ((battleWeapon)be).wepType != weaponType.none)
+			if (slot == 0 && be is battleWeapon && ((battleWeapon)be).wepType != weaponType.none)
 			{
-				string text = ((battleWeapon)be).wepType.ToString();
-				sprite = Resources.Load<Sprite>("abilityArt/weapons/wep_" + text.ToLower());
+				string wepName = ((battleWeapon)be).wepType.ToString();
+				sprite = Resources.Load<Sprite>("abilityArt/weapons/wep_" + wepName.ToLower());
 			}
-			weaponIcons[num].sprite = sprite;
+			weaponIcons[slot].sprite = sprite;
 		}
 	}
 
@@ -154,7 +154,7 @@ public class abilityDisplay : MonoBehaviour
 		}
 		// Separate cursor into the weapon list so NONE entries are skipped and the remaining
 		// weapons fill the icon slots in order.
-		int num = 0;
+		int wepIndex = 0;
 		for (int i = 0; i < weaponIcons.Length; i++)
 		{
 			Sprite sprite = null;
@@ -162,15 +162,15 @@ public class abilityDisplay : MonoBehaviour
 			// e.g. weapons [NONE, Sword] with 2 slots shows Sword once, then nothing.
 			if (a.weapons.Count > i)
 			{
-				while (num < a.weapons.Count && a.weapons[num] == weaponType.none)
+				while (wepIndex < a.weapons.Count && a.weapons[wepIndex] == weaponType.none)
 				{
-					num++;
+					wepIndex++;
 				}
-				if (num < a.weapons.Count)
+				if (wepIndex < a.weapons.Count)
 				{
-					string text = a.weapons[num].ToString();
-					num++;
-					sprite = Resources.Load<Sprite>("abilityArt/weapons/wep_" + text.ToLower());
+					string wepName = a.weapons[wepIndex].ToString();
+					wepIndex++;
+					sprite = Resources.Load<Sprite>("abilityArt/weapons/wep_" + wepName.ToLower());
 				}
 			}
 			weaponIcons[i].sprite = sprite;
