@@ -107,14 +107,14 @@ public class TotemMenu : MonoBehaviour, NotifyOnSceneLoad {
 	}
 
 	private void Refresh(){
-		int num = NumTotemsAvailable ();
+		int numAvailable = NumTotemsAvailable ();
 		int numEquipped = 0;
         // Slots at or past the totem count are blocked and shown empty, whatever the save holds
         // for them.
         for(int i=0; i<equippedPowers.Length; ++i){
             equipShines[i].gameObject.SetActive(true);
             string eqd = gameSave.GetString ("totemPowerEquipped_" + i.ToString ());
-			if (i >= num) {
+			if (i >= numAvailable) {
 				eqd=string.Empty;
 				equipped[i].gameObject.SetActive(false);
 				equipBlocked[i].gameObject.SetActive(true);
@@ -148,14 +148,14 @@ public class TotemMenu : MonoBehaviour, NotifyOnSceneLoad {
 			}
 		}
 		// Shown as equipped over available, e.g. "1/2".
-		equipNum.text = numEquipped.ToString () + "/" + num.ToString ();
+		equipNum.text = numEquipped.ToString () + "/" + numAvailable.ToString ();
         if(AbbolAbilities.inst!=null){
             AbbolAbilities.inst.Refresh();
         }
 	}
 
 	public static int NumTotemsEquipped(){
-		int num = 0;
+		int count = 0;
 		if (inst == null || inst.equippedPowers == null)
 			return 0;
 		for (int i = 0; i < inst.equippedPowers.Length; ++i) {
@@ -164,12 +164,12 @@ public class TotemMenu : MonoBehaviour, NotifyOnSceneLoad {
 			// A name of at least two characters counts as equipped; empty slots hold an empty
 			// string.
 			if(inst.equippedPowers[i].Length>1){
-				num++;
+				count++;
 			}
 		}
 		// Capped by available totems so stale slots past the limit are not counted.
-		num = Mathf.Clamp (num, 0, NumTotemsAvailable ());
-		return num;
+		count = Mathf.Clamp (count, 0, NumTotemsAvailable ());
+		return count;
 	}
 	/// <summary>
 	/// One slot per totem key the save holds, so 0 to 3.
