@@ -32,8 +32,7 @@ public class soundPlayer : MonoBehaviour, NotifyOnSceneLoad
 
 	public void FixAllMixers()
 	{
-		AudioSource[] array = UnityEngine.Object.FindObjectsOfType<AudioSource>();
-		foreach (AudioSource obj in array)
+		foreach (AudioSource obj in UnityEngine.Object.FindObjectsOfType<AudioSource>())
 		{
 			if (obj.outputAudioMixerGroup == null)
 			{
@@ -133,11 +132,11 @@ public class soundPlayer : MonoBehaviour, NotifyOnSceneLoad
 		if (!(audioClip == null))
 		{
 			GameObject go = tools.CreateFromResources("OneShotAudio");
-			AudioSource component = go.GetComponent<AudioSource>();
-			component.volume *= volume;
-			component.clip = audioClip;
-			component.pitch = pitch;
-			component.Play();
+			AudioSource source = go.GetComponent<AudioSource>();
+			source.volume *= volume;
+			source.clip = audioClip;
+			source.pitch = pitch;
+			source.Play();
 			// The temporary source is destroyed after the clip's length.
 			UnityEngine.Object.Destroy(go, audioClip.length);
 		}
