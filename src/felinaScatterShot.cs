@@ -59,13 +59,13 @@ public class felinaScatterShot : ability
 			{
 				// The aim line runs 2000 units out and is cut short at the first obstacle, so the
 				// reticle marks where the arrow would stop.
-				Vector2 vector = this.parent.truePos + (a - this.parent.truePos).normalized * 2000f;
-				RaycastHit2D raycastHit2D = Physics2D.Linecast(this.parent.truePos + this.origin, vector, abilityPrefabs.inst.justObstMask);
-				if (raycastHit2D.collider != null)
+				Vector2 reticlePos = this.parent.truePos + (a - this.parent.truePos).normalized * 2000f;
+				RaycastHit2D wallHit = Physics2D.Linecast(this.parent.truePos + this.origin, reticlePos, abilityPrefabs.inst.justObstMask);
+				if (wallHit.collider != null)
 				{
-					vector = raycastHit2D.point;
+					reticlePos = wallHit.point;
 				}
-				this.reticle.transform.position = tools.RoundVector(vector, -80f);
+				this.reticle.transform.position = tools.RoundVector(reticlePos, -80f);
 				this.reticle.GetComponent<abilityReticle>().parent = this.parent;
 				this.reticle.GetComponent<abilityReticle>().parentDisp = this.origin;
 			}
@@ -159,20 +159,20 @@ public class felinaScatterShot : ability
 		this.SetWeaponSprite(null);
 		this.sr.sprite = abilityPrefabs.inst.GetBow(tools.TrueAngle(this.direction), false);
 		this.timer = this.fullTimer;
-		float num = -1f;
+		float bowY = -1f;
 		// The bow sits higher when it is parented straight to the unit rather than to the draw
 		// body.
 		if (this.sr.transform.parent.GetComponent<unit>() != null)
 		{
-			num = 6f;
+			bowY = 6f;
 		}
 		if (this.direction.y > 0f)
 		{
-			this.sr.transform.localPosition = new Vector3(0f, num, 1f);
+			this.sr.transform.localPosition = new Vector3(0f, bowY, 1f);
 			this.parent.facingUp = true;
 			return;
 		}
-		this.sr.transform.localPosition = new Vector3(0f, num, -1f);
+		this.sr.transform.localPosition = new Vector3(0f, bowY, -1f);
 		this.parent.facingUp = false;
 	}
 
