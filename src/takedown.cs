@@ -40,20 +40,20 @@ public class takedown : ability {
 	
 	public override void AimUpdate()
 	{
-		Vector2 vector = Camera.main.ScreenToWorldPoint(FInput.mousePosition);
+		Vector2 mousePos = Camera.main.ScreenToWorldPoint(FInput.mousePosition);
 		this.SetReticle(0, 0f, 0);
-		if (Vector2.Distance(vector, this.parent.truePos) > 0f)
+		if (Vector2.Distance(mousePos, this.parent.truePos) > 0f)
 		{
-			float num = this.range;
+			float reach = this.range;
 			if (this.reticle != null)
 			{
-				Vector2 vector2 = this.parent.truePos + (vector - this.parent.truePos).normalized * num;
-				RaycastHit2D raycastHit2D = Physics2D.Linecast(this.parent.truePos, vector2, abilityPrefabs.inst.obstMask);
-				if (raycastHit2D.collider != null)
+				Vector2 reticlePos = this.parent.truePos + (mousePos - this.parent.truePos).normalized * reach;
+				RaycastHit2D wallHit = Physics2D.Linecast(this.parent.truePos, reticlePos, abilityPrefabs.inst.obstMask);
+				if (wallHit.collider != null)
 				{
-					vector2 = raycastHit2D.point;
+					reticlePos = wallHit.point;
 				}
-				this.reticle.transform.position = tools.RoundVector(vector2, -80f);
+				this.reticle.transform.position = tools.RoundVector(reticlePos, -80f);
 				this.reticle.GetComponent<abilityReticle>().parent = this.parent;
 				this.reticle.GetComponent<abilityReticle>().parentDisp = Vector2.zero;
 			}
@@ -63,7 +63,7 @@ public class takedown : ability {
 			}
 			if (unit.mouseClick && !uiCam.overlapGUI && this.pressing)
 			{
-				this.velocity = (vector - this.parent.truePos).normalized;
+				this.velocity = (mousePos - this.parent.truePos).normalized;
 				// Ten units past range so the move check still accepts a leap of the full range.
 				movePosition = this.parent.truePos + this.velocity.normalized * (this.range + 10); //Range Checker.
 				this.FinishAiming();
