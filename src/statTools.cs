@@ -8,14 +8,14 @@ public class statTools
 	/// </summary>
 	public static float[] RandomStatBias(int seed)
 	{
-		float[] array = new float[5] { 0.2f, 0.4f, 0.5f, 0.6f, 0.8f };
+		float[] bias = new float[5] { 0.2f, 0.4f, 0.5f, 0.6f, 0.8f };
 		for (int i = 0; i < 5; i++)
 		{
-			float num = array[i];
-			int num2 = Mathf.FloorToInt(Random.value * 5f);
-			array[i] = array[num2];
-			array[num2] = num;
+			float held = bias[i];
+			int swapIndex = Mathf.FloorToInt(Random.value * 5f);
+			bias[i] = bias[swapIndex];
+			bias[swapIndex] = held;
 		}
-		return array;
+		return bias;
 	}
 }
