@@ -108,8 +108,8 @@ public class greyknightthrow : ability
 			this.timeToCollide -= unit.fdt();
 			// Reach of one frame of travel plus 8 units, so the axe stops before it passes through
 			// thin walls.
-			RaycastHit2D raycastHit2D = Physics2D.Raycast(this.axe.position, this.velocity.normalized, this.chargeSpeed * unit.fdt() + 8f, abilityPrefabs.inst.obstMask);
-			if (this.timeToCollide >= 0f && raycastHit2D.collider == null)
+			RaycastHit2D wallAhead = Physics2D.Raycast(this.axe.position, this.velocity.normalized, this.chargeSpeed * unit.fdt() + 8f, abilityPrefabs.inst.obstMask);
+			if (this.timeToCollide >= 0f && wallAhead.collider == null)
 			{
 				this.axePos += this.velocity.normalized * this.chargeSpeed * unit.fdt();
 				camScript.inst.SetRumbleVectorRand(1f);
@@ -131,10 +131,10 @@ public class greyknightthrow : ability
 			}
 			else
 			{
-				Vector2 point = raycastHit2D.point;
+				Vector2 point = wallAhead.point;
 				// If the flight time ran out with no wall hit, the raycast point is not valid, so
 				// the axe lands where it is.
-				if (raycastHit2D.collider == null)
+				if (wallAhead.collider == null)
 				{
 					point = this.axePos;
 				}
