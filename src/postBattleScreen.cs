@@ -46,10 +46,10 @@ public class postBattleScreen : MonoBehaviour
 			// Spreads the figures evenly over 72 units. With 4 followers the step is 18, giving x
 			// offsets -26, -8, 10, 28. An empty follower array divides by zero, but the loop then
 			// never runs.
-			float spacing = 72f / (float)this.followers.Length;
+			float spacing = 72f / this.followers.Length;
 			for (int i = 0; i < this.followers.Length; i++)
 			{
-				this.drawers[i].originalPos = this.art.transform.localPosition + new Vector3(-26f + spacing * (float)i, -4f, -2f);
+				this.drawers[i].originalPos = this.art.transform.localPosition + new Vector3(-26f + spacing * i, -4f, -2f);
 			}
 			// Alpha rises at fadeSpeed per unit.dt() and is clamped so it never passes the scene's
 			// original alpha.
@@ -101,7 +101,7 @@ public class postBattleScreen : MonoBehaviour
 				{
 					// GetTotalEnemies counts team-1 units, living or dead, so it is zero only if
 					// no enemies exist.
-					this.stealth.SetText("STEALTH: " + Mathf.FloorToInt((float)this.GetStealthed() / (float)this.GetTotalEnemies() * 100f) + "%", 1f, false);
+					this.stealth.SetText("STEALTH: " + Mathf.FloorToInt((float)this.GetStealthed() / this.GetTotalEnemies() * 100f) + "%", 1f, false);
 				}
 				this.whichText++;
 				break;
@@ -163,7 +163,7 @@ public class postBattleScreen : MonoBehaviour
 	/// </summary>
 	private int StealthExperience()
 	{
-		float stealthRatio = (float)this.GetStealthed() / (float)this.GetTotalEnemies();
+		float stealthRatio = (float)this.GetStealthed() / this.GetTotalEnemies();
 		float weight = 0.25f + stealthRatio * 0.75f;
 		float total = 0f;
 		foreach (unit unit in manager.allUnits)
@@ -283,22 +283,22 @@ public class postBattleScreen : MonoBehaviour
 		{
 			// Spacing is 73 units divided by the follower count here, while Update repositions
 			// with 72. Drawers start inactive.
-			float spacing = 73f / (float)this.followers.Length;
-			GameObject drawerObject = UnityEngine.Object.Instantiate<GameObject>(this.manDraw, this.art.transform.position + new Vector3(-18f + spacing * (float)i, -5f, -2f), Quaternion.identity);
+			float spacing = 73f / this.followers.Length;
+			GameObject drawerObject = UnityEngine.Object.Instantiate<GameObject>(this.manDraw, this.art.transform.position + new Vector3(-18f + spacing * i, -5f, -2f), Quaternion.identity);
 			GameObject cardObject = UnityEngine.Object.Instantiate<GameObject>(this.card);
 			// Cards sit 38 units apart, starting 131 units in from the cover's left edge.
-			float cardX = (float)(131 + 38 * i);
+			float cardX = 131 + 38 * i;
 			cardObject.transform.position = this.mainCover.transform.position + new Vector3(-localScale.x, -localScale.y + 43f, -2f) + new Vector3(cardX, 0f, 0f);
 			cardObject.transform.parent = base.transform;
 			this.cards[i] = cardObject.GetComponent<charCard_postBattle>();
 			drawerObject.GetComponent<manDrawer>().SetMan(this.followers[i]);
 			drawerObject.transform.parent = base.transform;
-			drawerObject.transform.localPosition = this.art.transform.localPosition + new Vector3(-18f + spacing * (float)i, 12f, -2f);
+			drawerObject.transform.localPosition = this.art.transform.localPosition + new Vector3(-18f + spacing * i, 12f, -2f);
 			this.cards[i].SetMan(this.followers[i], manager.GetTeamColor(0, true, false));
 			this.drawers[i] = drawerObject.GetComponent<manDrawer>();
 			this.drawers[i].currentState = 2;
 			this.drawers[i].SetColor(manager.GetTeamColor(player.Team(), true, false));
-			this.drawers[i].transform.localPosition = this.art.transform.localPosition + new Vector3(-18f + spacing * (float)i, 12f, -2f);
+			this.drawers[i].transform.localPosition = this.art.transform.localPosition + new Vector3(-18f + spacing * i, 12f, -2f);
 			drawerObject.gameObject.SetActive(false);
 		}
 	}
@@ -327,12 +327,12 @@ public class postBattleScreen : MonoBehaviour
 		{
 			GameObject drawerObject = UnityEngine.Object.Instantiate<GameObject>(this.manDraw);
 			GameObject cardObject = UnityEngine.Object.Instantiate<GameObject>(this.card);
-			float cardX = (float)(131 + 38 * i);
+			float cardX = 131 + 38 * i;
 			cardObject.transform.position = this.mainCover.transform.position + new Vector3(-localScale.x, -localScale.y + 43f, -2f) + new Vector3(cardX, 0f, 0f);
 			cardObject.transform.parent = base.transform;
 			this.cards[i] = cardObject.GetComponent<charCard_postBattle>();
-			float spacing = 73f / (float)this.followers.Length;
-			drawerObject.transform.position = this.mainCover.transform.position + new Vector3(-localScale.x + 3f, -localScale.y + 12f, -2f) + new Vector3(18f + spacing * (float)i, 12f, 0f);
+			float spacing = 73f / this.followers.Length;
+			drawerObject.transform.position = this.mainCover.transform.position + new Vector3(-localScale.x + 3f, -localScale.y + 12f, -2f) + new Vector3(18f + spacing * i, 12f, 0f);
 			if (i == 0)
 			{
 				drawerObject.GetComponent<manDrawer>().SetMan(this.hero);
@@ -365,7 +365,7 @@ public class postBattleScreen : MonoBehaviour
 			{
 				int currentEx = 0;
 				// Every survivor receives the whole pool. The pool is not split among them.
-				currentEx = Mathf.CeilToInt((float)unit.allyExp);
+				currentEx = Mathf.CeilToInt(unit.allyExp);
 				if (this.followers[i].dead)
 				{
 					currentEx = 0;
