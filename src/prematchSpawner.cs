@@ -90,7 +90,7 @@ public class prematchSpawner : MonoBehaviour
 			choices[j].gameObject.layer = 13;
 			// Choices are laid out 16 units apart in party order, so index k in choices matches
 			// party index k.
-			choices[j].transform.localPosition = new Vector3((float)(16 * j), 0f, 0f);
+			choices[j].transform.localPosition = new Vector3(16 * j, 0f, 0f);
 			choices[j].drawShadow = true;
 			choices[j].drawWeapon = true;
 			choices[j].SetMan(fgm.GetParty()[j].ToMan());
@@ -232,8 +232,8 @@ public class prematchSpawner : MonoBehaviour
 						holderFlash.GetComponent<anim2D>().Begin();
 						// The flash covers the choice row: centred on its width and 8 units per
 						// member wide, which is half of the 16-unit spacing.
-						holderFlash.transform.position = holder.transform.position + new Vector3((float)fgm.GetParty().Length * 16f / 2f - 8f, -7f, -5f);
-						holderFlash.transform.localScale = new Vector3(8f * (float)fgm.GetParty().Length, 13f, 1f);
+						holderFlash.transform.position = holder.transform.position + new Vector3(fgm.GetParty().Length * 16f / 2f - 8f, -7f, -5f);
+						holderFlash.transform.localScale = new Vector3(8f * fgm.GetParty().Length, 13f, 1f);
 					}
 				}
 				else
