@@ -414,28 +414,28 @@ public class spriteRef : MonoBehaviour
 	public static Sprite RandomHairStyle(int seed)
 	{
 		Random.InitState(seed);
-		int pick = Mathf.FloorToInt(Random.value * (float)inst.hairStyles.Length);
+		int pick = Mathf.FloorToInt(Random.value * inst.hairStyles.Length);
 		return inst.hairStyles[pick];
 	}
 
 	public static int RandomHairInt(int seed)
 	{
 		Random.InitState(seed);
-		int result = Mathf.FloorToInt(Random.value * (float)inst.hairStyles.Length);
+		int result = Mathf.FloorToInt(Random.value * inst.hairStyles.Length);
 		return result;
 	}
 
 	public static Color RandomHairColor(int seed)
 	{
 		Random.InitState(seed);
-		int pick = Mathf.FloorToInt(Random.value * (float)inst.hairColors.Length);
+		int pick = Mathf.FloorToInt(Random.value * inst.hairColors.Length);
 		return inst.hairColors[pick];
 	}
 
 	public static Color RandomSkinColor(int seed)
 	{
 		Random.InitState(seed);
-		int pick = Mathf.FloorToInt(Random.value * (float)inst.skinColors.Length);
+		int pick = Mathf.FloorToInt(Random.value * inst.skinColors.Length);
 		return inst.skinColors[pick];
 	}
 
