@@ -15,13 +15,13 @@ public class damageIndicator : MonoBehaviour
 		this.textHome = this.text.transform.localPosition;
 		// Rumble grows with damage: at 6 damage the strength is 1 + 12/3 = 5 and the duration is
 		// 0.2 + 0.6 = 0.8.
-		camScript.inst.StartRumble(1f + (float)this.damage * 2f / 3f, 0.2f + (float)this.damage * 0.1f, 30f);
-		base.transform.localScale = Vector3.one * (1f + (float)this.damage * 0.1f);
+		camScript.inst.StartRumble(1f + this.damage * 2f / 3f, 0.2f + this.damage * 0.1f, 30f);
+		base.transform.localScale = Vector3.one * (1f + this.damage * 0.1f);
 		// Text scale is the inverse of the root scale, so the glyphs keep one size while the
 		// particle blasts grow with damage.
 		this.s = 1f / base.transform.localScale.x;
 		this.text.transform.localScale = new Vector3(this.s, this.s, this.s);
-		this.velocity *= 1f + (float)this.damage / 5f;
+		this.velocity *= 1f + this.damage / 5f;
 		// Blast i emits damage - 3i particles; at 7 damage that is 7, 4 and 1 for the first three
 		// systems, and none for the rest.
 		for (int i = 0; i < this.blasts.Length; i++)
@@ -40,7 +40,7 @@ public class damageIndicator : MonoBehaviour
 		this.timer -= Time.deltaTime;
 		base.transform.position += new Vector3(this.velocity.x, this.velocity.y) * Time.deltaTime;
 		// Integer division, so 5 damage gives a damping rate of 6 + 2 = 8 per second.
-		this.velocity = Vector2.Lerp(this.velocity, Vector2.zero, Time.deltaTime * (6f + (float)(this.damage / 2)));
+		this.velocity = Vector2.Lerp(this.velocity, Vector2.zero, Time.deltaTime * (6f + this.damage / 2));
 		this.ttt -= Time.deltaTime;
 		// z follows the timer, so newer numbers (higher timer) sit further back than older ones.
 		base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, this.timer);
