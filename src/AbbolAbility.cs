@@ -113,15 +113,15 @@ public class AbbolAbility : MonoBehaviour
 		this.pulling = false;
 		// The placer carries the power and a back-reference, so the use is counted only when it is
 		// dropped.
-		GameObject gameObject = tools.CreateFromResources("AbbolAbilityPlacer");
-		gameObject.transform.position = base.transform.position;
-		gameObject.GetComponent<AbbolAbilityPlacer>().power = this.power;
-		gameObject.GetComponent<AbbolAbilityPlacer>().parent = this;
+		GameObject placer = tools.CreateFromResources("AbbolAbilityPlacer");
+		placer.transform.position = base.transform.position;
+		placer.GetComponent<AbbolAbilityPlacer>().power = this.power;
+		placer.GetComponent<AbbolAbilityPlacer>().parent = this;
 		if (base.GetComponentInChildren<menuButton>().ClickOff())
 		{
 			// If this started from a click-off, the placer waits for a fresh press to drop rather
 			// than for the release.
-			gameObject.GetComponent<AbbolAbilityPlacer>().onClickOff = false;
+			placer.GetComponent<AbbolAbilityPlacer>().onClickOff = false;
 		}
 		soundPlayer.PlayFromResources("sounds/power01", 0.5f, 1f);
 		base.transform.localPosition = this.hide;

@@ -63,16 +63,16 @@ public class AbbolAbilityPlacer : MonoBehaviour
 				worldPoint.z = worldPoint.y * 0.01f;
 				for (int i = 0; i < 4; i++)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(abilityPrefabs.inst.parryEx);
-					gameObject.transform.position = worldPoint + new Vector3(0f, 2f * (float)i, 0f);
-					gameObject.transform.localScale = Vector3.one * 2f;
+					GameObject parryEffect = UnityEngine.Object.Instantiate<GameObject>(abilityPrefabs.inst.parryEx);
+					parryEffect.transform.position = worldPoint + new Vector3(0f, 2f * (float)i, 0f);
+					parryEffect.transform.localScale = Vector3.one * 2f;
 				}
-				GameObject gameObject2 = tools.CreateFromResources("TimedBattleEffect");
-				gameObject2.GetComponent<TimedBattleEffect>().power = this.power;
-				gameObject2.GetComponent<TimedBattleEffect>().parent = this.parent;
+				GameObject timedEffect = tools.CreateFromResources("TimedBattleEffect");
+				timedEffect.GetComponent<TimedBattleEffect>().power = this.power;
+				timedEffect.GetComponent<TimedBattleEffect>().parent = this.parent;
 				// Uses count only on a real drop.
 				this.parent.usesSoFar++;
-				gameObject2.transform.position = worldPoint;
+				timedEffect.transform.position = worldPoint;
 				if (camScript.inst != null)
 				{
 					camScript.inst.StartRumble(5f, 0.4f, 20f);

@@ -71,9 +71,9 @@ public class debugMapMaker : MonoBehaviour
 				// Z undoes the most recently drawn line, solid or fireable.
 				if (Input.GetKeyDown(KeyCode.Z) && this.lines.Count > 0)
 				{
-					GameObject gameObject = (GameObject)this.lines[this.lines.Count - 1];
-					this.lines.Remove(gameObject);
-					UnityEngine.Object.Destroy(gameObject);
+					GameObject lastLine = (GameObject)this.lines[this.lines.Count - 1];
+					this.lines.Remove(lastLine);
+					UnityEngine.Object.Destroy(lastLine);
 				}
 			}
 		}

@@ -180,15 +180,15 @@ public class felinaScatterShot : ability
 	{
 		this.alreadyFired = true;
 		this.sr.sprite = abilityPrefabs.inst.GetBow(tools.TrueAngle(this.direction), true);
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(abilityPrefabs.inst.arrow);
-		gameObject.GetComponent<arrow>().velocity = this.direction * this.arrowVelocity;
-		gameObject.GetComponent<arrow>().truePos = this.parent.truePos + this.origin;
-		gameObject.GetComponent<arrow>().team = this.parent.team;
-		gameObject.GetComponent<arrow>().damage = this.damage;
-		gameObject.GetComponent<arrow>().parent = this.parent;
+		GameObject arrowObject = UnityEngine.Object.Instantiate<GameObject>(abilityPrefabs.inst.arrow);
+		arrowObject.GetComponent<arrow>().velocity = this.direction * this.arrowVelocity;
+		arrowObject.GetComponent<arrow>().truePos = this.parent.truePos + this.origin;
+		arrowObject.GetComponent<arrow>().team = this.parent.team;
+		arrowObject.GetComponent<arrow>().damage = this.damage;
+		arrowObject.GetComponent<arrow>().parent = this.parent;
 		soundPlayer.PlaySound(22);
 		soundPlayer.PlaySound(23);
-		gameObject.GetComponent<arrow>().OverrideStart();
+		arrowObject.GetComponent<arrow>().OverrideStart();
 	}
 
 	public override void AIEvaluateChild(int queuePoint)

@@ -155,8 +155,8 @@ public class greyknightthrow : ability
 				// Pulls the resting axe 4 units back from the wall toward where it came from, so
 				// it is not drawn inside the obstacle.
 				this.axePos = point + (this.axePos - point).normalized * 4f;
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(abilityPrefabs.inst.leapExplosion);
-				gameObject.transform.position = tools.RoundVector(this.axePos, 0f);
+				GameObject explosion = UnityEngine.Object.Instantiate<GameObject>(abilityPrefabs.inst.leapExplosion);
+				explosion.transform.position = tools.RoundVector(this.axePos, 0f);
 			}
 		}
 		if (this.axe != null)

@@ -14,9 +14,9 @@ public class prefabGenerator : MonoBehaviour
 			// Adding the interval rather than resetting keeps the average rate steady. Spawns at
 			// most one prefab per frame, so a long frame drops spawns instead of bursting.
 			this.t += this.timeBetweenPrefabs;
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.prefab);
-			gameObject.transform.position = base.transform.position;
-			gameObject.transform.parent = base.transform;
+			GameObject spawned = UnityEngine.Object.Instantiate<GameObject>(this.prefab);
+			spawned.transform.position = base.transform.position;
+			spawned.transform.parent = base.transform;
 		}
 	}
 

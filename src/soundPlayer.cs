@@ -156,14 +156,14 @@ public class soundPlayer : MonoBehaviour, NotifyOnSceneLoad
 
 	public static void PlayAsDuplicate(AudioSource aud)
 	{
-		GameObject gameObject = new GameObject("OneShotAudio");
-		AudioSource audioSource = gameObject.AddComponent<AudioSource>();
+		GameObject oneShot = new GameObject("OneShotAudio");
+		AudioSource audioSource = oneShot.AddComponent<AudioSource>();
 		audioSource.volume = aud.volume;
 		audioSource.panStereo = aud.panStereo;
 		audioSource.pitch = aud.pitch;
 		audioSource.clip = aud.clip;
 		audioSource.Play();
-		UnityEngine.Object.Destroy(gameObject, audioSource.clip.length);
+		UnityEngine.Object.Destroy(oneShot, audioSource.clip.length);
 	}
 
 	public static void PlayClip(AudioClip clip)

@@ -243,8 +243,8 @@ public class stampede : ability {
 				this.smokeTimer -= unit.fdt();
 				if (this.smokeTimer < 0f)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(abilityPrefabs.inst.kickSmoke);
-					gameObject.transform.position = tools.RoundVector(UnityEngine.Random.insideUnitCircle * 5f + this.parent.truePos, this.parent.truePos.y * 0.01f);
+					GameObject smoke = UnityEngine.Object.Instantiate<GameObject>(abilityPrefabs.inst.kickSmoke);
+					smoke.transform.position = tools.RoundVector(UnityEngine.Random.insideUnitCircle * 5f + this.parent.truePos, this.parent.truePos.y * 0.01f);
 					this.smokeTimer = 0.05f;
 				}
 				this.stepTimer -= unit.fdt();

@@ -882,13 +882,13 @@ public class unitDrawer : MonoBehaviour
 				{
 					body.GetComponent<mobDrawer>().name = selfMan.mobName;
 				}
-				GameObject gameObject = new GameObject(body.gameObject.name + " faded");
-				gameObject.layer = 13;
-				gameObject.AddComponent<SpriteRenderer>();
-				gameObject.AddComponent<fadedUnitSprite>();
-				gameObject.transform.parent = body.transform;
-				gameObject.transform.localPosition = Vector2.zero;
-				gameObject.GetComponent<fadedUnitSprite>().parent = body.GetComponent<SpriteRenderer>();
+				GameObject faded = new GameObject(body.gameObject.name + " faded");
+				faded.layer = 13;
+				faded.AddComponent<SpriteRenderer>();
+				faded.AddComponent<fadedUnitSprite>();
+				faded.transform.parent = body.transform;
+				faded.transform.localPosition = Vector2.zero;
+				faded.GetComponent<fadedUnitSprite>().parent = body.GetComponent<SpriteRenderer>();
 				generated = true;
 				if (wep == null)
 				{
@@ -1122,17 +1122,17 @@ public class unitDrawer : MonoBehaviour
 			// source so it follows its position and flips.
 			if (!(spriteRenderer.gameObject.name == "nofade") && !(spriteRenderer == skinSprite) && spriteRenderer.gameObject.layer != 16)
 			{
-				GameObject gameObject = new GameObject(spriteRenderer.gameObject.name + " faded");
-				gameObject.layer = 13;
-				gameObject.AddComponent<SpriteRenderer>();
-				gameObject.AddComponent<fadedUnitSprite>();
-				gameObject.transform.parent = spriteRenderer.transform;
-				gameObject.transform.localPosition = Vector2.zero;
-				gameObject.GetComponent<fadedUnitSprite>().parent = spriteRenderer;
+				GameObject faded = new GameObject(spriteRenderer.gameObject.name + " faded");
+				faded.layer = 13;
+				faded.AddComponent<SpriteRenderer>();
+				faded.AddComponent<fadedUnitSprite>();
+				faded.transform.parent = spriteRenderer.transform;
+				faded.transform.localPosition = Vector2.zero;
+				faded.GetComponent<fadedUnitSprite>().parent = spriteRenderer;
 				// The head's faded copy is kept so SetDisplacement can hide it while facing up.
 				if (spriteRenderer.gameObject == head)
 				{
-					headFadedSprite = gameObject.GetComponent<SpriteRenderer>();
+					headFadedSprite = faded.GetComponent<SpriteRenderer>();
 				}
 			}
 		}
