@@ -167,13 +167,13 @@ public class blockade : ability
         attacker.SetKnockBackVelocity((attacker.truePos - this.parent.truePos).normalized * this.knockBackVelocity * (float) this.damage / 2f);
         attacker.SetKnockUpVelocity(this.knockUpVelocity * (float)this.damage/2);
         Vector2 diff = (attacker.truePos - this.parent.truePos).normalized;
-        int num = 10;
-        for(int i = 0; i < num; i++)
+        int numEffects = 10;
+        for(int i = 0; i < numEffects; i++)
         {
             GameObject mirrorEx = UnityEngine.Object.Instantiate(abilityPrefabs.inst.parryEx);
             mirrorEx.transform.position = tools.RoundVector(attacker.truePos + (new Vector2(0f, 7f)) + diff * 2 * (i - 5));
             mirrorEx.transform.localScale = new Vector3(2, 2, 2);
-            mirrorEx.GetComponent<anim2D>().currentFrame = (num-i)/(num/5);
+            mirrorEx.GetComponent<anim2D>().currentFrame = (numEffects-i)/(numEffects/5);
         }
         Object.Instantiate(Resources.Load("blockadeFlash"), parent.transform.position + new Vector3(0, 7, 0), Quaternion.identity);
 
@@ -194,10 +194,10 @@ GameObject mirrorHit = UnityEngine.Object.Instantiate(abilityPrefabs.inst.parryH
             {
                 return unit.DamageReturn.damaged;
             }
-            int num = 1;
+            int multiplier = 1;
             if((double) this.sweetTimer > 0.0)
             {
-                num = 2;
+                multiplier = 2;
             }
             int howDamage = this.damage;
             // A counter that would kill the attacker is delayed 0.25 s, letting the current hit
@@ -214,7 +214,7 @@ GameObject mirrorHit = UnityEngine.Object.Instantiate(abilityPrefabs.inst.parryH
             particles.transform.localPosition = new Vector3(0, 0, 0.1f);
             soundPlayer.PlaySound(20);
             Object.Instantiate(Resources.Load("blockadeFlash"), parent.transform.position + new Vector3(0, 7, 0), Quaternion.identity);
-            if(num == 2)
+            if(multiplier == 2)
             {
                 soundPlayer.PlaySound(21);
                 GameObject smoke = UnityEngine.Object.Instantiate(abilityPrefabs.inst.smokeTrail);
@@ -223,27 +223,27 @@ GameObject mirrorHit = UnityEngine.Object.Instantiate(abilityPrefabs.inst.parryH
             }
             manager.Pause(0.03f);
             // Knockback scales with the incoming damage and doubles in the sweet window: dmg 2,
-            // num 2 gives 20 * 2 * 2 / 2 = 40 along the line away from this unit.
-            attacker.SetKnockBackVelocity((attacker.truePos - this.parent.truePos).normalized * this.knockBackVelocity * (float) num * (float) dmg/2f);
-            // Integer expression: with num 1 and dmg 1, num * dmg / 2 truncates to 0 before
+            // multiplier 2 gives 20 * 2 * 2 / 2 = 40 along the line away from this unit.
+            attacker.SetKnockBackVelocity((attacker.truePos - this.parent.truePos).normalized * this.knockBackVelocity * (float) multiplier * (float) dmg/2f);
+            // Integer expression: with multiplier 1 and dmg 1, multiplier * dmg / 2 truncates to 0 before
             // multiplying by the float, so a 1-damage hit adds no knock-up.
-            attacker.SetKnockUpVelocity(this.knockUpVelocity * num * dmg/2);
+            attacker.SetKnockUpVelocity(this.knockUpVelocity * multiplier * dmg/2);
             Vector2 diff = (attacker.truePos - this.parent.truePos).normalized;
-            int num2 = 10*num;
-            for(int i = 0; i < num2; i++)
+            int numEffects = 10*multiplier;
+            for(int i = 0; i < numEffects; i++)
             {
                 GameObject mirrorEx = UnityEngine.Object.Instantiate(abilityPrefabs.inst.parryEx);
                 mirrorEx.transform.position = tools.RoundVector(attacker.truePos + (new Vector2(0f, 7f)) + diff * 2 * ((float) i - 5));
-                mirrorEx.transform.localScale = new Vector3(2 * num, 2 *num, 2 *num);
-                // Assigns frames 5 down to 1 across the effects; num2 is 10 or 20, so num2/5 is
+                mirrorEx.transform.localScale = new Vector3(2 * multiplier, 2 *multiplier, 2 *multiplier);
+                // Assigns frames 5 down to 1 across the effects; numEffects is 10 or 20, so numEffects/5 is
                 // never zero.
-                mirrorEx.GetComponent<anim2D>().currentFrame = (num2-i)/(num2/5);
+                mirrorEx.GetComponent<anim2D>().currentFrame = (numEffects-i)/(numEffects/5);
             }
 
             GameObject mirrorHit = UnityEngine.Object.Instantiate(abilityPrefabs.inst.parryHit);
             mirrorHit.transform.position = tools.RoundVector((attacker.truePos + this.parent.truePos) / 2f + new Vector2(0f, 7f));
 
-            if(num == 2)
+            if(multiplier == 2)
             {
                 mirrorHit = UnityEngine.Object.Instantiate(abilityPrefabs.inst.parrySweet);
                 mirrorHit.transform.position = tools.RoundVector((attacker.truePos + this.parent.truePos) / 2f + new Vector2(0f, 7f));
