@@ -16,13 +16,13 @@ public class Spirit : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 vector = Camera.main.ScreenToWorldPoint(FInput.mousePosition);
+		Vector3 mousePos = Camera.main.ScreenToWorldPoint(FInput.mousePosition);
 		// Ignored during cutscenes, menus, the system menu, or while interaction is off for every
 		// spirit.
 		if (allowInteract && !fgm.cutscene && !manager.MenuOrCutscene() && !systemMenu.active)
 		{
 			// Within 12 world units of the cursor, the highlight fades in at one alpha per second.
-			if (Vector2.Distance(vector, base.transform.position) < 12f && hidden)
+			if (Vector2.Distance(mousePos, base.transform.position) < 12f && hidden)
 			{
 				tools.SetAlpha(highlight, highlight.color.a + Time.deltaTime);
 				if (FInput.GetMouseButtonDown(1))
