@@ -12,9 +12,9 @@ public class destroyIfOutOfBounds : MonoBehaviour
 		{
 			return;
 		}
-		Vector2 vector = base.transform.position;
+		Vector2 pos = base.transform.position;
 		// border widens the manager's bounds on every side.
-		if (vector.x > manager.topBound.x + this.border || vector.y > manager.topBound.y + this.border || vector.x < manager.lowBound.x - this.border || vector.y < manager.lowBound.y - this.border)
+		if (pos.x > manager.topBound.x + this.border || pos.y > manager.topBound.y + this.border || pos.x < manager.lowBound.x - this.border || pos.y < manager.lowBound.y - this.border)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
