@@ -61,13 +61,13 @@ public class block : ability
     public override void AimUpdate() 
     {
 this.sr.GetComponent<Renderer>().enabled = true;
-        Vector2 vector2 = (Vector2) Camera.main.ScreenToWorldPoint((Vector3) FInput.mousePosition);
-        if( (double) Vector2.Distance(vector2, this.parent.truePos) > 2.0 )
+        Vector2 mousePos = (Vector2) Camera.main.ScreenToWorldPoint((Vector3) FInput.mousePosition);
+        if( (double) Vector2.Distance(mousePos, this.parent.truePos) > 2.0 )
         {
             // Only aims once the cursor is more than 2 world units from the unit, so the direction
             // is never taken from a near-zero vector.
-            float angle = tools.TrueAngle(vector2 - this.parent.truePos);
-            int index = tools.TrueAngleInt(vector2 - this.parent.truePos, 8);
+            float angle = tools.TrueAngle(mousePos - this.parent.truePos);
+            int index = tools.TrueAngleInt(mousePos - this.parent.truePos, 8);
 
             this.sr.sprite = abilityPrefabs.inst.shields[index];
             // Sprites for indices 1 to 3 sit at z 1, the rest at z -1, which moves the shield
