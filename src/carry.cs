@@ -180,8 +180,8 @@ public class carry : ability
                 // Drops 7 units ahead along the last frame's movement; with no movement since the
                 // previous frame this vector is zero, and normalized then gives zero, so the unit
                 // lands on the carrier's position.
-                Vector2 vector2 = this.parent.truePos - this.prevPos;
-                this.carryingThis.truePos = this.parent.truePos + vector2.normalized * 7f;
+                Vector2 moveDir = this.parent.truePos - this.prevPos;
+                this.carryingThis.truePos = this.parent.truePos + moveDir.normalized * 7f;
                 this.parent.GetComponentInChildren<healthBar>().transform.localPosition = new Vector3(0, 11, 0);
                 this.carryingThis.GetComponentInChildren<healthBar>().transform.localScale = Vector3.one;
 
