@@ -24,9 +24,9 @@ public class spawnerBlipEffect : MonoBehaviour
 	private void Start()
 	{
 		// Hides two of the trails when spawning within 6 units of an obstacle.
-		bool flag = Physics2D.OverlapCircle(base.transform.position, 6f, abilityPrefabs.inst.obstMask) != null;
-		trail1.enabled = !flag;
-		trail2.enabled = !flag;
+		bool nearObstacle = Physics2D.OverlapCircle(base.transform.position, 6f, abilityPrefabs.inst.obstMask) != null;
+		trail1.enabled = !nearObstacle;
+		trail2.enabled = !nearObstacle;
 		trail3.Clear();
 		lastViable = base.transform.position;
 	}
