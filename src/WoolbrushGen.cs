@@ -19,14 +19,14 @@ public class woolbrushGen : MonoBehaviour {
 		transform.position = tools.RoundVector(transform.position);
 
 		Vector2 currentPoint = transform.position;
-		int num = 0;
+		int attempts = 0;
 
 		while(true){
 
-			num ++;
+			attempts ++;
 			// Caps attempts at 10000 so a displace that never reaches the stop row cannot loop
 			// forever.
-			if(num > 10000){
+			if(attempts > 10000){
 				return;
 			}
 
