@@ -61,8 +61,8 @@ public class block : ability
     public override void AimUpdate() 
     {
 this.sr.GetComponent<Renderer>().enabled = true;
-        Vector2 mousePos = (Vector2) Camera.main.ScreenToWorldPoint((Vector3) FInput.mousePosition);
-        if( (double) Vector2.Distance(mousePos, this.parent.truePos) > 2.0 )
+        Vector2 mousePos = Camera.main.ScreenToWorldPoint(FInput.mousePosition);
+        if( Vector2.Distance(mousePos, this.parent.truePos) > 2.0 )
         {
             // Only aims once the cursor is more than 2 world units from the unit, so the direction
             // is never taken from a near-zero vector.
@@ -131,7 +131,7 @@ this.sr.GetComponent<Renderer>().enabled = true;
     public override void ActUpdate() 
     {
         this.timer -= unit.fdt();
-        if((double) this.timer < 0.0)
+        if(this.timer < 0.0)
         {
             this.timer = 0f;
             this.sr.GetComponent<Renderer>().enabled = false;
@@ -152,7 +152,7 @@ this.sr.GetComponent<Renderer>().enabled = true;
     public override unit.DamageReturn OnDamage(int dmg, unit attacker)
     {
         float attackA = tools.TrueAngle(attacker.truePos - this.parent.truePos);
-        if((double) Mathf.Abs(attackA - this.angle) < this.angleRange  * 3.1415927f/180|| (double) Mathf.Abs(attackA + 6.2831855f - this.angle) < this.angleRange * 3.1415927f/180 || (double) Mathf.Abs(attackA - this.angle - 6.2831855f) < this.angleRange * 3.1415927f/180)
+        if(Mathf.Abs(attackA - this.angle) < this.angleRange  * 3.1415927f/180|| Mathf.Abs(attackA + 6.2831855f - this.angle) < this.angleRange * 3.1415927f/180 || Mathf.Abs(attackA - this.angle - 6.2831855f) < this.angleRange * 3.1415927f/180)
         {
             soundPlayer.PlaySound(28);
             flashManager.StartFlash(this.sr, 3, 0.05f, 0.05f);

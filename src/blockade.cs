@@ -133,7 +133,7 @@ public class blockade : ability
                 this.numHit++;
             }
         }
-        if((double) this.timer < 0.0)
+        if(this.timer < 0.0)
         {
             this.timer = 0f;
             this.acting = false;
@@ -195,14 +195,14 @@ GameObject mirrorHit = UnityEngine.Object.Instantiate(abilityPrefabs.inst.parryH
                 return unit.DamageReturn.damaged;
             }
             int multiplier = 1;
-            if((double) this.sweetTimer > 0.0)
+            if(this.sweetTimer > 0.0)
             {
                 multiplier = 2;
             }
             int howDamage = this.damage;
             // A counter that would kill the attacker is delayed 0.25 s, letting the current hit
             // resolve before the attacker dies.
-            if((double) attacker.health <= (double) howDamage)
+            if(attacker.health <= howDamage)
             {
                 attacker.DelayDamage(0.25f, howDamage, this.parent, new Vector2());
             } else

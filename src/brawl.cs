@@ -133,7 +133,7 @@ public class brawl : ability
         // The sweet window closes on the first act frame.
         this.sweetTimer = -1f;
         this.parent.SetKnockBackVelocity(Vector2.zero);
-        if((double) this.timer < 0.0)
+        if(this.timer < 0.0)
         {
             this.timer = 0f;
             this.acting = false;

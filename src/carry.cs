@@ -130,7 +130,7 @@ public class carry : ability
         {
             Debug.Log(1);
             this.timer -= unit.fdt();
-            if((double) this.timer < 0.0)
+            if(this.timer < 0.0)
             {
                 this.timer = 0f;
                 this.acting = false;
@@ -171,7 +171,7 @@ public class carry : ability
             this.dropTimer -= unit.fdt();
             this.carryingThis.moving = false;
             // Drops when the timer expires or as soon as the carrier is not moving.
-            if((double) this.dropTimer <= 0.0 || !this.parent.moving)
+            if(this.dropTimer <= 0.0 || !this.parent.moving)
             {
                 this.carryingThis.active = true;
                 this.carryingThis.StopActing();
