@@ -125,7 +125,7 @@ this.sr.GetComponent<Renderer>().enabled = true;
         this.parent.moving = false;
 
         // The hitbox rotation is set outright on each use, so it always faces the chosen angle.
-        this.hb.transform.localRotation = Quaternion.Euler(0, 0, angle * 180 / 3.1415927f);
+        this.hb.transform.localRotation = Quaternion.Euler(0, 0, angle * 180 / Mathf.PI);
     }
 
     public override void ActUpdate() 
@@ -152,7 +152,7 @@ this.sr.GetComponent<Renderer>().enabled = true;
     public override unit.DamageReturn OnDamage(int dmg, unit attacker)
     {
         float attackA = tools.TrueAngle(attacker.truePos - this.parent.truePos);
-        if(Mathf.Abs(attackA - this.angle) < this.angleRange  * 3.1415927f/180|| Mathf.Abs(attackA + 6.2831855f - this.angle) < this.angleRange * 3.1415927f/180 || Mathf.Abs(attackA - this.angle - 6.2831855f) < this.angleRange * 3.1415927f/180)
+        if(Mathf.Abs(attackA - this.angle) < this.angleRange  * Mathf.PI/180|| Mathf.Abs(attackA + 6.2831855f - this.angle) < this.angleRange * Mathf.PI/180 || Mathf.Abs(attackA - this.angle - 6.2831855f) < this.angleRange * Mathf.PI/180)
         {
             soundPlayer.PlaySound(28);
             flashManager.StartFlash(this.sr, 3, 0.05f, 0.05f);
