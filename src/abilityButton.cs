@@ -96,8 +96,7 @@ public class abilityButton : MonoBehaviour
 	{
 		// Copies the label into every TextMesh under the text object (including itself), keeping
 		// any child text layers in step with the main label.
-		TextMesh[] componentsInChildren = text.GetComponentsInChildren<TextMesh>();
-		foreach (TextMesh textMesh in componentsInChildren)
+		foreach (TextMesh textMesh in text.GetComponentsInChildren<TextMesh>())
 		{
 			textMesh.text = f;
 		}

@@ -449,8 +449,7 @@ public class unitDrawer : MonoBehaviour
 			return;
 		}
 		op = tools.FloatMoveTo(op, a, unit.dt() * 2f);
-		SpriteRenderer[] componentsInChildren = drawBody.GetComponentsInChildren<SpriteRenderer>();
-		foreach (SpriteRenderer spriteRenderer in componentsInChildren)
+		foreach (SpriteRenderer spriteRenderer in drawBody.GetComponentsInChildren<SpriteRenderer>())
 		{
 			// Renderers named "nofade" and the generated "* faded" copies keep their own alpha;
 			// layer 25 renderers are drawn at one fifth of the body opacity.
@@ -467,8 +466,7 @@ public class unitDrawer : MonoBehaviour
 		// Shadow alpha tracks body opacity at 0.4 of it, matching the 0.4 alpha set when the
 		// shadow is built; shadow must be non-null here.
 		tools.SetAlpha(shadow.GetComponent<SpriteRenderer>(), 0.4f * op);
-		ParticleSystem[] componentsInChildren2 = drawBody.GetComponentsInChildren<ParticleSystem>();
-		foreach (ParticleSystem particleSystem in componentsInChildren2)
+		foreach (ParticleSystem particleSystem in drawBody.GetComponentsInChildren<ParticleSystem>())
 		{
 			// Particles pause only at exactly zero opacity, so a partly faded unit still plays its
 			// effects.
@@ -1115,8 +1113,7 @@ public class unitDrawer : MonoBehaviour
 
 	public void GenerateFadedSprites()
 	{
-		SpriteRenderer[] componentsInChildren = drawBody.GetComponentsInChildren<SpriteRenderer>();
-		foreach (SpriteRenderer spriteRenderer in componentsInChildren)
+		foreach (SpriteRenderer spriteRenderer in drawBody.GetComponentsInChildren<SpriteRenderer>())
 		{
 			// Skips the skin layer, "nofade" objects and layer 16, and parents each copy to its
 			// source so it follows its position and flips.
