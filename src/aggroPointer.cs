@@ -268,7 +268,7 @@ public class aggroPointer : MonoBehaviour
             t -= intMax;
         }
 
-        int i2 = 0;
+        int dotIndex = 0;
 
         float opacity = 1;
 
@@ -335,18 +335,18 @@ public class aggroPointer : MonoBehaviour
 
             Vector2 pos = Vector2.MoveTowards(parent.GetHome(), end, t);
 
-            while (i2 < dots.Length)
+            while (dotIndex < dots.Length)
             {
-                dots[i2].transform.position = tools.RoundVector(pos, 10);
+                dots[dotIndex].transform.position = tools.RoundVector(pos, 10);
 
-                dots[i2].GetComponent<SpriteRenderer>().GetComponent<Renderer>().enabled = true;
+                dots[dotIndex].GetComponent<SpriteRenderer>().GetComponent<Renderer>().enabled = true;
 
-                dots[i2].GetComponent<SpriteRenderer>().color = new Color(dotColor.r, dotColor.g, dotColor.b, opacity);
+                dots[dotIndex].GetComponent<SpriteRenderer>().color = new Color(dotColor.r, dotColor.g, dotColor.b, opacity);
 
-                i2 = i2 + 1;
+                dotIndex = dotIndex + 1;
 
                 // Opacity drops per dot: 1, 0.75, 0.5, 0.25 for four dots.
-                opacity = 1f - ((float)i2 / (float)numDots);
+                opacity = 1f - ((float)dotIndex / (float)numDots);
 
                 pos = Vector2.MoveTowards(pos, end, increment);
             }
@@ -359,17 +359,17 @@ public class aggroPointer : MonoBehaviour
 
             Vector2 pos = Vector2.MoveTowards(parent.GetHome(), end, t);
 
-            while (i2 < dots.Length)
+            while (dotIndex < dots.Length)
             {
-                dots[i2].transform.position = tools.RoundVector(pos, 10);
+                dots[dotIndex].transform.position = tools.RoundVector(pos, 10);
 
-                dots[i2].GetComponent<SpriteRenderer>().GetComponent<Renderer>().enabled = true;
+                dots[dotIndex].GetComponent<SpriteRenderer>().GetComponent<Renderer>().enabled = true;
 
-                dots[i2].GetComponent<SpriteRenderer>().color = new Color(dotColor.r, dotColor.g, dotColor.b, opacity);
+                dots[dotIndex].GetComponent<SpriteRenderer>().color = new Color(dotColor.r, dotColor.g, dotColor.b, opacity);
 
-                i2 = i2 + 1;
+                dotIndex = dotIndex + 1;
 
-                opacity = 1f - ((float)i2 / (float)numDots);
+                opacity = 1f - ((float)dotIndex / (float)numDots);
 
                 pos = Vector2.MoveTowards(pos, end, increment);
             }
@@ -484,7 +484,7 @@ public class aggroPointer : MonoBehaviour
                 t -= intMax;
             }
 
-            int i2 = 0;
+            int dotIndex = 0;
 
             float opacity = 1;
 
@@ -549,17 +549,17 @@ public class aggroPointer : MonoBehaviour
 
                 Vector2 pos = Vector2.MoveTowards(parent.GetHome(), end, t);
 
-                while (i2 < dots.Length)
+                while (dotIndex < dots.Length)
                 {
-                    dots[i2].transform.position = tools.RoundVector(pos, 10);
+                    dots[dotIndex].transform.position = tools.RoundVector(pos, 10);
 
-                    dots[i2].GetComponent<SpriteRenderer>().GetComponent<Renderer>().enabled = true;
+                    dots[dotIndex].GetComponent<SpriteRenderer>().GetComponent<Renderer>().enabled = true;
 
-                    dots[i2].GetComponent<SpriteRenderer>().color = new Color(dotColor.r, dotColor.g, dotColor.b, opacity);
+                    dots[dotIndex].GetComponent<SpriteRenderer>().color = new Color(dotColor.r, dotColor.g, dotColor.b, opacity);
 
-                    i2 = i2 + 1;
+                    dotIndex = dotIndex + 1;
 
-                    opacity = 1f - ((float)i2 / (float)numDots);
+                    opacity = 1f - ((float)dotIndex / (float)numDots);
 
                     pos = Vector2.MoveTowards(pos, end, increment);
                 }
