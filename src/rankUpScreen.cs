@@ -64,6 +64,16 @@ public class rankUpScreen : MonoBehaviour
         clickToPromote.gameObject.SetActive(false);
 
         promoting = false;
+        SelectFirstShownChoice();
+
+        clickToPromote.ResetClicks();
+    }
+
+    /// <summary>
+    /// Selects the first choice that is shown, or none.
+    /// </summary>
+    void SelectFirstShownChoice()
+    {
         selected = null;
         if (choices != null)
         {
@@ -76,8 +86,6 @@ public class rankUpScreen : MonoBehaviour
                 }
             }
         }
-
-        clickToPromote.ResetClicks();
     }
 
     // Update is called once per frame
@@ -312,15 +320,7 @@ public class rankUpScreen : MonoBehaviour
         // A selection left on a hidden button moves to the first shown choice.
         if (selected == null || !selected.gameObject.activeSelf)
         {
-            selected = null;
-            for (int i = 0; i < choices.Length; i++)
-            {
-                if (choices[i].gameObject.activeSelf)
-                {
-                    selected = choices[i];
-                    break;
-                }
-            }
+            SelectFirstShownChoice();
         }
     }
 
