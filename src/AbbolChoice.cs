@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// One-shot story choice. It stores the picked value under a fixed key, fades out, then loads the
+/// One-shot story choice. It stores the picked value under keyToSet, fades out, then loads the
 /// next level after a delay.
 /// </summary>
 public class abbolChoice : MonoBehaviour {
@@ -48,8 +48,7 @@ public class abbolChoice : MonoBehaviour {
                 if (FInput.GetMouseButtonDown(0)) {
                     chosen = i;
                     soundPlayer.PlayFromResources("sounds/greyknightstep", 1, 1);
-                    // Writes to a fixed key; keyToSet is not used here.
-                    gameSave.SetString("abbol_storm2", values[i]);
+                    gameSave.SetString(keyToSet, values[i]);
                 }
             }
             else {
