@@ -195,10 +195,10 @@ public class Gridmap : MonoBehaviour {
 			return ClosestGrid(v);
 		} else {
 			v += (v - ClosestGrid(v).center).normalized*res.magnitude;
-            Debug.Log((v - ClosestGrid(v).center).normalized * res.magnitude);
 			if(ClosestGrid(v) == null){
 				return null;
 			}
+            Debug.Log((v - ClosestGrid(v).center).normalized * res.magnitude);
 			if(!ClosestGrid(v).blocked){
 				return ClosestGrid(v);
 			} else {
