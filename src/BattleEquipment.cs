@@ -788,8 +788,8 @@ public class woolsprout : battleConsumable {
 
         if (sr == null) {
             sr = Object.Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
-            sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
         }
+        sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
 
         sr.GetComponent<Renderer>().enabled = true;
 
@@ -834,8 +834,8 @@ public class cherrybomb : battleConsumable {
 
         if (sr == null) {
             sr = Object.Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
-            sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
         }
+        sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
 
         sr.GetComponent<Renderer>().enabled = true;
 
@@ -875,8 +875,8 @@ public class donut : battleConsumable {
 
         if (sr == null) {
             sr = Object.Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
-            sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
         }
+        sr.transform.position = self.transform.position + new Vector3(0, 8, 0);
 
         sr.GetComponent<Renderer>().enabled = true;
 

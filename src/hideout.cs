@@ -39,11 +39,11 @@ public class hideout : ability
         parent = parent;
         if (sr == null)
         {
-            // The reticle is created once and then only shown or hidden.
+            // The reticle is created once; each aim places it around the unit where it stands now.
             sr = GameObject.Instantiate<GameObject>(abilityPrefabs.inst.spinReticle).GetComponent<SpriteRenderer>();
-            sr.transform.position = parent.transform.position + new Vector3(0, 8);
             sr.GetComponent<radialReticle>().radius = 14;
         }
+        sr.transform.position = parent.transform.position + new Vector3(0, 8);
         sr.GetComponent<Renderer>().enabled = true;
         // The overlap test is done once per aim and cached until aiming is cancelled or finished.
         if (!checkedForOverlap)
