@@ -68,16 +68,16 @@ public class partyMenuItem : MonoBehaviour
         {
             numberDisplay.text = numberRepresenting.ToString();
         }
-        currentOwner = owner;
         refToInventory = inventoryRef;
-        // Owner and count are updated even for the same item, but sprite, text and colors are kept
-        // to avoid redundant redraws.
-        if (current == i)
+        // Count and inventory slot are updated even for the same item, but for the same item with the
+        // same owner, sprite, text, colors and equipper are kept to avoid redundant redraws.
+        if (current == i && currentOwner == owner)
         {
             current = i;
             previous = current;
             return;
         }
+        currentOwner = owner;
         current = i;
         previous = current;
         itemSprite.sprite = i.FindSprite();
