@@ -43,7 +43,7 @@ public class castleConstructor : MonoBehaviour
     private int newMinX, newMaxX, newMaxY;
 
     
-    public int width = 30;
+    public int width = 31;
     public int height = 15;
 
     public Color roomShadowColor = Color.black;
@@ -117,8 +117,8 @@ public class castleConstructor : MonoBehaviour
             }
         }
         // Together with the loop above this draws a wall on every block boundary, so every block
-        // starts as a closed cell; e.g. width 30 and minRoomWidth 3 put walls at columns 0, 3,
-        // ..., 27.
+        // starts as a closed cell; e.g. width 31 and minRoomWidth 3 put walls at columns 0, 3,
+        // ..., 30.
         for (int j = 0; j < height; j += minRoomHeight)
         {
             for (int i = 0; i < width; i++)
@@ -130,7 +130,7 @@ public class castleConstructor : MonoBehaviour
         // Centres the castle on world zero.
         origin = new Vector2(-width * wallDim.x / 2, -height * wallDim.y / 2);
 
-        // Block counts round down; e.g. 30 / 3 = 10 columns and 15 / 2 = 7 rows, so wall cells
+        // Block counts round down; e.g. 31 / 3 = 10 columns and 15 / 2 = 7 rows, so wall cells
         // past the last whole block belong to no room.
         int rNumW = width / minRoomWidth;
         int rNumH = height / minRoomHeight;
