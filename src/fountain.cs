@@ -159,6 +159,7 @@ public class fountain : ability
             GameObject fount = ((GameObject)Object.Instantiate(Resources.Load("healFountain")));
             fount.transform.position = vialPos;
             fount.GetComponent<healingFountain>().team = parent.team;
+            fount.GetComponent<healingFountain>().healAmount = healAmount;
             soundPlayer.PlaySound(18);
             soundPlayer.PlayFromResources("clericheal");
             camScript.inst.StartRumble(4, 0.2f);
