@@ -158,10 +158,11 @@ public class peaceDrawer : CharDrawer
             }
 
             // Generate bails out when no man reference is found yet; clearing generated makes the
-            // next frame try again.
+            // next frame try again, and a static figure keeps its full first update for then.
             if(legs==null)
             {
                 generated = false;
+                firstUpdate = true;
                 return;
             }
 
